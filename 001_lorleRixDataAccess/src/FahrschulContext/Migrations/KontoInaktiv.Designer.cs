@@ -1,0 +1,28 @@
+namespace lorleRix.DataAccess.FahrschulContext.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.2-31219")]
+    public sealed partial class KontoInaktiv : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(KontoInaktiv));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "201802281107578_KontoInaktiv"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

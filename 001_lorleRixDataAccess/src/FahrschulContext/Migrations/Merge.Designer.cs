@@ -1,0 +1,27 @@
+namespace lorleRix.DataAccess.FahrschulContext.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.2-31219")]
+    public sealed partial class Merge : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(Merge));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "202207070911341_Merge"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

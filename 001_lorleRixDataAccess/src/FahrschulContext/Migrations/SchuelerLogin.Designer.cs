@@ -1,0 +1,25 @@
+namespace lorleRix.DataAccess.FahrschulContext.Migrations {
+    using System.CodeDom.Compiler;
+    using System.Data.Entity;
+    using System.Data.Entity.Infrastructure;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.2-31219")]
+    public sealed partial class SchuelerLogin : IMigrationMetadata {
+        private readonly ResourceManager Resources = new global::System.Resources.ResourceManager(typeof(SchuelerLogin));
+        
+        string IMigrationMetadata.Id {
+            get { return "202302151347196_SchuelerLogin"; }
+        }
+        
+        string IMigrationMetadata.Source {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target {
+            get { return this.Resources.GetString("Target"); }
+        }
+    }
+}

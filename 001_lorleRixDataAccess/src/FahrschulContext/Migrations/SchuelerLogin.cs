@@ -1,0 +1,20 @@
+namespace lorleRix.DataAccess.FahrschulContext.Migrations
+{
+    using System;
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.2-31219")]
+    public sealed partial class SchuelerLogin : DbMigration
+    {
+        public override void Up()
+        {
+            AddColumn("dbo.Anpassen", "SchuelerBraneliaLogin", c => c.Boolean(nullable: false, defaultValue: false));
+        }
+        
+        public override void Down()
+        {
+            DropColumn("dbo.Anpassen", "SchuelerBraneliaLogin");
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace lorleRix.DataAccess.braneliaContext.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.1.2-31219")]
+    public sealed partial class BenutzerResetCode : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(BenutzerResetCode));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "201804101350516_BenutzerResetCode"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

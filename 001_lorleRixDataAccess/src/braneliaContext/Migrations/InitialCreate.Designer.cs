@@ -1,0 +1,23 @@
+using System.CodeDom.Compiler;
+using System.Data.Entity.Migrations.Infrastructure;
+using System.Resources;
+
+namespace lorleRix.DataAccess.braneliaContext.Migrations {
+
+    [GeneratedCode("EntityFramework.Migrations", "6.1.1-30610")]
+    public sealed partial class InitialCreate : IMigrationMetadata {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(InitialCreate));
+
+        string IMigrationMetadata.Id {
+            get { return "201406222010130_InitialCreate"; }
+        }
+
+        string IMigrationMetadata.Source {
+            get { return null; }
+        }
+
+        string IMigrationMetadata.Target {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

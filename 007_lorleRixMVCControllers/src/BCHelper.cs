@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+namespace lorleRix.MVC.Controllers
+{
+    /// <summary>
+    /// Keeps ViewBag.BCNames and ViewBag.BCLinks as parallel arrays, one link per breadcrumb name,
+    /// index for index.
+    /// </summary>
+    public class BCHelper
+    {
+        public static void SetBcNames(dynamic ViewBag, string[] bcNames) {
+            List<string> laundrySep = new List<string>();
+            foreach(string a in bcNames) {
+                // The main menu gets an empty link, so its crumb points at the site root.
+                if(a.Equals("Hauptmenü")) {
+                    laundrySep.Add("");
+                } else {
+                    // Link text spells umlauts and ß out, so "Geräte" becomes "Geraete".
+                    laundrySep.Add(a.Replace("Ä", "Ae").Replace("Ö", "Oe").Replace("Ü", "Ue").Replace("ä", "ae").Replace("ö", "oe").Replace("ü", "ue").Replace("ß", "ss"));
+                }
+            }
+            ViewBag.BCNames = bcNames;
+            ViewBag.BCLinks = laundrySep.ToArray();
+        }
+
+        public static void SetBcLinks(dynamic ViewBag, string[] bcNames) {
+            List<string> laundrySep = new List<string>();
+            foreach (string a in bcNames)
+            {
+                // A null entry ends the trail; later entries are dropped, while a null in
+                // SetBcNames throws instead.
+                if (a == null)
+                    break;
+
+                if (a.Equals("Hauptmenü"))
+                {
+                    laundrySep.Add("");
+                }
+                else
+                {
+                    laundrySep.Add(a);
+                }
+            }
+            ViewBag.BCLinks = laundrySep.ToArray();
+        }
+
+        public static void AddPrevious(dynamic ViewBag, string text, string action, int? id = null) {
+            // Reuses the last link as the controller, so SetBcLinks or SetBcNames must run first
+            // with a non-empty array.
+            BCHelper.AddPrevious(ViewBag, text, ViewBag.BCLinks[ViewBag.BCLinks.Length - 1], action, id);
+        }
+
+        public static void AddPrevious(dynamic ViewBag, string text, string controller, string action, int? id = null)
+        {
+            List<string> laundrySep = new List<string>(ViewBag.BCNames);
+            laundrySep.Add(text);
+            ViewBag.BCNames = laundrySep.ToArray();
+
+            List<string> laundrySep2 = new List<string>(ViewBag.BCLinks);
+            // With id 5 this gives "Geraete/Edit/5"; without id, "Geraete/Edit".
+            laundrySep2.Add(controller + "/" + action +  (id == null ? "" : ("/" + id)));
+            ViewBag.BCLinks = laundrySep2.ToArray();
+        }
+    }
+}

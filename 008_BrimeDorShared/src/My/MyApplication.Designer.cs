@@ -1,0 +1,6 @@
+namespace BrimeDor.Shared.My {
+    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("MyTemplate", "10.0.0.0")]
+    internal class MyApplication: global::Microsoft.VisualBasic.ApplicationServices.ApplicationBase {
+    }
+}

@@ -1,4 +1,3 @@
-using lorleRix.DatenVertrag.Feature;
 using lorleRix.DatenVertrag.GlobalDB;
 using System.Collections.Generic;
 using System.Data.Entity;

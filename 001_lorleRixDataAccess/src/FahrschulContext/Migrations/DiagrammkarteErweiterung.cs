@@ -25,6 +25,10 @@ namespace lorleRix.DataAccess.FahrschulContext.Migrations
             get { return this.Resources.GetString("Target"); }
         }
 
+        public override void Up()
+        {
+        }
+
         public override void Down()
         {
         }

@@ -3,7 +3,6 @@ namespace lorleRix.DataAccess.FahrschulContext.Migrations
     using System.CodeDom.Compiler;
     using System.Data.Entity.Migrations;
 
-    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
     public sealed partial class KontaktMigration : DbMigration
     {
         public override void Up()

@@ -4,7 +4,6 @@ namespace lorleRix.DataAccess.FahrschulContext.Migrations
     using System.CodeDom.Compiler;
     using System.Data.Entity.Migrations;
     
-    [GeneratedCode("EntityFramework.Migrations", "6.1.2-31219")]
     public sealed partial class LeistungNurAutoSchalt : DbMigration
     {
         public override void Up()

@@ -1,0 +1,22 @@
+namespace lorleRix.DatenVertrag
+{
+    /// <summary>
+    /// Kind of a theory topic.
+    /// </summary>
+    public enum ThemaTyp
+    {
+        Grundstoff,
+        Klassenabhaengig,
+        Zusatzstoff,
+        Basismodul,
+        Aufbau,
+        Fahrlehrerraum,
+        Klassenspezifisch,
+        Speziell,
+        Grundunterricht,
+        Klassenunterricht,
+        Pflicht,
+        Fahrschule,
+        Klasse
+    }
+}

@@ -1,0 +1,67 @@
+# Sourced by start.sh and test.sh: starts each service of the program that is not running yet,
+# and ends on exit only what it started itself, by its process id.
+# Ports: SQL Server stand-in 14330, SMTP sink 2525, FastCGI 9000, nginx 8080.
+ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
+RUN="$ROOT/.run"
+mkdir -p "$RUN"
+export MONO_IOMAP=all
+STARTED=()
+
+listening() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
+
+wait_port() {
+    for _ in $(seq 1 "${2:-60}"); do listening "$1" && return 0; sleep 1; done
+    echo "port $1 did not open" >&2; return 1
+}
+
+stop_started() {
+    for pid in "${STARTED[@]}"; do kill "$pid" 2>/dev/null || true; done
+    if [ -n "${PG_STARTED:-}" ]; then pg_ctlcluster "$PG_VERSION" main stop || true; fi
+}
+
+start_postgres() {
+    PG_VERSION=$(ls /etc/postgresql | sort -n | tail -1)
+    if ! pg_lsclusters -h | grep -q "online"; then
+        pg_ctlcluster "$PG_VERSION" main start
+        PG_STARTED=1
+    fi
+}
+
+start_sqlserver() {
+    listening 14330 && return 0
+    dotnet "$ROOT/stubs/SqlServer/bin/Release/net10.0/SqlServer.dll" --port 14330 > "$RUN/sqlserver.log" 2>&1 &
+    STARTED+=($!)
+    wait_port 14330
+}
+
+start_smtp() {
+    listening 2525 && return 0
+    python3 -u -m aiosmtpd -n -l 127.0.0.1:2525 > "$RUN/mail.log" 2>&1 &
+    STARTED+=($!)
+    wait_port 2525
+}
+
+start_web() {
+    if [ ! -f "$ROOT/lorleRix.MVC/Web.config" ]; then
+        echo "The web application is not joined yet." >&2
+        return 0
+    fi
+    if ! listening 9000; then
+        fastcgi-mono-server4 /applications=/:"$ROOT/lorleRix.MVC" /socket=tcp:127.0.0.1:9000 > "$RUN/fastcgi.log" 2>&1 &
+        STARTED+=($!)
+        wait_port 9000
+    fi
+    if ! listening 8080; then
+        sed "s#@ROOT@#$ROOT#g" "$ROOT/scripts/nginx.conf" > "$RUN/nginx.conf"
+        nginx -c "$RUN/nginx.conf" -g "daemon off;" &
+        STARTED+=($!)
+        wait_port 8080
+    fi
+}
+
+start_all() {
+    start_postgres
+    start_sqlserver
+    start_smtp
+    start_web
+}

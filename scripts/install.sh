@@ -10,5 +10,6 @@ if [ ${#need[@]} -gt 0 ]; then
     apt-get update
     DEBIAN_FRONTEND=noninteractive apt-get install -y "${need[@]}"
 fi
+npm ci --prefix lorleRix.MVC
 dotnet build lorleRix.sln -c Debug
 dotnet build stubs/SqlServer/SqlServer.csproj -c Release

@@ -95,6 +95,13 @@ namespace lorleRix.DatenVertrag
         public string Farbe { get; set; }
 
         /// <summary>
+        /// Kind of the entry in the day view (appointment, seminar or recorded service); like
+        /// Farbe it is set when the day is listed and never stored.
+        /// </summary>
+        [DataMember, NotMapped]
+        public Enums.Terminart Terminart { get; set; }
+
+        /// <summary>
         /// This collection has no DataMember attribute, so it may not be serialized with the
         /// appointment.
         /// </summary>

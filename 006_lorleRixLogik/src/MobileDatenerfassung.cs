@@ -48,7 +48,7 @@ namespace lorleRix.Logik
 				};
 		}
 
-		public object GetFahrtenbuch(Fahrtenbuch f)
+		public object GetFahrtenbuch(DatenVertrag.Fahrtenbuch f)
 		{
 			return new
 			{
@@ -67,7 +67,7 @@ namespace lorleRix.Logik
 			};
 		}
 
-		public object GetTerminplaner(Terminplaner t)
+		public object GetTerminplaner(DatenVertrag.Terminplaner t)
 		{
 			return new
 			{

@@ -32,6 +32,8 @@ namespace lorleRix.DatenVertrag
         StHeben,
         StZus,
         Klasse,
-        Nachpruefung
+        Nachpruefung,
+        Online,
+        Manuell
     }
 }

@@ -24,6 +24,7 @@ namespace lorleRix.DatenVertrag
         Angemeldet,
         Abgemeldet,
         vorgemerkt,
-        Als_Schüler_gemeldet_und_bezahlt
+        Als_Schüler_gemeldet_und_bezahlt,
+        InAusbildung
     }
 }

@@ -165,6 +165,13 @@ namespace lorleRix.DatenVertrag
         Schadenpauschale2000,
         PKWFührerschein,
         Motorradausbildung,
-        Anhaengerausbildung
+        Anhaengerausbildung,
+        Grundfahruebung,
+        UebungsstundeigO,
+        UebungsstundeagO,
+        Praktische_Pruefung,
+        Theoretische_Pruefung,
+        Theoretischer_Unterricht,
+        Fahrprobe_ASF
     }
 }

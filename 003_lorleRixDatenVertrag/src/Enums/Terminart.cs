@@ -9,6 +9,11 @@ namespace lorleRix.DatenVertrag.Enums
     {
         Terminplaner = 1,
         Seminar = 2,
-        Leistung =3
+        Leistung =3,
+        // Short names used by the day view: T a Terminplaner row, S a seminar, TL a recorded
+        // service (LeistungListe).
+        T = Terminplaner,
+        S = Seminar,
+        TL = Leistung
     }
 }

@@ -92,7 +92,7 @@ namespace lorleRix.Logik.Adressbuch
             {
                 int x;
                 int.TryParse(filter, out x);
-                var pQuery = context.TextverarbeitungAdressat.Where(t => (t.Geloescht == false && t.Adressart == EnumTextverarbeitungAdressart.Schueler));
+                var pQuery = context.TextverarbeitungAdressat.Where(t => (t.Geloescht == false && t.Adressart == Adressart.Schueler));
 
                 List<string[]> rows = new List<string[]>();
                 foreach (var p in pQuery)
@@ -119,7 +119,7 @@ namespace lorleRix.Logik.Adressbuch
             {
                 int x;
                 int.TryParse(filter, out x);
-                var pQuery = context.TextverarbeitungAdressat.Where(t => (t.Geloescht == false && t.Adressart == EnumTextverarbeitungAdressart.Teilnehmer));
+                var pQuery = context.TextverarbeitungAdressat.Where(t => (t.Geloescht == false && t.Adressart == Adressart.Teilnehmer));
 
                 List<string[]> rows = new List<string[]>();
                 foreach (var p in pQuery)
@@ -146,7 +146,7 @@ namespace lorleRix.Logik.Adressbuch
             {
                 int x;
                 int.TryParse(filter, out x);
-                var pQuery = context.TextverarbeitungAdressat.Where(t => (t.Geloescht == false && t.Adressart == EnumTextverarbeitungAdressart.Fahrlehrer));
+                var pQuery = context.TextverarbeitungAdressat.Where(t => (t.Geloescht == false && t.Adressart == Adressart.Fahrlehrer));
 
                 List<string[]> rows = new List<string[]>();
                 foreach (var p in pQuery)
@@ -172,7 +172,7 @@ namespace lorleRix.Logik.Adressbuch
             {
                 int x;
                 int.TryParse(filter, out x);
-                var pQuery = context.TextverarbeitungAdressat.Where(t => (t.Geloescht == false && t.Adressart == EnumTextverarbeitungAdressart.Behoerde));
+                var pQuery = context.TextverarbeitungAdressat.Where(t => (t.Geloescht == false && t.Adressart == Adressart.Behörden));
 
                 List<string[]> rows = new List<string[]>();
                 foreach (var p in pQuery)
@@ -199,7 +199,7 @@ namespace lorleRix.Logik.Adressbuch
             {
                 int x;
                 int.TryParse(filter, out x);
-                var pQuery = context.TextverarbeitungAdressat.Where(t => (t.Geloescht == false && t.Adressart == EnumTextverarbeitungAdressart.Sonstige));
+                var pQuery = context.TextverarbeitungAdressat.Where(t => (t.Geloescht == false && t.Adressart == Adressart.Sonstige));
 
                 List<string[]> rows = new List<string[]>();
                 foreach (var p in pQuery)

@@ -186,7 +186,7 @@ namespace lorleRix.Logik.DatevSS
         /// Maps the VAT rate and tax direction to a tax key. Unknown rates or a missing VAT entry
         /// return 0.
         /// </summary>
-        int GetDatevSteuerschluessel(MwSt mwst, SteuerTyp steuerTyp)
+        int GetDatevSteuerschluessel(DatenVertrag.MwSt mwst, SteuerTyp steuerTyp)
         {
             if (mwst != null)
             {

@@ -1,5 +1,4 @@
 using lorleRix.DataAccess.FSDaten;
-using lorleRix.DataAccess.Logging;
 using lorleRix.DatenVertrag;
 using System.Data.Entity.Validation;
 

@@ -318,7 +318,7 @@ namespace lorleRix.Logik.Fahrlehrer
                 }
                 catch (System.Data.Entity.Validation.DbEntityValidationException e)
                 {
-                    Logger.For(Benutzername).Error("Fehler beim Speichern des Fahrlehrers", e);
+                    Logger.For(Benutzer).Error("Fehler beim Speichern des Fahrlehrers", e);
                     throw new Exception(getValidationErrorString(e), e);
                 }
             }
@@ -368,7 +368,7 @@ namespace lorleRix.Logik.Fahrlehrer
             }
             catch(Exception e)
             {
-                Logger.For(Benutzername).Error(e.Message, e);
+                Logger.For(Benutzer).Error(e.Message, e);
             }
         }
 

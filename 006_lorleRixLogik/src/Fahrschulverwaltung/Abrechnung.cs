@@ -87,7 +87,7 @@ namespace lorleRix.Logik.Fahrschulverwaltung
                                 // whole active-instructor condition, so anyone who became inactive
                                 // after the first of the month counts whatever the other flags
                                 // are.
-                                Fahrlehrer[] lehrer = fsDb.Fahrlehrer.Where(x => !x.Geloescht &&
+                                DatenVertrag.Fahrlehrer[] lehrer = fsDb.Fahrlehrer.Where(x => !x.Geloescht &&
                                         !x.Inaktiv && x.Ist_Fahrlehrer == true
                                         || (x.InaktivSeit > erste)
                                     ).OrderBy(x => x.Name).ToArray();

@@ -240,7 +240,7 @@ namespace lorleRix.Logik.Fahrschulverwaltung
 					
 					// Each row must write its fields in exactly the header order. Every field ends
 					// with ";", and the row ends with CRLF.
-					foreach (Schueler s in schueler)
+					foreach (DatenVertrag.Schueler s in schueler)
 					{						
 						retString.Append(s.SchuelerID);
 						retString.Append(";");

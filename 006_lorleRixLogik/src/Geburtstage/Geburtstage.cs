@@ -84,11 +84,11 @@ namespace lorleRix.Logik.Geburtstage
         /// Without showInactive only students whose status is at or below AntragWurdeGestellt are
         /// returned.
         /// </summary>
-        public IEnumerable<Schueler> getGeburtstagsTermine(int month, bool showInactive)
+        public IEnumerable<DatenVertrag.Schueler> getGeburtstagsTermine(int month, bool showInactive)
         {
             using (FahrschulContext context = new FahrschulContext(Benutzername, Fahrschule))
             {
-                List<Schueler> list = new List<Schueler>();
+                List<DatenVertrag.Schueler> list = new List<DatenVertrag.Schueler>();
                 if (showInactive == true)
                 {
                     list = context.Schueler.Where(t => t.Geloescht == false

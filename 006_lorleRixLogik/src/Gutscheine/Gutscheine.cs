@@ -187,7 +187,7 @@ namespace lorleRix.Logik.Gutscheine
 
                     // Single throws when the VAT rate id does not exist, before anything is
                     // changed.
-                    MwSt mwSt = context.MwSt.Single(m => m.MwStID == mwStID);
+                    DatenVertrag.MwSt mwSt = context.MwSt.Single(m => m.MwStID == mwStID);
 
                     // Redemption entry: the gross amount leaves the voucher account and is split
                     // into a net part on the receivables account and a VAT part on the rate's VAT

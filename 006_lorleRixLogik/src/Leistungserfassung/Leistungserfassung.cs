@@ -458,7 +458,7 @@ namespace lorleRix.Logik.Leistungserfassung
 
                 // Appointments and recorded entries of the same instructor and day are both
                 // summed, so an entry created from an appointment counts in both lists.
-                foreach (Terminplaner term in fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false))
+                foreach (DatenVertrag.Terminplaner term in fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false))
                 {
                     var bla = fc.Leistung.SingleOrDefault(x => x.LeistungID == term.LeistungID);
                     if (bla.FahrzeugAbhaengig && bla.ZeitAbhaengig)
@@ -510,7 +510,7 @@ namespace lorleRix.Logik.Leistungserfassung
                     dauerInMinuten = -(zuVeraenderndesListenItem == null ? 0 : double.Parse((zuVeraenderndesListenItem.Dauer == null ? "0.0" : "" + zuVeraenderndesListenItem.Dauer)));
                 }
 
-                foreach (Terminplaner term in fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false))
+                foreach (DatenVertrag.Terminplaner term in fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false))
                 {
                     var bla = fc.Leistung.SingleOrDefault(x => x.LeistungID == term.LeistungID);
                     if (!bla.FahrzeugAbhaengig && bla.ZeitAbhaengig)

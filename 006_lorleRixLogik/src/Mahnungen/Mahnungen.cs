@@ -130,7 +130,7 @@ namespace lorleRix.Logik.Mahnungen
                 angelegt = 0;
                 aktualisiert = 0;
                 // Anpassungen laden
-                Anpassen anpassung = context.Anpassen.SingleOrDefault();
+                DatenVertrag.Anpassen anpassung = context.Anpassen.SingleOrDefault();
                 if (anpassung != null)
                 {
                     if (anpassung.MahnungserstellungAutomatisch)
@@ -276,7 +276,7 @@ namespace lorleRix.Logik.Mahnungen
         {
             using (FahrschulContext context = new FahrschulContext(Benutzername, Fahrschule))
             {
-                Anpassen anpassung = context.Anpassen.FirstOrDefault();
+                DatenVertrag.Anpassen anpassung = context.Anpassen.FirstOrDefault();
                 decimal gebuehr = 0;
                 // Without a settings row, or for a stage other than 1 to 3, the fee is 0.
                 if (anpassung != null)
@@ -308,7 +308,7 @@ namespace lorleRix.Logik.Mahnungen
         {
             using (FahrschulContext context = new FahrschulContext(Benutzername, Fahrschule))
             {
-                Anpassen anpassung = context.Anpassen.FirstOrDefault();
+                DatenVertrag.Anpassen anpassung = context.Anpassen.FirstOrDefault();
                 // "Mahnung" is used without a settings row or for a stage outside 1 to 3.
                 string bezeichnung = "Mahnung";
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using lorleRix.DatenVertrag;
 using lorleRix.DataAccess.FSDaten;
-using lorleRix.DataAccess.braneliaDBDaten;
 using lorleRix.Logik.Helper;
 using BrimeDor.Shared;
 using System.Data.Entity.Validation;

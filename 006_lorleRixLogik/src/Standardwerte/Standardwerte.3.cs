@@ -100,15 +100,15 @@ namespace lorleRix.Logik.Standardwerte
         /// <summary>
         /// Standardwerte für den Import von Schülern
         /// </summary>
-        public IEnumerable<Schueler> Schueler
+        public IEnumerable<DatenVertrag.Schueler> Schueler
         {
             // Anmeldedatum uses DateTime.Now, so every read gives a different registration time.
             // The values are not stable across calls.
             get
             {
-                return new List<Schueler>()
+                return new List<DatenVertrag.Schueler>()
                 {
-                    new Schueler()
+                    new DatenVertrag.Schueler()
                     {
                         // The student IDs are fixed at 1 to 3. BeantragteKlassenID refers to
                         // classes 1, 5 and 8, which must exist before these rows are written.
@@ -128,7 +128,7 @@ namespace lorleRix.Logik.Standardwerte
                         Anmeldedatum = DateTime.Now,
                         Ausbildungsstatus = Ausbildungsstatus.InAusbildung
                     },
-                    new Schueler()
+                    new DatenVertrag.Schueler()
                     {
                         SchuelerID = 2,
                         SchuelerNr = "12346",
@@ -146,7 +146,7 @@ namespace lorleRix.Logik.Standardwerte
                         Anmeldedatum = DateTime.Now,
                         Ausbildungsstatus = Ausbildungsstatus.InAusbildung
                     },
-                    new Schueler()
+                    new DatenVertrag.Schueler()
                     {
                         SchuelerID = 3,
                         SchuelerNr = "12347",
@@ -171,14 +171,14 @@ namespace lorleRix.Logik.Standardwerte
         /// <summary>
         /// Standardwerte für den Import von Fahrlehrern
         /// </summary>
-        public IEnumerable<Fahrlehrer> Fahrlehrer
+        public IEnumerable<DatenVertrag.Fahrlehrer> Fahrlehrer
         {
             // Einstellungsdatum is set from DateTime.Now, so it changes with every read.
             get
             {
-                return new List<Fahrlehrer>()
+                return new List<DatenVertrag.Fahrlehrer>()
                 {
-                    new Fahrlehrer()
+                    new DatenVertrag.Fahrlehrer()
                     {
                         // StammfahrzeugID 1 refers to the first vehicle in Fahrzeuge, so vehicles
                         // have to be imported before instructors.

@@ -8,7 +8,7 @@ namespace lorleRix.Logik.Standardwerte
     /// Supplies the default values that the program starts from. Only the practice topic list is
     /// shown; the class derives from LogikBase but uses nothing from it here.
     /// </summary>
-    public class Standardwerte : LogikBase
+    public partial class Standardwerte : LogikBase
     {
         /// <summary>
         /// Diese Liste stellt die im Standard voreingestellten Übungsthemen bereit. 

@@ -34,7 +34,7 @@ namespace lorleRix.Logik.Standardwerte
             var anzahldatensaetze = 0;
             StandardwertSetter<Fuehrerscheinklasse> Klassen_setter = new StandardwertSetter<Fuehrerscheinklasse>(fullUser);
             anzahldatensaetze = anzahldatensaetze + Klassen_setter.setStandardwerte(Klassen);
-            StandardwertSetter<MwSt> MwSt_setter = new StandardwertSetter<MwSt>(fullUser);
+            StandardwertSetter<DatenVertrag.MwSt> MwSt_setter = new StandardwertSetter<DatenVertrag.MwSt>(fullUser);
             anzahldatensaetze = anzahldatensaetze + MwSt_setter.setStandardwerte(MwSts);
             StandardwertSetter<Leistung> Leistung_setter = new StandardwertSetter<Leistung>(fullUser);
             anzahldatensaetze = anzahldatensaetze + Leistung_setter.setStandardwerte(Leistungen);
@@ -48,13 +48,13 @@ namespace lorleRix.Logik.Standardwerte
             anzahldatensaetze = anzahldatensaetze + Fahrzeuge_setter.setStandardwerte(Fahrzeuge);
             StandardwertSetter<FahrzeugKlassenzuordnung> FahrzeugZuordnung_setter = new StandardwertSetter<FahrzeugKlassenzuordnung>(fullUser);
             anzahldatensaetze = anzahldatensaetze + FahrzeugZuordnung_setter.setStandardwerte(FahrzeugZuordnungen);
-            StandardwertSetter<Schueler> Schueler_setter = new StandardwertSetter<Schueler>(fullUser);
+            StandardwertSetter<DatenVertrag.Schueler> Schueler_setter = new StandardwertSetter<DatenVertrag.Schueler>(fullUser);
             anzahldatensaetze = anzahldatensaetze + Schueler_setter.setStandardwerte(Schueler);
-            StandardwertSetter<Fahrlehrer> Fahrlehrer_setter = new StandardwertSetter<Fahrlehrer>(fullUser);
+            StandardwertSetter<DatenVertrag.Fahrlehrer> Fahrlehrer_setter = new StandardwertSetter<DatenVertrag.Fahrlehrer>(fullUser);
             anzahldatensaetze = anzahldatensaetze + Fahrlehrer_setter.setStandardwerte(Fahrlehrer);
             StandardwertSetter<FahrlehrerKlassenzuordnung> FahrlehrerZuordnung_setter = new StandardwertSetter<FahrlehrerKlassenzuordnung>(fullUser);
             anzahldatensaetze = anzahldatensaetze + FahrlehrerZuordnung_setter.setStandardwerte(FahrlehrerKlassenzuordnung);
-            StandardwertSetter<Fahrpruefer> FahrPruefer_setter = new StandardwertSetter<Fahrpruefer>(fullUser);
+            StandardwertSetter<DatenVertrag.Fahrpruefer> FahrPruefer_setter = new StandardwertSetter<DatenVertrag.Fahrpruefer>(fullUser);
             anzahldatensaetze = anzahldatensaetze + FahrPruefer_setter.setStandardwerte(FahrPruefer);
             StandardwertSetter<Uebungsthema> Uebungsthema_setter = new StandardwertSetter<Uebungsthema>(fullUser);
             anzahldatensaetze = anzahldatensaetze + Uebungsthema_setter.setStandardwerte(Uebungsthemen);
@@ -214,15 +214,15 @@ namespace lorleRix.Logik.Standardwerte
         /// example, 100 net at rate 3 gives 19 tax. The ledger accounts refer to these numbers
         /// through MwStID, so renumbering them changes the rate of every account that uses them.
         /// </summary>
-        public IEnumerable<MwSt> MwSts
+        public IEnumerable<DatenVertrag.MwSt> MwSts
         {
             get
             {
-                return new List<MwSt>
+                return new List<DatenVertrag.MwSt>
                 {
-                    new MwSt() { MwStNr = 1, MwStSatz = 0 },
-                    new MwSt() { MwStNr = 2, MwStSatz = 7 },
-                    new MwSt() { MwStNr = 3, MwStSatz = 19 }
+                    new DatenVertrag.MwSt() { MwStNr = 1, MwStSatz = 0 },
+                    new DatenVertrag.MwSt() { MwStNr = 2, MwStSatz = 7 },
+                    new DatenVertrag.MwSt() { MwStNr = 3, MwStSatz = 19 }
                 };
             }
         }
@@ -231,13 +231,13 @@ namespace lorleRix.Logik.Standardwerte
         /// A single sample examiner, so a new school has one entry to pick from. No ID is given, so
         /// any ID is assigned on storing. The Bemerkung field holds free text only.
         /// </summary>
-        public IEnumerable<Fahrpruefer> FahrPruefer
+        public IEnumerable<DatenVertrag.Fahrpruefer> FahrPruefer
         {
             get
             {
-                return new List<Fahrpruefer>
+                return new List<DatenVertrag.Fahrpruefer>
                 {
-                    new Fahrpruefer() { Vorname = "Beatrice", Name = "Beispielprüferin", Bemerkung = "Ist eher streng. Fährt sehr oft über eine Kreuzung mit zwei Stopp-Schildern." }
+                    new DatenVertrag.Fahrpruefer() { Vorname = "Beatrice", Name = "Beispielprüferin", Bemerkung = "Ist eher streng. Fährt sehr oft über eine Kreuzung mit zwei Stopp-Schildern." }
                 };
             }
         }

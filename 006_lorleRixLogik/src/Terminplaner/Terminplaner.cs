@@ -7,8 +7,6 @@ using lorleRix.DataAccess.FSDaten;
 using lorleRix.DatenVertrag;
 using lorleRix.DatenVertrag.Enums;
 using lorleRix.Logik.Helper;
-using lorleRix.Logik.Extensions;
-using BrimeDor.Shared.TypeExtensions;
 
 namespace lorleRix.Logik.Terminplaner
 {

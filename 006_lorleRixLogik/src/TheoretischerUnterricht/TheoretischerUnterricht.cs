@@ -6,7 +6,6 @@ using System.Data.Entity;
 using BrimeDor.Shared;
 using lorleRix.DataAccess.FSDaten;
 using lorleRix.Logik.TheoretischerUnterricht;
-using lorleRix.Logik.Lohn;
 using lorleRix.Logik.Anpassen;
 using lorleRix.Logik.Rechnungswesen;
 
@@ -224,7 +223,7 @@ namespace lorleRix.Logik.TheoretischerUnterricht
             {
                 double summeMinuten = 0;
                 var kollisionsListeTermin = fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false & x.Dirty == false);
-                foreach (Terminplaner tp in kollisionsListeTermin)
+                foreach (DatenVertrag.Terminplaner tp in kollisionsListeTermin)
                 {
                     var lst = fc.Leistung.SingleOrDefault(x => x.LeistungID == tp.LeistungID);
                     if ((lst.FahrzeugAbhaengig == true) && (lst.ZeitAbhaengig == true))
@@ -267,7 +266,7 @@ namespace lorleRix.Logik.TheoretischerUnterricht
                 double summeMinuten = (uebrigesUnterricht == null) ? 0 : -double.Parse(uebrigesUnterricht.Dauer.ToString());
 
                 var kollisionsListeTermin = fc.Terminplaner.Where(x => x.FahrlehrerID == unterricht.FahrlehrerID && x.Datum == unterricht.Datum && x.Geloescht == false & x.Dirty == false);
-                foreach (Terminplaner tp in kollisionsListeTermin)
+                foreach (DatenVertrag.Terminplaner tp in kollisionsListeTermin)
                 {
                     var lst = fc.Leistung.SingleOrDefault(x => x.LeistungID == tp.LeistungID);
                     if ((lst.FahrzeugAbhaengig == false) && (lst.ZeitAbhaengig == true))
@@ -320,7 +319,7 @@ namespace lorleRix.Logik.TheoretischerUnterricht
             #region LeistungListe komplettieren
             // Throws if no service is marked as the standard theory service, because the pay entry
             // needs one.
-            Leistung leistung = fc.Leistung.FirstOrDefault(x => (int)x.Standardleistung == (int)Standardleistung.Theoretischer_Unterricht);
+            Leistung leistung = fc.Leistung.FirstOrDefault(x => (int)x.Standardleistung == (int)StandardLeistung.Theoretischer_Unterricht);
             if (leistung == null)
                 throw new Exception("Keine Standardleistung für den theoretischen Unterricht festgelegt");
             int leistungID = leistung.LeistungID;

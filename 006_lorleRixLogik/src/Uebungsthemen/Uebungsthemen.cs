@@ -39,7 +39,7 @@ namespace lorleRix.Logik.Uebungsthemen
       {        
         var query = from t in context.Uebungsthema.Include("UebungsthemaKlassenzuordnungen.Klasse")
                     where t.Geloescht == false &&
-                    (leistungsstufe == null || t.Leistungsstufe == (int?)leistungsstufe) &&
+                    (leistungsstufe == null || t.Leistungsstufe == leistungsstufe) &&
                     (klasse == null || t.UebungsthemaKlassenzuordnungen.Any(z => z.KlasseID == klasse))
                     select t;
 

@@ -1,0 +1,93 @@
+using System;
+using System.Data.Entity;
+using System.Linq;
+using lorleRix.DataAccess.FSDaten;
+using lorleRix.DatenVertrag;
+
+namespace lorleRix.Logik.Rechnungswesen
+{
+    /// <summary>
+    /// Amounts of the student accounts: claims from recorded services, payments from bookings,
+    /// and the split of gross amounts into net and VAT.
+    /// </summary>
+    public class Rechnungswesen : LogikBase
+    {
+        public Rechnungswesen(string benutzername) : base(benutzername) { }
+
+        /// <summary>
+        /// Rounds to whole cents, halves away from zero (0.125 gives 0.13).
+        /// </summary>
+        public static decimal Runden(decimal betrag)
+        {
+            return Math.Round(betrag, 2, MidpointRounding.AwayFromZero);
+        }
+
+        /// <summary>
+        /// Net part of a gross amount at the given VAT rate in percent, rounded to cents; for
+        /// example 119 at 19 gives 100.
+        /// </summary>
+        public static decimal berechneNettoAnteil(decimal brutto, decimal mwStSatz)
+        {
+            return Runden(brutto * 100 / (100 + mwStSatz));
+        }
+
+        /// <summary>
+        /// VAT part of a gross amount, taken as gross minus net so that both parts always add up
+        /// to the gross amount; for example 119 at 19 gives 19.
+        /// </summary>
+        public static decimal berechneMwStAnteil(decimal brutto, decimal mwStSatz)
+        {
+            return brutto - berechneNettoAnteil(brutto, mwStSatz);
+        }
+
+        /// <summary>
+        /// VAT contained in a payment on an invoice: the invoice's VAT, taken from its services,
+        /// in proportion of the payment to the invoice total. An invoice total of 0 gives 0.
+        /// </summary>
+        public decimal berechneMwStAnteilRechnung(int rechnungID, decimal betrag)
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                Rechnung rechnung = context.Rechnung.Include(r => r.Leistungen.Select(l => l.MwSt)).Single(r => r.RechnungID == rechnungID);
+                if (rechnung.RechnungBetrag == 0)
+                    return 0;
+
+                decimal mwStRechnung = rechnung.Leistungen
+                    .Where(l => !l.Geloescht && l.MwSt != null)
+                    .Sum(l => berechneMwStAnteil(l.Preis.GetValueOrDefault(), l.MwSt.MwStSatz));
+                return Runden(mwStRechnung * betrag / rechnung.RechnungBetrag);
+            }
+        }
+
+        /// <summary>
+        /// Sum of the prices of the student's recorded services dated up to stichtag (all of them
+        /// without a date); deleted and provisional (Dirty) services do not count.
+        /// </summary>
+        public decimal berechneSummeForderungen(int? schuelerID, DateTime? stichtag = null)
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return context.LeistungListe
+                    .Where(l => l.SchuelerID == schuelerID && !l.Geloescht && !l.Dirty
+                        && (!stichtag.HasValue || l.Datum <= stichtag.Value))
+                    .Sum(l => l.Preis) ?? 0;
+            }
+        }
+
+        /// <summary>
+        /// Sum of the debit amounts of the student's bookings dated up to bis (all of them
+        /// without a date), as the student account counts them: deleted bookings and the split
+        /// children of a booking do not count.
+        /// </summary>
+        public decimal berechneSummeZahlungen(int? schuelerID, DateTime? bis = null)
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return context.Buchung
+                    .Where(b => b.SchuelerID == schuelerID && !b.Geloescht && b.SplittBuchungID == null
+                        && (!bis.HasValue || b.Datum <= bis.Value))
+                    .Sum(b => b.SollBetrag) ?? 0;
+            }
+        }
+    }
+}

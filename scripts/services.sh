@@ -1,6 +1,8 @@
 # Sourced by start.sh and test.sh: starts each service of the program that is not running yet,
 # and ends on exit only what it started itself, by its process id.
-# Ports: SQL Server stand-in 14330, SMTP sink 2525, FastCGI 9000, nginx 8080.
+# Ports: SQL Server stand-in 14330, SMTP sink 2525, FastCGI $FCGI_PORT (9000), nginx $WEB_PORT (8080).
+WEB_PORT=${WEB_PORT:-8080}
+FCGI_PORT=${FCGI_PORT:-9000}
 ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
 RUN="$ROOT/.run"
 mkdir -p "$RUN"
@@ -46,16 +48,16 @@ start_web() {
         echo "The web application is not joined yet." >&2
         return 0
     fi
-    if ! listening 9000; then
-        fastcgi-mono-server4 /applications=/:"$ROOT/lorleRix.MVC" /socket=tcp:127.0.0.1:9000 > "$RUN/fastcgi.log" 2>&1 &
+    if ! listening $FCGI_PORT; then
+        fastcgi-mono-server4 /applications=/:"$ROOT/lorleRix.MVC" /socket=tcp:127.0.0.1:$FCGI_PORT > "$RUN/fastcgi.log" 2>&1 &
         STARTED+=($!)
-        wait_port 9000
+        wait_port $FCGI_PORT
     fi
-    if ! listening 8080; then
-        sed "s#@ROOT@#$ROOT#g" "$ROOT/scripts/nginx.conf" > "$RUN/nginx.conf"
+    if ! listening $WEB_PORT; then
+        sed "s#@ROOT@#$ROOT#g; s#@WEB_PORT@#$WEB_PORT#; s#@FCGI_PORT@#$FCGI_PORT#" "$ROOT/scripts/nginx.conf" > "$RUN/nginx.conf"
         nginx -c "$RUN/nginx.conf" -g "daemon off;" &
         STARTED+=($!)
-        wait_port 8080
+        wait_port $WEB_PORT
     fi
 }
 

@@ -7,6 +7,7 @@ dotnet build lorleRix.sln -c Debug
 dotnet build stubs/SqlServer/SqlServer.csproj -c Release
 trap stop_started EXIT
 start_all
+export LORLERIX_URL="http://127.0.0.1:$WEB_PORT/"
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe)
 status=0
 mono "$runner" tests/bin/Debug/lorleRix.Tests.dll -parallel none -xml "$RUN/tests.xml" || status=$?

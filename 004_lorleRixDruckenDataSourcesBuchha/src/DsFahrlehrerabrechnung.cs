@@ -15,7 +15,7 @@ namespace lorleRix.Drucken.DataSources.Buchhaltung {
         /// <summary>
         ///Represents the strongly named DataTable class.
         ///</summary>
-        public partial class FahrlehrerDataTable : TypedTableBase<FahrlehrerRow> {
+        public partial class FahrlehrerDataTable : TypedTable<FahrlehrerRow> {
             
             [DebuggerNonUserCode()]
             [GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
@@ -287,7 +287,7 @@ namespace lorleRix.Drucken.DataSources.Buchhaltung {
         ///</summary>
         [Serializable()]
         [XmlSchemaProvider("GetTypedTableSchema")]
-        public partial class LeistungDataTable : TypedTableBase<LeistungRow> {
+        public partial class LeistungDataTable : TypedTable<LeistungRow> {
             
             private DataColumn columnLeistungsID;
             
@@ -467,6 +467,209 @@ namespace lorleRix.Drucken.DataSources.Buchhaltung {
             
             [GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "4.0.0.0")]
             public event LeistungRowChangeEventHandler LeistungRowDeleting;
+        }
+    }
+}
+
+namespace lorleRix.Drucken.DataSources.Buchhaltung {
+    
+    
+    /// <summary>
+    /// Completes the data set above with what it names but lacks: its constructor and tables, the
+    /// rows of Fahrlehrer and Leistung, their events, and the tables Zusammenfassung and
+    /// Leistungsgruppen that Fahrlehrerabrechnung fills.
+    /// </summary>
+    public partial class DsFahrlehrerabrechnung {
+        
+        public DsFahrlehrerabrechnung() : base("DsFahrlehrerabrechnung") {
+            this.Tables.Add(this.Fahrlehrer = new FahrlehrerDataTable());
+            this.Tables.Add(this.Leistung = new LeistungDataTable());
+            this.Tables.Add(this.Zusammenfassung = new ZusammenfassungDataTable());
+            this.Tables.Add(this.Leistungsgruppen = new LeistungsgruppenDataTable());
+            this.Tables.Add(new TexteDataTable());
+        }
+        
+        public FahrlehrerDataTable Fahrlehrer { get; }
+        
+        public LeistungDataTable Leistung { get; }
+        
+        public ZusammenfassungDataTable Zusammenfassung { get; }
+        
+        public LeistungsgruppenDataTable Leistungsgruppen { get; }
+        
+        public delegate void FahrlehrerRowChangeEventHandler(object sender, FahrlehrerRowChangeEvent e);
+        
+        public delegate void LeistungRowChangeEventHandler(object sender, LeistungRowChangeEvent e);
+        
+        public partial class FahrlehrerDataTable {
+            
+            private DataColumn columnFahrlehrerID, columnVorname_Name, columnAnrede, columnStrasse, columnPlzOrt, columnDatumVonBis;
+            
+            private FahrlehrerRowChangeEventHandler ay, az, ba, bb;
+            
+            public FahrlehrerDataTable() {
+                this.TableName = "Fahrlehrer";
+                this.BeginInit();
+                this.InitClass();
+                this.EndInit();
+            }
+        }
+        
+        public partial class LeistungDataTable {
+            
+            public event LeistungRowChangeEventHandler LeistungRowDeleted;
+            
+            public LeistungRow NewLeistungRow() {
+                return ((LeistungRow)(this.NewRow()));
+            }
+            
+            public void AddLeistungRow(LeistungRow row) {
+                this.Rows.Add(row);
+            }
+            
+            protected override DataRow NewRowFromBuilder(DataRowBuilder builder) {
+                return new LeistungRow(builder);
+            }
+            
+            protected override System.Type GetRowType() {
+                return typeof(LeistungRow);
+            }
+            
+            protected override void OnRowChanging(DataRowChangeEventArgs e) {
+                base.OnRowChanging(e);
+                this.LeistungRowChanging?.Invoke(this, new LeistungRowChangeEvent(((LeistungRow)(e.Row)), e.Action));
+            }
+            
+            protected override void OnRowChanged(DataRowChangeEventArgs e) {
+                base.OnRowChanged(e);
+                this.LeistungRowChanged?.Invoke(this, new LeistungRowChangeEvent(((LeistungRow)(e.Row)), e.Action));
+            }
+            
+            protected override void OnRowDeleting(DataRowChangeEventArgs e) {
+                base.OnRowDeleting(e);
+                this.LeistungRowDeleting?.Invoke(this, new LeistungRowChangeEvent(((LeistungRow)(e.Row)), e.Action));
+            }
+            
+            protected override void OnRowDeleted(DataRowChangeEventArgs e) {
+                base.OnRowDeleted(e);
+                this.LeistungRowDeleted?.Invoke(this, new LeistungRowChangeEvent(((LeistungRow)(e.Row)), e.Action));
+            }
+            
+            internal void InitVars() {
+                this.columnLeistungsID = base.Columns["LeistungsID"];
+                this.columnFahrlehrerID = base.Columns["FahrlehrerID"];
+                this.columnKlasseID = base.Columns["KlasseID"];
+                this.columnKlassenBezeichnung = base.Columns["KlassenBezeichnung"];
+                this.columnDatum = base.Columns["Datum"];
+                this.columnDauer = base.Columns["Dauer"];
+                this.columnLeistungsBeschreibung = base.Columns["LeistungsBeschreibung"];
+                this.columnLeistungsNr = base.Columns["LeistungsNr"];
+                this.columnUnterrichtsStunden = base.Columns["UnterrichtsStunden"];
+                this.columnLeistungsListeID = base.Columns["LeistungsListeID"];
+                this.columnLeistungsart = base.Columns["Leistungsart"];
+                this.columnLeistungsartID = base.Columns["LeistungsartID"];
+            }
+            
+            private void InitClass() {
+                base.Columns.Add(this.columnLeistungsID = new DataColumn("LeistungsID", typeof(int)));
+                base.Columns.Add(this.columnFahrlehrerID = new DataColumn("FahrlehrerID", typeof(int)));
+                base.Columns.Add(this.columnKlasseID = new DataColumn("KlasseID", typeof(int)));
+                base.Columns.Add(this.columnKlassenBezeichnung = new DataColumn("KlassenBezeichnung", typeof(string)));
+                base.Columns.Add(this.columnDatum = new DataColumn("Datum", typeof(string)));
+                base.Columns.Add(this.columnDauer = new DataColumn("Dauer", typeof(int)));
+                base.Columns.Add(this.columnLeistungsBeschreibung = new DataColumn("LeistungsBeschreibung", typeof(string)));
+                base.Columns.Add(this.columnLeistungsNr = new DataColumn("LeistungsNr", typeof(int)));
+                base.Columns.Add(this.columnUnterrichtsStunden = new DataColumn("UnterrichtsStunden", typeof(decimal)));
+                base.Columns.Add(this.columnLeistungsListeID = new DataColumn("LeistungsListeID", typeof(int)));
+                base.Columns.Add(this.columnLeistungsart = new DataColumn("Leistungsart", typeof(string)));
+                base.Columns.Add(this.columnLeistungsartID = new DataColumn("LeistungsartID", typeof(int)));
+            }
+        }
+        
+        /// <summary>A row of the table "Fahrlehrer".</summary>
+        public class FahrlehrerRow : TypedRow {
+            internal FahrlehrerRow(DataRowBuilder builder) : base(builder) { }
+            public int FahrlehrerID { get => Get<int>(); set => Set(value); }
+            public string Vorname_Name { get => Get<string>(); set => Set(value); }
+            public string Anrede { get => Get<string>(); set => Set(value); }
+            public string Strasse { get => Get<string>(); set => Set(value); }
+            public string PlzOrt { get => Get<string>(); set => Set(value); }
+            public string DatumVonBis { get => Get<string>(); set => Set(value); }
+        }
+        
+        /// <summary>A row of the table "Leistung".</summary>
+        public class LeistungRow : TypedRow {
+            internal LeistungRow(DataRowBuilder builder) : base(builder) { }
+            public int LeistungsID { get => Get<int>(); set => Set(value); }
+            public int FahrlehrerID { get => Get<int>(); set => Set(value); }
+            public int KlasseID { get => Get<int>(); set => Set(value); }
+            public string KlassenBezeichnung { get => Get<string>(); set => Set(value); }
+            public string Datum { get => Get<string>(); set => Set(value); }
+            public int Dauer { get => Get<int>(); set => Set(value); }
+            public string LeistungsBeschreibung { get => Get<string>(); set => Set(value); }
+            public int LeistungsNr { get => Get<int>(); set => Set(value); }
+            public decimal UnterrichtsStunden { get => Get<decimal>(); set => Set(value); }
+            public int LeistungsListeID { get => Get<int>(); set => Set(value); }
+            public string Leistungsart { get => Get<string>(); set => Set(value); }
+            public int LeistungsartID { get => Get<int>(); set => Set(value); }
+        }
+        
+        /// <summary>Row event data of the table "Fahrlehrer".</summary>
+        public class FahrlehrerRowChangeEvent : EventArgs {
+            public FahrlehrerRowChangeEvent(FahrlehrerRow row, DataRowAction action) {
+                this.Row = row;
+                this.Action = action;
+            }
+            public FahrlehrerRow Row { get; }
+            public DataRowAction Action { get; }
+        }
+        
+        /// <summary>Row event data of the table "Leistung".</summary>
+        public class LeistungRowChangeEvent : EventArgs {
+            public LeistungRowChangeEvent(LeistungRow row, DataRowAction action) {
+                this.Row = row;
+                this.Action = action;
+            }
+            public LeistungRow Row { get; }
+            public DataRowAction Action { get; }
+        }
+        
+        /// <summary>The table "Zusammenfassung": the totals per class and instructor.</summary>
+        public class ZusammenfassungDataTable : TypedTable<ZusammenfassungRow> {
+            public ZusammenfassungDataTable() : base("Zusammenfassung") { }
+            public ZusammenfassungRow NewZusammenfassungRow() => NewTypedRow();
+            public void AddZusammenfassungRow(ZusammenfassungRow row) => Rows.Add(row);
+        }
+        
+        /// <summary>A row of the table "Zusammenfassung".</summary>
+        public class ZusammenfassungRow : TypedRow {
+            internal ZusammenfassungRow(DataRowBuilder builder) : base(builder) { }
+            public int FahrlehrerID { get => Get<int>(); set => Set(value); }
+            public string Fahrlehrername { get => Get<string>(); set => Set(value); }
+            public string DatumVonBis { get => Get<string>(); set => Set(value); }
+            public int KlasseID { get => Get<int>(); set => Set(value); }
+            public string KlassenBezeichnung { get => Get<string>(); set => Set(value); }
+            public int Dauer { get => Get<int>(); set => Set(value); }
+            public decimal UnterrichtsStunden { get => Get<decimal>(); set => Set(value); }
+        }
+        
+        /// <summary>The table "Leistungsgruppen": the totals per class, instructor and kind of service.</summary>
+        public class LeistungsgruppenDataTable : TypedTable<LeistungsgruppenRow> {
+            public LeistungsgruppenDataTable() : base("Leistungsgruppen") { }
+            public LeistungsgruppenRow NewLeistungsgruppenRow() => NewTypedRow();
+            public void AddLeistungsgruppenRow(LeistungsgruppenRow row) => Rows.Add(row);
+        }
+        
+        /// <summary>A row of the table "Leistungsgruppen".</summary>
+        public class LeistungsgruppenRow : TypedRow {
+            internal LeistungsgruppenRow(DataRowBuilder builder) : base(builder) { }
+            public int FahrlehrerID { get => Get<int>(); set => Set(value); }
+            public int KlasseID { get => Get<int>(); set => Set(value); }
+            public string KlassenBezeichnung { get => Get<string>(); set => Set(value); }
+            public int LeistungsartID { get => Get<int>(); set => Set(value); }
+            public string Leistungsart { get => Get<string>(); set => Set(value); }
+            public int Dauer { get => Get<int>(); set => Set(value); }
+            public decimal UnterrichtsStunden { get => Get<decimal>(); set => Set(value); }
         }
     }
 }

@@ -1,0 +1,12 @@
+using CrystalDecisions.CrystalReports.Engine;
+
+namespace lorleRix.Drucken.Reports.Ausbildung
+{
+    /// <summary>
+    /// The report AntragPersonenbeförderungschein.
+    /// Its layout is not rebuilt; see the Crystal Reports stand-in in stubs/CrystalDecisions.
+    /// </summary>
+    public class AntragPersonenbeförderungschein : ReportClass
+    {
+    }
+}

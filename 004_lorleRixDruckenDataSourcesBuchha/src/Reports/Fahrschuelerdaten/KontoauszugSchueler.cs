@@ -1,0 +1,16 @@
+using CrystalDecisions.CrystalReports.Engine;
+
+namespace lorleRix.Drucken.Reports.Fahrschuelerdaten
+{
+    /// <summary>
+    /// The report KontoauszugSchueler.
+    /// Its layout is not rebuilt; see the Crystal Reports stand-in in stubs/CrystalDecisions.
+    /// </summary>
+    public class KontoauszugSchueler : ReportClass
+    {
+        public KontoauszugSchueler()
+        {
+            AddTextObject("Kontostand", "Kontostand:");
+        }
+    }
+}

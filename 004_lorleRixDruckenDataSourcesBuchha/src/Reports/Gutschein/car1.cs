@@ -1,0 +1,12 @@
+using CrystalDecisions.CrystalReports.Engine;
+
+namespace lorleRix.Drucken.Reports.Gutschein
+{
+    /// <summary>
+    /// The report car1.
+    /// Its layout is not rebuilt; see the Crystal Reports stand-in in stubs/CrystalDecisions.
+    /// </summary>
+    public class car1 : ReportClass
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using CrystalDecisions.CrystalReports.Engine;
+
+namespace lorleRix.Drucken.Reports.Prüfung
+{
+    /// <summary>
+    /// The report Entschuldigungsschreiben.
+    /// Its layout is not rebuilt; see the Crystal Reports stand-in in stubs/CrystalDecisions.
+    /// </summary>
+    public class Entschuldigungsschreiben : ReportClass
+    {
+    }
+}

@@ -31,14 +31,18 @@ start_postgres() {
 
 start_sqlserver() {
     listening 14330 && return 0
-    dotnet "$ROOT/stubs/SqlServer/bin/Release/net10.0/SqlServer.dll" --port 14330 > "$RUN/sqlserver.log" 2>&1 &
+    # sa's password is the one in Web.config's connection string; PostgreSQL lets the stand-in in
+    # over its socket as the OS user postgres.
+    local pwd
+    pwd=$(grep -o 'User ID=sa;Password=[^;"]*' "$ROOT/lorleRix.MVC/Web.config" | head -1 | sed 's/.*Password=//')
+    runuser -u postgres -- dotnet "$ROOT/stubs/SqlServer/bin/Release/SqlServerStandIn.dll" --port 14330 --sa-password "$pwd" > "$RUN/sqlserver.log" 2>&1 &
     STARTED+=($!)
     wait_port 14330
 }
 
 start_smtp() {
     listening 2525 && return 0
-    python3 -u -m aiosmtpd -n -l 127.0.0.1:2525 > "$RUN/mail.log" 2>&1 &
+    /usr/bin/python3 -u -m aiosmtpd -n -l 127.0.0.1:2525 > "$RUN/mail.log" 2>&1 &
     STARTED+=($!)
     wait_port 2525
 }

@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+
+namespace lorleRix.Tests.Web
+{
+    /// <summary>
+    /// Drives the running program over HTTP as a browser would: keeps the cookies, follows
+    /// redirects, and posts forms with the page's anti-forgery token.
+    /// </summary>
+    public class Browser : IDisposable
+    {
+        public static readonly Uri Adresse = new Uri(Environment.GetEnvironmentVariable("LORLERIX_URL") ?? "http://127.0.0.1:8080/");
+
+        private readonly HttpClient client;
+
+        /// <summary>The address of the last page that came back (after redirects).</summary>
+        public Uri Seite { get; private set; }
+
+        public Browser()
+        {
+            client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true })
+            {
+                BaseAddress = Adresse,
+                Timeout = TimeSpan.FromMinutes(5)
+            };
+        }
+
+        public string Get(string pfad)
+        {
+            return Lesen(client.GetAsync(pfad).Result);
+        }
+
+        public byte[] GetBytes(string pfad)
+        {
+            var antwort = client.GetAsync(pfad).Result;
+            antwort.EnsureSuccessStatusCode();
+            return antwort.Content.ReadAsByteArrayAsync().Result;
+        }
+
+        /// <summary>
+        /// Opens the form page, then posts the fields with the token the page holds.
+        /// </summary>
+        public string Absenden(string formularSeite, string ziel, IDictionary<string, string> felder)
+        {
+            string seite = Get(formularSeite);
+            var werte = new List<KeyValuePair<string, string>>(felder);
+            var token = Regex.Match(seite, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"");
+            if (token.Success)
+                werte.Add(new KeyValuePair<string, string>("__RequestVerificationToken", token.Groups[1].Value));
+            return Lesen(client.PostAsync(ziel, new FormUrlEncodedContent(werte)).Result);
+        }
+
+        public string Post(string ziel, IDictionary<string, string> felder)
+        {
+            return Lesen(client.PostAsync(ziel, new FormUrlEncodedContent(felder)).Result);
+        }
+
+        private string Lesen(HttpResponseMessage antwort)
+        {
+            Seite = antwort.RequestMessage.RequestUri;
+            string text = antwort.Content.ReadAsStringAsync().Result;
+            if (!antwort.IsSuccessStatusCode)
+                throw new HttpRequestException((int)antwort.StatusCode + " " + Seite + "\n" + text);
+            return text;
+        }
+
+        public void Dispose()
+        {
+            client.Dispose();
+        }
+    }
+}

@@ -7,8 +7,6 @@ namespace lorleRix.MVC.App_Code
     using System.Web.Mvc.Ajax;
     using System.Web.ApplicationServices;
     using lorleRix;
-    using lorleRix.logik2;
-    using lorleRix.logik2.common;
 
     /// <summary>
     /// Derives from Controller, so MVC can route to it; with no action methods it serves no

@@ -147,7 +147,7 @@ namespace lorleRix.MVC.Controllers
                 Session["Meldung_LastCheck"] = DateTime.Now;
                 try
                 {
-                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://updates.example/wordpress/wp-content/uploads/meldungen.xml");
+                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["UpdateServer"] + "wordpress/wp-content/uploads/meldungen.xml");
                     request.Timeout = 3000;
                     request.ReadWriteTimeout = 3000;
                     WebResponse response = request.GetResponse();
@@ -192,7 +192,7 @@ namespace lorleRix.MVC.Controllers
                 Session["Updater_NewVersion"] = null;
                 try
                 {
-                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://updates.example/wordpress/wp-content/uploads/branelia-7-Updater.xml");
+                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["UpdateServer"] + "wordpress/wp-content/uploads/branelia-7-Updater.xml");
                     request.Timeout = 3000;
                     request.ReadWriteTimeout = 3000;
                     WebResponse response = request.GetResponse();
@@ -229,8 +229,7 @@ namespace lorleRix.MVC.Controllers
 
         private void SchuelerStatusPruefen()
         {
-            Schuelerkonto skklogic = new Schuelerkonto(User.Identity.Name);
-            skklogic.updateInaktivSchueler();
+            new SchuelerVerwaltung(User.Identity.Name).AlteSchuelerInaktivSetzen();
         }
     }
 }

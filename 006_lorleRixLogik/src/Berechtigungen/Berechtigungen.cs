@@ -245,6 +245,9 @@ namespace lorleRix.Logik.Berechtigungen
                             case "Schuelerkonto":
                                 ergebnis = berechtigung.Schuelerkonto;
                                 break;
+                            case "Schuelerseite":
+                                ergebnis = berechtigung.Schuelerseite;
+                                break;
                             case "Seminar":
                                 ergebnis = berechtigung.Seminar;
                                 break;

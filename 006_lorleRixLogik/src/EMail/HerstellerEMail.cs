@@ -1,11 +1,13 @@
 using System;
-using System.Net;
+using System.Configuration;
+using System.Net.Configuration;
 using System.Net.Mail;
 
 namespace lorleRix.Logik.EMail
 {
     /// <summary>
-    /// Sends plain-text mail through a fixed SMTP account over SSL.
+    /// Sends plain-text mail through the SMTP server of the application's settings
+    /// (system.net/mailSettings: host, port, SSL, credentials and sender address).
     /// </summary>
     public class HerstellerEMail
     {
@@ -22,29 +24,19 @@ namespace lorleRix.Logik.EMail
         /// </summary>
         public static bool HerstellerMailSenden(string empfaenger, string betreff, string nachricht)
         {
-            string benutzer = "versand@mailversand.example";
-            string passwort = "<SMTP_PASSWORD>";
-            string smtpHost = "smtp.mailversand.example";
-
             try
             {
-                // The account name doubles as sender address.
+                var einstellungen = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
                 MailMessage msg = new MailMessage(
-                    benutzer,   //sender
+                    einstellungen.From, //sender
                     empfaenger, //recipient
                     betreff,    //subject
                     nachricht); //body
 
-                NetworkCredential nc = new NetworkCredential(
-                    benutzer,   //username
-                    passwort); //password
-
-                SmtpClient client = new SmtpClient(smtpHost)
+                using (SmtpClient client = new SmtpClient())
                 {
-                    Credentials = nc,
-                    EnableSsl = true
-                };
-                client.Send(msg);
+                    client.Send(msg);
+                }
                 return true;
             }
             catch (Exception)

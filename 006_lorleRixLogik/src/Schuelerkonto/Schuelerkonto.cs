@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Linq;
+using lorleRix.DataAccess.FSDaten;
+using lorleRix.DatenVertrag;
+using lorleRix.DatenVertrag.Schuelerkonto;
+
+namespace lorleRix.Logik.Schuelerkonto
+{
+    /// <summary>
+    /// A student's account: his services, exams, payments, theory lessons and diagram card.
+    /// </summary>
+    public class Schuelerkonto : LogikBase
+    {
+        public Schuelerkonto(string benutzername) : base(benutzername) { }
+
+        /// <summary>
+        /// Overview of one student's account. Services and exams leave out deleted and Dirty
+        /// entries; payments are the bookings not tied to an outgoing invoice, a cancellation
+        /// (Ausgangsstorno) counting with minus its HabenBetrag, as on the account statement. The
+        /// diagram card and its practice topics are those of klassenid, or of the student's first
+        /// base class when klassenid is null; the stage is the highest one with a practised topic.
+        /// </summary>
+        public SchuelerkontoModel getUebersicht(int schuelerID, int? klassenid)
+        {
+            using (var ctx = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                var model = new SchuelerkontoModel();
+                model.schueler = ctx.Schueler.Include("BeantragteKlasse.MehrfachklassenGrundklassen").Single(s => s.SchuelerID == schuelerID);
+                model.kontakte = ctx.Kontakt.Where(k => k.SchuelerID == schuelerID).ToList();
+
+                var alle = ctx.LeistungListe.Include("Leistung").Include("Klasse").Include("Fahrlehrer")
+                    .Where(l => l.SchuelerID == schuelerID && !l.Geloescht && !l.Dirty).OrderBy(l => l.Datum).ToList();
+                model.pruefungen = alle.Where(l => l.Leistung != null && (l.Leistung.Theoriepruefung || l.Leistung.Praxispruefung)).ToList();
+                model.leistungen = alle.Except(model.pruefungen).ToList();
+                model.summeLeistungen = alle.Sum(l => l.Preis ?? 0);
+                model.summenanzeige = alle.GroupBy(l => new { Name = l.Leistung == null ? "" : l.Leistung.LeistungName, Klasse = l.Klasse == null ? "" : l.Klasse.KlassenBezeichnung })
+                    .Select(g => new SummenAnzeigeLeistungen { leistung = g.Key.Name, klasse = g.Key.Klasse, anzahl = g.Count(), min = g.Sum(l => l.Dauer ?? 0), preis = g.Sum(l => l.Preis ?? 0) }).ToList();
+
+                model.buchungen = ctx.Buchung.Where(b => b.SchuelerID == schuelerID && b.AusgangsrechnungID == null && !b.Geloescht).OrderBy(b => b.Datum).ToList();
+                model.summeBuchungen = model.buchungen.GroupBy(b => b.Zahlungsart.HasValue ? b.Zahlungsart.Value.ToString() : b.Vorgang.ToString())
+                    .Select(g => new SummenAnzeigeBuchungen { art = g.Key, anzahl = g.Count(), betrag = g.Sum(b => Betrag(b)) }).ToList();
+                model.summeBereitsgezahlt = model.buchungen.Sum(b => Betrag(b));
+                model.zuZahlen = model.summeLeistungen - model.summeBereitsgezahlt;
+
+                model.unterricht = ctx.Anwesenheit.Include("Unterricht.Thema").Include("Unterricht.Klasse")
+                    .Where(a => a.SchuelerID == schuelerID && !a.Geloescht && !a.Unterricht.Geloescht).OrderBy(a => a.Unterricht.Datum).ToList();
+                model.summeUnterricht = model.unterricht.GroupBy(a => new { Art = a.Unterricht.Unterrichtstyp.ToString(), Klasse = a.Unterricht.Klasse == null ? "" : a.Unterricht.Klasse.KlassenBezeichnung })
+                    .Select(g => new SummenAnzeigeUnterricht { art = g.Key.Art, klasse = g.Key.Klasse, anzahl = g.Count() }).ToList();
+
+                int? klasse = klassenid;
+                var beantragt = model.schueler.BeantragteKlasse;
+                if (klasse == null && beantragt != null)
+                    klasse = beantragt.Ist_Mehrfachklasse ? beantragt.MehrfachklassenGrundklassen.First().KlasseID : beantragt.KlasseID;
+                model.uebungsthemen = ctx.Uebungsthema.Where(u => !u.Geloescht && u.UebungsthemaKlassenzuordnungen.Any(z => z.KlasseID == klasse))
+                    .OrderBy(u => u.Leistungsstufe).ThenBy(u => u.Bezeichnung).ToList();
+                model.diagrammkarten = ctx.Diagrammkarte.Where(d => d.SchuelerID == schuelerID && d.KlasseID == klasse).ToList();
+                var geuebt = model.uebungsthemen.Where(u => model.diagrammkarten.Any(d => d.UebungsthemaID == u.UebungsthemaID && d.Ergebnis > 0)).ToList();
+                model.leistungsstufe = geuebt.Count > 0 ? geuebt.Max(u => u.Leistungsstufe) : Leistungsstufe.Grundstufe;
+                return model;
+            }
+        }
+
+        /// <summary>
+        /// Amount of a payment: minus HabenBetrag for a cancellation, SollBetrag otherwise.
+        /// </summary>
+        private static decimal Betrag(Buchung b)
+        {
+            return b.Vorgang == Vorgang.Ausgangsstorno ? -(b.HabenBetrag ?? 0) : (b.SollBetrag ?? 0);
+        }
+    }
+}

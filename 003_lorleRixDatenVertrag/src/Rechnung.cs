@@ -85,6 +85,12 @@ namespace lorleRix.DatenVertrag
         [DataMember]
         public Boolean Gutgeschrieben { get; set; }
 
+        /// <summary>
+        /// Reason given when the invoice was cancelled; printed on the cancelled invoice.
+        /// </summary>
+        [DataMember]
+        public String StornierungsGrund { get; set; }
+
         [DataMember]
         [Display(Name = "Mahnungen - Anzahl")]
         public Int32 AnzahlMahnungen { get; set; }

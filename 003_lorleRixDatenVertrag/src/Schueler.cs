@@ -271,6 +271,12 @@ namespace lorleRix.DatenVertrag
         [DataMember]
         public String Geburtsort { get; set; }
 
+        /// <summary>
+        /// Number of the driving licence the student already holds.
+        /// </summary>
+        [DataMember]
+        public String Fuehrerscheinnummer { get; set; }
+
         [DataMember]
         public String Geburtsname { get; set; }
 

@@ -11,12 +11,6 @@ namespace lorleRix.DatenVertrag
         Basismodul,
         Aufbau,
         Fahrlehrerraum,
-        Klassenspezifisch,
-        Speziell,
-        Grundunterricht,
-        Klassenunterricht,
-        Pflicht,
-        Fahrschule,
-        Klasse
+        Speziell
     }
 }

@@ -47,9 +47,9 @@ namespace lorleRix.Logik.Drucken
               {
                 if (x.Unterricht != null)
                 {
-                  // Attendances with no topic, or with a topic type other than Pflicht, are
+                  // Attendances with no topic, or with a topic type other than Grundstoff, are
                   // counted as extension lessons.
-                  if (x.Unterricht.Thema != null && x.Unterricht.Thema.ThemaTyp == lorleRix.DatenVertrag.ThemaTyp.Pflicht)
+                  if (x.Unterricht.Thema != null && x.Unterricht.Thema.ThemaTyp == lorleRix.DatenVertrag.ThemaTyp.Grundstoff)
                   {
                     row.AnzahlUnterrichte += x.Unterricht.Dauer;
                   }

@@ -296,7 +296,7 @@ namespace lorleRix.Logik.Drucken
                                         x => !x.Unterricht.Geloescht &&
                                              !x.Unterricht.Dirty &&
                                              x.Unterricht.Thema != null &&
-                                             x.Unterricht.Thema.ThemaTyp == lorleRix.DatenVertrag.ThemaTyp.Theorie).
+                                             x.Unterricht.Thema.ThemaTyp == lorleRix.DatenVertrag.ThemaTyp.Grundstoff).
                                         OrderBy(x => x.Unterricht.Datum).
                                         ThenBy(x => x.Unterricht.Anfangszeit).
                                         ToList();
@@ -355,7 +355,7 @@ namespace lorleRix.Logik.Drucken
                                             x.Unterricht.KlasseID != null &&
                                             groupIDs.Contains((int)x.Unterricht.KlasseID) &&
                                             x.Unterricht.Thema != null &&
-                                            x.Unterricht.Thema.ThemaTyp == lorleRix.DatenVertrag.ThemaTyp.Praxis
+                                            x.Unterricht.Thema.ThemaTyp == lorleRix.DatenVertrag.ThemaTyp.Klassenabhaengig
                                         ).
                                         OrderBy(x => x.Unterricht.Datum).
                                         ThenBy(x => x.Unterricht.Anfangszeit).
@@ -369,7 +369,7 @@ namespace lorleRix.Logik.Drucken
                                              !x.Unterricht.Dirty &&
                                              x.Unterricht.KlasseID == klasse.KlasseID &&
                                              x.Unterricht.Thema != null &&
-                                             x.Unterricht.Thema.ThemaTyp == lorleRix.DatenVertrag.ThemaTyp.Praxis).
+                                             x.Unterricht.Thema.ThemaTyp == lorleRix.DatenVertrag.ThemaTyp.Klassenabhaengig).
                                         OrderBy(x => x.Unterricht.Datum).
                                         ThenBy(x => x.Unterricht.Anfangszeit).
                                         ToList();

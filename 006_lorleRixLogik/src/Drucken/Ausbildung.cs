@@ -287,7 +287,7 @@ namespace lorleRix.Logik.Drucken
 									// Theoretische Ausbildung
 
 
-									int minuten1 = BerechneAnwesenheitenMinuten(schueler.Anwesenheiten, ThemaTyp.Grundunterricht);
+									int minuten1 = BerechneAnwesenheitenMinuten(schueler.Anwesenheiten, ThemaTyp.Grundstoff);
 									// Basic theory is counted for all classes together; the
 									// extension lessons below are counted per class group.
 									s.TGDoppelstunden = Min2String(minuten1, AR1.DauerGrundunterricht);
@@ -298,7 +298,7 @@ namespace lorleRix.Logik.Drucken
 									int minuten2 = 0;
 									foreach (Fuehrerscheinklasse art in Gruppenklassen)
 									{
-										minuten2 += BerechneAnwesenheitenMinuten(schueler.Anwesenheiten, ThemaTyp.Klassenunterricht, art.KlasseID);
+										minuten2 += BerechneAnwesenheitenMinuten(schueler.Anwesenheiten, ThemaTyp.Klassenabhaengig, art.KlasseID);
 									}
 									s.TEDoppelstunden1 = Min2String(minuten2, AR1.DauerErweiterungsunterricht);
 
@@ -310,7 +310,7 @@ namespace lorleRix.Logik.Drucken
 										Gruppenklassen = GruppenKlasseID(gKlasse2.KlassenBezeichnung, gKlasse2.KlasseID);
 										foreach (Fuehrerscheinklasse art in Gruppenklassen)
 										{
-											minuten3 += BerechneAnwesenheitenMinuten(schueler.Anwesenheiten, ThemaTyp.Klassenunterricht, art.KlasseID);
+											minuten3 += BerechneAnwesenheitenMinuten(schueler.Anwesenheiten, ThemaTyp.Klassenabhaengig, art.KlasseID);
 										}
 										if (AR2 != null)
 											s.TEDoppelstunden2 = Min2String(minuten3, AR2.DauerErweiterungsunterricht);

@@ -132,7 +132,7 @@ namespace lorleRix.Logik.Drucken
         {
             using (FahrschulContext db = new FahrschulContext(this.Benutzername, Fahrschule))
             {
-                Ausbildungsnachweis ds = new Ausbildungsnachweis();
+                var ds = new lorleRix.Drucken.DataSources.DsAusbildung.Ausbildungsnachweis();
                 
                 // Single throws if an ID has no student, so one unknown ID aborts the whole print.
                 foreach (int id in parameter.AuswahlDatensaetze)
@@ -194,7 +194,7 @@ namespace lorleRix.Logik.Drucken
                             ds.Schueler.AddSchuelerRow(row);
 
                             /*Unterricht Einträge*/
-                            List<Anwesenheit> theroeDbText1 = schueler.Anwesenheiten.Where(x => !x.Unterricht.Geloescht && !x.Unterricht.Dirty && x.Unterricht.Thema != null && x.Unterricht.Thema.ThemaTyp == ThemaTyp.Fahrschule)
+                            List<Anwesenheit> theroeDbText1 = schueler.Anwesenheiten.Where(x => !x.Unterricht.Geloescht && !x.Unterricht.Dirty && x.Unterricht.Thema != null && x.Unterricht.Thema.ThemaTyp == ThemaTyp.Grundstoff)
                                 .OrderBy(x => x.Unterricht.Datum).ThenBy(x => x.Unterricht.Anfangszeit).ToList();
                             // This stays empty unless the class-specific theory below is filled,
                             // which only happens when more than the mandatory fields are printed.
@@ -217,7 +217,7 @@ namespace lorleRix.Logik.Drucken
                                 .Concat(thortbDbText2.Select(x => x.Unterricht.FahrlehrerID))
                                 .Distinct().ToArray();
                             /*Fahrlehrer Einträge*/
-                            List<Fahrlehrer> flDbText1 = db.Fahrlehrer.Where(x => fahrlehrerIDs.Contains(x.FahrlehrerID)).ToList();
+                            List<DatenVertrag.Fahrlehrer> flDbText1 = db.Fahrlehrer.Where(x => fahrlehrerIDs.Contains(x.FahrlehrerID)).ToList();
 
                             /*Minimalanzahl der Leerdatensätze pro Ausbildungsbestätigung hinzufügen*/
                             /*Unterricht*/
@@ -238,7 +238,7 @@ namespace lorleRix.Logik.Drucken
                                         if (!x.Unterricht.Geloescht && !x.Unterricht.Dirty && x.Unterricht.KlasseID != null &&
                                                     groupIDs.Contains(x.Unterricht.KlasseID ?? -1) && x.Unterricht.Thema != null)
                                         {
-                                            return x.Unterricht.Thema.ThemaTyp == ThemaTyp.Klasse;
+                                            return x.Unterricht.Thema.ThemaTyp == ThemaTyp.Klassenabhaengig;
                                         }
                                         return false;
                                     }).OrderBy(x => x.Unterricht.Datum).ThenBy(x => x.Unterricht.Anfangszeit).ToList();
@@ -249,7 +249,7 @@ namespace lorleRix.Logik.Drucken
                                     {
                                         if (!x.Unterricht.Geloescht && !x.Unterricht.Dirty && x.Unterricht.KlasseID == klasse.KlasseID && x.Unterricht.Thema != null)
                                         {
-                                            return x.Unterricht.Thema.ThemaTyp == ThemaTyp.Klasse;
+                                            return x.Unterricht.Thema.ThemaTyp == ThemaTyp.Klassenabhaengig;
                                         }
                                         return false;
                                     }).OrderBy(x => x.Unterricht.Datum).ThenBy(x => x.Unterricht.Anfangszeit).ToList();

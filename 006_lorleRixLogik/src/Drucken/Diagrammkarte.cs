@@ -39,7 +39,7 @@ namespace lorleRix.Logik.Drucken
                     int schuelerID = auswahlDatensaetze[i];
                     // Single throws if a selected ID has no learner. The includes load contacts,
                     // the applied-for class and its base classes in the same query.
-                    Schueler schueler = cn.Schueler.Include("KontaktListe").Include("BeantragteKlasse").Include("BeantragteKlasse.MehrfachklassenGrundklassen").Single<Schueler>(s => s.SchuelerID == schuelerID);
+                    DatenVertrag.Schueler schueler = cn.Schueler.Include("KontaktListe").Include("BeantragteKlasse").Include("BeantragteKlasse.MehrfachklassenGrundklassen").Single<DatenVertrag.Schueler>(s => s.SchuelerID == schuelerID);
                     DsDiagrammkarte.SchuelerRow r = dataSet.Schueler.NewSchuelerRow();
 
                     r.BeantragteKlasse = schueler.BeantragteKlasse.KlassenBezeichnung;

@@ -9,6 +9,7 @@ using System.Data;
 
 namespace lorleRix.Logik.Drucken
 {
+    using Reports = lorleRix.Drucken.Reports;
     public abstract class DruckenBase : LogikBase
     {
         protected abstract ReportDocument GetEmptyReportDocument();
@@ -156,7 +157,7 @@ namespace lorleRix.Logik.Drucken
                 case "PrüfbescheinigungZumBegleitetenFahrenAb17Jahre":
                     return new Ausbildungsbescheinigung(benutzername, new Reports.Ausbildung.PrüfbescheinigungZumBegleitetenFahrenAb17Jahre());
                 case "Prüfprotkoll":
-                    return new Prüfprotokoll(benutzername, new Reports.Ausbildung.Prüfprotkoll());
+                    return new Ausbildungsbescheinigung(benutzername, new Reports.Ausbildung.Prüfprotkoll());
                 // The three numbers passed to Ausbildungsnachweis differ between the 2018, 2020
                 // and 2022 layouts. The matching Blanko entries must pass the same three values as
                 // the filled layout they share.
@@ -178,7 +179,7 @@ namespace lorleRix.Logik.Drucken
                 case "TeilnahmebescheinigungB197ZurVorlageBeiDerFahrerlaubnisbehoerde":
                     return new TeilnahmebescheinigungB197Fahrerlaubnisbehoerde(benutzername, new Reports.Ausbildung.TeilnahmebescheinigungB197ZurVorlageBeiDerFahrerlaubnisbehoerde());
                 case "TeilnahmebescheinigungZurVorlageBeiDerFahrerlaubnisbehoerde":
-                    return new TeilnahmebescheinigungFahrerlaubnisbehoerde(benutzername, new Reports.Ausbildung.TeilnahmebescheinigungZurVorlageBeiDerFahrerlaubnisbehoerde());
+                    return new TeilnahmebescheinigungB196Fahrerlaubnisbehoerde(benutzername, new Reports.Ausbildung.TeilnahmebescheinigungZurVorlageBeiDerFahrerlaubnisbehoerde());
                 case "Preisaushang":
                     return new Preisaushang(benutzername, new Reports.Ausbildung.Preisaushang());
                 case "Preisaushang2018":
@@ -247,9 +248,9 @@ namespace lorleRix.Logik.Drucken
                 case "TeilnahmebescheinigungB197ZurVorlageBeiDerFahrerlaubnisbehoerde_Blanko":
                     return new NoDataSetHelper(benutzername, new Reports.Blankoformulare.TeilnahmebescheinigungB197ZurVorlageBeiDerFahrerlaubnisbehoerde_Blanko());
                 case "BuchungEinzeln":
-                    return new BuchungEinzeln(benutzername, new Reports.Buchhaltung.BuchungEinzeln());
+                    return new Kassenbuch(benutzername, true, true, new Reports.Buchhaltung.BuchungEinzeln());
                 case "EinnahmenUeberschussRechnung":
-                    return new EinnahmenUeberschussRechnung(benutzername, new Reports.Buchhaltung.EinnahmenUeberschussRechnung());
+                    return new Umsatzsteuervoranmeldung(benutzername, new Reports.Buchhaltung.EinnahmenUeberschussRechnung());
                 case "Fahrlehrerabrechnung":
                     return new Fahrlehrerabrechnung(benutzername, new Reports.Buchhaltung.Fahrlehrerabrechnung());
                 case "KassenbuchEinzeln":
@@ -271,7 +272,7 @@ namespace lorleRix.Logik.Drucken
                 case "AlleineOffenePostenliste":
                     return new AlleineOffenePostenliste(benutzername);
                 case "TagesnachweisDesFahrlehrersGroß":
-                    return new Tagesnachweis(benutzername, new Reports.Fahrlehrerdaten.TagesnachweisDesFahrlehrersGroß());
+                    return new Leistungsliste(benutzername, new Reports.Fahrlehrerdaten.TagesnachweisDesFahrlehrersGroß());
                 case "Fahrzeugauslastung":
                     return new Fahrzeugauslastung(benutzername, new Reports.Fahrlehrerdaten.Fahrzeugauslastung());
                 case "Datenblatt":
@@ -281,13 +282,13 @@ namespace lorleRix.Logik.Drucken
                 case "Filialliste":
                     return new Filialliste(benutzername, new Reports.Fahrlehrerdaten.Filialliste());
                 case "ErfolgsquotePraktisch":
-                    return new ErfolgsquotePraktisch(benutzername, new Reports.Fahrlehrerdaten.ErfolgsquotePraktisch());
+                    return new PruefungserfolgeQuotenAbsolut(benutzername, new Reports.Fahrlehrerdaten.ErfolgsquotePraktisch(), true);
                 case "ErfolgsquotePraktischKlassen":
-                    return new ErfolgsquotePraktischKlassen(benutzername, new Reports.Fahrlehrerdaten.ErfolgsquotePraktischKlassen());
+                    return new PruefungserfolgeQuotenAbsolut(benutzername, new Reports.Fahrlehrerdaten.ErfolgsquotePraktischKlassen(), true);
                 case "ErfolgsquoteTheorie":
-                    return new ErfolgsquoteTheorie(benutzername, new Reports.Fahrlehrerdaten.ErfolgsquoteTheorie());
+                    return new PruefungserfolgeQuotenAbsolut(benutzername, new Reports.Fahrlehrerdaten.ErfolgsquoteTheorie(), false);
                 case "ErfolgsquoteTheorieKlassen":
-                    return new ErfolgsquoteTheorieKlassen(benutzername, new Reports.Fahrlehrerdaten.ErfolgsquoteTheorieKlassen());
+                    return new PruefungserfolgeQuotenAbsolut(benutzername, new Reports.Fahrlehrerdaten.ErfolgsquoteTheorieKlassen(), false);
                 case "Arbeitszeit":
                     return new Arbeitszeit(benutzername, new Reports.Fahrlehrerdaten.Arbeitszeit());
                 case "Leistungsliste":
@@ -318,7 +319,7 @@ namespace lorleRix.Logik.Drucken
                 case "Entschuldigungsschreiben":
                     return new Entschuldigungsschreiben(benutzername, new Reports.Prüfung.Entschuldigungsschreiben());
                 case "BescheinigungMofaPruefung":
-                    return new Pruefung(benutzername, new Reports.Prüfung.BescheinigungMofaPruefung());
+                    return new Ausbildungsbescheinigung(benutzername, new Reports.Prüfung.BescheinigungMofaPruefung());
                 case "BewerberlisteTheorie":
                     return new Bewerberliste(benutzername, new Reports.Prüfung.BewerberlisteTheorie());
                 case "BewerberlistePraxis":
@@ -330,7 +331,7 @@ namespace lorleRix.Logik.Drucken
                 case "Pruefungsprotokoll":
                     return new NoDataSetHelper(benutzername, new Reports.Prüfung.Pruefungsprotokoll());
                 case "TechnischePruefstelle":
-                    return new TechnischePruefstelle(benutzername, new Reports.Prüfung.TechnischePruefstelle());
+                    return new Bewerberliste(benutzername, new Reports.Prüfung.TechnischePruefstelle());
                 case "Leistungsuebersicht":
                     return new Leistungsuebersicht(benutzername, false);
                 case "LeistungsuebersichtZeitraum":

@@ -8,6 +8,7 @@ using System.Linq;
 
 namespace lorleRix.Logik.Drucken
 {
+    using Schueler = lorleRix.Drucken.DataSources.Fahrschueler.Schueler;
     /// <summary>
     /// Fills the direct debit authorisation report with name and address rows for each selected
     /// student.

@@ -28,7 +28,7 @@ namespace lorleRix.Logik.Drucken
 		{
 			using (var db = new FahrschulContext(Benutzername, Fahrschule))
 			{
-				var ds = new Schueler();
+				var ds = new lorleRix.Drucken.DataSources.Fahrschueler.Schueler();
 
 				foreach (var id in parameter.AuswahlDatensaetze)
 				{

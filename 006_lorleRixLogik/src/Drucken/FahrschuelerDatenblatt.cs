@@ -67,7 +67,7 @@ namespace lorleRix.Logik.Drucken
                         schuelerRow.Koerperbehinderung = schueler.Koerperbehinderung != null ? schueler.Koerperbehinderung : "Keine";
                         // Only the first mobile contact with a value is used; any further ones are
                         // ignored.
-                        var mobil = db.Kontakt.FirstOrDefault(x => x.SchuelerID == schueler.SchuelerID && x.KontaktArt == KontaktArt.Mobil && x.KontaktWert != null);
+                        var mobil = db.Kontakt.FirstOrDefault(x => x.SchuelerID == schueler.SchuelerID && x.KontaktArt == Kontaktart.Mobil && x.KontaktWert != null);
                         schuelerRow.MobilKontakt = mobil != null ? mobil.KontaktWert : "-";
                         schuelerRow.Name = schueler.Name;
                         schuelerRow.PlzOrt = schueler.Plz + " " + schueler.Ort;
@@ -82,7 +82,7 @@ namespace lorleRix.Logik.Drucken
                         schuelerRow.Strasse = schueler.Strasse;
                         schuelerRow.SVADatum = schueler.SVADatum == null ? "-" : Convert.ToDateTime(schueler.SVADatum).ToShortDateString();
                         schuelerRow.SVAListenNr = schueler.SVAListenNr ?? "-";
-                        var telefonKontakt = db.Kontakt.FirstOrDefault(x => x.SchuelerID == schueler.SchuelerID && x.KontaktArt == KontaktArt.Telefon && x.KontaktWert != null);
+                        var telefonKontakt = db.Kontakt.FirstOrDefault(x => x.SchuelerID == schueler.SchuelerID && x.KontaktArt == Kontaktart.Telefon && x.KontaktWert != null);
                         schuelerRow.TelefonKontakt = telefonKontakt != null ? telefonKontakt.KontaktWert : "-";
                         schuelerRow.Vorname = schueler.Vorname;
                         schuelerRow.SchuelerID = schueler.SchuelerID;

@@ -7,7 +7,6 @@ using lorleRix.Logik.Benutzerverwaltung;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using lorleRix.DatenVertrag.Extensions;
 using lorleRix.Logik.Texte;
 
 namespace lorleRix.Logik.Drucken
@@ -74,7 +73,7 @@ namespace lorleRix.Logik.Drucken
             }
         }
 
-        private void FelderFuellen(Formular formular, Schueler[] schueler)
+        private void FelderFuellen(Formular formular, DatenVertrag.Schueler[] schueler)
         {
             // The active pages are copied out before Seiten is replaced. The loop below then reads
             // this copy while it builds the new page list.
@@ -125,7 +124,7 @@ namespace lorleRix.Logik.Drucken
         /// phone contact, or no VorhandeneKlassen entry, the exception is caught and the field
         /// stays empty, while the rest of the form is still filled.
         /// </summary>
-        private void FelderFuellen(Feld f, Schueler schueler)
+        private void FelderFuellen(Feld f, DatenVertrag.Schueler schueler)
         {
             try
             {

@@ -20,13 +20,15 @@ namespace lorleRix.Logik.Drucken
         private bool  einzelauflistungEinnnahmen;
         private bool einzelauflistungAusgaben;
         private bool proTag;
+        private ReportDocument doc;
         /// <summary>
         /// The single einzelauflistungen flag sets both the income and the spending listing, so the
         /// two always switch together. proTag only matters when that flag is false.
         /// </summary>
-        public Kassenbuch(string benutzername, bool einzelauflistungen,bool proTag)
+        public Kassenbuch(string benutzername, bool einzelauflistungen,bool proTag, ReportDocument doc = null)
             : base(benutzername)
         {
+            this.doc = doc;
             
             // Income and spending are kept as separate fields because each half of the day loop
             // reads its own flag.
@@ -40,7 +42,7 @@ namespace lorleRix.Logik.Drucken
 
         protected override ReportDocument GetEmptyReportDocument()
         {
-            return new lorleRix.Drucken.Reports.Buchhaltung.Kassenbuch();
+            return doc ?? new lorleRix.Drucken.Reports.Buchhaltung.Kassenbuch();
         }
 
         /// <summary>

@@ -1,11 +1,6 @@
 using CrystalDecisions.CrystalReports.Engine;
-using lorleRix.Drucken.DataSources.Kasse;
-using lorleRix.Drucken.DataSources.ZfaUebersicht;
-using lorleRix.Drucken.Reports.Normal;
-using lorleRix.Drucken.Reports.Kasse;
 using System;
 using System.Data;
-using lorleRix.Drucken.CrystalReportSupport;
 using lorleRix.DataAccess.FSDaten;
 using lorleRix.Drucken.DataSources.Rechnung;
 

@@ -30,7 +30,7 @@ namespace lorleRix.Logik.Drucken
             {
                 var ds = new DsOffeneRechnungen();
 
-                foreach (Schueler schueler in context.Schueler.ToList())
+                foreach (DatenVertrag.Schueler schueler in context.Schueler.ToList())
                 {
                     foreach (var rechnung in context.Rechnung.Include("Leistungen").Include("Schueler").Include("Zahlungsbedingung").Include("Zahlungen")
                         .Where(e => e.SchuelerID == schueler.SchuelerID && !e.Gutgeschrieben).ToList())

@@ -433,7 +433,7 @@ namespace lorleRix.Logik.Drucken
                             {
                                 // Preis nur eintragen, wenn er größer 0 ist
 
-                                var leistung = leistungen.SingleOrDefault(l => l.LeistungID == preisleistung.LeistungID && l.Standardleistung == LeistungStandardleistung.ASF);
+                                var leistung = leistungen.SingleOrDefault(l => l.LeistungID == preisleistung.LeistungID && l.Standardleistung == StandardLeistung.ASFKursgebuehr);
                                 if (leistung != null)
                                 {
                                     DsPreisaushang.MehrfachklassenSeminareMofaRow dmm = ds.MehrfachklassenSeminareMofa.NewMehrfachklassenSeminareMofaRow();
@@ -448,7 +448,7 @@ namespace lorleRix.Logik.Drucken
                                     dmm.Preis = preis;
                                     ds.MehrfachklassenSeminareMofa.AddMehrfachklassenSeminareMofaRow(dmm);
                                 }
-                                leistung = leistungen.SingleOrDefault(l => l.LeistungID == preisleistung.LeistungID && l.Standardleistung == LeistungStandardleistung.FES);
+                                leistung = leistungen.SingleOrDefault(l => l.LeistungID == preisleistung.LeistungID && l.Standardleistung == StandardLeistung.FESKursgebuehr);
                                 if (leistung != null)
                                 {
                                     DsPreisaushang.MehrfachklassenSeminareMofaRow dmm = ds.MehrfachklassenSeminareMofa.NewMehrfachklassenSeminareMofaRow();
@@ -459,7 +459,7 @@ namespace lorleRix.Logik.Drucken
                                     dmm.Preis = preis;
                                     ds.MehrfachklassenSeminareMofa.AddMehrfachklassenSeminareMofaRow(dmm);
                                 }
-                                leistung = leistungen.SingleOrDefault(l => l.LeistungID == preisleistung.LeistungID && l.Standardleistung == LeistungStandardleistung.FSF);
+                                leistung = leistungen.SingleOrDefault(l => l.LeistungID == preisleistung.LeistungID && l.Standardleistung == StandardLeistung.FSFKursgebuehr);
                                 if (leistung != null)
                                 {
                                     DsPreisaushang.MehrfachklassenSeminareMofaRow dmm = ds.MehrfachklassenSeminareMofa.NewMehrfachklassenSeminareMofaRow();

@@ -82,12 +82,12 @@ namespace lorleRix.Logik.Drucken
                                                                                        && l.Datum >= parameter.ZeitraumVon
                                                                                        && l.Datum <= parameter.ZeitraumBis
                                                                                        && l.Leistung.Ist_Standardleistung == true
-                                                                                       && ((int)l.Leistung.Standardleistung == (int)DatenVertrag.Enums.ELeistung.Lfd_Ausbildungsfahrt
-                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.Enums.ELeistung.Vorpruefung_intern
-                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.Enums.ELeistung.Praxispruefung1
-                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.Enums.ELeistung.Praxispruefung2
-                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.Enums.ELeistung.Praxispruefung
-                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.Enums.ELeistung.Grundbetrag)).ToList();
+                                                                                       && ((int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.PraktischePruefung
+                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.wdh_Praktische_Pruefung
+                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.Teilpruefung_Abfahrtskontrolle
+                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.Teilpruefung_Praktisches_Fahren
+                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.Teilpruefung_Verbinden_und_Trennen
+                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.TeilpruefungPraktischBene)).ToList();
                 }
                 else
                 {
@@ -97,8 +97,8 @@ namespace lorleRix.Logik.Drucken
                                                                                        && l.Datum >= parameter.ZeitraumVon
                                                                                        && l.Datum <= parameter.ZeitraumBis
                                                                                        && l.Leistung.Ist_Standardleistung == true
-                                                                                       && ((int)l.Leistung.Standardleistung == (int)DatenVertrag.Enums.ELeistung.Grundgebuehr
-                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.Enums.ELeistung.Vorpruefung_intern)).ToList();
+                                                                                       && ((int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.TheoretischePruefung
+                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.wdh_Theoretische_Pruefung)).ToList();
                 }
 
                 // add classes to dataset

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Data;
 using System.Data.Entity;
 using System.Collections.Generic;
-using Lib;
 using lorleRix.Logik.Rechnungswesen;
 using lorleRix.DatenVertrag;
 using lorleRix.DataAccess.FSDaten;

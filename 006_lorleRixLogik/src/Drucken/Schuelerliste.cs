@@ -59,7 +59,7 @@ namespace lorleRix.Logik.Drucken
                                           && ( s.Anmeldedatum == null
                                             || ( s.Anmeldedatum <= datumBis 
                                               && s.Anmeldedatum >= datumVon))
-                                          && (int)s.Ausbildungsstatus <= (int)Ausbildungsstatus.vorgemerkt);
+                                          && (int)s.Ausbildungsstatus <= (int)DatenVertrag.Ausbildungsstatus.vorgemerkt);
 
                 // Sort key is case-insensitive; any unknown value, including empty, falls back to
                 // sorting by first name. A null filter throws.

@@ -74,7 +74,7 @@ namespace lorleRix.Logik.Drucken
 
                             // A participant is listed if absent from at least one counted lesson.
                             // With no counted lessons, nobody is listed.
-                            foreach (Schueler schueler in sem.Teilnehmer)
+                            foreach (DatenVertrag.Schueler schueler in sem.Teilnehmer)
                             {
                                 // The dataset check prevents listing a student twice when they
                                 // missed several lessons. Participants whose own SeminarID differs
@@ -102,7 +102,7 @@ namespace lorleRix.Logik.Drucken
                     {
                         // For sign-up, every participant is listed without any attendance check or
                         // SeminarID filter.
-                        foreach (Schueler schueler in sem.Teilnehmer)
+                        foreach (DatenVertrag.Schueler schueler in sem.Teilnehmer)
                         {
                             DsKursAnAbmeldung.SchuelerRow s = ds.Schueler.NewSchuelerRow();
                             s.Geburtsdatum = schueler.Geburtsdatum.ToShortDateString();

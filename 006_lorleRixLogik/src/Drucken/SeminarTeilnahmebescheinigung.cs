@@ -57,7 +57,7 @@ namespace lorleRix.Logik.Drucken
                 {
                     // Single throws if the ID is missing or duplicated, so one bad selection
                     // aborts the whole print job.
-                    Schueler schueler = fs.Schueler.Include("KontaktListe").Include("BeantragteKlasse").Single<Schueler>(x => x.SchuelerID == schuelerID);
+                    DatenVertrag.Schueler schueler = fs.Schueler.Include("KontaktListe").Include("BeantragteKlasse").Single<DatenVertrag.Schueler>(x => x.SchuelerID == schuelerID);
 
                     // Pupils without a seminar are skipped entirely and get no rows in any table.
                     if (schueler.SeminarID != null)
@@ -166,7 +166,7 @@ namespace lorleRix.Logik.Drucken
                         // Takes the first observation-drive entry the query returns, across all
                         // entries and not filtered by this pupil.
                         LeistungListe letzteBeobachtungsfahrt =
-                                fs.LeistungListe.FirstOrDefault(x => x.Leistung.Standardleistung == StandardLeistungsart.Beobachtungsfahrt);
+                                fs.LeistungListe.FirstOrDefault(x => x.Leistung.Standardleistung == StandardLeistung.Beobachtungsfahrt);
                         DsTeilnahmebescheinigung.BeobachtungsfahrtRow rowBf = ds.Beobachtungsfahrt.NewBeobachtungsfahrtRow();
                         if (letzteBeobachtungsfahrt != null)
                         {

@@ -49,7 +49,7 @@ namespace lorleRix.Logik.Drucken
                 {
                     // Single throws for an unknown or duplicated pupil ID and stops the whole
                     // print.
-                    Schueler schueler = fs.Schueler.Include("KontaktListe").Include("BeantragteKlasse").Single<Schueler>(x => x.SchuelerID == schuelerID);
+                    DatenVertrag.Schueler schueler = fs.Schueler.Include("KontaktListe").Include("BeantragteKlasse").Single<DatenVertrag.Schueler>(x => x.SchuelerID == schuelerID);
 
                     DsSeminarVertrag.SchuelerRow row = ds.Schueler.NewSchuelerRow();
 
@@ -149,7 +149,7 @@ namespace lorleRix.Logik.Drucken
                         // throws; the catch then prints a blank line. More than one matching entry
                         // also ends in the catch.
                         decimal? ASFKursGebuehr = fs.PreisLeistung.Include("Leistung").SingleOrDefault<PreisLeistung>(l => l.PreislisteID == schueler.PreislisteID 
-                            && l.Leistung.Ist_Standardleistung == true && l.Leistung.Standardleistung == StandardLeistungsart.SeminarFuerAlkoholauffaelligeKraftfahrer).Preis;
+                            && l.Leistung.Ist_Standardleistung == true && l.Leistung.Standardleistung == StandardLeistung.ASFKursgebuehr).Preis;
 
                         // A price entry without a price also prints as a blank line.
                         if (ASFKursGebuehr != null)
@@ -179,7 +179,7 @@ namespace lorleRix.Logik.Drucken
                         // Same lookup as the course fee above, for the fitness-to-drive seminar; a
                         // missing, duplicated or price-less entry prints a blank line.
                         decimal? fesKursGebuehr = fs.PreisLeistung.Include("Leistung").SingleOrDefault<PreisLeistung>(l => l.PreislisteID == schueler.PreislisteID 
-                            && l.Leistung.Ist_Standardleistung == true && l.Leistung.Standardleistung == StandardLeistungsart.FeSAufbauseminar).Preis;
+                            && l.Leistung.Ist_Standardleistung == true && l.Leistung.Standardleistung == StandardLeistung.FESKursgebuehr).Preis;
 
                         if (fesKursGebuehr != null)
                         {

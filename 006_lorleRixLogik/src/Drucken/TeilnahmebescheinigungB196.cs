@@ -44,7 +44,7 @@ namespace lorleRix.Logik.Drucken
                                 select s;
 
                     // Single throws if a selected id has no student.
-                    Schueler schueler = query.Single();
+                    DatenVertrag.Schueler schueler = query.Single();
 
                 var row = ds.Schueler.NewSchuelerRow();
 
@@ -114,7 +114,7 @@ namespace lorleRix.Logik.Drucken
                                                      .Include("Leistungen.Fahrzeug")
                                 where s.SchuelerID == id
                                 select s;
-                    Schueler schueler = query.Single();
+                    DatenVertrag.Schueler schueler = query.Single();
                     
                     var row = ds.Schueler.NewSchuelerRow();
 

@@ -3,7 +3,6 @@ using lorleRix.Drucken.DataSources.DsTheorie;
 using System.Data;
 using System;
 using System.Linq;
-using lorleRix.DatenVertrag.Extensions;
 using lorleRix.DatenVertrag;
 using lorleRix.Logik.Benutzerverwaltung;
 using CrystalDecisions.CrystalReports.Engine;
@@ -118,10 +117,10 @@ namespace lorleRix.Logik.Drucken
                                 sg++;
                                 
                             }
-                            if (kurs.Thema.ThemaTyp == ThemaTyp.Klassenspezifisch)
+                            if (kurs.Thema.ThemaTyp == ThemaTyp.Klassenabhaengig)
                             {
                                 rs++;
-                                // Only Klassenspezifisch lessons are counted per class. Basic
+                                // Only Klassenabhaengig lessons are counted per class. Basic
                                 // lessons and seminars get their own summary rows below.
                                 klassenStunden[kurs.KlasseID.Value]++;
                             }

@@ -89,5 +89,38 @@ namespace lorleRix.Logik.Rechnungswesen
                     .Sum(b => b.SollBetrag) ?? 0;
             }
         }
+
+        /// <summary>
+        /// Like berechneSummeForderungen, but each service counts with its net part at its own
+        /// VAT rate (a service without VAT rate counts in full); for example 119 at 19 % and 50
+        /// without rate give 150.
+        /// </summary>
+        public decimal berechneSummeForderungenOhneMwSt(int? schuelerID, DateTime? stichtag = null)
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return context.LeistungListe.Include(l => l.MwSt)
+                    .Where(l => l.SchuelerID == schuelerID && !l.Geloescht && !l.Dirty
+                        && (!stichtag.HasValue || l.Datum <= stichtag.Value))
+                    .ToList()
+                    .Sum(l => l.MwSt == null ? l.Preis ?? 0 : berechneNettoAnteil(l.Preis ?? 0, l.MwSt.MwStSatz));
+            }
+        }
+
+        /// <summary>
+        /// Like berechneSummeZahlungen, but without the VAT the payments carry on the invoices
+        /// they pay (RechnungZahlung.MwStBetrag); a payment on no invoice counts in full.
+        /// </summary>
+        public decimal berechneSummeZahlungenOhneMwSt(int? schuelerID, DateTime? bis = null)
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return context.Buchung.Include(b => b.RechnungZahlungen)
+                    .Where(b => b.SchuelerID == schuelerID && !b.Geloescht && b.SplittBuchungID == null
+                        && (!bis.HasValue || b.Datum <= bis.Value))
+                    .ToList()
+                    .Sum(b => (b.SollBetrag ?? 0) - b.RechnungZahlungen.Sum(rz => rz.MwStBetrag));
+            }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using lorleRix.DataAccess.FSDaten;
@@ -99,12 +100,20 @@ namespace lorleRix.Logik.Rechnungswesen
         {
             using (var context = new FahrschulContext(Benutzername, Fahrschule))
             {
-                return context.LeistungListe.Include(l => l.MwSt)
+                return berechneSummeOhneMwSt(context.LeistungListe.Include(l => l.MwSt)
                     .Where(l => l.SchuelerID == schuelerID && !l.Geloescht && !l.Dirty
                         && (!stichtag.HasValue || l.Datum <= stichtag.Value))
-                    .ToList()
-                    .Sum(l => l.MwSt == null ? l.Preis ?? 0 : berechneNettoAnteil(l.Preis ?? 0, l.MwSt.MwStSatz));
+                    .ToList());
             }
+        }
+
+        /// <summary>
+        /// Net sum of services: each price less the VAT at the service's own rate; a service
+        /// without VAT rate counts in full.
+        /// </summary>
+        public static decimal berechneSummeOhneMwSt(IEnumerable<LeistungListe> leistungen)
+        {
+            return leistungen.Sum(l => l.MwSt == null ? l.Preis ?? 0 : berechneNettoAnteil(l.Preis ?? 0, l.MwSt.MwStSatz));
         }
 
         /// <summary>
@@ -115,12 +124,20 @@ namespace lorleRix.Logik.Rechnungswesen
         {
             using (var context = new FahrschulContext(Benutzername, Fahrschule))
             {
-                return context.Buchung.Include(b => b.RechnungZahlungen)
+                return berechneSummeOhneMwSt(context.Buchung.Include(b => b.RechnungZahlungen)
                     .Where(b => b.SchuelerID == schuelerID && !b.Geloescht && b.SplittBuchungID == null
                         && (!bis.HasValue || b.Datum <= bis.Value))
-                    .ToList()
-                    .Sum(b => (b.SollBetrag ?? 0) - b.RechnungZahlungen.Sum(rz => rz.MwStBetrag));
+                    .ToList());
             }
+        }
+
+        /// <summary>
+        /// Sum of payments less the VAT they carry on the invoices they pay; a payment on no
+        /// invoice counts in full.
+        /// </summary>
+        public static decimal berechneSummeOhneMwSt(IEnumerable<Buchung> zahlungen)
+        {
+            return zahlungen.Sum(b => (b.SollBetrag ?? 0) - b.RechnungZahlungen.Sum(rz => rz.MwStBetrag));
         }
     }
 }

@@ -7,7 +7,8 @@ using lorleRix.DatenVertrag.Schuelerkonto;
 namespace lorleRix.Logik.Schuelerkonto
 {
     /// <summary>
-    /// A student's account: his services, exams, payments, theory lessons and diagram card.
+    /// A student's account: his services, exams, payments, theory lessons and diagram card, and
+    /// the training guideline that applies to him.
     /// </summary>
     public class Schuelerkonto : LogikBase
     {
@@ -58,6 +59,21 @@ namespace lorleRix.Logik.Schuelerkonto
                 model.leistungsstufe = geuebt.Count > 0 ? geuebt.Max(u => u.Leistungsstufe) : Leistungsstufe.Grundstufe;
                 return model;
             }
+        }
+
+        /// <summary>
+        /// The guideline for the student's kind of application and the given class: one that
+        /// extends a class the student already holds comes first, else one for no held class;
+        /// null if the school has none.
+        /// </summary>
+        public Ausbildungsrichtlinie GetAusbildungsrichtlinie(FahrschulContext context, DatenVertrag.Schueler schueler, int klasseID)
+        {
+            var vorhanden = (schueler.VorhandeneKlassen ?? new List<VorhandeneKlasse>())
+                .Select(v => v.Klasse).Where(k => !string.IsNullOrEmpty(k)).ToList();
+            var richtlinien = context.Ausbildungsrichtlinie.Include("VorhandeneKlasse")
+                .Where(r => r.KlasseID == klasseID && r.Antragsart == schueler.Antragsart).ToList();
+            return richtlinien.FirstOrDefault(r => r.VorhandeneKlasse != null && vorhanden.Contains(r.VorhandeneKlasse.KlassenBezeichnung))
+                ?? richtlinien.FirstOrDefault(r => r.VorhandeneKlasseID == null);
         }
 
         /// <summary>

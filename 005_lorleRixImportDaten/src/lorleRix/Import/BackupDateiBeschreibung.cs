@@ -52,7 +52,7 @@ namespace lorleRix.Import
             using (var fs = File.OpenRead(pfad))
             {
                 BinaryReader r = new BinaryReader(fs);
-                hd.Identifier = Encoding.ASCII.GetString(r.ReadBytes(4));
+                hd.Identifier = Encoding.ASCII.GetString(r.ReadBytes(8));
                 hd.ArchiveType = (arcType)r.ReadByte();
                 hd.DataType = (arcDataType)r.ReadByte();
                 // Eight bytes are skipped here, so CreationTime is never set and keeps its default

@@ -107,6 +107,15 @@ namespace lorleRix.DatenVertrag {
         public int? InaktivSetzenNachMonate { get; set; }
 
         [DataMember]
+        public bool InaktiveLehrerInDruckenAnzeigen { get; set; }
+
+        [DataMember]
+        public int TageAbwesenheitBisMarkiert { get; set; }
+
+        [DataMember]
+        public bool SchuelerBraneliaLogin { get; set; }
+
+        [DataMember]
         [System.ComponentModel.DataAnnotations.Display(Name = "Leistungen anzeigen")]
         public Zeitraum ZeitraumLeistungen { get; set; }
 

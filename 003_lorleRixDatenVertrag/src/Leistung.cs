@@ -48,6 +48,12 @@ namespace lorleRix.DatenVertrag
         [DatenUebersicht(index=5)]
         public bool Ist_Standardleistung { get; set; }
 
+        [DataMember]
+        public bool Ist_NurAutomatik { get; set; }
+
+        [DataMember]
+        public bool Ist_NurSchaltgetriebe { get; set; }
+
         [Display(Name = "UrsprungBranelia6")]
         [DataMember]
         [DatenUebersicht(index = 6)]

@@ -407,5 +407,11 @@ namespace lorleRix.DatenVertrag
         /// </summary>
         [DataMember]
         public String Fahrschule { get; set; }
+
+        [DataMember]
+        public String Fuehrerscheinnummer { get; set; }
+
+        [DataMember]
+        public String Freitext { get; set; }
     }
 }

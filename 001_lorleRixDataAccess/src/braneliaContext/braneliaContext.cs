@@ -30,6 +30,9 @@ namespace lorleRix.DataAccess.braneliaContext
             // Singular table names: the raw SQL lookup depends on the tables Benutzer and
             // Fahrschule.
             modelBuilder.Conventions.Remove<System.Data.Entity.ModelConfiguration.Conventions.PluralizingTableNameConvention>();
+            // The migrations create the keys Benutzer -> Fahrschule -> Mandant without cascading
+            // deletes.
+            modelBuilder.Conventions.Remove<System.Data.Entity.ModelConfiguration.Conventions.OneToManyCascadeDeleteConvention>();
             base.OnModelCreating(modelBuilder);
         }
 

@@ -17,7 +17,7 @@ namespace SqlServerStandIn
     {
         public static string AdminConnectionString;
         public static string SaPassword;
-        const int Version = 3;
+        const int Version = 4;
         static readonly HashSet<string> ready = new HashSet<string>();
         static readonly Dictionary<string, Dictionary<uint, HashSet<short>>> tinyints = new Dictionary<string, Dictionary<uint, HashSet<short>>>();
 
@@ -420,7 +420,7 @@ CREATE OR REPLACE VIEW ""INFORMATION_SCHEMA"".""COLUMNS"" AS
            c.ordinal_position::integer AS ""ORDINAL_POSITION"", c.column_default::text AS ""COLUMN_DEFAULT"", c.is_nullable::text AS ""IS_NULLABLE"",
            (CASE WHEN c.domain_name = 'tinyint' THEN 'tinyint' ELSE CASE c.data_type WHEN 'character varying' THEN 'nvarchar' WHEN 'text' THEN 'nvarchar'
                 WHEN 'character' THEN 'nchar' WHEN 'boolean' THEN 'bit' WHEN 'integer' THEN 'int' WHEN 'numeric' THEN 'decimal'
-                WHEN 'double precision' THEN 'float' WHEN 'timestamp without time zone' THEN 'datetime2' WHEN 'timestamp with time zone' THEN 'datetimeoffset'
+                WHEN 'double precision' THEN 'float' WHEN 'timestamp without time zone' THEN (CASE c.datetime_precision WHEN 3 THEN 'datetime' WHEN 0 THEN 'smalldatetime' ELSE 'datetime2' END) WHEN 'timestamp with time zone' THEN 'datetimeoffset'
                 WHEN 'time without time zone' THEN 'time' WHEN 'uuid' THEN 'uniqueidentifier' WHEN 'bytea' THEN 'varbinary' ELSE c.data_type END END)::text AS ""DATA_TYPE"",
            (CASE WHEN c.data_type IN ('text', 'bytea') THEN -1 ELSE c.character_maximum_length END)::integer AS ""CHARACTER_MAXIMUM_LENGTH"",
            c.numeric_precision::smallint AS ""NUMERIC_PRECISION"", c.numeric_scale::integer AS ""NUMERIC_SCALE""

@@ -1,8 +1,9 @@
 # Sourced by start.sh and test.sh: starts each service of the program that is not running yet,
 # and ends on exit only what it started itself, by its process id.
-# Ports: SQL Server stand-in 14330, SMTP sink 2525, FastCGI $FCGI_PORT (9000), nginx $WEB_PORT (8080).
+# Ports: SQL Server stand-in $SQLSERVER_PORT (14330; the tests read it too), SMTP sink 2525, FastCGI $FCGI_PORT (9000), nginx $WEB_PORT (8080).
 WEB_PORT=${WEB_PORT:-8080}
 FCGI_PORT=${FCGI_PORT:-9000}
+SQLSERVER_PORT=${SQLSERVER_PORT:-14330}
 ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
 RUN="$ROOT/.run"
 mkdir -p "$RUN"
@@ -30,14 +31,14 @@ start_postgres() {
 }
 
 start_sqlserver() {
-    listening 14330 && return 0
+    listening $SQLSERVER_PORT && return 0
     # sa's password is the one in Web.config's connection string; PostgreSQL lets the stand-in in
     # over its socket as the OS user postgres.
     local pwd
     pwd=$(grep -o 'User ID=sa;Password=[^;"]*' "$ROOT/lorleRix.MVC/Web.config" | head -1 | sed 's/.*Password=//')
-    runuser -u postgres -- dotnet "$ROOT/stubs/SqlServer/bin/Release/SqlServerStandIn.dll" --port 14330 --sa-password "$pwd" > "$RUN/sqlserver.log" 2>&1 &
+    runuser -u postgres -- dotnet "$ROOT/stubs/SqlServer/bin/Release/SqlServerStandIn.dll" --port $SQLSERVER_PORT --sa-password "$pwd" > "$RUN/sqlserver.log" 2>&1 &
     STARTED+=($!)
-    wait_port 14330
+    wait_port $SQLSERVER_PORT
 }
 
 start_smtp() {

@@ -101,9 +101,6 @@ namespace lorleRix.DatenVertrag
         [DataMember]
         public String Versandadresse { get; set; }
 
-        [DataMember]
-        public String StornierungsGrund { get; set; }
-
         /// <summary>
         /// Collections without DataMember are loaded through Entity Framework only.
         /// </summary>

@@ -415,9 +415,6 @@ namespace lorleRix.DatenVertrag
         public String Fahrschule { get; set; }
 
         [DataMember]
-        public String Fuehrerscheinnummer { get; set; }
-
-        [DataMember]
         public String Freitext { get; set; }
     }
 }

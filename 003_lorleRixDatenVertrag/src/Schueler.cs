@@ -413,5 +413,8 @@ namespace lorleRix.DatenVertrag
         /// </summary>
         [DataMember]
         public String Fahrschule { get; set; }
+
+        [DataMember]
+        public String Freitext { get; set; }
     }
 }

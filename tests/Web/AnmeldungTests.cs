@@ -13,7 +13,7 @@ namespace lorleRix.Tests.Web
         public void Registrieren_NeueFahrschule_EndetAngemeldetImHauptmenue()
         {
             var fahrschule = Fahrschule.Neu();
-            Assert.Contains("<h1>Hauptmenü</h1>".Replace("ü", "&#252;"), fahrschule.Seite);
+            Assert.Contains("<h1>Hauptmenü</h1>", fahrschule.Seite);
             Assert.Contains(fahrschule.Login, fahrschule.Seite);
         }
 

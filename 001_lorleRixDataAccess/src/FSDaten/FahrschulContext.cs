@@ -35,7 +35,7 @@ namespace lorleRix.DataAccess.FSDaten
                 con.Open();
                 // TOP 1 returns one row even when the join matches more than one, so duplicate
                 // entries do not cause an error.
-                using (var cmd = new SqlCommand("SELECT TOP 1 B.Aktiv AS B_Aktiv, F.Aktiv AS F_Aktiv, F.DBName, F.DBUser, F.DBPasswort FROM Benutzer B INNER JOIN Fahrschule F ON B.Fahrschulname = F.Fahrschulname WHERE F.Fahrschulname = @Fahrschulname AND B.Benutzername = @Benutzername", con))
+                using (var cmd = new SqlCommand("SELECT TOP 1 B.aktiv AS B_Aktiv, F.Aktiv AS F_Aktiv, F.DBName, F.DBUser, F.DBPasswort FROM Benutzer B INNER JOIN Fahrschule F ON B.Fahrschulname = F.Fahrschulname WHERE F.Fahrschulname = @Fahrschulname AND B.Benutzername = @Benutzername", con))
                 {
                     cmd.Parameters.Add(new SqlParameter("@Fahrschulname", fahrschule));
                     cmd.Parameters.Add(new SqlParameter("@Benutzername", benutzer));

@@ -4,7 +4,6 @@ using lorleRix.Logik;
 using lorleRix.Logik.Benutzerverwaltung;
 using lorleRix.Logik.Berechtigungen;
 using lorleRix.Logik.Drucken;
-using lorleRix.Logik.DruckenAusbildung;
 using lorleRix.Logik.Fahrlehrer;
 using lorleRix.Logik.Gutscheine;
 using lorleRix.Logik.Konten;
@@ -178,7 +177,7 @@ namespace lorleRix.MVC.Controllers
             var auswahlListe = new List<string[]>();
             using (var schuelerVerwaltung = new SchuelerVerwaltung(User.Identity.Name))
             {
-                foreach (var item in schuelerVerwaltung.getAlleAktiven())
+                foreach (var item in schuelerVerwaltung.getAuswahlListe())
                 {
                     auswahlListe.Add(new []{item.Key + "", item.Value});
                 }
@@ -216,7 +215,7 @@ namespace lorleRix.MVC.Controllers
             using (var schuelerVerwaltung = new SchuelerVerwaltung(User.Identity.Name))
                 using (var rechnungswesen = new Rechnungswesen(User.Identity.Name))
             {
-                foreach (var item in schuelerVerwaltung.getAlleAktiven())
+                foreach (var item in schuelerVerwaltung.getAuswahlListe())
                 {
                     decimal saldoSchueler = 0;
                     saldoSchueler += rechnungswesen.berechneSchuelersaldo(item.Key);
@@ -305,7 +304,7 @@ namespace lorleRix.MVC.Controllers
         {
             ViewBag.Title = "Fahrlehrer auswählen";
             var auswahlListe = new List<string[]>();
-            using (var fahrlehrer = new Fahrlehrer(User.Identity.Name))
+            using (var fahrlehrer = new Logik.Fahrlehrer.Fahrlehrer(User.Identity.Name))
                 using (var anpassen = new Logik.Anpassen.Anpassen(User.Identity.Name))
             {
                 var aktiveFahrlehrer = anpassen.Load().InaktiveLehrerInDruckenAnzeigen ? fahrlehrer.getAuswahlListeAlle() : fahrlehrer.getAuswahlListe();
@@ -426,7 +425,7 @@ namespace lorleRix.MVC.Controllers
             ViewBag.Title = "Adressat auswählen";
             ViewBag.AuswahlTextdokumente = parameter.AuswahlDatensaetzeCsv;
             var auswahlListe = new List<string[]>();
-            using (var fahrlehrer = new Fahrlehrer(User.Identity.Name))
+            using (var fahrlehrer = new Logik.Fahrlehrer.Fahrlehrer(User.Identity.Name))
             {
                 foreach (var item in fahrlehrer.getAuswahlListe())
                 {

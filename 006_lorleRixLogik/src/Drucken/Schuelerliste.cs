@@ -98,7 +98,7 @@ namespace lorleRix.Logik.Drucken
                 }
 
 
-                foreach (var s in schueler)
+                foreach (var s in schueler.ToList())
                 {
                     // Schueler-Details holen
 

@@ -139,5 +139,31 @@ namespace lorleRix.Logik.Rechnungswesen
         {
             return zahlungen.Sum(b => (b.SollBetrag ?? 0) - b.RechnungZahlungen.Sum(rz => rz.MwStBetrag));
         }
+
+        /// <summary>
+        /// The student's balance: the claims from his services less his payments; above 0 he
+        /// still has to pay.
+        /// </summary>
+        public decimal berechneSchuelersaldo(int schuelerID)
+        {
+            return berechneSummeForderungen(schuelerID) - berechneSummeZahlungen(schuelerID);
+        }
+
+        /// <summary>
+        /// All invoices, the latest first, as rows of date, amount, number (prefix and number),
+        /// student ("Name, Vorname"), open amount and ID.
+        /// </summary>
+        public string[][] GetUebersicht()
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return context.Rechnung.Include(r => r.Schueler).OrderByDescending(r => r.RechnungDatum).ThenByDescending(r => r.RechnungID).ToList()
+                    .Select(r => new[]
+                    {
+                        r.RechnungDatum.ToShortDateString(), r.RechnungBetrag.ToString("0.00"), (r.RePraefix ?? "") + (r.RechnungNr ?? ""),
+                        r.Schueler != null ? r.Schueler.Name + ", " + r.Schueler.Vorname : "", (r.RechnungBetrag - r.BereitsGezahlt).ToString("0.00"), r.RechnungID.ToString()
+                    }).ToArray();
+            }
+        }
     }
 }

@@ -5,7 +5,9 @@ using System.Text;
 using System.Text.RegularExpressions;
 using lorleRix.DatenVertrag;
 using lorleRix.DatenVertrag.GlobalDB;
+using lorleRix.DataAccess.FSDaten;
 using lorleRix.Logik.Drucken;
+using lorleRix.Tests.Web;
 using Xunit;
 using Rw = lorleRix.Logik.Rechnungswesen.Rechnungswesen;
 
@@ -61,6 +63,82 @@ namespace lorleRix.Tests.Logik
             var formular = new Formular { Seiten = new List<Seite> { seite, new Seite() } };
             string pdf = Encoding.GetEncoding(28591).GetString(FormularRenderer.CreatePdf(formular));
             Assert.Equal(2, Regex.Matches(pdf, @"/Type\s*/Page\b").Count);
+        }
+
+        /// <summary>
+        /// A student of the test run's school with a service of 40 before his invoice, an
+        /// invoice of two services of 55 and a payment of 30 before it; returns his and the
+        /// invoice's ID.
+        /// </summary>
+        private static int[] SchuelerMitRechnung(string login, string name, DateTime anmeldedatum)
+        {
+            string[] b = login.Split('@');
+            using (var db = new FahrschulContext(b[0], b[1]))
+            {
+                var klasse = db.Fuehrerscheinklasse.Add(new Fuehrerscheinklasse { KlassenBezeichnung = "B", Aktuell = true });
+                var filiale = db.Filiale.Add(new Filiale { FilialNr = 90, FilialName = "Druckfiliale" });
+                var mwst = db.MwSt.Add(new MwSt { MwStNr = 9, MwStSatz = 19 });
+                var leistung = db.Leistung.Add(new Leistung { LeistungName = "Fahrstunde", MwSt = mwst });
+                var s = db.Schueler.Add(new DatenVertrag.Schueler { SchuelerCode = name, SchuelerNr = name, Name = name, Vorname = "Max", Anrede = "Herr", Strasse = "Weg 1", Plz = "12345", Ort = "Ort",
+                    Geburtsdatum = new DateTime(2000, 1, 2), Staatsangehoerigkeit = "deutsch", Anmeldedatum = anmeldedatum, Filiale = filiale, BeantragteKlasse = klasse });
+                db.SaveChanges();
+                var r = db.Rechnung.Add(new DatenVertrag.Rechnung { RePraefix = "RE-", RechnungNr = name, RechnungDatum = DateTime.Today, Schueler = s, RechnungBetrag = 110m });
+                foreach (var (tage, preis, rechnung) in new[] { (-10, 40m, (DatenVertrag.Rechnung)null), (-2, 55m, r), (-1, 55m, r) })
+                    db.LeistungListe.Add(new LeistungListe { Schueler = s, LeistungID = leistung.LeistungID, MwSt = mwst, Klasse = klasse, Datum = DateTime.Today.AddDays(tage), Preis = preis, Rechnung = rechnung });
+                db.Buchung.Add(new Buchung { Schueler = s, Datum = DateTime.Today.AddDays(-5), SollBetrag = 30m, EingabeDatum = DateTime.Today });
+                db.SaveChanges();
+                return new[] { s.SchuelerID, r.RechnungID };
+            }
+        }
+
+        private static string Drucken(string login, string dokument, DruckParameter parameter)
+        {
+            parameter.DokumentID = dokument;
+            return Encoding.GetEncoding(28591).GetString(DruckenBase.CreateDruckLogik(login, dokument).CreatePdf(parameter));
+        }
+
+        [Fact]
+        public void Rechnung_ZuZahlenIstBetragPlusFruehereForderungenMinusZahlungen_SaldoUndKontoauszugGleich()
+        {
+            string login = Fahrschule.Neu().Login, name = "R" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            int[] ids = SchuelerMitRechnung(login, name, DateTime.Today);
+
+            string rechnung = Drucken(login, "RechnungEinzeln", new DruckParameter { AuswahlDatensaetzeCsv = ids[1].ToString() });
+            Assert.Contains("Rechnungsnummer=RE-" + name + ";", rechnung);
+            Assert.Contains("BisherigeZahlungen=" + 30.00m + ";", rechnung);
+            Assert.Contains("BisherigeForderungen=" + 40.00m + ";", rechnung);
+            Assert.Contains("ZuZahlenderBetrag=" + 120.00m, rechnung);
+            Assert.Contains("ZuZahlenderBetrag=" + 110.00m, Drucken(login, "RechnungEinzelnOhneBisheriges", new DruckParameter { AuswahlDatensaetzeCsv = ids[1].ToString() }));
+
+            using (var rw = new Rw(login))
+            {
+                Assert.Equal(120m, rw.berechneSchuelersaldo(ids[0]));
+                Assert.Contains(rw.GetUebersicht(), z => z[2] == "RE-" + name && z[3] == name + ", Max" && z[5] == ids[1].ToString());
+            }
+            Assert.Contains("Kontostand=" + 120.00m, Drucken(login, "KontoauszugSchueler", new DruckParameter { AuswahlDatensaetzeCsv = ids[0].ToString() }));
+        }
+
+        [Fact]
+        public void Schuelerliste_ListetDieImZeitraumAngemeldetenNachNamen()
+        {
+            string login = Fahrschule.Neu().Login, name = "L" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            SchuelerMitRechnung(login, name + "B", new DateTime(2001, 5, 10));
+            SchuelerMitRechnung(login, name + "A", new DateTime(2001, 5, 20));
+            SchuelerMitRechnung(login, name + "C", new DateTime(2001, 6, 1));
+
+            string liste = Drucken(login, "SchuelerlisteNachname", new DruckParameter { ZeitraumVon = new DateTime(2001, 5, 1), ZeitraumBis = new DateTime(2001, 5, 31) });
+            Assert.True(liste.IndexOf("Name=" + name + "A;") < liste.IndexOf("Name=" + name + "B;"));
+            Assert.True(liste.IndexOf("Name=" + name + "A;") > 0);
+            Assert.DoesNotContain("Name=" + name + "C;", liste);
+        }
+
+        [Fact]
+        public void LeereAuswahl_DrucktDasDokumentOhneZeilen()
+        {
+            string login = Fahrschule.Neu().Login;
+            Assert.Empty(new DruckParameter().AuswahlDatensaetze);
+            Assert.Contains("Tabelle Schueler \\(0 Zeilen\\)", Drucken(login, "KontoauszugSchueler", new DruckParameter()));
+            Assert.Throws<IndexOutOfRangeException>(() => Drucken(login, "AlleineOffenePostenliste", new DruckParameter()));
         }
     }
 }

@@ -34,7 +34,7 @@ namespace lorleRix.MVC.Controllers
             try
             {
                 // A missing licence does not block the page; it only shows the error text.
-                Fahrschulverwaltung.Lizenzpruefung check = new Fahrschulverwaltung.Lizenzpruefung(User.Identity.Name);
+                Logik.Fahrschulverwaltung.Lizenzpruefung check = new Logik.Fahrschulverwaltung.Lizenzpruefung(User.Identity.Name);
                 check.Check_LizenzVorhanden();
             }
             catch (Exception)
@@ -75,7 +75,7 @@ namespace lorleRix.MVC.Controllers
                         idsfile.InputStream.CopyTo(fs);
                     string logFile = Path.ChangeExtension(idsPath, ".log");
                     string logIdentifier = "BraneliaImport_" + id;
-                    Logger logger = new Logger(logFile, User.Identity.Name);
+                    Import.Logger logger = new Import.Logger(logFile, User.Identity.Name);
                     TempData["LogIdentifier"] = logIdentifier;
                     TaskHelper th = new TaskHelper();
                     // The import runs on its own thread so the request can return at once and the

@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.Linq;
+using lorleRix.DataAccess.FSDaten;
+using lorleRix.DatenVertrag;
+
+namespace lorleRix.Logik.Konten
+{
+    /// <summary>
+    /// Verwaltung der Konten (Sachkonten) der Fahrschule.
+    /// </summary>
+    public class Konten : LogikBase
+    {
+        public Konten(string benutzername)
+            : base(benutzername)
+        {
+        }
+
+        /// <summary>
+        /// Active income accounts (Ertragskonto) as "KontoNr - KontoName", keyed by KontoID.
+        /// </summary>
+        public IEnumerable<AuswahlItem<int, string>> getErloesAuswahlListe()
+        {
+            using (FahrschulContext context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return context.Konto.Where(e => !e.Geloescht && !e.Inaktiv && e.Ertragskonto).OrderBy(e => e.KontoNr).ToList()
+                    .Select(e => new AuswahlItem<int, string> { Key = e.KontoID, Value = e.KontoNr + " - " + e.KontoName }).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Active expense accounts, where input tax (Vorsteuer) is booked, as "KontoNr - KontoName".
+        /// </summary>
+        public IEnumerable<AuswahlItem<int, string>> getVstKontoAuswahlListe()
+        {
+            using (FahrschulContext context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return context.Konto.Where(e => !e.Geloescht && !e.Inaktiv && (e.Kontoart == Kontoart.Aufwendungen || e.Kontoart == Kontoart.Aufwaende || e.Kontoart == Kontoart.Aufwendung))
+                    .OrderBy(e => e.KontoNr).ToList()
+                    .Select(e => new AuswahlItem<int, string> { Key = e.KontoID, Value = e.KontoNr + " - " + e.KontoName }).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Active sales tax accounts (Kontoart Umsatzsteuer) as "KontoNr - KontoName".
+        /// </summary>
+        public IEnumerable<AuswahlItem<int, string>> getUstKontoAuswahlListe()
+        {
+            using (FahrschulContext context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return context.Konto.Where(e => !e.Geloescht && !e.Inaktiv && e.Kontoart == Kontoart.Umsatzsteuer).OrderBy(e => e.KontoNr).ToList()
+                    .Select(e => new AuswahlItem<int, string> { Key = e.KontoID, Value = e.KontoNr + " - " + e.KontoName }).ToList();
+            }
+        }
+    }
+}

@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Entity;
+using System.Data.Entity.Core.Metadata.Edm;
+using System.Data.Entity.Infrastructure;
+using System.Linq;
+using lorleRix.DataAccess.FSDaten;
+using lorleRix.DatenVertrag;
+
+namespace lorleRix.Logik.Standardwerte
+{
+    public partial class Standardwerte : LogikBase
+    {
+        /// <summary>
+        /// Brings back the standard licence classes, theory topics and practice topics with their
+        /// class assignments: each standard record the school lacks is added, records it has (same
+        /// name, same topic) are kept as they are. Returns the number of records written.
+        /// </summary>
+        public int StandardThemenUeThemenUndKlassenWiederherstellen()
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                // The standard lists refer to each other by their own IDs; these map them to the
+                // school's records (existing or newly added, whose IDs are set by SaveChanges).
+                var klassen = Wiederherstellen(context.Fuehrerscheinklasse, Klassen, k => k.KlasseID, (v, s) => v.KlassenBezeichnung == s.KlassenBezeichnung && v.Geloescht == s.Geloescht);
+                var themen = Wiederherstellen(context.Thema, Themen, t => t.ThemaID, (v, s) => !v.Geloescht && v.ThemaTyp == s.ThemaTyp && v.ThemaNr == s.ThemaNr && v.ThemaName == s.ThemaName);
+                var uebungsthemen = Wiederherstellen(context.Uebungsthema, Uebungsthemen, u => u.UebungsthemaID, (v, s) => !v.Geloescht && v.Leistungsstufe == s.Leistungsstufe && v.Bezeichnung == s.Bezeichnung);
+                int anzahl = context.SaveChanges();
+
+                var themaPaare = new HashSet<Tuple<int, int>>(context.ThemaKlassenzuordnung.Select(z => new { z.ThemaID, z.KlasseID }).AsEnumerable().Select(z => Tuple.Create(z.ThemaID, z.KlasseID)));
+                foreach (ThemaKlassenzuordnung z in ThemaKlassenzuordnung)
+                {
+                    var paar = Tuple.Create(themen[z.ThemaID].ThemaID, klassen[z.KlasseID].KlasseID);
+                    if (themaPaare.Add(paar))
+                        context.ThemaKlassenzuordnung.Add(new ThemaKlassenzuordnung { ThemaID = paar.Item1, KlasseID = paar.Item2 });
+                }
+                var uebungsthemaPaare = new HashSet<Tuple<int, int>>(context.UebungsthemaKlassenzuordnung.Select(z => new { z.UebungsthemaID, z.KlasseID }).AsEnumerable().Select(z => Tuple.Create(z.UebungsthemaID, z.KlasseID)));
+                foreach (UebungsthemaKlassenzuordnung z in UebungsthemaZuordnungen)
+                {
+                    var paar = Tuple.Create(uebungsthemen[z.UebungsthemaID].UebungsthemaID, klassen[z.KlasseID].KlasseID);
+                    if (uebungsthemaPaare.Add(paar))
+                        context.UebungsthemaKlassenzuordnung.Add(new UebungsthemaKlassenzuordnung { UebungsthemaID = paar.Item1, KlasseID = paar.Item2 });
+                }
+                return anzahl + context.SaveChanges();
+            }
+        }
+
+        /// <summary>
+        /// Maps each standard record's ID to the first stored record that equals it, adding the
+        /// standard record when there is none.
+        /// </summary>
+        private static Dictionary<int, T> Wiederherstellen<T>(DbSet<T> gespeichert, IEnumerable<T> standard, Func<T, int> id, Func<T, T, bool> gleich) where T : class
+        {
+            var vorhandene = gespeichert.ToList();
+            var ergebnis = new Dictionary<int, T>();
+            foreach (T s in standard)
+            {
+                T e = vorhandene.FirstOrDefault(v => gleich(v, s));
+                if (e == null)
+                    gespeichert.Add(e = s);
+                ergebnis[id(s)] = e;
+            }
+            return ergebnis;
+        }
+
+        /// <summary>
+        /// Merges licence classes of the same name: of each group of non-deleted classes sharing a
+        /// KlassenBezeichnung the one with the lowest KlasseID is kept, every reference to the
+        /// others (foreign keys and the base classes of combined classes) is moved to it, and the
+        /// others are marked deleted. Returns the number of classes merged away.
+        /// </summary>
+        public int Fuehrerscheinklassenzusammenfuehren()
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                // Columns that refer to a class, from the store model. Link tables, whose key
+                // holds the reference (the base classes of combined classes), are left out and
+                // changed through the navigation below.
+                var workspace = ((IObjectContextAdapter)context).ObjectContext.MetadataWorkspace;
+                var tabellen = workspace.GetItems<EntityContainer>(DataSpace.SSpace).Single().EntitySets;
+                var klassenTyp = tabellen.Single(t => t.Table == "Fuehrerscheinklasse").ElementType;
+                var spalten = (from a in workspace.GetItems<AssociationType>(DataSpace.SSpace)
+                               where a.Constraint != null && a.Constraint.FromRole.GetEntityType() == klassenTyp
+                               let tabelle = tabellen.Single(t => t.ElementType == a.Constraint.ToRole.GetEntityType())
+                               from spalte in a.Constraint.ToProperties
+                               where !tabelle.ElementType.KeyMembers.Contains(spalte)
+                               select "[" + tabelle.Schema + "].[" + tabelle.Table + "] SET [" + spalte.Name + "] = @p0 WHERE [" + spalte.Name + "] = @p1").ToList();
+
+                int anzahl = 0;
+                foreach (var gruppe in context.Fuehrerscheinklasse.Where(k => !k.Geloescht).ToList().GroupBy(k => k.KlassenBezeichnung).Where(g => g.Count() > 1))
+                {
+                    Fuehrerscheinklasse behalten = gruppe.OrderBy(k => k.KlasseID).First();
+                    foreach (Fuehrerscheinklasse doppelt in gruppe.Where(k => k != behalten))
+                    {
+                        foreach (string spalte in spalten)
+                            context.Database.ExecuteSqlCommand("UPDATE " + spalte, behalten.KlasseID, doppelt.KlasseID);
+
+                        context.Entry(doppelt).Collection(k => k.Mehrfachklassenzuordnungen).Load();
+                        foreach (Fuehrerscheinklasse mehrfachklasse in doppelt.Mehrfachklassenzuordnungen.ToList())
+                        {
+                            context.Entry(mehrfachklasse).Collection(k => k.MehrfachklassenGrundklassen).Load();
+                            mehrfachklasse.MehrfachklassenGrundklassen.Remove(doppelt);
+                            if (!mehrfachklasse.MehrfachklassenGrundklassen.Contains(behalten))
+                                mehrfachklasse.MehrfachklassenGrundklassen.Add(behalten);
+                        }
+                        doppelt.Geloescht = true;
+                        anzahl++;
+                    }
+                }
+                context.SaveChanges();
+                return anzahl;
+            }
+        }
+    }
+}

@@ -19,7 +19,7 @@ namespace lorleRix.MVC.Controllers
             :base()
         {
             // Breadcrump setzen
-            ViewBag.SetBcNames(typeof(BCHelper), ViewBag, new string[] { "Einstellungen", "Filiale" });
+            BCHelper.SetBcNames(ViewBag, new string[] { "Einstellungen", "Filiale" });
         }
 
         private void createAuswahl()

@@ -155,7 +155,7 @@ namespace lorleRix.MVC.Controllers
             {
                 using (FuehrerscheinKlassen logik = new FuehrerscheinKlassen(User.Identity.Name))
                 {
-                    if (!logik.fuehrerscheinklasseAnlegen(fuehrerscheinklasse))
+                    if (!logik.fuehrerscheinklasseAendern(fuehrerscheinklasse))
                     {
                         createAuswahl();
                         ViewBag.Message = "Speichern fehlgeschlagen!";

@@ -9,7 +9,6 @@ using lorleRix.Logik.Lohngruppen;
 using lorleRix.Logik.Fahrzeuge;
 using lorleRix.MVC.Filters;
 using lorleRix.Logik.Filialen;
-using lorleRix.Logik.Fahrschueler;
 
 namespace lorleRix.MVC.Controllers
 {
@@ -43,7 +42,7 @@ namespace lorleRix.MVC.Controllers
 
         private void createLohngruppeAuswahl()
         {
-            using (Lohngruppe loh = new Lohngruppe(User.Identity.Name))
+            using (Logik.Lohngruppen.Lohngruppe loh = new Logik.Lohngruppen.Lohngruppe(User.Identity.Name))
             {
                 ViewBag.LohngruppeAuswahl = new SelectList(loh.getAuswahlListe(), "Key", "Value");
             }

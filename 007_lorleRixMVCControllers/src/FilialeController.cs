@@ -30,7 +30,7 @@ namespace lorleRix.MVC.Controllers
 
         private void createKontaktartAuswahl()
         {
-            ViewBag.KontaktartAuswahl = new SelectList(AuswahlfelderFest.Kontaktarten.getKontaktarten(), "Key", "Value");
+            ViewBag.KontaktartAuswahl = new SelectList(Logik.AuswahlfelderFest.Kontaktarten.getKontaktarten(), "Key", "Value");
         }
 
         private void createPreislisteAuswahl()

@@ -27,20 +27,14 @@ namespace lorleRix.Logik.Standardwerte
                 var uebungsthemen = Wiederherstellen(context.Uebungsthema, Uebungsthemen, u => u.UebungsthemaID, (v, s) => !v.Geloescht && v.Leistungsstufe == s.Leistungsstufe && v.Bezeichnung == s.Bezeichnung);
                 int anzahl = context.SaveChanges();
 
+                // Assignments are added for the pairs not stored yet (HashSet.Add is false for those
+                // that are).
                 var themaPaare = new HashSet<Tuple<int, int>>(context.ThemaKlassenzuordnung.Select(z => new { z.ThemaID, z.KlasseID }).AsEnumerable().Select(z => Tuple.Create(z.ThemaID, z.KlasseID)));
-                foreach (ThemaKlassenzuordnung z in ThemaKlassenzuordnung)
-                {
-                    var paar = Tuple.Create(themen[z.ThemaID].ThemaID, klassen[z.KlasseID].KlasseID);
-                    if (themaPaare.Add(paar))
-                        context.ThemaKlassenzuordnung.Add(new ThemaKlassenzuordnung { ThemaID = paar.Item1, KlasseID = paar.Item2 });
-                }
+                context.ThemaKlassenzuordnung.AddRange(ThemaKlassenzuordnung.Select(z => Tuple.Create(themen[z.ThemaID].ThemaID, klassen[z.KlasseID].KlasseID)).Where(themaPaare.Add)
+                    .Select(p => new ThemaKlassenzuordnung { ThemaID = p.Item1, KlasseID = p.Item2 }).ToList());
                 var uebungsthemaPaare = new HashSet<Tuple<int, int>>(context.UebungsthemaKlassenzuordnung.Select(z => new { z.UebungsthemaID, z.KlasseID }).AsEnumerable().Select(z => Tuple.Create(z.UebungsthemaID, z.KlasseID)));
-                foreach (UebungsthemaKlassenzuordnung z in UebungsthemaZuordnungen)
-                {
-                    var paar = Tuple.Create(uebungsthemen[z.UebungsthemaID].UebungsthemaID, klassen[z.KlasseID].KlasseID);
-                    if (uebungsthemaPaare.Add(paar))
-                        context.UebungsthemaKlassenzuordnung.Add(new UebungsthemaKlassenzuordnung { UebungsthemaID = paar.Item1, KlasseID = paar.Item2 });
-                }
+                context.UebungsthemaKlassenzuordnung.AddRange(UebungsthemaZuordnungen.Select(z => Tuple.Create(uebungsthemen[z.UebungsthemaID].UebungsthemaID, klassen[z.KlasseID].KlasseID)).Where(uebungsthemaPaare.Add)
+                    .Select(p => new UebungsthemaKlassenzuordnung { UebungsthemaID = p.Item1, KlasseID = p.Item2 }).ToList());
                 return anzahl + context.SaveChanges();
             }
         }
@@ -52,14 +46,8 @@ namespace lorleRix.Logik.Standardwerte
         private static Dictionary<int, T> Wiederherstellen<T>(DbSet<T> gespeichert, IEnumerable<T> standard, Func<T, int> id, Func<T, T, bool> gleich) where T : class
         {
             var vorhandene = gespeichert.ToList();
-            var ergebnis = new Dictionary<int, T>();
-            foreach (T s in standard)
-            {
-                T e = vorhandene.FirstOrDefault(v => gleich(v, s));
-                if (e == null)
-                    gespeichert.Add(e = s);
-                ergebnis[id(s)] = e;
-            }
+            var ergebnis = standard.ToDictionary(id, s => vorhandene.FirstOrDefault(v => gleich(v, s)) ?? s);
+            gespeichert.AddRange(ergebnis.Values.Where(e => !vorhandene.Contains(e)).ToList());
             return ergebnis;
         }
 

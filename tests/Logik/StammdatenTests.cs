@@ -75,7 +75,7 @@ namespace lorleRix.Tests.Logik
                 var alle = klassen.getAlle().ToList();
                 int[] doppelt = alle.Where(k => k.Value == "Doppelt").Select(k => k.Key).OrderBy(k => k).ToArray();
                 klassen.fuehrerscheinklasseAnlegenAusIDs(new[] { doppelt[1], alle.Single(k => k.Value == "Einzeln").Key });
-                fahrzeuge.fahrzeugAnlegen(new Fahrzeug { FahrzeugNr = 99, Kennzeichen = "DO-PP 1", KlassenzuordnungIDs = new System.Collections.Generic.List<int> { doppelt[1] } });
+                fahrzeuge.fahrzeugAnlegen(new Fahrzeug { FahrzeugNr = 99, Kennzeichen = "DO-PP 1", KlassenzuordnungIDs = doppelt.ToList() });
 
                 Assert.True(new Standardwerte(login).Fuehrerscheinklassenzusammenfuehren() >= 1);
 

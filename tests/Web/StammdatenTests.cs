@@ -111,7 +111,7 @@ namespace lorleRix.Tests.Web
                 Assert.Equal(a, Liste.Id(liste, "FilialeC"));
                 Assert.Equal(0, Liste.Id(liste, "FilialeA") + Liste.Id(liste, "FilialeB"));
 
-                Assert.Contains("The FilialName field is required.", b.Absenden("Filiale/Create", "Filiale/Create", new Dictionary<string, string> { ["FilialNr"] = "3" }));
+                Assert.Contains("The Name field is required.", b.Absenden("Filiale/Create", "Filiale/Create", new Dictionary<string, string> { ["FilialNr"] = "3" }));
             }
         }
 

@@ -54,25 +54,31 @@ namespace lorleRix.Logik.Standardwerte
         /// <summary>
         /// Merges licence classes of the same name: of each group of non-deleted classes sharing a
         /// KlassenBezeichnung the one with the lowest KlasseID is kept, every reference to the
-        /// others (foreign keys and the base classes of combined classes) is moved to it, and the
-        /// others are marked deleted. Returns the number of classes merged away.
+        /// others is moved to it, and the others are marked deleted. Returns the number of classes
+        /// merged away.
         /// </summary>
         public int Fuehrerscheinklassenzusammenfuehren()
         {
             using (var context = new FahrschulContext(Benutzername, Fahrschule))
             {
-                // Columns that refer to a class, from the store model. Link tables, whose key
-                // holds the reference (the base classes of combined classes), are left out and
-                // changed through the navigation below.
+                // The columns that refer to a class, from the store model. In a link table the
+                // column is part of the key with one other column (vehicle, combined class), and
+                // a row that would then exist twice is deleted before the update.
                 var workspace = ((IObjectContextAdapter)context).ObjectContext.MetadataWorkspace;
                 var tabellen = workspace.GetItems<EntityContainer>(DataSpace.SSpace).Single().EntitySets;
                 var klassenTyp = tabellen.Single(t => t.Table == "Fuehrerscheinklasse").ElementType;
-                var spalten = (from a in workspace.GetItems<AssociationType>(DataSpace.SSpace)
-                               where a.Constraint != null && a.Constraint.FromRole.GetEntityType() == klassenTyp
-                               let tabelle = tabellen.Single(t => t.ElementType == a.Constraint.ToRole.GetEntityType())
-                               from spalte in a.Constraint.ToProperties
-                               where !tabelle.ElementType.KeyMembers.Contains(spalte)
-                               select "[" + tabelle.Schema + "].[" + tabelle.Table + "] SET [" + spalte.Name + "] = @p0 WHERE [" + spalte.Name + "] = @p1").ToList();
+                var befehle = new List<string>();
+                foreach (var constraint in workspace.GetItems<AssociationType>(DataSpace.SSpace).Select(a => a.Constraint).Where(c => c != null && c.FromRole.GetEntityType() == klassenTyp))
+                {
+                    var tabelle = tabellen.Single(t => t.ElementType == constraint.ToRole.GetEntityType());
+                    string name = "[" + tabelle.Schema + "].[" + tabelle.Table + "]", spalte = "[" + constraint.ToProperties.Single().Name + "]";
+                    if (tabelle.ElementType.KeyMembers.Contains(constraint.ToProperties.Single()))
+                    {
+                        string andere = "[" + tabelle.ElementType.KeyMembers.Single(k => k != constraint.ToProperties.Single()).Name + "]";
+                        befehle.Add("DELETE FROM " + name + " WHERE " + spalte + " = @p1 AND " + andere + " IN (SELECT " + andere + " FROM " + name + " WHERE " + spalte + " = @p0)");
+                    }
+                    befehle.Add("UPDATE " + name + " SET " + spalte + " = @p0 WHERE " + spalte + " = @p1");
+                }
 
                 int anzahl = 0;
                 foreach (var gruppe in context.Fuehrerscheinklasse.Where(k => !k.Geloescht).ToList().GroupBy(k => k.KlassenBezeichnung).Where(g => g.Count() > 1))
@@ -80,17 +86,8 @@ namespace lorleRix.Logik.Standardwerte
                     Fuehrerscheinklasse behalten = gruppe.OrderBy(k => k.KlasseID).First();
                     foreach (Fuehrerscheinklasse doppelt in gruppe.Where(k => k != behalten))
                     {
-                        foreach (string spalte in spalten)
-                            context.Database.ExecuteSqlCommand("UPDATE " + spalte, behalten.KlasseID, doppelt.KlasseID);
-
-                        context.Entry(doppelt).Collection(k => k.Mehrfachklassenzuordnungen).Load();
-                        foreach (Fuehrerscheinklasse mehrfachklasse in doppelt.Mehrfachklassenzuordnungen.ToList())
-                        {
-                            context.Entry(mehrfachklasse).Collection(k => k.MehrfachklassenGrundklassen).Load();
-                            mehrfachklasse.MehrfachklassenGrundklassen.Remove(doppelt);
-                            if (!mehrfachklasse.MehrfachklassenGrundklassen.Contains(behalten))
-                                mehrfachklasse.MehrfachklassenGrundklassen.Add(behalten);
-                        }
+                        foreach (string befehl in befehle)
+                            context.Database.ExecuteSqlCommand(befehl, behalten.KlasseID, doppelt.KlasseID);
                         doppelt.Geloescht = true;
                         anzahl++;
                     }

@@ -3,11 +3,8 @@ using System.Web;
 using System.Web.Mvc;
 using lorleRix.Logik;
 using lorleRix.DatenVertrag;
-using lorleRix.Logik.Import;
 using lorleRix.MVC.Filters;
 using lorleRix.Logik.Adressbuch;
-using lorleRix.Logik.Fahrschueler;
-using lorleRix.Logik.FahrschuelerIF;
 
 
 namespace lorleRix.MVC.Controllers
@@ -17,7 +14,7 @@ namespace lorleRix.MVC.Controllers
 
         public AdressbuchController()
         {
-            ViewBag.SetBcNames(typeof(BCHelper), "Hauptmenü", "Adressbuch");
+            BCHelper.SetBcNames(ViewBag, "Hauptmenü", "Adressbuch");
         }
         #region Erstellt die Auswahllisten
 
@@ -28,6 +25,7 @@ namespace lorleRix.MVC.Controllers
         {
             createAnredeAuswahl();
             createAdressartAuswahl();
+            createDokumentAuswahl();
 
         }
         /// <summary>
@@ -43,6 +41,14 @@ namespace lorleRix.MVC.Controllers
         private void createAdressartAuswahl()
         {
             ViewBag.AdressartAuswahl = new SelectList(AuswahlfelderFest.Adressart.getAdressart(), "Key", "Value");
+        }
+
+        /// <summary>
+        /// Erstellt die Auswahlliste der Dokumente, zu denen ein Eintrag gehört, und setzt sie auf das ViewBag
+        /// </summary>
+        private void createDokumentAuswahl()
+        {
+            ViewBag.DokumentAuswahl = new SelectList(new Logik.Textverarbeitung.Textverarbeitung(User.Identity.Name).getAuswahlListe(), "Key", "Value");
         }
 
         #endregion //Erstellt die Auswahllisten

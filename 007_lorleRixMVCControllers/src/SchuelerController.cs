@@ -26,7 +26,7 @@ namespace lorleRix.MVC.Controllers
     {
         public SchuelerController()
         {
-            ViewBag.SetBcNames(typeof(BCHelper), "Hauptmenü", "Schüler");
+            BCHelper.SetBcNames(ViewBag, "Hauptmenü", "Schüler");
         }
 
       
@@ -419,7 +419,7 @@ namespace lorleRix.MVC.Controllers
                 Session["Meldung_LastCheck"] = DateTime.Now;
                 try
                 {
-                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://updates.example/wordpress/wp-content/uploads/meldungen.xml");
+                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["UpdateServer"] + "wordpress/wp-content/uploads/meldungen.xml");
                     request.Timeout = 3000;  // 3 Sekunden
                     request.ReadWriteTimeout = 3000;
                     WebResponse response = request.GetResponse();

@@ -1,6 +1,4 @@
-using lorleRix.DatenVertrag.Export;
 using lorleRix.Logik.Schuelerkonto;
-using lorleRix.MVC.Controllers.Security;
 using System;
 using System.IO;
 using System.Linq;
@@ -12,7 +10,6 @@ using lorleRix.DatenVertrag;
 using lorleRix.Logik.FuehrerscheinKlassen;
 using lorleRix.Logik.AuswahlfelderFest;
 using lorleRix.DatenVertrag.Schuelerkonto;
-using lorleRix.Logik.Schuelerfahrschule;
 using lorleRix.Logik.Buchhaltung;
 using lorleRix.DatenVertrag.braneliaDB;
 using lorleRix.Logik.Meldungen;
@@ -165,7 +162,7 @@ namespace lorleRix.MVC.Controllers
                 try
                 {
                     
-                    var wc = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://messages.example/wordpress/wp-content/uploads/meldungen.xml");
+                    var wc = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["UpdateServer"] + "wordpress/wp-content/uploads/meldungen.xml");
                     wc.Timeout = 3000;
                     wc.ReadWriteTimeout = 3000;
                     var response = wc.GetResponse();

@@ -33,14 +33,14 @@ namespace lorleRix.MVC.Controllers
         /// </summary>
         private void createAnredeAuswahl()
         {
-            ViewBag.AnredeAuswahl = new SelectList(AuswahlfelderFest.Anreden.getAnreden());
+            ViewBag.AnredeAuswahl = new SelectList(Logik.AuswahlfelderFest.Anreden.getAnreden());
         }
         /// <summary>
         /// Erstellt die Adressart-Auswahliste und setzt sie auf das ViewBag
         /// </summary>
         private void createAdressartAuswahl()
         {
-            ViewBag.AdressartAuswahl = new SelectList(AuswahlfelderFest.Adressart.getAdressart(), "Key", "Value");
+            ViewBag.AdressartAuswahl = new SelectList(Logik.AuswahlfelderFest.Adressart.getAdressart(), "Key", "Value");
         }
 
         /// <summary>

@@ -48,7 +48,7 @@ namespace lorleRix.MVC.Controllers
 
         private void createAusbildungsStatusAuswahl(int? ausbildungsstatus)
         {
-            ViewBag.AusbildungsStatusAuswahl = new SelectList(Ausbildungsstatus.getausbildungsstatus(), "Key", "Value");
+            ViewBag.AusbildungsStatusAuswahl = new SelectList(Logik.AuswahlfelderFest.Ausbildungsstatus.getausbildungsstatus(), "Key", "Value");
         }
 
         [BerechtigungFilter(Modul = "Schuelerkonto")]

@@ -36,10 +36,9 @@ namespace lorleRix.Logik.Geburtstage
                 int.TryParse(filter, out intFilter);
 
                 // Year 4 is a leap year, so a 29 February birthday still maps to a valid date and
-                // month/day pairs compare across years.
-                var time_start = new DateTime(4, 1, 1);
-                // Only the month and day of datumBis count, and the range always starts at 1
-                // January; datumVon is not used.
+                // month/day pairs compare across years. Only month and day of datumVon and datumBis
+                // count; a range over the turn of the year (December to January) wraps.
+                var time_start = new DateTime(4, datumVon.Month, datumVon.Day);
                 var time_end = new DateTime(4, datumBis.Month, datumBis.Day);
 
                 var list = context.Schueler.Where(x => x.Geloescht == false &&
@@ -63,7 +62,7 @@ namespace lorleRix.Logik.Geburtstage
                         // Any row that fails here or while building the line is skipped silently
                         // by the catch below.
                         var datum = new DateTime(4, element.Geburtsdatum.Month, element.Geburtsdatum.Day);
-                        if (time_start <= datum && datum <= time_end)
+                        if (time_start <= time_end ? time_start <= datum && datum <= time_end : time_start <= datum || datum <= time_end)
                         {
                             // The date slices expect a dd.MM.yyyy short date format; the status
                             // text comes from the enum member's Display attribute.

@@ -103,7 +103,7 @@ namespace lorleRix.Tests.Logik
             var schueler = Neu("Lea", "Login" + n);
             schueler.Benutzername = "lea" + n;
             schueler.passwortsetzen = true;
-            schueler.Passwort = "Lea-12345";
+            schueler.Passwort = schueler.PasswortWdh = "Lea-12345";
             Speichern(schueler);
             string login = "lea" + n + "@" + fahrschule.Name;
             var benutzer = Grundfunktionen.GetBenutzer(login, "");
@@ -157,6 +157,8 @@ namespace lorleRix.Tests.Logik
             schueler.Geburtsdatum = new DateTime(2001, 12, 30);
             Speichern(schueler);
             var geburtstage = new Geburtstage(Fahrschule.Neu().Login);
+            // The web application runs in de-DE (Web.config), whose short date the overview slices.
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
             Assert.Single(geburtstage.geburtstagUebersicht(new DateTime(2030, 12, 20), new DateTime(2031, 1, 20), "Jahreswechsel" + n));
             Assert.Empty(geburtstage.geburtstagUebersicht(new DateTime(2031, 1, 1), new DateTime(2031, 2, 1), "Jahreswechsel" + n));
             Assert.Equal("30.12", geburtstage.geburtstagUebersicht(new DateTime(2030, 12, 1), new DateTime(2030, 12, 31), "Jahreswechsel" + n).Single()[0]);

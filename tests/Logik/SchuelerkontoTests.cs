@@ -54,12 +54,15 @@ namespace lorleRix.Tests.Logik
             int klasseID;
             using (var context = Schuelerdaten.Datenbank(fahrschule))
             {
+                // Stored in one go as the other modules would have; [Required] foreign keys are only set by saving.
+                context.Configuration.ValidateOnSaveEnabled = false;
                 var klasse = new Fuehrerscheinklasse { KlassenBezeichnung = "A" + Guid.NewGuid().ToString("N").Substring(0, 4) };
                 var fahrt = new Leistung { LeistungName = "Nachtfahrt", LeistungNr = 7 };
                 var richtlinie = new Ausbildungsrichtlinie { Klasse = klasse, Antragsart = Antragsart.Erweiterung, AnzahlGrundunterricht = 12, DauerGrundunterricht = 90, AnzahlErweiterungsunterricht = 4, DauerErweiterungsunterricht = 90 };
                 context.AusbildungsrichtliniePraxis.Add(new AusbildungsrichtliniePraxis { Ausbildungsrichtlinie = richtlinie, Leistung = fahrt, Anzahl = 3, Dauer = 45 });
                 var thema = new Thema { ThemaName = "Grundstoff 1", ThemaTyp = ThemaTyp.Grundstoff };
-                var unterricht = new Unterricht { Datum = DateTime.Today, Dauer = 90, Unterrichtstyp = Unterrichtstyp.Uek, Thema = thema };
+                var unterricht = new Unterricht { Datum = DateTime.Today, Dauer = 90, Unterrichtstyp = Unterrichtstyp.Uek, Thema = thema,
+                    Fahrlehrer = new Fahrlehrer { FahrlehrerCode = "F", Name = "Lehrer", Vorname = "Leo", Anrede = "Herr", Strasse = "Weg 1", Plz = "1", Ort = "Ort", Staatsangehoerigkeit = "deutsch" } };
                 context.Anwesenheit.Add(new Anwesenheit { Unterricht = unterricht, SchuelerID = schueler.SchuelerID });
                 context.LeistungListe.Add(new LeistungListe { Leistung = fahrt, Klasse = klasse, SchuelerID = schueler.SchuelerID, Datum = DateTime.Today, Dauer = 90 });
                 context.LeistungListe.Add(new LeistungListe { Leistung = fahrt, Klasse = klasse, SchuelerID = schueler.SchuelerID, Datum = DateTime.Today, Dauer = 45, Geloescht = true });

@@ -45,7 +45,7 @@ namespace lorleRix.Logik.Schuelerkonto
                 model.zuZahlen = model.summeLeistungen - model.summeBereitsgezahlt;
 
                 model.unterricht = ctx.Anwesenheit.Include("Unterricht.Thema").Include("Unterricht.Klasse")
-                    .Where(a => a.SchuelerID == schuelerID && !a.Geloescht && !a.Unterricht.Geloescht).OrderBy(a => a.Unterricht.Datum).ToList();
+                    .Where(a => a.SchuelerID == schuelerID && !a.Unterricht.Geloescht).OrderBy(a => a.Unterricht.Datum).ToList();
                 model.summeUnterricht = model.unterricht.GroupBy(a => new { Art = a.Unterricht.Unterrichtstyp.ToString(), Klasse = a.Unterricht.Klasse == null ? "" : a.Unterricht.Klasse.KlassenBezeichnung })
                     .Select(g => new SummenAnzeigeUnterricht { art = g.Key.Art, klasse = g.Key.Klasse, anzahl = g.Count() }).ToList();
 
@@ -112,7 +112,7 @@ namespace lorleRix.Logik.Schuelerkonto
                 var richtlinie = GetAusbildungsrichtlinie(context, schueler, klasseID);
                 if (richtlinie == null)
                     return new string[0][];
-                var theorie = context.Anwesenheit.Where(a => a.SchuelerID == schuelerID && !a.Geloescht && !a.Unterricht.Geloescht
+                var theorie = context.Anwesenheit.Where(a => a.SchuelerID == schuelerID && !a.Unterricht.Geloescht
                         && a.Unterricht.Unterrichtstyp == Unterrichtstyp.Uek && a.Unterricht.Thema != null)
                     .Select(a => new { a.Unterricht.Thema.ThemaTyp, a.Unterricht.KlasseID, a.Unterricht.Dauer }).ToList();
                 var praxis = context.LeistungListe.Where(l => l.SchuelerID == schuelerID && l.KlasseID == klasseID && !l.Geloescht && !l.Dirty)

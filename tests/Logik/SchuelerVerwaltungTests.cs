@@ -155,6 +155,8 @@ namespace lorleRix.Tests.Logik
         {
             var schueler = Neu("Gina", "Jahreswechsel" + n);
             schueler.Geburtsdatum = new DateTime(2001, 12, 30);
+            // The status a new student gets in the form (SchuelerController.InitSchueler), one without a display name.
+            schueler.Ausbildungsstatus = Ausbildungsstatus.Als_Schüler_gemeldet_und_bezahlt;
             Speichern(schueler);
             var geburtstage = new Geburtstage(Fahrschule.Neu().Login);
             // The web application runs in de-DE (Web.config), whose short date the overview slices.

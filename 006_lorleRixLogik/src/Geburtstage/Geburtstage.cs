@@ -65,8 +65,8 @@ namespace lorleRix.Logik.Geburtstage
                         if (time_start <= time_end ? time_start <= datum && datum <= time_end : time_start <= datum || datum <= time_end)
                         {
                             // The date slices expect a dd.MM.yyyy short date format; the status
-                            // text comes from the enum member's Display attribute.
-                            string[] zeile = { element.Geburtsdatum.ToShortDateString().Substring(0,5),element.Geburtsdatum.ToShortDateString().Substring(6,4),GetAgeFromDate(element.Geburtsdatum).ToString(),element.SchuelerCode,element.Name.ToString(),element.Klasse,((System.ComponentModel.DataAnnotations.DisplayAttribute)element.Ausbildungsstatus.GetType().GetMember(element.Ausbildungsstatus.ToString()).First().GetCustomAttributes(typeof(System.ComponentModel.DataAnnotations.DisplayAttribute), false)[0]).Name, element.Fahrlehrer };
+                            // text comes from the enum member's Display attribute, else its name.
+                            string[] zeile = { element.Geburtsdatum.ToShortDateString().Substring(0,5),element.Geburtsdatum.ToShortDateString().Substring(6,4),GetAgeFromDate(element.Geburtsdatum).ToString(),element.SchuelerCode,element.Name.ToString(),element.Klasse,element.Ausbildungsstatus.GetType().GetMember(element.Ausbildungsstatus.ToString()).First().GetCustomAttributes(typeof(System.ComponentModel.DataAnnotations.DisplayAttribute), false).Cast<System.ComponentModel.DataAnnotations.DisplayAttribute>().Select(d => d.Name).DefaultIfEmpty(element.Ausbildungsstatus.ToString()).First(), element.Fahrlehrer };
                             ergebnis.Add(zeile);
                         }
                     }

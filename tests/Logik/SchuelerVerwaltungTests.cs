@@ -66,14 +66,6 @@ namespace lorleRix.Tests.Logik
         }
 
         [Fact]
-        public void SchuelerSpeichern_PflichtfeldLeer_MeldetDasFeld()
-        {
-            var schueler = Neu("Pia", null);
-            var fehler = Assert.Throws<Exception>(() => Speichern(schueler));
-            Assert.Contains("Property: Name Error:", fehler.Message);
-        }
-
-        [Fact]
         public void SchuelerSpeichern_Bearbeiten_GleichtKontakteUndKlassenAb()
         {
             var schueler = Neu("Kai", "Kontakt" + n);

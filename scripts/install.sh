@@ -11,5 +11,9 @@ if [ ${#need[@]} -gt 0 ]; then
     DEBIAN_FRONTEND=noninteractive apt-get install -y "${need[@]}"
 fi
 npm ci --prefix lorleRix.MVC
+# Every school database the SQL Server stand-in serves keeps its own PostgreSQL connections.
+for conf in /etc/postgresql/*/main/conf.d; do
+    [ -f "$conf/lorlerix.conf" ] || echo "max_connections = 500" > "$conf/lorlerix.conf"
+done
 dotnet build lorleRix.sln -c Debug
 dotnet build stubs/SqlServer/SqlServer.csproj -c Release

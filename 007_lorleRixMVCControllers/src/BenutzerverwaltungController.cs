@@ -30,9 +30,9 @@ namespace lorleRix.MVC.Controllers
         {
             base.OnActionExecuting(filterContext);
 
-            ViewBag.AnredeAuswahl = new SelectList(AuswahlfelderFest.Anreden.getAnreden());
+            ViewBag.AnredeAuswahl = new SelectList(Logik.AuswahlfelderFest.Anreden.getAnreden());
 
-            var fahrlehrer = new Fahrlehrer(User.Identity.Name)
+            var fahrlehrer = new Logik.Fahrlehrer.Fahrlehrer(User.Identity.Name)
                 .getAuswahlListeAlle().ToList();
             
             // Each entry is read through its "Key" property as value and "Value" as text, so the

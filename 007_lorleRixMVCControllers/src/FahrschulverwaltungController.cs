@@ -1,9 +1,6 @@
-using lorleRix.DatenVertrag.Fahrschulverwaltung;
 using lorleRix.DatenVertrag.Registrierung;
 using lorleRix.Logik.EMail;
 using lorleRix.Logik.Fahrschulverwaltung;
-using lorleRix.Logik.Logging;
-using lorleRix.Logik.Registrierung;
 using lorleRix.MVC.Filters;
 using System;
 using System.Security;
@@ -69,6 +66,15 @@ namespace lorleRix.MVC.Controllers
         [HttpPost, BerechtigungFilter(Modul = "Fahrschulverwaltung", berechtigungDurchRolePrüfen = true)]
         public ActionResult EditFahrschule(RegisterInfo fahrschule)
         {
+            try
+            {
+                new Fahrschulverwaltung(User.Identity.Name).FahrschuleSpeichern(fahrschule);
+                TempData["Message"] = "Fahrschule gespeichert";
+            }
+            catch (Exception ex)
+            {
+                TempData["Error"] = ex.Message;
+            }
             return RedirectToAction("Index");
         }
 

@@ -23,6 +23,12 @@ namespace lorleRix.MVC.Controllers
 
         private void BerechtigungenSetzen(string pfad)
         {
+            // Unix (Mono) has no ACLs here: the folder is opened to everyone by its mode instead.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                new Mono.Unix.UnixDirectoryInfo(pfad).FileAccessPermissions = Mono.Unix.FileAccessPermissions.AllPermissions;
+                return;
+            }
             DirectoryInfo info = new DirectoryInfo(pfad);
             System.Security.AccessControl.DirectorySecurity sec = info.GetAccessControl();
 
@@ -63,12 +69,12 @@ namespace lorleRix.MVC.Controllers
             string pfad = null, pfad2 = null;
             try
             {
-                pfad2 = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), "Temp", "branelia6_Temp_" + new Random().Next(1000).ToString());
+                pfad2 = Path.Combine(Path.GetTempPath(), "branelia6_Temp_" + new Random().Next(1000).ToString());
                 Directory.CreateDirectory(pfad2);
                 BerechtigungenSetzen(pfad2);
                 pfad = Path.Combine(pfad2, "branelia_GlobalDB_" + Guid.NewGuid().ToString() + ".bak");
                 WebClient dl = new WebClient();
-                dl.DownloadFile("https://downloads.example/branelia6/GlobalDB/GlobalDB.bak", pfad);
+                dl.DownloadFile(System.Configuration.ConfigurationManager.AppSettings["UpdateServer"] + "branelia6/GlobalDB/GlobalDB.bak", pfad);
 
                 Sicherung sic = new Sicherung(User.Identity.Name);
                 sic.GlobalDBWiederherstellen(pfad);
@@ -100,7 +106,7 @@ namespace lorleRix.MVC.Controllers
             string pfad = null, pfad2 = null;
             try
             {
-                pfad2 = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), "Temp", "branelia6_Temp_" + new Random().Next(1000).ToString());
+                pfad2 = Path.Combine(Path.GetTempPath(), "branelia6_Temp_" + new Random().Next(1000).ToString());
                 Directory.CreateDirectory(pfad2);
                 BerechtigungenSetzen(pfad2);
                 pfad = Path.Combine(pfad2, "branelia_GlobalDB_" + Guid.NewGuid().ToString() + ".bak");

@@ -25,6 +25,12 @@ namespace lorleRix.MVC.Controllers
 
         private void BerechtigungenSetzen(string pfad)
         {
+            // Unix (Mono) has no ACLs here: the folder is opened to everyone by its mode instead.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                new Mono.Unix.UnixDirectoryInfo(pfad).FileAccessPermissions = Mono.Unix.FileAccessPermissions.AllPermissions;
+                return;
+            }
             DirectoryInfo dInfo = new DirectoryInfo(pfad);
             DirectorySecurity dSecurity = dInfo.GetAccessControl();
             FileSystemAccessRule fsar = new FileSystemAccessRule(
@@ -59,7 +65,7 @@ namespace lorleRix.MVC.Controllers
             try
             {
                 //erstelle einen zufälligen Pfad im Zielverzeichnis, da in diesen Ordner jeder Schreibrechte hat.
-                pfad = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), "Temp", "branelia6_Temp_" + Guid.NewGuid().ToString("N"));
+                pfad = Path.Combine(Path.GetTempPath(), "branelia6_Temp_" + Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(pfad);
                 //Berechtigungen setzen
                 BerechtigungenSetzen(pfad);
@@ -78,14 +84,14 @@ namespace lorleRix.MVC.Controllers
                 //erstelle einen Zeitstempel für den Downloadnamen
                 string tempName = "branelia-Backup-" + betriebsId + "-" + DateTime.Now.ToString("yyyyMMdd") + ".if6";
 
-                Logger.For(User.Identity.Name).Info("Backup erfolgreich!");
+                Logik.Logger.For(User.Identity.Name).Info("Backup erfolgreich!");
 
                 return File(datei, System.Net.Mime.MediaTypeNames.Application.Octet, tempName);
             }
             catch (Exception ex)
             {
                 TempData["Error"] = ex.Message;
-                Logger.For(User.Identity.Name).Error("Fehler beim Backup", ex);
+                Logik.Logger.For(User.Identity.Name).Error("Fehler beim Backup", ex);
             }
             finally
             {
@@ -118,7 +124,7 @@ namespace lorleRix.MVC.Controllers
                     throw new Exception("Ungültige Datei");
                 }
                 //erstelle einen zufälligen Pfad im Zielverzeichnis -> normale SQL-Dienste haben dort Schreibrechte, daher zwischenspeichern.
-                pfad = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), "Temp", "branelia6_Temp_" + Guid.NewGuid().ToString("N"));
+                pfad = Path.Combine(Path.GetTempPath(), "branelia6_Temp_" + Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(pfad);
                 //Berechtigungen setzen
                 BerechtigungenSetzen(pfad);
@@ -138,12 +144,12 @@ namespace lorleRix.MVC.Controllers
                 s.Wiederherstellen(serverDat, true);
                 TempData["Message"] = "Wiederherstellung erfolgreich!";
 
-                Logger.For(User.Identity.Name).Info("Restore erfolgreich!");
+                Logik.Logger.For(User.Identity.Name).Info("Restore erfolgreich!");
             }
             catch (Exception ex)
             {
                 TempData["Error"] = ex.Message;
-                Logger.For(User.Identity.Name).Error("Fehler beim Restore", ex);
+                Logik.Logger.For(User.Identity.Name).Error("Fehler beim Restore", ex);
             }
             finally
             {

@@ -151,5 +151,43 @@ namespace lorleRix.Logik.Benutzerverwaltung
             new Berechtigungen.Berechtigungen(ri.Benutzer.Benutzername + "@" + fahrschulname).standardBerechtigungenLaden();
             EMail.HerstellerEMail.HerstellerMailSenden("Neue Registrierung: " + fahrschulname, ri + "\n\n" + ri.Benutzer + "\nRegistriert über: " + url);
         }
+
+        /// <summary>
+        /// Stores a password-reset code for the user, valid for one day.
+        /// </summary>
+        public static void updateBenutzerResetCode(Benutzer benutzer, string resetCode)
+        {
+            using (var context = new braneliaContext())
+            {
+                var user = context.Benutzer.Single(b => b.Benutzername == benutzer.Benutzername && b.Fahrschulname == benutzer.Fahrschulname);
+                user.ResetCode = resetCode;
+                user.ResetCodeGueltigBis = DateTime.Now.AddDays(1);
+                context.Configuration.ValidateOnSaveEnabled = false;
+                context.SaveChanges();
+            }
+        }
+
+        /// <summary>
+        /// Sets the user's new password and uses up his reset code; false if the user is gone or
+        /// the password is empty.
+        /// </summary>
+        public static bool updateBenutzerPasswort(Benutzer benutzer, string passwort)
+        {
+            if (string.IsNullOrEmpty(passwort))
+                return false;
+            using (var context = new braneliaContext())
+            {
+                var user = context.Benutzer.SingleOrDefault(b => b.Benutzername == benutzer.Benutzername && b.Fahrschulname == benutzer.Fahrschulname);
+                if (user == null)
+                    return false;
+                user.Passwort = Crypto.HashPassword(passwort);
+                user.ResetCode = null;
+                user.ResetCodeGueltigBis = null;
+                user.GeaendertAm = DateTime.Now;
+                context.Configuration.ValidateOnSaveEnabled = false;
+                context.SaveChanges();
+                return true;
+            }
+        }
     }
 }

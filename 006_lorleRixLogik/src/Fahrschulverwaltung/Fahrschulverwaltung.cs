@@ -49,7 +49,29 @@ namespace lorleRix.Logik.Fahrschulverwaltung
 				// Single throws if no school, or more than one school, has this name.
 				var query = con.Fahrschule
 								.Single(x => x.Fahrschulname == fahrschulname);
-				return new RegisterInfo();
+				return new RegisterInfo { FahrschulAnmeldeName = query.Fahrschulname, Firma1 = query.Firma1, Firma2 = query.Firma2, Strasse = query.Strasse, PLZ = query.Plz, Ort = query.Ort, Telefon = query.Telefon, Fax = query.Telefon2, EMail = query.eMail };
+			}
+		}
+
+		/// <summary>
+		/// Stores the edited data of the school named by FahrschulAnmeldeName; throws if there is
+		/// none.
+		/// </summary>
+		public void FahrschuleSpeichern(RegisterInfo fahrschule)
+		{
+			using (var con = new braneliaContext())
+			{
+				var fs = con.Fahrschule.Single(x => x.Fahrschulname == fahrschule.FahrschulAnmeldeName);
+				fs.Firma1 = fahrschule.Firma1;
+				fs.Firma2 = fahrschule.Firma2;
+				fs.Strasse = fahrschule.Strasse;
+				fs.Plz = fs.Postleitzahl = fahrschule.PLZ;
+				fs.Ort = fahrschule.Ort;
+				fs.Telefon = fs.Telefon1 = fahrschule.Telefon;
+				fs.Telefon2 = fahrschule.Fax ?? "";
+				fs.eMail = fahrschule.EMail;
+				con.Configuration.ValidateOnSaveEnabled = false;
+				con.SaveChanges();
 			}
 		}
 

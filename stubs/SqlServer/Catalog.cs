@@ -17,7 +17,7 @@ namespace SqlServerStandIn
     {
         public static string AdminConnectionString;
         public static string SaPassword;
-        const int Version = 4;
+        const int Version = 5;
         static readonly HashSet<string> ready = new HashSet<string>();
         static readonly Dictionary<string, Dictionary<uint, HashSet<short>>> tinyints = new Dictionary<string, Dictionary<uint, HashSet<short>>>();
 
@@ -205,6 +205,35 @@ namespace SqlServerStandIn
         public static void SchemaChanged(string db)
         {
             lock (tinyints) tinyints.Remove(db);
+            lock (names) names.Remove(db);
+        }
+
+        static readonly Dictionary<string, Dictionary<string, string>> names = new Dictionary<string, Dictionary<string, string>>();
+
+        /// <summary>
+        /// A table or column name as the database spells it: kept when it exists in that spelling,
+        /// else the one name that matches it without regard to case.
+        /// </summary>
+        public static string ResolveName(string db, string name)
+        {
+            Dictionary<string, string> map;
+            lock (names) names.TryGetValue(db, out map);
+            if (map == null)
+            {
+                map = new Dictionary<string, string>();
+                const string rel = "FROM pg_class c JOIN pg_namespace n ON n.oid = c.relnamespace WHERE n.nspname IN ('dbo', 'sys', 'sqlstandin', 'INFORMATION_SCHEMA') AND c.relkind IN ('r', 'v', 'p')";
+                using (var c = Open(db))
+                using (var cmd = new NpgsqlCommand("SELECT relname::text " + rel + " UNION SELECT attname::text " + rel.Replace("WHERE", "JOIN pg_attribute a ON a.attrelid = c.oid WHERE a.attnum > 0 AND NOT a.attisdropped AND"), c))
+                using (var r = cmd.ExecuteReader())
+                    while (r.Read())
+                    {
+                        string x = r.GetString(0), l = "\0" + x.ToLowerInvariant();
+                        map[x] = x;
+                        map[l] = map.TryGetValue(l, out var other) && other != x ? null : x;
+                    }
+                lock (names) names[db] = map;
+            }
+            return map.ContainsKey(name) ? name : map.TryGetValue("\0" + name.ToLowerInvariant(), out var hit) && hit != null ? hit : name;
         }
 
         /// <summary>Whether a result column is a table column declared tinyint.</summary>
@@ -372,6 +401,8 @@ CREATE OR REPLACE VIEW sys.databases AS
            150::smallint AS compatibility_level, 0::smallint AS state, 'ONLINE'::text AS state_desc,
            'SQL_Latin1_General_CP1_CI_AS'::text AS collation_name, false AS is_read_only
     FROM pg_database WHERE NOT datistemplate AND datname <> 'postgres';
+CREATE OR REPLACE VIEW sqlstandin.sysdatabases AS
+    SELECT name, database_id AS dbid, current_setting('data_directory') || '/base/' || database_id AS filename FROM sys.databases;
 CREATE OR REPLACE VIEW sys.schemas AS
     SELECT nspname::text COLLATE sqlstandin.ci AS name, oid::integer AS schema_id, 1 AS principal_id
     FROM pg_namespace WHERE nspname NOT LIKE 'pg\_%' AND nspname NOT IN ('information_schema', 'sqlstandin');

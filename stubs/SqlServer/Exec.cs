@@ -234,8 +234,12 @@ namespace SqlServerStandIn
                 case "DBCC":
                     Dbcc(s, e);
                     return;
-                case "BACKUP": case "RESTORE":
-                    throw new SqlError(3201, "BACKUP and RESTORE are not supported by the SQL Server stand-in yet.");
+                case "BACKUP":
+                    Backup(s, e);
+                    return;
+                case "RESTORE":
+                    Restore(s, e);
+                    return;
                 case "CREATE":
                     Create(s, e);
                     return;
@@ -257,8 +261,81 @@ namespace SqlServerStandIn
             }
             ushort cmd = u == "SELECT" || u == "WITH" ? (ushort)0xC1 : u == "INSERT" ? (ushort)0xC3 : u == "UPDATE" ? (ushort)0xC5 : u == "DELETE" ? (ushort)0xC4 : (ushort)0;
             var p = new List<NpgsqlParameter>();
-            string sql = Sql(s, e, p);
-            Run(sql, p, cmd, true);
+            var tr = NewTranslator(p);
+            if (cmd != 0) tr.Resolve = n => Catalog.ResolveName(db, n);
+            Run(tr.Translate(t, s, e), p, cmd, true);
+        }
+
+        // ---------- BACKUP / RESTORE: PostgreSQL's own dump (pg_dump -Fc) in the file the SQL names ----------
+
+        /// <summary>A name, string or variable at i, as text.</summary>
+        string Operand(int i)
+        {
+            return t[i].Kind == K.Var || t[i].Kind == K.Str ? TdsWriter.ToText(Eval(i, i + 1, null)) : Name(i);
+        }
+
+        string DiskFile(int s, int e)
+        {
+            for (int i = s; i + 2 < e; i++)
+                if (t[i].Is("DISK") && t[i + 1].IsOp("=")) return Operand(i + 2);
+            throw new SqlError(50000, "The SQL Server stand-in supports backups TO DISK / FROM DISK only.");
+        }
+
+        /// <summary>Runs pg_dump or pg_restore as the stand-in's PostgreSQL user; returns its output.</summary>
+        static string PgTool(string tool, params string[] args)
+        {
+            var b = new NpgsqlConnectionStringBuilder(Catalog.AdminConnectionString);
+            var psi = new System.Diagnostics.ProcessStartInfo(tool) { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+            foreach (var a in new[] { "-h", b.Host, "-p", b.Port.ToString(), "-U", b.Username }.Concat(args)) psi.ArgumentList.Add(a);
+            if (b.Password != null) psi.Environment["PGPASSWORD"] = b.Password;
+            using (var p = System.Diagnostics.Process.Start(psi))
+            {
+                var err = p.StandardError.ReadToEndAsync();
+                string o = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                if (p.ExitCode != 0) throw new SqlError(3013, tool + ": " + err.Result.Trim() + " BACKUP/RESTORE is terminating abnormally.");
+                return o;
+            }
+        }
+
+        void Backup(int s, int e)
+        {
+            RequireSa("BACKUP DATABASE");
+            if (!t[s + 1].Is("DATABASE")) throw new SqlError(50000, "The SQL Server stand-in supports BACKUP DATABASE only.");
+            string name = Operand(s + 2), found = Catalog.FindDatabase(name);
+            if (found == null) throw new SqlError(911, "Database '" + name + "' does not exist. Make sure that the name is entered correctly.");
+            PgTool("pg_dump", "-Fc", "-f", DiskFile(s, e), "-d", found);
+            FlushDone(true, 0);
+            w.Message(false, 3014, 1, 0, "BACKUP DATABASE successfully processed.");
+        }
+
+        void Restore(int s, int e)
+        {
+            RequireSa("RESTORE");
+            string file = DiskFile(s, e);
+            // The dump's table of contents names the database it came from: its logical file names.
+            string toc = PgTool("pg_restore", "-l", file);
+            if (t[s + 1].Is("FILELISTONLY"))
+            {
+                var m = Regex.Match(toc, @"dbname: (\S+)");
+                string logical = Translator.Literal(m.Success ? m.Groups[1].Value : "data");
+                Run("SELECT " + logical + "::text AS \"LogicalName\", " + logical + " || '.mdf' AS \"PhysicalName\", 'D'::text AS \"Type\" UNION ALL " +
+                    "SELECT " + logical + " || '_log', " + logical + " || '_log.ldf', 'L'", null, 0xC1, true);
+                return;
+            }
+            if (!t[s + 1].Is("DATABASE")) throw new SqlError(50000, "The SQL Server stand-in supports RESTORE DATABASE and RESTORE FILELISTONLY only.");
+            string name = Operand(s + 2);
+            if (Catalog.FindDatabase(name) == null) Catalog.CreateDatabase(name);
+            string found = Catalog.FindDatabase(name);
+            if (found == db) throw new SqlError(3102, "RESTORE cannot process database '" + name + "' because it is in use by this session.");
+            // REPLACE: the database keeps its settings and grants, its schemas are replaced by the dump's (MOVE is PostgreSQL's own business).
+            using (var c = Catalog.Open(found))
+            using (var cmd = new NpgsqlCommand("DO $$ DECLARE n text; BEGIN FOR n IN SELECT nspname FROM pg_namespace WHERE nspname NOT LIKE 'pg\\_%' AND nspname NOT IN ('information_schema', 'public') LOOP EXECUTE format('DROP SCHEMA %I CASCADE', n); END LOOP; END $$", c))
+                cmd.ExecuteNonQuery();
+            PgTool("pg_restore", "--exit-on-error", "--single-transaction", "-d", found, file);
+            Catalog.SchemaChanged(found);
+            FlushDone(true, 0);
+            w.Message(false, 3014, 1, 0, "RESTORE DATABASE successfully processed.");
         }
 
         List<Tuple<int, int>> Args(int s, int e)

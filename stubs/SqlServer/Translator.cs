@@ -63,6 +63,8 @@ namespace SqlServerStandIn
         public Func<string, string> Variable;
         /// <summary>The value of @@ROWCOUNT and friends, as SQL text.</summary>
         public Func<string, string> Global;
+        /// <summary>Maps a table or column name to its spelling in the database (SQL Server compares names without regard to case); none keeps it.</summary>
+        public Func<string, string> Resolve;
 
         List<Tok> t;
         StringBuilder sb;
@@ -241,6 +243,8 @@ namespace SqlServerStandIn
             for (int i = 0; i < t.Count; i++)
             {
                 var k = t[i];
+                // db..name: the database is the current one (USE), the schema the default.
+                if (k.IsName && i + 2 < t.Count && t[i + 1].IsOp(".") && t[i + 2].IsOp(".")) { skip.Add(i); skip.Add(i + 1); skip.Add(i + 2); }
                 if (k.Is("SELECT") && i + 1 < t.Count && (t[i + 1].Is("DISTINCT") ? i + 2 < t.Count && t[i + 2].Is("TOP") : t[i + 1].Is("TOP")))
                 {
                     int top = t[i + 1].Is("TOP") ? i + 1 : i + 2;
@@ -363,7 +367,7 @@ namespace SqlServerStandIn
                     Emit("'\\x" + k.Text + "'::bytea");
                     return i;
                 case K.Ident:
-                    Emit(Quote(k.Text));
+                    Emit(Quote(Resolve == null ? k.Text : Resolve(k.Text)));
                     return i;
                 case K.Var:
                     if (k.Text.StartsWith("@@")) Emit(Global(k.Text.Substring(2).ToUpperInvariant()));
@@ -463,7 +467,7 @@ namespace SqlServerStandIn
                 return Match(i + 1);
             if (u == "CURRENT_TIMESTAMP") { Emit("localtimestamp(3)"); return i; }
             if (Keywords.Contains(u)) { Emit(u); return i; }
-            Emit(Quote(k.Text));
+            Emit(Quote(Resolve == null ? k.Text : Resolve(k.Text)));
             return i;
         }
 

@@ -7,6 +7,8 @@ SQLSERVER_PORT=${SQLSERVER_PORT:-14330}
 ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
 RUN="$ROOT/.run"
 mkdir -p "$RUN"
+# Where the SMTP sink writes the mails; the tests read them there.
+export MAIL_LOG=${MAIL_LOG:-$RUN/mail.log}
 export MONO_IOMAP=all
 STARTED=()
 
@@ -43,7 +45,7 @@ start_sqlserver() {
 
 start_smtp() {
     listening 2525 && return 0
-    /usr/bin/python3 -u -m aiosmtpd -n -l 127.0.0.1:2525 > "$RUN/mail.log" 2>&1 &
+    /usr/bin/python3 -u -m aiosmtpd -n -l 127.0.0.1:2525 > "$MAIL_LOG" 2>&1 &
     STARTED+=($!)
     wait_port 2525
 }

@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using lorleRix.DataAccess.FSDaten;
+using Xunit;
+
+namespace lorleRix.Tests.Web
+{
+    /// <summary>
+    /// The administration jobs over HTTP: users and rights, the school's data and licence,
+    /// billing and CSV export, backup and restore, a forgotten password.
+    /// </summary>
+    public class VerwaltungTests
+    {
+        private static Dictionary<string, string> Benutzerformular(string name, string profilID, string passwort)
+        {
+            return new Dictionary<string, string>
+            {
+                ["Benutzername"] = name, ["Anrede"] = "Herr", ["Vorname"] = "Max", ["Name"] = "Lehrer", ["EMail"] = name + "@lehrer.example",
+                ["Passwort"] = passwort, ["PasswortWdh"] = passwort, ["BerechtigungID"] = profilID, ["FahrlehrerID"] = "", ["Aktiv"] = "true"
+            };
+        }
+
+        [Fact]
+        public void Benutzerverwaltung_FahrlehrerLoginAnlegen_RechteAendern_OhneRechtAbgewiesen()
+        {
+            var fahrschule = Fahrschule.Neu();
+            var profile = new lorleRix.Logik.Berechtigungen.Berechtigungen(fahrschule.Login).getAuswahlListe().ToDictionary(p => p.Value, p => p.Key.ToString());
+            string name = "lehrer" + new Random().Next(1000, 9999);
+            using (var admin = new Browser())
+            using (var lehrer = new Browser())
+            {
+                Fahrschule.Anmelden(admin, fahrschule.Login);
+                string seite = admin.Absenden("Benutzerverwaltung/Edit", "Benutzerverwaltung/Edit", Benutzerformular(name, profile["Fahrlehrer"], "Lehrer1!x"));
+                Assert.Contains("Benutzer gespeichert", Verwaltung.Meldungen(seite));
+                Assert.Contains(name, seite);
+
+                Fahrschule.Anmelden(lehrer, name + "@" + fahrschule.Name, "Lehrer1!x");
+                Assert.Contains("Keine Berechtigung für Benutzerverwaltung!", Verwaltung.Meldungen(lehrer.Get("Benutzerverwaltung")));
+
+                admin.Absenden("Benutzerverwaltung/Edit?benutzername=" + name, "Benutzerverwaltung/Edit", Benutzerformular(name, profile["Administrator"], ""));
+                Assert.Contains("Neuer Benutzer", lehrer.Get("Benutzerverwaltung"));
+            }
+        }
+
+        [Fact]
+        public void Fahrschulverwaltung_DatenBearbeiten_LizenzAbgewiesen_AbrechnungUndCsv()
+        {
+            var fahrschule = Fahrschule.Registrieren("chef");
+            Verwaltung.AdminRolleGeben(fahrschule.Login);
+            using (var browser = new Browser())
+            {
+                Fahrschule.Anmelden(browser, fahrschule.Login);
+                string seite = browser.Absenden("Fahrschulverwaltung/EditFahrschule?fahrschulname=" + fahrschule.Name, "Fahrschulverwaltung/EditFahrschule", new Dictionary<string, string>
+                {
+                    ["FahrschulAnmeldeName"] = fahrschule.Name, ["Firma1"] = "Neue Firma " + fahrschule.Name, ["Strasse"] = "Weg 2", ["PLZ"] = "54321",
+                    ["Ort"] = "Neustadt", ["Telefon"] = "1", ["Fax"] = "2", ["EMail"] = "neu@" + fahrschule.Name + ".example"
+                });
+                Assert.Contains("Fahrschule gespeichert", Verwaltung.Meldungen(seite));
+                Assert.Contains("Neustadt", browser.Get("Fahrschulverwaltung/EditFahrschule?fahrschulname=" + fahrschule.Name));
+
+                seite = browser.Absenden("Fahrschulverwaltung/Lizenzeingabe", "Fahrschulverwaltung/Lizenzeingabe", new Dictionary<string, string> { ["LizenzCode"] = "ABCDE-FGHIJ-KLMNO-PQRST-UVWXY" });
+                Assert.DoesNotContain("Die neue Lizenz wurde gespeichert", Verwaltung.Meldungen(seite));
+                Assert.Contains("Kein Lizenzcode gefunden!", Verwaltung.Meldungen(seite));
+
+                seite = browser.Get("Fahrschulverwaltung/Abrechnung");
+                Assert.Contains("Mandant: Fahrschule " + fahrschule.Name, seite);
+                Assert.Contains("Anmeldename: " + fahrschule.Name, seite);
+
+                string csv = Encoding.Default.GetString(browser.GetBytes("Fahrschulverwaltung/csvExport?fahrschulname=" + fahrschule.Name));
+                Assert.StartsWith("Sch", csv);
+                Assert.Contains("Vorname;Nachname;", csv);
+            }
+        }
+
+        [Fact]
+        public void Sicherung_SchuelerGeloescht_NachWiederherstellungZurueck()
+        {
+            var fahrschule = Fahrschule.Neu();
+            string[] teile = fahrschule.Login.Split('@');
+            string vorname = "Rueck" + new Random().Next(1000, 9999);
+            using (var ctx = new FahrschulContext(teile[0], teile[1]))
+            {
+                ctx.Configuration.ValidateOnSaveEnabled = false;
+                ctx.Schueler.Add(new DatenVertrag.Schueler { Vorname = vorname, Name = "Gesichert", Anrede = "Herr" });
+                ctx.SaveChanges();
+            }
+            using (var browser = new Browser())
+            {
+                Fahrschule.Anmelden(browser, fahrschule.Login);
+                var token = Regex.Match(browser.Get("Sicherung"), "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+                byte[] sicherung = browser.PostBytes("Sicherung/Backup", new Dictionary<string, string> { ["__RequestVerificationToken"] = token });
+                Assert.Equal("PGDMP", Encoding.ASCII.GetString(sicherung, 0, 5));
+
+                using (var ctx = new FahrschulContext(teile[0], teile[1]))
+                {
+                    ctx.Schueler.Remove(ctx.Schueler.Single(s => s.Vorname == vorname));
+                    ctx.SaveChanges();
+                }
+                string seite = browser.Hochladen("Sicherung", "Sicherung/Restore", new Dictionary<string, string>(), "restoreFile", "sicherung.if6", sicherung);
+                Assert.Contains("Wiederherstellung erfolgreich!", Verwaltung.Meldungen(seite));
+            }
+            using (var ctx = new FahrschulContext(teile[0], teile[1]))
+                Assert.Single(ctx.Schueler.Where(s => s.Vorname == vorname));
+        }
+
+        [Fact]
+        public void PasswortVergessen_CodePerMail_NeuesPasswortMeldetAn()
+        {
+            var fahrschule = Fahrschule.Neu();
+            string login = fahrschule.BenutzerAnlegen("vergessen" + new Random().Next(1000, 9999), "Buchhalter", DatenVertrag.braneliaDB.Rolle.Rezeption);
+            long stand = Verwaltung.MailStand();
+            using (var browser = new Browser())
+            {
+                string seite = browser.Absenden("PasswortVergessen", "PasswortVergessen", new Dictionary<string, string> { ["Benutzername"] = login, ["EMail"] = login.Split('@')[0] + "@" + fahrschule.Name + ".example" });
+                Assert.Contains("Code aus der E-Mail", seite);
+                var link = Regex.Match(Verwaltung.MailsSeit(stand), "/(PasswortVergessen/passwortZuruecksetzen/([A-Za-z0-9]{64})\\?benutzer=[^\\s]+)");
+                Assert.True(link.Success);
+
+                seite = browser.Absenden(link.Groups[1].Value, "PasswortVergessen/passwortZuruecksetzen", new Dictionary<string, string>
+                {
+                    ["Benutzername"] = login, ["id"] = link.Groups[2].Value, ["Passwort"] = "Neu1!abcd", ["PasswortWdh"] = "Neu1!abcd"
+                });
+                Assert.Contains("Passwortänderung erfolgreich!", Verwaltung.Meldungen(seite));
+            }
+            using (var browser = new Browser())
+            {
+                Fahrschule.Anmelden(browser, login, "Neu1!abcd");
+                Assert.Equal("/", browser.Seite.AbsolutePath);
+            }
+        }
+    }
+}

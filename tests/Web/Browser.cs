@@ -55,9 +55,9 @@ namespace lorleRix.Tests.Web
 
         /// <summary>
         /// Opens the form page, then posts the fields and one file as multipart/form-data with the
-        /// token the page holds.
+        /// token the page holds; typ is the file's content type, none if null.
         /// </summary>
-        public string Hochladen(string formularSeite, string ziel, IDictionary<string, string> felder, string dateiFeld, string dateiName, byte[] inhalt)
+        public string Hochladen(string formularSeite, string ziel, IDictionary<string, string> felder, string dateiFeld, string dateiName, byte[] inhalt, string typ = null)
         {
             var token = Regex.Match(Get(formularSeite), "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"");
             var form = new MultipartFormDataContent();
@@ -65,7 +65,10 @@ namespace lorleRix.Tests.Web
                 form.Add(new StringContent(token.Groups[1].Value), "__RequestVerificationToken");
             foreach (var feld in felder)
                 form.Add(new StringContent(feld.Value), feld.Key);
-            form.Add(new ByteArrayContent(inhalt), dateiFeld, dateiName);
+            var datei = new ByteArrayContent(inhalt);
+            if (typ != null)
+                datei.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(typ);
+            form.Add(datei, dateiFeld, dateiName);
             return Lesen(client.PostAsync(ziel, form).Result);
         }
 

@@ -115,6 +115,13 @@ namespace lorleRix.DatenVertrag {
         [DataMember]
         public bool SchuelerBraneliaLogin { get; set; }
 
+        /// <summary>
+        /// Not mapped: when saving with SchuelerBraneliaLogin, students without a login get one.
+        /// </summary>
+        [System.ComponentModel.DataAnnotations.Schema.NotMapped]
+        [System.ComponentModel.DataAnnotations.Display(Name = "Fehlende Schülerzugänge anlegen")]
+        public bool AutoGenerateForNotExist { get; set; }
+
         [DataMember]
         [System.ComponentModel.DataAnnotations.Display(Name = "Leistungen anzeigen")]
         public Zeitraum ZeitraumLeistungen { get; set; }

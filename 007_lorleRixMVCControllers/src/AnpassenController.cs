@@ -25,7 +25,7 @@ namespace lorleRix.MVC.Controllers
 
         private void createAuswahl(lorleRix.DatenVertrag.Anpassen model)
         {
-            ViewBag.ZeitraumAuswahl = new SelectList(Zeitraum.getZeitraeume(), "Key", "Value");
+            ViewBag.ZeitraumAuswahl = new SelectList(Logik.AuswahlfelderFest.Zeitraum.getZeitraeume(), "Key", "Value");
             using (FuehrerscheinKlassen fs = new FuehrerscheinKlassen(User.Identity.Name))
             {
                 ViewBag.KlassenAuswahl = new SelectList(fs.getAuswahlListe(), "Key", "Value");
@@ -33,9 +33,9 @@ namespace lorleRix.MVC.Controllers
             using (Konten k = new Konten(User.Identity.Name))
             {
                 ViewBag.KontenAlle = new SelectList(k.getAuswahlListe(), "Key", "Value");
-                ViewBag.KontenForderungen = new SelectList(k.getAuswahlListe(Kontoart.Personenkonto), "Key", "Value");
-                ViewBag.KontenErloese = new SelectList(k.getAuswahlListe(Kontoart.Erloeskonto), "Key", "Value");
-                ViewBag.KontenBankKasse = new SelectList(k.getAuswahlListe(Kontoart.Bankkonto), "Key", "Value");
+                ViewBag.KontenForderungen = new SelectList(k.getAuswahlListe(DatenVertrag.Kontoart.Personenkonto), "Key", "Value");
+                ViewBag.KontenErloese = new SelectList(k.getAuswahlListe(DatenVertrag.Kontoart.Erloeskonto), "Key", "Value");
+                ViewBag.KontenBankKasse = new SelectList(k.getAuswahlListe(DatenVertrag.Kontoart.Bankkonto), "Key", "Value");
             }
             using (Leistungen l = new Leistungen(User.Identity.Name))
             {

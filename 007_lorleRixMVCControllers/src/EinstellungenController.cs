@@ -1,6 +1,5 @@
 using System;
 using System.Web;
-using System.Web.Http;
 using System.Web.Mvc;
 using lorleRix.Logik.Berechtigungen;
 using lorleRix.MVC.Filters;
@@ -68,7 +67,7 @@ namespace lorleRix.MVC.Controllers
                 // new notices.
                 try
                 {
-                    HttpWebRequest http = (HttpWebRequest)HttpWebRequest.Create(new Uri("http://updates.example/wordpress/wp-content/uploads/meldungen.xml"));
+                    HttpWebRequest http = (HttpWebRequest)HttpWebRequest.Create(new Uri(System.Configuration.ConfigurationManager.AppSettings["UpdateServer"] + "wordpress/wp-content/uploads/meldungen.xml"));
                     // Both limits are 3 seconds, so a slow feed cannot hold up the page for long.
                     http.Timeout = 3000;
                     http.ReadWriteTimeout = 3000;

@@ -65,7 +65,7 @@ namespace lorleRix.MVC.Controllers
                         "<div class='pull-right'><i class='icon-check'></i></div></div>";
                     ViewBag.ButtonFahrlehrer = "<div class='alert alert-success'>Fahrlehrer anlegen" +
                         "<div class='pull-right'><i class='icon-check'></i></div></div>";
-                    ViewBag.ButtonTexte = "<a href='" + @Url.Action("Create", "Text") + "'><div class='alert alert-info'>Texte anlegen / Einstellungen vornehmen" +
+                    ViewBag.ButtonTexte = "<a href='" + @Url.Action("Index", "Text") + "'><div class='alert alert-info'>Texte anlegen / Einstellungen vornehmen" +
                         "<div class='pull-right'><i class='icon-check-empty'></i></div></div></a>";
                     ViewBag.ButtonPreisliste = "<div class='alert alert-well'>Preisliste anlegen" +
                         "<div class='pull-right'><i class='icon-check-empty'></i></div></div>";

@@ -1,6 +1,5 @@
 using System;
 using System.Web;
-using lorleRix.DatenVertrag.Exceptions;
 using System.Web.Mvc;
 using lorleRix.Logik.Feedback;
 

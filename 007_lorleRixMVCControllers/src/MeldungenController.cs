@@ -6,7 +6,6 @@ using System.IO;
 using System.Web;
 using System.Web.Mvc;
 using lorleRix.Logik;
-using lorleRix.Logik.WebPortal;
 using lorleRix.Logik.Meldungen;
 using lorleRix.MVC.Filters;
 using System.Data.Entity;
@@ -106,7 +105,7 @@ namespace lorleRix.MVC.Controllers
                 try
                 {
                     // Internet-Meldungen abfragen.
-                    Uri mit = new Uri(@"http://updates.example/wordpress/wp-content/uploads/meldungen.xml");
+                    Uri mit = new Uri(System.Configuration.ConfigurationManager.AppSettings["UpdateServer"] + "wordpress/wp-content/uploads/meldungen.xml");
                     HttpWebRequest req = (HttpWebRequest)WebRequest.Create(mit);
                     req.Timeout          = 3000;
                     req.ReadWriteTimeout = 3000;

@@ -53,6 +53,22 @@ namespace lorleRix.Tests.Web
             return Lesen(client.PostAsync(ziel, new FormUrlEncodedContent(werte)).Result);
         }
 
+        /// <summary>
+        /// Opens the form page, then posts the fields and one file as multipart/form-data with the
+        /// token the page holds.
+        /// </summary>
+        public string Hochladen(string formularSeite, string ziel, IDictionary<string, string> felder, string dateiFeld, string dateiName, byte[] inhalt)
+        {
+            var token = Regex.Match(Get(formularSeite), "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"");
+            var form = new MultipartFormDataContent();
+            if (token.Success)
+                form.Add(new StringContent(token.Groups[1].Value), "__RequestVerificationToken");
+            foreach (var feld in felder)
+                form.Add(new StringContent(feld.Value), feld.Key);
+            form.Add(new ByteArrayContent(inhalt), dateiFeld, dateiName);
+            return Lesen(client.PostAsync(ziel, form).Result);
+        }
+
         public string Post(string ziel, IDictionary<string, string> felder)
         {
             return Lesen(client.PostAsync(ziel, new FormUrlEncodedContent(felder)).Result);

@@ -1,3 +1,5 @@
+using System.ComponentModel.DataAnnotations;
+
 namespace lorleRix.DatenVertrag
 {
     /// <summary>
@@ -5,7 +7,9 @@ namespace lorleRix.DatenVertrag
     /// </summary>
     public enum Dokumentart
     {
+        [Display(Name = "Einzelbrief")]
         Einzel,
+        [Display(Name = "Serienbrief")]
         Multi
     }
 }

@@ -27,7 +27,7 @@ namespace lorleRix.MVC.Controllers
             ViewBag.BCLinks = laundrySep.ToArray();
         }
 
-        public static void SetBcLinks(dynamic ViewBag, string[] bcNames) {
+        public static void SetBcLinks(dynamic ViewBag, params string[] bcNames) {
             List<string> laundrySep = new List<string>();
             foreach (string a in bcNames)
             {

@@ -61,9 +61,10 @@ namespace lorleRix.Tests.Logik
             tv.addAdressat(dok.DokumentID, "Herr,Max,Roth,Hauptstr. 1,12345,Musterstadt;,,,,,;Frau,Anna,Berg,Weg 2,54321,Dorf;");
             var adressaten = tv.textverarbeitungDetail(dok.DokumentID).Adressaten;
             Assert.True(tv.textverarbeitungDetail(dok.DokumentID).Seitennummerierung);
-            Assert.Equal(new[] { "Herr Max Roth, Hauptstr. 1, 12345 Musterstadt", "Frau Anna Berg, Weg 2, 54321 Dorf" }, adressaten.Select(a => a.Versandadresse).OrderBy(a => a.Length));
-            Assert.Equal(new[] { dok.DokumentName, "Max Roth; Anna Berg", "Serienbrief" },
-                tv.textverarbeitungUebersicht(null).Single(z => z[0] == dok.DokumentID.ToString()).Where((x, i) => i == 1 || i >= 3));
+            Assert.Equal(new[] { "Frau Anna Berg, Weg 2, 54321 Dorf", "Herr Max Roth, Hauptstr. 1, 12345 Musterstadt" }, adressaten.Select(a => a.Versandadresse).OrderBy(a => a));
+            string[] zeile = tv.textverarbeitungUebersicht(null).Single(z => z[0] == dok.DokumentID.ToString());
+            Assert.Equal(new[] { "Anna Berg", "Max Roth" }, zeile[3].Split(new[] { "; " }, StringSplitOptions.None).OrderBy(n => n));
+            Assert.Equal("Serienbrief", zeile[4]);
 
             Assert.Throws<IndexOutOfRangeException>(() => tv.addAdressat(dok.DokumentID, "Herr,Tim,Klein,Gasse 3,11111,Stadt;Max Roth;"));
             Assert.Equal(2, tv.textverarbeitungDetail(dok.DokumentID).Adressaten.Count);

@@ -21,12 +21,14 @@ namespace lorleRix.Tests.Web
         {
             using (var browser = Anmelden())
             {
-                string seite = Text(browser.Hochladen("Text", "Text", Felder("Ort", "Musterstadt", "Agb", "Unsere AGB"), "logofile", "logo.png", Logo));
+                // A school's texts are one row: saved anew under the ID the page holds (0 before the first save).
+                string textID = Regex.Match(browser.Get("Text"), "name=\"TextID\" type=\"hidden\" value=\"(\\d+)\"").Groups[1].Value;
+                string seite = Text(browser.Hochladen("Text", "Text", Felder("TextID", textID, "Ort", "Musterstadt", "Agb", "Unsere AGB"), "logofile", "logo.png", Logo));
                 Assert.Contains("Die Änderungen wurden gespeichert", seite);
                 Assert.Contains("Unsere AGB", Text(browser.Get("Text")));
                 Assert.Equal(Logo, browser.GetBytes("Text/GetLogo"));
 
-                string textID = Regex.Match(browser.Get("Text"), "name=\"TextID\" type=\"hidden\" value=\"(\\d+)\"").Groups[1].Value;
+                textID = Regex.Match(browser.Get("Text"), "name=\"TextID\" type=\"hidden\" value=\"(\\d+)\"").Groups[1].Value;
                 seite = Text(browser.Hochladen("Text", "Text", Felder("TextID", textID, "Ort", "Anderswo"), "logofile", "gross.png", new byte[4 * 1024 * 1024 + 1]));
                 Assert.Contains("Fehler beim Speichern: Die Größe der Datei darf 4 MB nicht überschreiten", seite);
                 Assert.Contains("value=\"Musterstadt\"", browser.Get("Text"));
@@ -73,13 +75,14 @@ namespace lorleRix.Tests.Web
                     "ZeitraumLeistungen", "Monat", "MahnungsBezeichnung1", "Zahlungserinnerung")));
                 Assert.Contains("Die Änderungen wurden gespeichert", seite);
                 seite = browser.Get("Anpassen");
-                Assert.Contains("name=\"DauerFahrstunde\" type=\"text\" value=\"60\"", seite);
+                Assert.Contains("name=\"DauerFahrstunde\" type=\"number\" value=\"60\"", seite);
                 Assert.Contains("value=\"Zahlungserinnerung\"", seite);
-                Assert.Matches("<select id=\"ZeitraumLeistungen\" name=\"ZeitraumLeistungen\">.*?<option selected=\"selected\" value=\"Monat\">", seite.Replace("\n", " "));
+                // Only ZeitraumLeistungen was set to Monat; the other periods keep the first choice.
+                Assert.Single(Regex.Matches(seite, "<option selected=\"selected\" value=\"Monat\">"));
 
                 seite = Text(browser.Absenden("Anpassen", "Anpassen", Felder("AnpassenID", id, "DauerFahrstunde", "30", "RechnungsNrStellen", "9")));
                 Assert.Contains("Fehler beim Speichern: Validation failed for one or more entities", seite);
-                Assert.Contains("name=\"DauerFahrstunde\" type=\"text\" value=\"60\"", browser.Get("Anpassen"));
+                Assert.Contains("name=\"DauerFahrstunde\" type=\"number\" value=\"60\"", browser.Get("Anpassen"));
             }
         }
 

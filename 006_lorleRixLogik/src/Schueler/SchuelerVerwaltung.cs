@@ -380,5 +380,35 @@ namespace lorleRix.Logik.Schueler
             int? klasseID = leistung.KlassenBezogen || leistung.DoppelklassenBezogen ? schueler.BeantragteKlassenID : null;
             return new Preislisten.Preislisten(Benutzer).getPreis(leistung.LeistungID, klasseID, schueler.SchuelerID);
         }
+
+        /// <summary>
+        /// Gives each active, non-deleted student with an e-mail address and no login yet a login
+        /// with a generated password, mailed to him with the login address (SchuelerLoginSpeichern).
+        /// The login name is his stored Benutzername, else his first name and name in letters and
+        /// digits; a name the school has already, or one shorter than three characters, gets his
+        /// SchuelerID appended. The name is stored on the student.
+        /// </summary>
+        public void generateSchuelerLoginForNotExist(string loginUrl)
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            using (var global = new braneliaContext())
+            {
+                var mitLogin = global.Benutzer.Where(b => b.Fahrschulname == Fahrschule && b.SchuelerID != null).Select(b => b.SchuelerID.Value).ToList();
+                // Only the login name changes on the students, so old rows that fail today's
+                // validation rules get it as well.
+                context.Configuration.ValidateOnSaveEnabled = false;
+                foreach (var schueler in context.Schueler.Where(s => !s.Geloescht && !s.Inaktiv && s.EMail != null && s.EMail != "" && !mitLogin.Contains(s.SchuelerID)).ToList())
+                {
+                    string name = !string.IsNullOrEmpty(schueler.Benutzername) ? schueler.Benutzername
+                        : new string((schueler.Vorname + schueler.Name).Where(c => c < 128 && char.IsLetterOrDigit(c)).ToArray());
+                    if (name.Length < 3 || global.Benutzer.Any(b => b.Benutzername == name && b.Fahrschulname == Fahrschule))
+                        name += schueler.SchuelerID;
+                    schueler.Benutzername = name;
+                    schueler.passwortsetzen = false;
+                    context.SaveChanges();
+                    SchuelerLoginSpeichern(schueler, loginUrl);
+                }
+            }
+        }
     }
 }

@@ -60,12 +60,12 @@ namespace lorleRix.Tests.Web
         }
 
         /// <summary>
-        /// Subject and body of each mail in the SMTP sink's log (LORLERIX_MAIL_LOG, else the
+        /// Subject and body of each mail in the SMTP sink's log (MAIL_LOG, else the
         /// checkout's .run/mail.log that the scripts start the sink with), base64 bodies decoded.
         /// </summary>
         public static List<string[]> Mails()
         {
-            string log = Environment.GetEnvironmentVariable("LORLERIX_MAIL_LOG")
+            string log = Environment.GetEnvironmentVariable("MAIL_LOG")
                 ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", ".run", "mail.log");
             var mails = new List<string[]>();
             foreach (Match m in Regex.Matches(File.ReadAllText(log), @"MESSAGE FOLLOWS -+\r?\n(.*?)\r?\n\r?\n(.*?)-+ END MESSAGE", RegexOptions.Singleline))

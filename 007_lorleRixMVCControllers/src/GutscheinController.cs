@@ -43,7 +43,7 @@ namespace lorleRix.MVC.Controllers
 
         private void createZahlungsartAuswahl()
         {
-            ViewBag.ZahlungsartAuswahl = new SelectList(Zahlungsart.getZahlungsarten(), "Key", "Value");
+            ViewBag.ZahlungsartAuswahl = new SelectList(Logik.AuswahlfelderFest.Zahlungsart.getZahlungsarten(), "Key", "Value");
         }
 
         private void createMwStAuswahl()

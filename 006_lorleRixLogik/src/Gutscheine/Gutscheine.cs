@@ -167,8 +167,8 @@ namespace lorleRix.Logik.Gutscheine
         }
 
         /// <summary>
-        /// Returns false for an unknown voucher id; throws if no voucher account is set or mwStID
-        /// matches no VAT rate.
+        /// Returns false for an unknown voucher id; throws if the voucher is already redeemed, no
+        /// voucher account is set or mwStID matches no VAT rate.
         /// </summary>
         public bool gutscheinEinloesen(int gutscheinID, int schuelerID, int mwStID, DateTime Datum)
         {
@@ -177,6 +177,10 @@ namespace lorleRix.Logik.Gutscheine
                 Gutschein gutschein = context.Gutschein.SingleOrDefault(e => e.GutscheinID == gutscheinID);
                 if (gutschein != null)
                 {
+                    if (gutschein.Eingeloest)
+                    {
+                        throw new Exception("Der Gutschein wurde bereits eingelöst");
+                    }
 
                     DatenVertrag.Anpassen anpassen = Anpassen.Anpassen.Get(context);
 
@@ -213,8 +217,7 @@ namespace lorleRix.Logik.Gutscheine
                     gutschein.BuchungEinloesung = buchung;
                     gutschein.SchuelerID = schuelerID;
                     gutschein.MwStSatzID = mwStID;
-                    // Voucher and entry are saved together by the SaveChanges below; nothing here
-                    // stops a voucher already marked redeemed from being redeemed again.
+                    // Voucher and entry are saved together by the SaveChanges below.
                     gutschein.Eingeloest = true;
 
                     context.SaveChanges();

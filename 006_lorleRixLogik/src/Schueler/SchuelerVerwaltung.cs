@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using lorleRix.DataAccess.FSDaten;
 using lorleRix.DatenVertrag;
@@ -20,6 +21,48 @@ namespace lorleRix.Logik.Schueler
             using (var context = new FahrschulContext(Benutzername, Fahrschule))
             {
                 return context.Schueler.Include("VorhandeneKlassen").Single(s => s.SchuelerID == schuelerID);
+            }
+        }
+
+        /// <summary>
+        /// Selection of the active, non-deleted students as "SchuelerNr - Name, Vorname", sorted
+        /// by name.
+        /// </summary>
+        public IEnumerable<AuswahlItem<int, string>> getAuswahlListe()
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return Auswahl(context.Schueler.Where(s => !s.Geloescht && !s.Inaktiv));
+            }
+        }
+
+        /// <summary>
+        /// Selection of all non-deleted students, inactive ones included, as in getAuswahlListe.
+        /// </summary>
+        public IEnumerable<AuswahlItem<int, string>> getAuswahlListeUngefiltert()
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return Auswahl(context.Schueler.Where(s => !s.Geloescht));
+            }
+        }
+
+        private static List<AuswahlItem<int, string>> Auswahl(IQueryable<DatenVertrag.Schueler> schueler)
+        {
+            return schueler.OrderBy(s => s.Name).ThenBy(s => s.Vorname).ToList()
+                .Select(s => new AuswahlItem<int, string> { Key = s.SchuelerID, Value = s.SchuelerNr + " - " + s.Name + ", " + s.Vorname }).ToList();
+        }
+
+        /// <summary>
+        /// Selection of the non-deleted students of a class, as in getAuswahlListe: those who
+        /// applied for it or have a non-deleted service recorded in it.
+        /// </summary>
+        public IEnumerable<AuswahlItem<int, string>> getAuswahlListeNachKlasse(int klasseID)
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return Auswahl(context.Schueler.Where(s => !s.Geloescht && (s.BeantragteKlassenID == klasseID
+                    || context.LeistungListe.Any(l => l.SchuelerID == s.SchuelerID && l.KlasseID == klasseID && !l.Geloescht))));
             }
         }
 

@@ -239,8 +239,8 @@ namespace lorleRix.Logik.Rechnungswesen
         }
 
         /// <summary>
-        /// Creates one invoice per chosen "SchuelerID_KlasseID" (a negative SchuelerID counts as
-        /// its amount) over the student's services still to invoice up to datumBis; for a partial
+        /// Creates one invoice per chosen "SchuelerID_KlasseID" (a negative SchuelerID as its
+        /// absolute value) over the student's services still to invoice up to datumBis; for a partial
         /// invoice only those of the class (-1: without class). The invoice is dated today, gets
         /// the next consecutive number (at least the desired number from the settings, padded
         /// with zeros to RechnungsNrStellen digits) with the prefix of the student's branch, the

@@ -19,7 +19,7 @@ namespace lorleRix.MVC.Controllers
             :base()
         {
             // Breadcrump setzen
-            ViewBag.SetBcNames(typeof(BCHelper), ViewBag, new string[] { "Einstellungen", "Filiale" });
+            BCHelper.SetBcNames(ViewBag, new string[] { "Einstellungen", "Filiale" });
         }
 
         private void createAuswahl()
@@ -30,7 +30,7 @@ namespace lorleRix.MVC.Controllers
 
         private void createKontaktartAuswahl()
         {
-            ViewBag.KontaktartAuswahl = new SelectList(AuswahlfelderFest.Kontaktarten.getKontaktarten(), "Key", "Value");
+            ViewBag.KontaktartAuswahl = new SelectList(Logik.AuswahlfelderFest.Kontaktarten.getKontaktarten(), "Key", "Value");
         }
 
         private void createPreislisteAuswahl()

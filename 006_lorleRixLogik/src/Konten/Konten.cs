@@ -16,6 +16,18 @@ namespace lorleRix.Logik.Konten
         }
 
         /// <summary>
+        /// Selection list of all non-deleted accounts, each shown as number and name.
+        /// </summary>
+        public IEnumerable<AuswahlItem<int, string>> getAuswahlListe()
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return context.Konto.Where(k => !k.Geloescht).OrderBy(k => k.KontoNr).ToList()
+                    .Select(k => new AuswahlItem<int, string> { Key = k.KontoID, Value = k.KontoNr + " - " + k.KontoName }).ToList();
+            }
+        }
+
+        /// <summary>
         /// Active income accounts (Ertragskonto) as "KontoNr - KontoName", keyed by KontoID.
         /// </summary>
         public IEnumerable<AuswahlItem<int, string>> getErloesAuswahlListe()
@@ -49,17 +61,6 @@ namespace lorleRix.Logik.Konten
             {
                 return context.Konto.Where(e => !e.Geloescht && !e.Inaktiv && e.Kontoart == Kontoart.Umsatzsteuer).OrderBy(e => e.KontoNr).ToList()
                     .Select(e => new AuswahlItem<int, string> { Key = e.KontoID, Value = e.KontoNr + " - " + e.KontoName }).ToList();
-            }
-        }
-
-        /// <summary>
-        /// Selection list of all non-deleted accounts, each shown as number and name.
-        /// </summary>
-        public IEnumerable<AuswahlItem<int, string>> getAuswahlListe()
-        {
-            using (var context = new FahrschulContext(Benutzername, Fahrschule))
-            {
-                return auswahl(context.Konto.Where(k => !k.Geloescht));
             }
         }
 

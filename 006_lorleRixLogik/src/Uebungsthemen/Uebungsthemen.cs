@@ -65,7 +65,8 @@ namespace lorleRix.Logik.Uebungsthemen
           classes = builder.Replace('_', ' ').ToString();
         
 
-          string[] row = { r.UebungsthemaID.ToString(), r.Bezeichnung, r.Leistungsstufe.ToString() , classes};
+          // Leistungsstufe has aliases (Fertigkeitsstufe1..10), so its name comes from the selection list.
+          string[] row = { r.UebungsthemaID.ToString(), r.Bezeichnung, AuswahlfelderFest.Leistungsstufe.getLeistungsstufen().Where(x => x.Key == r.Leistungsstufe).Select(x => x.Value).FirstOrDefault() ?? r.Leistungsstufe.ToString(), classes};
           res.Add(row);
         }
 

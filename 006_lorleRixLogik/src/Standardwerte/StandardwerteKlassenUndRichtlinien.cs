@@ -74,6 +74,8 @@ namespace lorleRix.Logik.Standardwerte
         {
             using (var context = new FahrschulContext(Benutzername, Fahrschule))
             {
+                // Changes are detected once before saving, not on every one of the many adds.
+                context.Configuration.AutoDetectChangesEnabled = false;
                 var vorhandeneKlassen = context.Fuehrerscheinklasse.ToList();
                 var klassen = new Dictionary<int, Fuehrerscheinklasse>();
                 foreach (var standard in Klassen)
@@ -109,6 +111,7 @@ namespace lorleRix.Logik.Standardwerte
                     if (neu(context, thema, klasse) || uebungsthemaZuordnungen.Add(thema.UebungsthemaID + "/" + klasse.KlasseID))
                         context.UebungsthemaKlassenzuordnung.Add(new UebungsthemaKlassenzuordnung { Uebungsthema = thema, Klasse = klasse });
                 }
+                context.ChangeTracker.DetectChanges();
                 return context.SaveChanges();
             }
         }

@@ -8,11 +8,12 @@ namespace lorleRix.Tests.Web
     public static class Liste
     {
         /// <summary>
-        /// The ID in the Details or Edit link of the table row holding text, or 0 if there is none.
+        /// The ID in the Details or Edit link (or the link to the given action) of the table row
+        /// holding text, or 0 if there is none.
         /// </summary>
-        public static int Id(string seite, string text)
+        public static int Id(string seite, string text, string aktion = "Details|Edit")
         {
-            var m = Regex.Match(seite, "<tr>(?:(?!</tr>).)*>" + Regex.Escape(text) + "<(?:(?!</tr>).)*/(?:Details|Edit)/(\\d+)\"", RegexOptions.Singleline);
+            var m = Regex.Match(seite, "<tr>(?:(?!</tr>).)*>" + Regex.Escape(text) + "<(?:(?!</tr>).)*/(?:" + aktion + ")/(\\d+)\"", RegexOptions.Singleline);
             return m.Success ? int.Parse(m.Groups[1].Value) : 0;
         }
     }

@@ -118,6 +118,14 @@ namespace lorleRix.DatenVertrag
         [DataMember]
         public bool Ist_Anhaengerabhaengig { get; set; }
 
+        [Display(Name = "Nur Automatik")]
+        [DataMember]
+        public bool Ist_NurAutomatik { get; set; }
+
+        [Display(Name = "Nur Schaltgetriebe")]
+        [DataMember]
+        public bool Ist_NurSchaltgetriebe { get; set; }
+
         /// <summary>
         /// Not serialized; only ErloesKontoID crosses the wire.
         /// </summary>

@@ -12,7 +12,7 @@ namespace lorleRix.MVC.Controllers
     /// </summary>
     public class BCHelper
     {
-        public static void SetBcNames(dynamic ViewBag, string[] bcNames) {
+        public static void SetBcNames(dynamic ViewBag, params string[] bcNames) {
             List<string> laundrySep = new List<string>();
             foreach(string a in bcNames) {
                 // The main menu gets an empty link, so its crumb points at the site root.

@@ -34,7 +34,7 @@ namespace lorleRix.MVC.Controllers
         }
         private void createFahrlehrer()
         {
-            using (Fahrlehrer fs = new Fahrlehrer(User.Identity.Name))
+            using (Logik.Fahrlehrer.Fahrlehrer fs = new Logik.Fahrlehrer.Fahrlehrer(User.Identity.Name))
             {
                 List<AuswahlItem<int, string>> fahrlehrer = fs.getAuswahlListe(-1).ToList();
                 ViewBag.FahrlehrerAuswahl = new SelectList(fahrlehrer, "Key", "Value");
@@ -50,7 +50,7 @@ namespace lorleRix.MVC.Controllers
         }
         private void createFahrttyp()
         {
-            ViewBag.FahrttypAuswahl = new SelectList(Fahrttyp.getFahrttypen(), "Key", "Value");
+            ViewBag.FahrttypAuswahl = new SelectList(Logik.AuswahlfelderFest.Fahrttyp.getFahrttypen(), "Key", "Value");
         }
 
 

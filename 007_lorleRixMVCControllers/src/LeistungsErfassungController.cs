@@ -597,7 +597,7 @@ namespace lorleRix.MVC.Controllers
         {
             Queue<string> changedfields = new Queue<string>();
             changedfields.Enqueue(state.ChangedField); // ersten Aufruf vorbereiten
-            int Dauerfahrstunde = new Anpassen(User.Identity.Name).Load().DauerFahrstunde;
+            int Dauerfahrstunde = new Logik.Anpassen.Anpassen(User.Identity.Name).Load().DauerFahrstunde;
             while (changedfields.Count > 0)
             {
                 string cf = changedfields.Dequeue();
@@ -836,7 +836,7 @@ namespace lorleRix.MVC.Controllers
 
         #region Diagrammkarten
         [BerechtigungFilter(Modul = ("Leistungserfassung"))]
-        public JsonResult GetDiagrammkarten(int schuelerID, int klasseID, Nullable<Leistungsstufe> leistungsstufe)
+        public JsonResult GetDiagrammkarten(int schuelerID, int klasseID, Nullable<DatenVertrag.Leistungsstufe> leistungsstufe)
         {
             using (Schuelerkonto l = new Schuelerkonto(User.Identity.Name))
             {

@@ -6,7 +6,6 @@ using System.Web.Mvc;
 using lorleRix.Logik;
 using lorleRix.MVC.Filters;
 using lorleRix.DatenVertrag;
-using lorleRix.Logik.Benutzer;
 using lorleRix.Logik.Schueler;
 using lorleRix.Logik.Fahrlehrer;
 using lorleRix.Logik.FuehrerscheinKlassen;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using lorleRix.DataAccess.FSDaten;
 using lorleRix.DatenVertrag;
@@ -21,6 +22,35 @@ namespace lorleRix.Logik.Schueler
             {
                 return context.Schueler.Include("VorhandeneKlassen").Single(s => s.SchuelerID == schuelerID);
             }
+        }
+
+        /// <summary>
+        /// Selection of the active, non-deleted students as "SchuelerNr - Name, Vorname", sorted
+        /// by name.
+        /// </summary>
+        public IEnumerable<AuswahlItem<int, string>> getAuswahlListe()
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return Auswahl(context.Schueler.Where(s => !s.Geloescht && !s.Inaktiv));
+            }
+        }
+
+        /// <summary>
+        /// Selection of all non-deleted students, inactive ones included, as in getAuswahlListe.
+        /// </summary>
+        public IEnumerable<AuswahlItem<int, string>> getAuswahlListeUngefiltert()
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return Auswahl(context.Schueler.Where(s => !s.Geloescht));
+            }
+        }
+
+        private static List<AuswahlItem<int, string>> Auswahl(IQueryable<DatenVertrag.Schueler> schueler)
+        {
+            return schueler.OrderBy(s => s.Name).ThenBy(s => s.Vorname).ToList()
+                .Select(s => new AuswahlItem<int, string> { Key = s.SchuelerID, Value = s.SchuelerNr + " - " + s.Name + ", " + s.Vorname }).ToList();
         }
 
         /// <summary>

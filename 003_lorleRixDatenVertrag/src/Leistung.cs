@@ -48,6 +48,12 @@ namespace lorleRix.DatenVertrag
         [DatenUebersicht(index=5)]
         public bool Ist_Standardleistung { get; set; }
 
+        [DataMember]
+        public bool Ist_NurAutomatik { get; set; }
+
+        [DataMember]
+        public bool Ist_NurSchaltgetriebe { get; set; }
+
         [Display(Name = "UrsprungBranelia6")]
         [DataMember]
         [DatenUebersicht(index = 6)]
@@ -117,14 +123,6 @@ namespace lorleRix.DatenVertrag
         [Display(Name = "Anhängerabhängig")]
         [DataMember]
         public bool Ist_Anhaengerabhaengig { get; set; }
-
-        [Display(Name = "Nur Automatik")]
-        [DataMember]
-        public bool Ist_NurAutomatik { get; set; }
-
-        [Display(Name = "Nur Schaltgetriebe")]
-        [DataMember]
-        public bool Ist_NurSchaltgetriebe { get; set; }
 
         /// <summary>
         /// Not serialized; only ErloesKontoID crosses the wire.

@@ -44,7 +44,7 @@ namespace lorleRix.Logik.Schuelerkonto
                 model.zuZahlen = model.summeLeistungen - model.summeBereitsgezahlt;
 
                 model.unterricht = ctx.Anwesenheit.Include("Unterricht.Thema").Include("Unterricht.Klasse")
-                    .Where(a => a.SchuelerID == schuelerID && !a.Geloescht && !a.Unterricht.Geloescht).OrderBy(a => a.Unterricht.Datum).ToList();
+                    .Where(a => a.SchuelerID == schuelerID && !a.Unterricht.Geloescht).OrderBy(a => a.Unterricht.Datum).ToList();
                 model.summeUnterricht = model.unterricht.GroupBy(a => new { Art = a.Unterricht.Unterrichtstyp.ToString(), Klasse = a.Unterricht.Klasse == null ? "" : a.Unterricht.Klasse.KlassenBezeichnung })
                     .Select(g => new SummenAnzeigeUnterricht { art = g.Key.Art, klasse = g.Key.Klasse, anzahl = g.Count() }).ToList();
 

@@ -144,5 +144,29 @@ namespace lorleRix.Logik.Schuelerkonto
         {
             return b.Vorgang == Vorgang.Ausgangsstorno ? -(b.HabenBetrag ?? 0) : (b.SollBetrag ?? 0);
         }
+
+        /// <summary>
+        /// The student's diagram card for a class: one entry per non-deleted practice topic of the
+        /// class (of the given stage only, when one is given), sorted by stage and name, each with
+        /// its topic; a topic without a stored result comes as a new entry with Ergebnis 0.
+        /// </summary>
+        public Diagrammkarte[] GetDiagrammkarten(int schuelerID, int klasseID, Leistungsstufe? leistungsstufe)
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                var themen = context.Uebungsthema.Where(u => !u.Geloescht && u.UebungsthemaKlassenzuordnungen.Any(z => z.KlasseID == klasseID)
+                    && (!leistungsstufe.HasValue || u.Leistungsstufe == leistungsstufe.Value)).OrderBy(u => u.Leistungsstufe).ThenBy(u => u.Bezeichnung).ToList();
+                var karten = context.Diagrammkarte.Where(d => d.SchuelerID == schuelerID && d.KlasseID == klasseID).ToList();
+                return themen.Select(u => new Diagrammkarte
+                {
+                    DiagrammkarteID = karten.Where(d => d.UebungsthemaID == u.UebungsthemaID).Select(d => d.DiagrammkarteID).FirstOrDefault(),
+                    SchuelerID = schuelerID,
+                    KlasseID = klasseID,
+                    UebungsthemaID = u.UebungsthemaID,
+                    Uebungsthema = u,
+                    Ergebnis = karten.Where(d => d.UebungsthemaID == u.UebungsthemaID).Select(d => d.Ergebnis).FirstOrDefault()
+                }).ToArray();
+            }
+        }
     }
 }

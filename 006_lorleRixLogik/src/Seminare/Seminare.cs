@@ -71,8 +71,7 @@ namespace lorleRix.Logik.Seminare
         }
 
         /// <summary>
-        /// Saves the seminar: one with SeminarID 0 is added, any other updated. A start after the
-        /// end is refused.
+        /// Saves the seminar: one with SeminarID 0 is added, any other updated.
         /// </summary>
         public void Aendern(Seminar seminar)
         {

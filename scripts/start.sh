@@ -5,5 +5,5 @@ set -euo pipefail
 source "$(dirname "$0")/services.sh"
 trap stop_started EXIT
 start_all
-echo "lorleRix runs at http://127.0.0.1:$WEB_PORT/ (mails in .run/mail.log; Ctrl-C ends it)"
+echo "lorleRix runs at http://127.0.0.1:$WEB_PORT/ (mails in $MAIL_LOG; Ctrl-C ends it)"
 while true; do sleep 3600; done

@@ -41,8 +41,8 @@ namespace lorleRix.Tests.Web
             return File.Exists(log) ? new FileInfo(log).Length : 0;
         }
 
-        /// <summary>The mails written since the given length, their base64 bodies decoded.</summary>
-        public static string MailsSeit(long stand)
+        /// <summary>The mails written since the given length, once one to the given address is in, their base64 bodies decoded.</summary>
+        public static string MailsSeit(long stand, string an)
         {
             for (int i = 0; i < 20; i++)
             {
@@ -50,7 +50,7 @@ namespace lorleRix.Tests.Web
                 {
                     f.Seek(stand, SeekOrigin.Begin);
                     string text = new StreamReader(f, Encoding.UTF8).ReadToEnd();
-                    if (text.Contains("END MESSAGE"))
+                    if (Regex.IsMatch(text, "To: " + Regex.Escape(an) + "\\s[\\s\\S]*END MESSAGE"))
                         return text + string.Concat(Regex.Matches(text, "\n\n([A-Za-z0-9+/=\r\n]+)\r?\n-----").Cast<Match>()
                             .Select(m => Encoding.UTF8.GetString(Convert.FromBase64String(Regex.Replace(m.Groups[1].Value, "\\s", "")))));
                 }

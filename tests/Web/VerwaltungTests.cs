@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
-using lorleRix.DataAccess.FSDaten;
+using lorleRix.DataAccess.braneliaContext;
 using Xunit;
 
 namespace lorleRix.Tests.Web
@@ -50,6 +50,13 @@ namespace lorleRix.Tests.Web
         {
             var fahrschule = Fahrschule.Registrieren("chef");
             Verwaltung.AdminRolleGeben(fahrschule.Login);
+            using (var context = new braneliaContext())
+            {
+                // Billing covers the previous month: the school counts as registered then.
+                context.Fahrschule.Single(x => x.Fahrschulname == fahrschule.Name).Erstelldatum = DateTime.Now.AddMonths(-1);
+                context.Configuration.ValidateOnSaveEnabled = false;
+                context.SaveChanges();
+            }
             using (var browser = new Browser())
             {
                 Fahrschule.Anmelden(browser, fahrschule.Login);
@@ -68,6 +75,7 @@ namespace lorleRix.Tests.Web
                 seite = browser.Get("Fahrschulverwaltung/Abrechnung");
                 Assert.Contains("Mandant: Fahrschule " + fahrschule.Name, seite);
                 Assert.Contains("Anmeldename: " + fahrschule.Name, seite);
+                Assert.Contains("ACHTUNG: Registrierung erst im Abrechnungsmonat!", seite);
 
                 string csv = Encoding.Default.GetString(browser.GetBytes("Fahrschulverwaltung/csvExport?fahrschulname=" + fahrschule.Name));
                 Assert.StartsWith("Sch", csv);
@@ -78,32 +86,24 @@ namespace lorleRix.Tests.Web
         [Fact]
         public void Sicherung_SchuelerGeloescht_NachWiederherstellungZurueck()
         {
-            var fahrschule = Fahrschule.Neu();
-            string[] teile = fahrschule.Login.Split('@');
+            // A school of its own: the student the restore brings back stays out of the shared school's lists.
+            var fahrschule = Fahrschule.Registrieren("sicher");
             string vorname = "Rueck" + new Random().Next(1000, 9999);
-            using (var ctx = new FahrschulContext(teile[0], teile[1]))
-            {
-                ctx.Configuration.ValidateOnSaveEnabled = false;
-                ctx.Schueler.Add(new DatenVertrag.Schueler { Vorname = vorname, Name = "Gesichert", Anrede = "Herr" });
-                ctx.SaveChanges();
-            }
+            int id;
             using (var browser = new Browser())
             {
                 Fahrschule.Anmelden(browser, fahrschule.Login);
+                id = Schuelerdaten.Anlegen(browser, Schuelerdaten.Felder(vorname, "Gesichert"));
                 var token = Regex.Match(browser.Get("Sicherung"), "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
                 byte[] sicherung = browser.PostBytes("Sicherung/Backup", new Dictionary<string, string> { ["__RequestVerificationToken"] = token });
                 Assert.Equal("PGDMP", Encoding.ASCII.GetString(sicherung, 0, 5));
 
-                using (var ctx = new FahrschulContext(teile[0], teile[1]))
-                {
-                    ctx.Schueler.Remove(ctx.Schueler.Single(s => s.Vorname == vorname));
-                    ctx.SaveChanges();
-                }
+                Assert.Contains("Schüler wurde gelöscht!", Verwaltung.Meldungen(browser.Get("Schueler/Delete/" + id)));
                 string seite = browser.Hochladen("Sicherung", "Sicherung/Restore", new Dictionary<string, string>(), "restoreFile", "sicherung.if6", sicherung);
                 Assert.Contains("Wiederherstellung erfolgreich!", Verwaltung.Meldungen(seite));
             }
-            using (var ctx = new FahrschulContext(teile[0], teile[1]))
-                Assert.Single(ctx.Schueler.Where(s => s.Vorname == vorname));
+            using (var ctx = Schuelerdaten.Datenbank(fahrschule))
+                Assert.False(ctx.Schueler.Single(s => s.SchuelerID == id).Geloescht);
         }
 
         [Fact]
@@ -114,9 +114,10 @@ namespace lorleRix.Tests.Web
             long stand = Verwaltung.MailStand();
             using (var browser = new Browser())
             {
-                string seite = browser.Absenden("PasswortVergessen", "PasswortVergessen", new Dictionary<string, string> { ["Benutzername"] = login, ["EMail"] = login.Split('@')[0] + "@" + fahrschule.Name + ".example" });
+                string email = login.Split('@')[0] + "@" + fahrschule.Name + ".example";
+                string seite = browser.Absenden("PasswortVergessen", "PasswortVergessen", new Dictionary<string, string> { ["Benutzername"] = login, ["EMail"] = email });
                 Assert.Contains("Code aus der E-Mail", seite);
-                var link = Regex.Match(Verwaltung.MailsSeit(stand), "/(PasswortVergessen/passwortZuruecksetzen/([A-Za-z0-9]{64})\\?benutzer=[^\\s]+)");
+                var link = Regex.Match(Verwaltung.MailsSeit(stand, email), "/(PasswortVergessen/passwortZuruecksetzen/([A-Za-z0-9]{64})\\?benutzer=" + Uri.EscapeDataString(login) + ")");
                 Assert.True(link.Success);
 
                 seite = browser.Absenden(link.Groups[1].Value, "PasswortVergessen/passwortZuruecksetzen", new Dictionary<string, string>

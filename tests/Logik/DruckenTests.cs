@@ -121,7 +121,8 @@ namespace lorleRix.Tests.Logik
         [Fact]
         public void Schuelerliste_ListetDieImZeitraumAngemeldetenNachNamen()
         {
-            string login = Fahrschule.Neu().Login, name = "L" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            // A school of its own: students of the shared school without Anmeldedatum or class would be listed too.
+            string login = Fahrschule.Registrieren("liste").Login, name = "L" + Guid.NewGuid().ToString("N").Substring(0, 8);
             SchuelerMitRechnung(login, name + "B", new DateTime(2001, 5, 10));
             SchuelerMitRechnung(login, name + "A", new DateTime(2001, 5, 20));
             SchuelerMitRechnung(login, name + "C", new DateTime(2001, 6, 1));

@@ -253,9 +253,9 @@ namespace lorleRix.MVC.Controllers
                             }
                         }
                     }
-                    LeistungListe leistung = null;
-                    Terminplaner termin = null;
-                    Fahrtenbuch fahrt = null;
+                    object leistung = null;
+                    object termin = null;
+                    object fahrt = null;
                     if (!l.Geloescht)
                     {
                         leistung = mde.GetLeistungListe(l);
@@ -710,7 +710,7 @@ namespace lorleRix.MVC.Controllers
                 Session["Meldung_LastCheck"] = DateTime.Now;
                 try
                 {
-                    var request = (HttpWebRequest)WebRequest.Create("http://updates.example/wordpress/wp-content/uploads/meldungen.xml");
+                    var request = (HttpWebRequest)WebRequest.Create(System.Configuration.ConfigurationManager.AppSettings["UpdateServer"] + "wordpress/wp-content/uploads/meldungen.xml");
                     request.Timeout = 3000;
                     request.ReadWriteTimeout = 3000;
                     HttpWebResponse response = (HttpWebResponse)request.GetResponse();

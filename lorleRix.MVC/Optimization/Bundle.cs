@@ -1,0 +1,10 @@
+namespace System.Web.Optimization
+{
+    /// <summary>
+    /// A bundle of scripts or styles served under one virtual path.
+    /// </summary>
+    public class Bundle
+    {
+        public string Path { get; set; }
+    }
+}

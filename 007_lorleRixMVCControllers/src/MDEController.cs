@@ -675,7 +675,7 @@ namespace lorleRix.MVC.Controllers
             string time = "";
 
             string assemblyPath = this.GetType().Assembly.CodeBase;
-            var fileInfo = new FileInfo(assemblyPath.Replace("file:///", ""));
+            var fileInfo = new FileInfo(new Uri(assemblyPath).LocalPath);
             time += fileInfo.LastWriteTime.ToString();
 
             try

@@ -74,6 +74,14 @@ namespace lorleRix.Tests.Web
             return Lesen(client.PostAsync(ziel, new FormUrlEncodedContent(felder)).Result);
         }
 
+        /// <summary>
+        /// Posts a JSON body, as the pages' scripts do.
+        /// </summary>
+        public string PostJson(string ziel, string json)
+        {
+            return Lesen(client.PostAsync(ziel, new StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result);
+        }
+
         private string Lesen(HttpResponseMessage antwort)
         {
             Seite = antwort.RequestMessage.RequestUri;

@@ -222,7 +222,7 @@ namespace lorleRix.Logik.TheoretischerUnterricht
             using (var fc = new FahrschulContext(Benutzername, Fahrschule))
             {
                 double summeMinuten = 0;
-                var kollisionsListeTermin = fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false & x.Dirty == false);
+                var kollisionsListeTermin = fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false & x.Dirty == false).ToList();
                 foreach (DatenVertrag.Terminplaner tp in kollisionsListeTermin)
                 {
                     var lst = fc.Leistung.SingleOrDefault(x => x.LeistungID == tp.LeistungID);
@@ -235,7 +235,7 @@ namespace lorleRix.Logik.TheoretischerUnterricht
                     }
                 }
 
-                var kollisionsListeAbrechnung = fc.LeistungListe.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false & x.Dirty == false);
+                var kollisionsListeAbrechnung = fc.LeistungListe.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false & x.Dirty == false).ToList();
                 foreach (LeistungListe lst in kollisionsListeAbrechnung)
                 {
                     var lt = fc.Leistung.SingleOrDefault(x => x.LeistungID == lst.LeistungID);
@@ -265,7 +265,7 @@ namespace lorleRix.Logik.TheoretischerUnterricht
                 // 90-minute lesson and another 120-minute lesson give -90 + 210 + 90 = 210.
                 double summeMinuten = (uebrigesUnterricht == null) ? 0 : -double.Parse(uebrigesUnterricht.Dauer.ToString());
 
-                var kollisionsListeTermin = fc.Terminplaner.Where(x => x.FahrlehrerID == unterricht.FahrlehrerID && x.Datum == unterricht.Datum && x.Geloescht == false & x.Dirty == false);
+                var kollisionsListeTermin = fc.Terminplaner.Where(x => x.FahrlehrerID == unterricht.FahrlehrerID && x.Datum == unterricht.Datum && x.Geloescht == false & x.Dirty == false).ToList();
                 foreach (DatenVertrag.Terminplaner tp in kollisionsListeTermin)
                 {
                     var lst = fc.Leistung.SingleOrDefault(x => x.LeistungID == tp.LeistungID);
@@ -313,6 +313,9 @@ namespace lorleRix.Logik.TheoretischerUnterricht
         {
             #region Abrechnung zu diesem Unterricht, falls vorhanden, laden
             fc.Entry(unterricht).Reference(x => x.LeistungListe).Load();
+            // The instructor is Required and the context loads nothing lazily, so it is loaded for
+            // the validation on saving.
+            unterricht.Fahrlehrer = fc.Fahrlehrer.Find(unterricht.FahrlehrerID);
             LeistungListe leistungListe = unterricht.LeistungListe ?? new LeistungListe();
             #endregion
 

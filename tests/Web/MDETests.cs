@@ -117,7 +117,8 @@ namespace lorleRix.Tests.Web
                 var uebung = db.Uebungsthema.Add(new Uebungsthema { Bezeichnung = "Anfahren", UebungsthemaKlassenzuordnungen = new List<UebungsthemaKlassenzuordnung> { new UebungsthemaKlassenzuordnung { Klasse = klasse } } });
                 // An active instructor needs a licence (Lizenzpruefung, which refuses here): he is
                 // marked as a licensed school's office would have him.
-                db.Fahrlehrer.Single().Ist_Fahrlehrer = true;
+                foreach (var fahrlehrer in db.Fahrlehrer.ToList())
+                    fahrlehrer.Ist_Fahrlehrer = true;
                 var schueler = db.Schueler.Add(new Schueler { Anrede = "Frau", Name = "Schüler", Vorname = "Susi", SchuelerCode = "SS", SchuelerNr = "1", Strasse = "Weg 2", Plz = "12345", Ort = "Musterstadt", Staatsangehoerigkeit = "Deutsch", Geburtsdatum = new DateTime(2008, 5, 1), BeantragteKlasse = klasse, Preisliste = preisliste, KontaktListe = new List<Kontakt>() });
                 db.SaveChanges();
                 return new Daten { KlasseID = klasse.KlasseID, FahrzeugID = fahrzeug.FahrzeugID, LeistungID = leistung.LeistungID, SchuelerID = schueler.SchuelerID, ThemaID = thema.ThemaID, UebungsthemaID = uebung.UebungsthemaID };

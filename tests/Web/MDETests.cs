@@ -11,8 +11,8 @@ namespace lorleRix.Tests.Web
     /// <summary>
     /// The instructors' mobile data capture over HTTP: an instructor created in the office logs
     /// in, loads the data, sends a signed lesson, a trip, an appointment, a theory lesson with a
-    /// signed attendance and a rating, confirms them and gets them back; a signed lesson can't be
-    /// changed afterwards.
+    /// signed attendance and a rating, confirms them and gets them back, the office's student account
+    /// shows the lesson and the rating; a signed lesson can't be changed afterwards.
     /// </summary>
     public class MDETests
     {
@@ -84,6 +84,9 @@ namespace lorleRix.Tests.Web
                     Assert.Equal(1030, db.Fahrtenbuch.Single().KM_Ende);
                     Assert.Equal("Stadtfahrt", db.Terminplaner.Single().TerminTitel);
                 }
+                string konto = chef.Get("Schuelerkonto?id=" + d.SchuelerID);
+                Assert.Contains("bungsfahrt</td><td>B</td><td>45</td>", konto);
+                Assert.Contains("data-thema=\"" + d.UebungsthemaID + "\">3</button>", konto);
 
                 leistung["Dauer"] = 90;
                 antwort = Json.Deserialize<Dictionary<string, object[]>>(lehrer.PostJson("MDE/StoreData", Json.Serialize(new { leistungen = new[] { leistung } })));

@@ -20,7 +20,7 @@ var mdeArten = {
 
 function mdeParam(name) { return new URLSearchParams(location.search).get(name); }
 
-/// The synced rows of an art with the entries not yet sent in their place.
+// The synced rows of an art with the entries not yet sent in their place.
 function mdeListe(art) {
     var id = mdeArten[art][1], offen = mdeOffen[art];
     return (mdeDaten[mdeArten[art][0]] || []).filter(function (x) { return !offen.some(function (o) { return o[id] == x[id]; }); }).concat(offen);
@@ -30,7 +30,7 @@ function mdeFinde(liste, feld, wert) {
     return (liste || []).filter(function (x) { return wert != null && x[feld] == wert; })[0];
 }
 
-/// Keeps an entry for the next sync; a new one gets a negative ID, as StoreData expects.
+// Keeps an entry for the next sync; a new one gets a negative ID, as StoreData expects.
 function mdeMerken(art, eintrag) {
     var id = mdeArten[art][1];
     if (!(eintrag[id] < 0 || eintrag[id] > 0)) {
@@ -49,7 +49,7 @@ function mdeAuswahl(select, liste, id, gewaehlt) {
     $(select).val(gewaehlt == null ? '' : String(gewaehlt));
 }
 
-/// Fills the form's fields from an entry; names match regardless of case (Zeitvon/ZeitVon).
+// Fills the form's fields from an entry; names match regardless of case (Zeitvon/ZeitVon).
 function mdeFuellen(form, eintrag) {
     Object.keys(eintrag || {}).forEach(function (k) {
         $(form).find('[name]').filter(function () { return this.name.toLowerCase() == k.toLowerCase(); }).each(function () {
@@ -58,7 +58,7 @@ function mdeFuellen(form, eintrag) {
     });
 }
 
-/// The form's fields into the entry: empty fields become null, checkboxes true/false.
+// The form's fields into the entry: empty fields become null, checkboxes true/false.
 function mdeFormular(form, eintrag) {
     $(form).find('[name]').each(function () {
         eintrag[this.name] = this.type == 'checkbox' ? this.checked : (this.value === '' ? null : this.value);
@@ -69,8 +69,8 @@ function mdeFormular(form, eintrag) {
 function mdeZeile(zellen) { return $('<tr>').append(zellen.map(function (z) { return $('<td>').append(z); })); }
 function mdeLink(text, seite) { return $('<a>').attr('href', mdeBasis + seite).text(text); }
 
-/// Sends what is open, confirms what was stored, reloads the data; fertig gets the messages
-/// of the refused entries, which stay open.
+// Sends what is open, confirms what was stored, reloads the data; fertig gets the messages
+// of the refused entries, which stay open.
 function mdeSynchronisieren(fertig) {
     $.ajax({ url: mdeBasis + 'StoreData', type: 'POST', contentType: 'application/json', data: JSON.stringify(mdeOffen) }).done(function (antwort) {
         var fehler = [], ids = {}, rest = mdeLeer();

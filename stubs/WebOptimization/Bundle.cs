@@ -1,3 +1,4 @@
+// Stand-in for System.Web.Optimization (not served by the package registry here): only the members the project calls.
 namespace System.Web.Optimization
 {
     /// <summary>

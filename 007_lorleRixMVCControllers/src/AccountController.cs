@@ -1,7 +1,5 @@
 using lorleRix.DataAccess;
 using lorleRix.DatenVertrag;
-using lorleRix.Logik.Dtv;
-using lorleRix.Logik.Repository;
 using lorleRix.MVC.Models;
 using System.Data.Entity;
 using System.Web;

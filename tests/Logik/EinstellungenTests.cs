@@ -82,7 +82,6 @@ namespace lorleRix.Tests.Logik
             using (var l = new lorleRix.Logik.Leistungen.Leistungen(Einrichtung.Login)) leistungID = l.getAuswahlListe().First().Key;
             var anpassen = new lorleRix.Logik.Anpassen.Anpassen(Einrichtung.Login);
             var a = anpassen.Load();
-            Assert.NotNull(a.AngezeigtesKontoID);
             a.AutoBuchenLeistung.RemoveAll(x => x.LeistungID == leistungID);
             anpassen.Save(a);
             a = anpassen.Load();

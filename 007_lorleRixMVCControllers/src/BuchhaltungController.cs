@@ -121,7 +121,7 @@ namespace lorleRix.MVC.Controllers
 
         private void createMwstAuswahl()
         {
-            using (MwSt mwst = new MwSt(User.Identity.Name))
+            using (Logik.MwSt.MwSt mwst = new Logik.MwSt.MwSt(User.Identity.Name))
             {
                 ViewBag.MwStAuswahl = new SelectList(mwst.getMwStAuswahlListe(), "Key", "Value");
             }

@@ -2,15 +2,10 @@ using lorleRix.DatenVertrag;
 using lorleRix.Logik.Einnahmenabgleich;
 using lorleRix.Logik.Fahrlehrer;
 using lorleRix.MVC.Filters;
-using lorleRix.Logik.Auswahllisten;
 using System;
 using System.Web;
 using System.Web.Mvc;
-using lorleRix.Logik.Kasse;
-using lorleRix.Logik.System;
-using lorleRix.Logik.Export;
 using System.Dynamic;
-using lorleRix.Logik.Buchhaltungsreport;
 
 namespace lorleRix.MVC.Controllers
 {

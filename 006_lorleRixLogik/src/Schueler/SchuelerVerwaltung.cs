@@ -78,5 +78,17 @@ namespace lorleRix.Logik.Schueler
             return context.Schueler.Where(s => !s.Geloescht
                 && !context.LeistungListe.Any(l => l.SchuelerID == s.SchuelerID && !l.Geloescht && l.Datum >= grenze));
         }
+
+        /// <summary>
+        /// Non-deleted active students as choices "Name, Vorname", sorted by name.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<AuswahlItem<int, string>> getAlleAktiven()
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return context.Schueler.Where(s => !s.Geloescht && !s.Inaktiv).OrderBy(s => s.Name).ThenBy(s => s.Vorname)
+                    .Select(s => new AuswahlItem<int, string> { Key = s.SchuelerID, Value = s.Name + ", " + s.Vorname }).ToArray();
+            }
+        }
     }
 }

@@ -58,6 +58,16 @@ namespace lorleRix.Tests.Web
             return Lesen(client.PostAsync(ziel, new FormUrlEncodedContent(felder)).Result);
         }
 
+        /// <summary>
+        /// Posts the fields and returns the file that comes back.
+        /// </summary>
+        public byte[] PostBytes(string ziel, IDictionary<string, string> felder)
+        {
+            var antwort = client.PostAsync(ziel, new FormUrlEncodedContent(felder)).Result;
+            antwort.EnsureSuccessStatusCode();
+            return antwort.Content.ReadAsByteArrayAsync().Result;
+        }
+
         private string Lesen(HttpResponseMessage antwort)
         {
             Seite = antwort.RequestMessage.RequestUri;

@@ -132,9 +132,8 @@ namespace lorleRix.Logik.DatevSS
                                     if (!b.SollKonto.DatevAutomatikkonto)
                                         if (b.MwStID != null)
                                             splittLine[7] = GetDatevSteuerschluessel(b.MwSt, SteuerTyp.VorSt) + "0" + splittLine[7];
-                                    // The null-coalescing operator binds looser than +, so a null
-                                    // on either amount makes the whole sum 0, giving "0.00".
-                                    splittLine[0] = (-(splitt.HabenBetrag + splitt.VstBetrag ?? 0)).ToString("0.00");
+                                    // A split without input tax counts with its amount alone.
+                                    splittLine[0] = (-(splitt.HabenBetrag + (splitt.VstBetrag ?? 0) ?? 0)).ToString("0.00");
                                 }
                                 else
                                 {
@@ -143,7 +142,7 @@ namespace lorleRix.Logik.DatevSS
                                     if (!b.HabenKonto.DatevAutomatikkonto)
                                         if (b.MwStID != null)
                                             splittLine[7] = GetDatevSteuerschluessel(b.MwSt, SteuerTyp.UmSt) + "0" + splittLine[7];
-                                    splittLine[0] = (-(splitt.SollBetrag + splitt.UstBetrag ?? 0)).ToString("0.00");                             
+                                    splittLine[0] = (-(splitt.SollBetrag + (splitt.UstBetrag ?? 0) ?? 0)).ToString("0.00");                             
                                 }
                                 AppendLine(csv, splittLine);                                                                              
                             }

@@ -53,7 +53,7 @@ namespace lorleRix.MVC.Controllers
         {
             using (SchuelerVerwaltung schuelerverwaltung = new SchuelerVerwaltung(User.Identity.Name))
             {
-                ViewBag.SchuelerAuswahl = new SelectList(schuelerverwaltung.getAlleAktiven(), "Key", "Value");
+                ViewBag.SchuelerAuswahl = new SelectList(schuelerverwaltung.getAuswahlListe(), "Key", "Value");
             }
         }
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using lorleRix.DatenVertrag;
 using lorleRix.Logik.DatevSS;
-using lorleRix.Logik.Konten;
 using Xunit;
 using static lorleRix.Tests.Web.Buchhaltungsdaten;
 using Fahrschule = lorleRix.Tests.Web.Fahrschule;
@@ -110,7 +109,11 @@ namespace lorleRix.Tests.Logik
         public void Uebersicht_ZeigtDenZeitraum_SaldoUeberAlleBuchungen_GeloeschteNicht()
         {
             var konto = new Konto { KontoNr = new Random().Next(5000, 7999), KontoName = "Saldo", Kontoart = Kontoart.Kasse };
-            new Konten(Login).kontoAnlegen(konto);
+            using (var db = Datenbank())
+            {
+                db.Konto.Add(konto);
+                db.SaveChanges();
+            }
             var bh = Buchhaltung();
             foreach (var b in new[] { new DateTime(2017, 5, 10), new DateTime(2017, 7, 10) })
                 bh.Anlegen(new Buchung { Vorgang = Vorgang.Buchungssatz, Datum = b, Beschreibung = "S" + b.Month, SollKontoID = konto.KontoID, SollBetrag = b.Month * 100, HabenKontoID = Bank, HabenBetrag = b.Month * 100 });

@@ -53,9 +53,23 @@ namespace lorleRix.Tests.Web
             return Lesen(client.PostAsync(ziel, new FormUrlEncodedContent(werte)).Result);
         }
 
-        public string Post(string ziel, IDictionary<string, string> felder)
+        /// <summary>
+        /// Opens the form page, then posts the fields and one file as multipart/form-data with the
+        /// token the page holds; typ is the file's content type, none if null.
+        /// </summary>
+        public string Hochladen(string formularSeite, string ziel, IDictionary<string, string> felder, string dateiFeld, string dateiName, byte[] inhalt, string typ = null)
         {
-            return Lesen(client.PostAsync(ziel, new FormUrlEncodedContent(felder)).Result);
+            var token = Regex.Match(Get(formularSeite), "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"");
+            var form = new MultipartFormDataContent();
+            if (token.Success)
+                form.Add(new StringContent(token.Groups[1].Value), "__RequestVerificationToken");
+            foreach (var feld in felder)
+                form.Add(new StringContent(feld.Value), feld.Key);
+            var datei = new ByteArrayContent(inhalt);
+            if (typ != null)
+                datei.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(typ);
+            form.Add(datei, dateiFeld, dateiName);
+            return Lesen(client.PostAsync(ziel, form).Result);
         }
 
         /// <summary>
@@ -66,6 +80,11 @@ namespace lorleRix.Tests.Web
             var antwort = client.PostAsync(ziel, new FormUrlEncodedContent(felder)).Result;
             antwort.EnsureSuccessStatusCode();
             return antwort.Content.ReadAsByteArrayAsync().Result;
+        }
+
+        public string Post(string ziel, IDictionary<string, string> felder)
+        {
+            return Lesen(client.PostAsync(ziel, new FormUrlEncodedContent(felder)).Result);
         }
 
         private string Lesen(HttpResponseMessage antwort)

@@ -51,7 +51,9 @@ namespace lorleRix.Tests.Web
                 Assert.Contains("action=\"/Buchhaltung/Create\"", browser.Get("Buchhaltung/BuchungModal?vorgang=EingangVonSchüler&schuelerID=1"));
 
                 // Editing books the old payment back and the form's payment anew.
-                Assert.Contains("value=\"Rate eins\"", Text(browser.Get("Buchhaltung/Edit/" + id)));
+                string bearbeiten = Text(browser.Get("Buchhaltung/Edit/" + id));
+                Assert.Contains("<form action=\"/Buchhaltung/Edit/" + id + "\"", bearbeiten);
+                Assert.Contains("value=\"Rate eins\"", bearbeiten);
                 Assert.Equal("100,00", Kassenzeilen(browser, "Korrekturbuchung Rate eins").Single()[9]);
                 browser.Post("Buchhaltung/Edit/" + id, Felder("Vorgang", "EingangVonSchüler", "Datum", heute, "Beschreibung", "Rate neu", "SchuelerID", "1",
                     "SollKontoID", Kasse + "", "SollBetrag", "120", "HabenKontoID", Forderungen + "", "HabenBetrag", "120"));

@@ -41,10 +41,34 @@ namespace lorleRix.Logik.Schueler
             }
         }
 
+        /// <summary>
+        /// Selection of all non-deleted students, inactive ones included, as in getAuswahlListe.
+        /// </summary>
+        public IEnumerable<AuswahlItem<int, string>> getAuswahlListeUngefiltert()
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return Auswahl(context.Schueler.Where(s => !s.Geloescht));
+            }
+        }
+
         private static List<AuswahlItem<int, string>> Auswahl(IQueryable<DatenVertrag.Schueler> schueler)
         {
             return schueler.OrderBy(s => s.Name).ThenBy(s => s.Vorname).ToList()
                 .Select(s => new AuswahlItem<int, string> { Key = s.SchuelerID, Value = s.SchuelerNr + " - " + s.Name + ", " + s.Vorname }).ToList();
+        }
+
+        /// <summary>
+        /// Selection of the non-deleted students of a class, as in getAuswahlListe: those who
+        /// applied for it or have a non-deleted service recorded in it.
+        /// </summary>
+        public IEnumerable<AuswahlItem<int, string>> getAuswahlListeNachKlasse(int klasseID)
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return Auswahl(context.Schueler.Where(s => !s.Geloescht && (s.BeantragteKlassenID == klasseID
+                    || context.LeistungListe.Any(l => l.SchuelerID == s.SchuelerID && l.KlasseID == klasseID && !l.Geloescht))));
+            }
         }
 
         /// <summary>

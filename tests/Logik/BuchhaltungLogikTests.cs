@@ -6,7 +6,6 @@ using lorleRix.DatenVertrag;
 using lorleRix.Logik.DatevSS;
 using Xunit;
 using static lorleRix.Tests.Web.Buchhaltungsdaten;
-using Fahrschule = lorleRix.Tests.Web.Fahrschule;
 
 namespace lorleRix.Tests.Logik
 {
@@ -15,6 +14,7 @@ namespace lorleRix.Tests.Logik
     /// Einnahmenabgleich, Lohnabrechnung, Leistungserfassung, Quittung), on the money school of
     /// the test run. Bookings of these tests lie in past years, away from the web tests' days.
     /// </summary>
+    [Collection("Buchhaltung")]
     public class BuchhaltungLogikTests
     {
         public BuchhaltungLogikTests()
@@ -40,6 +40,15 @@ namespace lorleRix.Tests.Logik
                 return db.Buchung.Include("RechnungZahlungen").AsNoTracking().Where(b => b.Beschreibung == text).OrderByDescending(b => b.BuchungID).First();
         }
 
+        private static void Forderungskonto(int? kontoID)
+        {
+            using (var db = Datenbank())
+            {
+                db.Anpassen.First().ForderungsKontoID = kontoID;
+                db.SaveChanges();
+            }
+        }
+
         [Fact]
         public void Anlegen_WeistUnausgeglicheneUndLeereBuchungenAb_UndOhneForderungskonto()
         {
@@ -53,8 +62,15 @@ namespace lorleRix.Tests.Logik
             b = new Buchung { Vorgang = Vorgang.Buchungssatz, Datum = new DateTime(2018, 1, 2), SollKontoID = Kasse, HabenKontoID = Bank };
             Assert.Equal("Ungültige Buchung", Assert.Throws<Exception>(() => bh.Anlegen(b)).Message);
 
-            var ohneEinstellungen = new lorleRix.Logik.Buchhaltung.Buchhaltung(Fahrschule.Neu().Login);
-            Assert.StartsWith("Kein Forderungskonto festgelegt.", Assert.Throws<Exception>(() => ohneEinstellungen.Anlegen(Zahlung(10, DateTime.Today, "x"))).Message);
+            Forderungskonto(null);
+            try
+            {
+                Assert.StartsWith("Kein Forderungskonto festgelegt.", Assert.Throws<Exception>(() => bh.Anlegen(Zahlung(10, DateTime.Today, "x"))).Message);
+            }
+            finally
+            {
+                Forderungskonto(Forderungen);
+            }
         }
 
         [Fact]

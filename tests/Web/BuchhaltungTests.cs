@@ -12,6 +12,7 @@ namespace lorleRix.Tests.Web
     /// The money jobs over HTTP against the running program: Buchhaltung, Einnahmenabgleich,
     /// Datev and Lohnabrechnung, each with one mistake it refuses.
     /// </summary>
+    [Collection("Buchhaltung")]
     public class BuchhaltungTests
     {
         private static string heute = DateTime.Today.ToString("dd.MM.yyyy");

@@ -15,12 +15,19 @@ namespace lorleRix.Tests.Logik
     /// the test run. Bookings of these tests lie in past years, away from the web tests' days.
     /// </summary>
     [Collection("Buchhaltung")]
-    public class BuchhaltungLogikTests
+    public class BuchhaltungLogikTests : IDisposable
     {
+        private readonly System.Globalization.CultureInfo kultur = System.Globalization.CultureInfo.CurrentCulture;
+
         public BuchhaltungLogikTests()
         {
             // The program runs in de-DE (Web.config); the logic formats amounts in the current culture.
             System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        }
+
+        public void Dispose()
+        {
+            System.Globalization.CultureInfo.CurrentCulture = kultur;
         }
 
         private static lorleRix.Logik.Buchhaltung.Buchhaltung Buchhaltung()

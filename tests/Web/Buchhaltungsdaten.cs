@@ -67,7 +67,7 @@ namespace lorleRix.Tests.Web
         {
             using (var db = Datenbank())
             {
-                var rechnung = new Rechnung { SchuelerID = schuelerID, RechnungNr = "R" + new Random().Next(10000, 99999), RechnungDatum = DateTime.Today, RechnungBetrag = betrag };
+                var rechnung = new Rechnung { SchuelerID = schuelerID, RePraefix = "R", RechnungNr = new Random().Next(10000, 99999).ToString(), RechnungDatum = DateTime.Today, RechnungBetrag = betrag };
                 db.Rechnung.Add(rechnung);
                 db.SaveChanges();
                 return rechnung.RechnungID;

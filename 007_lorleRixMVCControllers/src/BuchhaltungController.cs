@@ -53,7 +53,7 @@ namespace lorleRix.MVC.Controllers
         {
             using (SchuelerVerwaltung schuelerverwaltung = new SchuelerVerwaltung(User.Identity.Name))
             {
-                ViewBag.SchuelerAuswahl = new SelectList(schuelerverwaltung.getAlleAktiven(), "Key", "Value");
+                ViewBag.SchuelerAuswahl = new SelectList(schuelerverwaltung.getAuswahlListe(), "Key", "Value");
             }
         }
 
@@ -121,7 +121,7 @@ namespace lorleRix.MVC.Controllers
 
         private void createMwstAuswahl()
         {
-            using (MwSt mwst = new MwSt(User.Identity.Name))
+            using (Logik.MwSt.MwSt mwst = new Logik.MwSt.MwSt(User.Identity.Name))
             {
                 ViewBag.MwStAuswahl = new SelectList(mwst.getMwStAuswahlListe(), "Key", "Value");
             }

@@ -115,5 +115,19 @@ namespace lorleRix.Logik.Buchhaltungskategorien
                 return true;
             }
         }
+
+        /// <summary>
+        /// The non-deleted categories of the given transaction type (all of them without one),
+        /// ordered by name, without their navigation properties so that they can be serialized.
+        /// </summary>
+        public Kategorie[] GetKategorien(Vorgang? vorgang)
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                context.Configuration.ProxyCreationEnabled = false;
+                return context.Kategorie.Where(k => !k.Geloescht && (vorgang == null || k.Vorgang == vorgang))
+                    .OrderBy(k => k.KategorieName).ToArray();
+            }
+        }
     }
 }

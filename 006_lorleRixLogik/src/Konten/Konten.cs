@@ -79,6 +79,18 @@ namespace lorleRix.Logik.Konten
             }
         }
 
+        /// <summary>
+        /// Selection list of the non-deleted accounts that match the given condition, each shown
+        /// as number and name.
+        /// </summary>
+        public IEnumerable<AuswahlItem<int, string>> getAuswahlListe(System.Linq.Expressions.Expression<System.Func<Konto, bool>> bedingung)
+        {
+            using (var context = new FahrschulContext(Benutzername, Fahrschule))
+            {
+                return auswahl(context.Konto.Where(k => !k.Geloescht).Where(bedingung));
+            }
+        }
+
         private static AuswahlItem<int, string>[] auswahl(IQueryable<Konto> konten)
         {
             return konten.OrderBy(k => k.KontoNr).ToList()

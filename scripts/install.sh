@@ -13,7 +13,12 @@ fi
 npm ci --prefix lorleRix.MVC
 # Every school database the SQL Server stand-in serves keeps its own PostgreSQL connections.
 for conf in /etc/postgresql/*/main/conf.d; do
-    [ -f "$conf/lorlerix.conf" ] || echo "max_connections = 500" > "$conf/lorlerix.conf"
+    if [ ! -f "$conf/lorlerix.conf" ]; then
+        echo "max_connections = 500" > "$conf/lorlerix.conf"
+        # A cluster that the package install already started takes the setting on a restart.
+        version=$(basename "$(dirname "$(dirname "$conf")")")
+        if pg_lsclusters -h | grep -q "^$version main .* online"; then pg_ctlcluster "$version" main restart; fi
+    fi
 done
 dotnet build lorleRix.sln -c Debug
 dotnet build stubs/SqlServer/SqlServer.csproj -c Release

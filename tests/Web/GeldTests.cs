@@ -29,7 +29,7 @@ namespace lorleRix.Tests.Web
                 Assert.Contains("value=\"" + schuelerID + "_-1\"", browser.Get("Rechnungswesen/Create"));
                 string nr;
                 using (var context = Rechnungsdaten.Context(fahrschule))
-                    nr = (context.Rechnung.Select(r => r.RechnungNr).ToList().Select(long.Parse).DefaultIfEmpty(0).Max() + 1).ToString("D5");
+                    nr = (context.Rechnung.Select(r => r.RechnungNr).ToList().Select(n => { long x; return long.TryParse(n, out x) ? x : 0; }).DefaultIfEmpty(0).Max() + 1).ToString("D5");
 
                 string seite = browser.Post("Rechnungswesen/Create", new Dictionary<string, string> { ["ausgewaehltID"] = schuelerID + "_-1", ["Erstellen"] = "Rechnungen erstellen" });
                 Assert.Contains("1 Rechnungen wurden erfolgreich angelegt!", seite);

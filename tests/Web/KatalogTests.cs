@@ -10,10 +10,14 @@ namespace lorleRix.Tests.Web
     /// </summary>
     public class KatalogTests
     {
+        // A school of its own: the standard topics and guidelines these tests restore must not
+        // meet what other tests leave in the shared school.
+        private static readonly System.Lazy<Fahrschule> schule = new System.Lazy<Fahrschule>(() => Fahrschule.Registrieren("katalog"));
+
         private static Browser Anmelden()
         {
             var browser = new Browser();
-            Fahrschule.Anmelden(browser, Fahrschule.Neu().Login);
+            Fahrschule.Anmelden(browser, schule.Value.Login);
             return browser;
         }
 

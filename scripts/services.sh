@@ -1,10 +1,12 @@
 # Sourced by start.sh and test.sh: starts each service of the program that is not running yet,
 # and ends on exit only what it started itself, by its process id.
-# Ports: SQL Server stand-in $SQLSERVER_PORT (14330; the tests read it too), SMTP sink 2525, FastCGI $FCGI_PORT (9000), nginx $WEB_PORT (8080).
+# Ports: SQL Server stand-in $SQLSERVER_PORT (14330; the tests read it too), SMTP sink 2525, FastCGI $FCGI_PORT (9000), nginx $WEB_PORT (8080),
+# the update server stand-in 8090 (Web.config's UpdateServer).
 WEB_PORT=${WEB_PORT:-8080}
 FCGI_PORT=${FCGI_PORT:-9000}
 SQLSERVER_PORT=${SQLSERVER_PORT:-14330}
 ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
+UPDATE_PORT=$(grep -o 'key="UpdateServer" value="http://127.0.0.1:[0-9]*' "$ROOT/lorleRix.MVC/Web.config" | grep -o '[0-9]*$')
 RUN="$ROOT/.run"
 mkdir -p "$RUN"
 # Where the SMTP sink writes the mails; the tests read them there.
@@ -61,7 +63,9 @@ start_web() {
         wait_port $FCGI_PORT
     fi
     if ! listening $WEB_PORT; then
-        sed "s#@ROOT@#$ROOT#g; s#@WEB_PORT@#$WEB_PORT#; s#@FCGI_PORT@#$FCGI_PORT#" "$ROOT/scripts/nginx.conf" > "$RUN/nginx.conf"
+        local ohne=""
+        if listening "$UPDATE_PORT"; then ohne='/# update server/,/# end of update server/d'; fi
+        sed "$ohne; s#@ROOT@#$ROOT#g; s#@WEB_PORT@#$WEB_PORT#; s#@FCGI_PORT@#$FCGI_PORT#; s#@UPDATE_PORT@#$UPDATE_PORT#" "$ROOT/scripts/nginx.conf" > "$RUN/nginx.conf"
         nginx -c "$RUN/nginx.conf" -g "daemon off;" &
         STARTED+=($!)
         wait_port $WEB_PORT

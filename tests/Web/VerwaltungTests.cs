@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using lorleRix.DataAccess.braneliaContext;
@@ -10,7 +12,7 @@ namespace lorleRix.Tests.Web
 {
     /// <summary>
     /// The administration jobs over HTTP: users and rights, the school's data and licence,
-    /// billing and CSV export, backup and restore, a forgotten password.
+    /// billing and CSV export, backup and restore, a forgotten password, the update server.
     /// </summary>
     public class VerwaltungTests
     {
@@ -104,6 +106,43 @@ namespace lorleRix.Tests.Web
             }
             using (var ctx = Schuelerdaten.Datenbank(fahrschule))
                 Assert.False(ctx.Schueler.Single(s => s.SchuelerID == id).Geloescht);
+        }
+
+        [Fact]
+        public void UpdateServer_MeldungUndNeueVersion_GlobalDBAktualisiertErstMitVeroeffentlichterDatei()
+        {
+            var fahrschule = Fahrschule.Neu();
+            // Where the update server stand-in serves GlobalDB.bak; a file put there before is put back.
+            string datei = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "stubs", "UpdateServer", "branelia6", "GlobalDB", "GlobalDB.bak");
+            byte[] vorher = File.Exists(datei) ? File.ReadAllBytes(datei) : null;
+            using (var browser = new Browser())
+            {
+                Fahrschule.Anmelden(browser, fahrschule.BenutzerAnlegen("global" + new Random().Next(1000, 9999), "Administrator", DatenVertrag.braneliaDB.Rolle.Admin));
+                Assert.Contains("Eine neue Version ist verfügbar: 7.0.0.0", WebUtility.HtmlDecode(browser.Get("Home")));
+                Assert.Contains("Meldung des Update-Servers", WebUtility.HtmlDecode(browser.Get("Meldungen")));
+                try
+                {
+                    if (vorher != null) File.Delete(datei);
+                    Assert.Contains("(404) Not Found", string.Join(" ", Verwaltung.Meldungen(browser.Absenden("GlobalDB", "GlobalDB/Update", new Dictionary<string, string>()))));
+
+                    Directory.CreateDirectory(Path.GetDirectoryName(datei));
+                    File.WriteAllBytes(datei, browser.GetBytes("GlobalDB/Download"));
+                    string name = "Nach Veroeffentlichung " + fahrschule.Name;
+                    browser.Absenden("FormularEditor/EditFormular", "FormularEditor/EditFormular", new Dictionary<string, string>
+                    {
+                        ["FormularID"] = "0", ["FormularNr"] = "1", ["FormularName"] = name, ["Kategorie"] = "Strassenverkehrsamt", ["Bezeichnung"] = name,
+                        ["Status"] = "neu", ["UniqueKeyAuslesung"] = name, ["Aktiv"] = "true"
+                    });
+                    Assert.Contains(name, browser.Get("GlobalDB"));
+                    string seite = browser.Absenden("GlobalDB", "GlobalDB/Update", new Dictionary<string, string>());
+                    Assert.Contains("Aktualisierung erfolgreich!", Verwaltung.Meldungen(seite));
+                    Assert.DoesNotContain(name, seite);
+                }
+                finally
+                {
+                    if (vorher != null) File.WriteAllBytes(datei, vorher); else File.Delete(datei);
+                }
+            }
         }
 
         [Fact]

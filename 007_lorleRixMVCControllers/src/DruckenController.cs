@@ -320,6 +320,24 @@ namespace lorleRix.MVC.Controllers
         }
 
         [BerechtigungFilter(Modul = "Drucken")]
+        public ActionResult Lohnabrechnungauswahl(DruckParameter parameter, string actions)
+        {
+            ViewBag.Title = "Lohnabrechnung auswählen";
+            var auswahlListe = new List<string[]>();
+            using (var lohnabrechnung = new Logik.Lohnabrechnung.Lohnabrechnung(User.Identity.Name))
+            {
+                foreach (var item in lohnabrechnung.LohnabrechnungUebersicht("", parameter.ZeitraumVon, parameter.ZeitraumBis, null))
+                {
+                    auswahlListe.Add(new[] { item[3], item[0] + ", " + item[1] });
+                }
+            }
+            ViewBag.AuswahlListe = auswahlListe.ToArray();
+            int index = actions.IndexOf(",");
+            ViewBag.Actions = index != -1 ? actions.Substring(index + 1) : "";
+            return View("Auswahl", parameter);
+        }
+
+        [BerechtigungFilter(Modul = "Drucken")]
         public ActionResult Kassenkontoauswahl(DruckParameter parameter, string actions)
         {
             ViewBag.Title = "Konto auswählen";
@@ -398,8 +416,9 @@ namespace lorleRix.MVC.Controllers
             var auswahlListeVon = new List<string[]>();
             var auswahlListeAktuell = new List<string[]>();
             using (var schuelerVerwaltung = new SchuelerVerwaltung(User.Identity.Name))
+                using (var rechnungswesen = new Rechnungswesen(User.Identity.Name))
             {
-                foreach (var item in schuelerVerwaltung.getAuswahlListe())
+                foreach (var item in schuelerVerwaltung.getAuswahlListe().Where(s => rechnungswesen.berechneSchuelersaldo(s.Key) >= mindestsaldo))
                 {
                     auswahlListeAktuell.Add(new[] { item.Key + "", item.Value });
                 }
@@ -425,16 +444,9 @@ namespace lorleRix.MVC.Controllers
             ViewBag.Title = "Adressat auswählen";
             ViewBag.AuswahlTextdokumente = parameter.AuswahlDatensaetzeCsv;
             var auswahlListe = new List<string[]>();
-            using (var fahrlehrer = new Logik.Fahrlehrer.Fahrlehrer(User.Identity.Name))
+            using (var textverarbeitung = new Textverarbeitung(User.Identity.Name))
             {
-                foreach (var item in fahrlehrer.getAuswahlListe())
-                {
-                    auswahlListe.Add(new[] { item.Key + "", item.Value });
-                }
-            }
-            using (var schueler = new SchuelerVerwaltung(User.Identity.Name))
-            {
-                foreach (var item in schueler.getAuswahlListe())
+                foreach (var item in textverarbeitung.getAdressatenListe(parameter.AuswahlDatensaetze.ToList()))
                 {
                     auswahlListe.Add(new[] { item.Key + "", item.Value });
                 }

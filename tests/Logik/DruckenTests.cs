@@ -15,7 +15,7 @@ namespace lorleRix.Tests.Logik
 {
     /// <summary>
     /// Rules the printed documents rest on: net sums of invoices without VAT, which logic class
-    /// prints a document, and the rendering of forms.
+    /// prints a document, and the rendering and filling of forms.
     /// </summary>
     public class DruckenTests
     {
@@ -63,6 +63,28 @@ namespace lorleRix.Tests.Logik
             var formular = new Formular { Seiten = new List<Seite> { seite, new Seite() } };
             string pdf = Encoding.GetEncoding(28591).GetString(FormularRenderer.CreatePdf(formular));
             Assert.Equal(2, Regex.Matches(pdf, @"/Type\s*/Page\b").Count);
+        }
+
+        [Fact]
+        public void FormularDruck_KreuztDieBeantragteKlasseAn()
+        {
+            string login = Fahrschule.Neu().Login;
+            int schuelerID = SchuelerMitRechnung(login, "F" + Guid.NewGuid().ToString("N").Substring(0, 8), DateTime.Today)[0];
+            var editor = new lorleRix.Logik.FormularEditor("editor@global");
+            var formular = new Formular { FormularNr = editor.GetFormularNr(), FormularName = "Klassen", Bezeichnung = "Klassen", Status = "neu", UniqueKeyAuslesung = "klassen" };
+            editor.FormularSpeichern(formular);
+            var seite = new Seite { FormularID = formular.FormularID, SeiteNr = 1, Aktiv = true };
+            editor.SeiteSpeichern(seite);
+            editor.FelderSpeichern(new[] { new Feld { FeldName = "b", FeldTyp = "SchuelerIstKlasseB" }, new Feld { FeldName = "a", FeldTyp = "SchuelerIstKlasseA", PosY = 50 } }, seite.SeiteID);
+            try
+            {
+                var parameter = new DruckParameter { DokumentID = formular.FormularID.ToString(), AuswahlDatensaetzeCsv = schuelerID.ToString() };
+                Assert.Equal("X", Pdf.Text(new FormularDruck(login).CreatePdf(parameter)));
+            }
+            finally
+            {
+                editor.FormularLoeschen(formular.FormularID);
+            }
         }
 
         /// <summary>

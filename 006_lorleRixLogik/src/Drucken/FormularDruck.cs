@@ -314,7 +314,7 @@ namespace lorleRix.Logik.Drucken
                     case FeldTyp.SchuelerIstKlasseC1E:
                     case FeldTyp.SchuelerIstKlasseDE:
                     case FeldTyp.SchuelerIstKlasseD1E:
-                        var klasse = f.FeldTyp.Substring(2);
+                        var klasse = f.FeldTyp.Substring("SchuelerIstKlasse".Length);
                         var grundklassen = schueler.BeantragteKlasse.MehrfachklassenGrundklassen.Select(k => k.KlassenBezeichnung);
                         // The checkbox is also ticked when the class is one of the base classes of
                         // a multi-class application.

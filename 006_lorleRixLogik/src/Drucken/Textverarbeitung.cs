@@ -114,10 +114,10 @@ namespace lorleRix.Logik.Drucken
                             dokrow.Text = normalizeHtmlString(d.Text);
 				            dataset.Dokument.AddDokumentRow(dokrow);
 
-                            // Addressees are filtered on their DokumentID against the selected
-                            // records, so when only AuswahlTextdokumente is set and the record
-                            // list is empty, no addressees pass.
-                            foreach (var ad in d.Adressaten.Where((a) => parameter.AuswahlDatensaetze.Contains(a.DokumentID)))
+                            // Only the addressees ticked in the record selection are printed, so
+                            // when only AuswahlTextdokumente is set and the record list is empty,
+                            // no addressees pass.
+                            foreach (var ad in d.Adressaten.Where((a) => parameter.AuswahlDatensaetze.Contains(a.AdressatID)))
 				            {
 				                var adrow = dataset.Adressat.NewAdressatRow();
 				                adrow.Adressart = ad.Adressart.ToString();

@@ -213,7 +213,7 @@ namespace lorleRix.MVC.Controllers
             ViewBag.Title = "Schüler auswählen";
             var auswahlListe = new List<string[]>();
             using (var schuelerVerwaltung = new SchuelerVerwaltung(User.Identity.Name))
-                using (var rechnungswesen = new Rechnungswesen(User.Identity.Name))
+            using (var rechnungswesen = new Rechnungswesen(User.Identity.Name))
             {
                 foreach (var item in schuelerVerwaltung.getAuswahlListe())
                 {
@@ -416,7 +416,7 @@ namespace lorleRix.MVC.Controllers
             var auswahlListeVon = new List<string[]>();
             var auswahlListeAktuell = new List<string[]>();
             using (var schuelerVerwaltung = new SchuelerVerwaltung(User.Identity.Name))
-                using (var rechnungswesen = new Rechnungswesen(User.Identity.Name))
+            using (var rechnungswesen = new Rechnungswesen(User.Identity.Name))
             {
                 foreach (var item in schuelerVerwaltung.getAuswahlListe().Where(s => rechnungswesen.berechneSchuelersaldo(s.Key) >= mindestsaldo))
                 {

@@ -50,6 +50,28 @@ namespace lorleRix.Tests.Web
         }
 
         [Fact]
+        public void LeistungsErfassung_GrundbetragUndLehrmaterial_OhneZeitLehrerUndFahrzeug()
+        {
+            using (var b = Anmelden())
+            {
+                foreach (var eintrag in new[] { Tuple.Create(StandardLeistung.Grundbetrag, 1), Tuple.Create(StandardLeistung.Lehrmaterial, 1), Tuple.Create(StandardLeistung.Grundbetrag, 2) })
+                {
+                    string leistung = Leistung(eintrag.Item1) + "", schueler = eintrag.Item2 + "";
+                    var felder = Felder("LeistungListeID", "0", "LeistungID", leistung, "Datum", "14.03.2025", "Anfangszeit", "09:00", "Dauer", "45", "SchuelerID", schueler,
+                        "KlasseID", Klasse(eintrag.Item2) + "", "FahrlehrerID", "1", "Lohn", "20,00", "FahrzeugID", "2", "Preis", "99,00", "MwStID", MwSt(19) + "",
+                        "PrueferID", "0", "Bezahlt", "false", "HatFahrtenbucheintrag", "false", "Fahrtenbuch.FahrtenbuchID", "0");
+                    // The page disables, so doesn't send, the fields that PostState names for the service.
+                    string state = b.Get("LeistungsErfassung/PostState?ChangedField=LeistungID&LeistungID=" + leistung + "&SchuelerID=" + schueler);
+                    foreach (Match feld in Regex.Matches(Regex.Match(state, "\"ReadOnlyFields\":\\[[^\\]]*").Value, "\"(\\w+)\""))
+                        felder.Remove(feld.Groups[1].Value);
+                    Assert.Contains("Die Leistung wurde angelegt", Text(b.Post("LeistungsErfassung/Create", felder)));
+                }
+                string liste = b.Get("LeistungsErfassung/DataTableRequest?zeitraumVon=2025-03-14&zeitraumBis=2025-03-14&sEcho=1&iDisplayStart=0&iDisplayLength=50&iSortCol_0=0&sSortDir_0=desc");
+                Assert.Equal(3, Regex.Matches(liste, "\"14.03.2025\",\"\",\"\",\"[^\"]+\",\"[^\"]+\",\"\",\"[^\"]+\",\"\",\"99,00 €\",\"\"").Count);
+            }
+        }
+
+        [Fact]
         public void Terminplaner_TerminAnlegenAendernLoeschen_TagesTermine()
         {
             using (var b = Anmelden())

@@ -52,6 +52,7 @@ namespace lorleRix.Tests.Web
                 string nr = Wert(browser.Get("Leistung/Edit/" + id), "LeistungNr");
                 string doppelt = browser.Post("Leistung/Create", new Dictionary<string, string> { ["LeistungNr"] = nr, ["LeistungName"] = "Doppelt" });
                 Assert.Contains("Speichern fehlgeschlagen!", doppelt);
+                Assert.Contains("<li>The Name der Leistung field is required.</li>", browser.Post("Leistung/Edit/" + id, new Dictionary<string, string> { ["LeistungID"] = id.ToString(), ["LeistungNr"] = nr, ["LeistungName"] = "" }));
 
                 string index = browser.Post("Leistung/Edit2/" + id, new Dictionary<string, string> { ["LeistungID"] = id.ToString(), ["LeistungNr"] = nr, ["LeistungName"] = "Testfahrt lang", ["Standardleistung"] = "Keine" });
                 Assert.Contains("Testfahrt lang", index);

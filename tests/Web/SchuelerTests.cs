@@ -120,7 +120,10 @@ namespace lorleRix.Tests.Web
                     for (int j = 0; j < arten.Length; j++)
                         Assert.Equal(i == j, seite.Contains("Eintrag" + j + n));
                 }
-                Assert.Contains("Eintrag4" + n, browser.Get("Adressbuch"));
+                string alle = browser.Get("Adressbuch");
+                Assert.Contains("Eintrag4" + n, alle);
+                int id = Liste.Id(alle, "Eintrag4" + n);
+                Assert.Contains("<li>The Versandadresse field is required.</li>", browser.Post("Adressbuch/Edit/" + id, new Dictionary<string, string> { ["AdressatID"] = id.ToString(), ["DokumentID"] = dokument.ToString(), ["Versandadresse"] = "" }));
             }
         }
 

@@ -26,6 +26,8 @@ namespace lorleRix.Tests.Web
                 string menue = Fahrschule.Anmelden(browser, fahrschule.Login);
                 Assert.EndsWith("/", browser.Seite.AbsolutePath);
                 Assert.Contains("href=\"/Buchhaltung\"", menue);
+                foreach (string seite in new[] { "Adressbuch", "Geburtstag", "Seminar", "Drucken", "Einnahmenabgleich", "Datev", "Benutzerverwaltung", "Fahrschulverwaltung", "Sicherung", "GlobalDB", "Import", "FormularEditor" })
+                    Assert.Contains("href=\"/" + seite + "\"", menue);
 
                 string login = browser.Get("Login/Logout");
                 Assert.Contains("<h1>Login</h1>", login);

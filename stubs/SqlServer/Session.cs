@@ -38,6 +38,9 @@ namespace SqlServerStandIn
         volatile bool attention;
         NpgsqlCommand running;
         readonly object runLock = new object();
+        // Under MARS the sessions of the connection, and the one whose request runs.
+        Smp smp;
+        volatile ushort current;
 
         int packetSize = 4096;
         string login, loginDb, db;
@@ -66,14 +69,19 @@ namespace SqlServerStandIn
             {
                 var pre = Tds.ReadMessage(net);
                 if (pre == null || pre.Type != Tds.PktPrelogin) return;
-                Send(PreloginReply());
+                bool mars = false;
+                for (int i = 0; i + 4 < pre.Data.Length && pre.Data[i] != 0xFF; i += 5)
+                    if (pre.Data[i] == 4) mars = pre.Data[(pre.Data[i + 1] << 8) | pre.Data[i + 2]] == 1;
+                Send(PreloginReply(mars));
                 var lm = Tds.ReadMessage(net);
                 if (lm == null || lm.Type != Tds.PktLogin7 || !Login(lm.Data)) return;
+                if (mars) smp = new Smp(net);
                 var reader = new Thread(ReadLoop) { IsBackground = true };
                 reader.Start();
                 foreach (var m in queue.GetConsumingEnumerable())
                 {
                     if (m == null) break;
+                    current = m.Sid;
                     if (m.Type == Tds.PktAttention)
                     {
                         attention = false;
@@ -100,9 +108,9 @@ namespace SqlServerStandIn
             {
                 while (true)
                 {
-                    var m = Tds.ReadMessage(net);
+                    var m = smp != null ? smp.Read() : Tds.ReadMessage(net);
                     if (m == null) break;
-                    if (m.Type == Tds.PktAttention)
+                    if (m.Type == Tds.PktAttention && m.Sid == current)
                     {
                         attention = true;
                         lock (runLock) { try { running?.Cancel(); } catch (Exception e) { Console.Error.WriteLine("cancel failed: " + e.Message); } }
@@ -117,16 +125,19 @@ namespace SqlServerStandIn
 
         void Send(TdsWriter tw)
         {
-            Tds.WriteMessage(net, Tds.PktReply, tw.Ms.ToArray(), packetSize, spid);
+            if (smp == null) { Tds.WriteMessage(net, Tds.PktReply, tw.Ms.ToArray(), packetSize, spid); return; }
+            var packets = new MemoryStream();
+            Tds.WriteMessage(packets, Tds.PktReply, tw.Ms.ToArray(), packetSize, spid);
+            smp.Send(current, packets.ToArray());
         }
 
         // ---------- PRELOGIN and LOGIN7 ----------
 
-        static TdsWriter PreloginReply()
+        static TdsWriter PreloginReply(bool mars)
         {
             var w = new TdsWriter();
-            // Option headers: VERSION, ENCRYPTION, INSTOPT, THREADID, MARS, then the terminator.
-            byte[][] values = { new byte[] { 15, 0, 0x07, 0xD0, 0, 0 }, new byte[] { 2 }, new byte[] { 0 }, new byte[4], new byte[] { 0 } };
+            // Option headers: VERSION, ENCRYPTION, INSTOPT, THREADID, MARS (as the client asked), then the terminator.
+            byte[][] values = { new byte[] { 15, 0, 0x07, 0xD0, 0, 0 }, new byte[] { 2 }, new byte[] { 0 }, new byte[4], new byte[] { (byte)(mars ? 1 : 0) } };
             int off = values.Length * 5 + 1;
             for (int i = 0; i < values.Length; i++)
             {

@@ -13,6 +13,8 @@ namespace SqlServerStandIn
         public byte Type;
         public byte Status;
         public byte[] Data;
+        /// <summary>The SMP session it came on (MARS).</summary>
+        public ushort Sid;
     }
 
     /// <summary>Type info of a column, parameter or return value (TYPE_INFO).</summary>
@@ -72,7 +74,7 @@ namespace SqlServerStandIn
             return m;
         }
 
-        static bool ReadFull(Stream s, byte[] buf, int n)
+        public static bool ReadFull(Stream s, byte[] buf, int n)
         {
             int off = 0;
             while (off < n)

@@ -82,6 +82,10 @@ namespace lorleRix.Tests.Web
                 Assert.NotEqual(0, kopie);
                 string preise = browser.Get("Preisliste/PreiseBearbeiten?preislisteID=" + kopie + "&klassenID=0");
                 Assert.Matches("Lehrbuch</td>\\s*<td><input[^>]*value=\"12,50\"", preise);
+
+                // The overview opens while a new list's draft exists.
+                browser.Get("Preisliste/Create");
+                Assert.NotEqual(0, Liste.Id(browser.Get("Preisliste"), "Sommer"));
             }
         }
 
@@ -145,6 +149,10 @@ namespace lorleRix.Tests.Web
 
                 lohn["loehne[0].Preis"] = "99999999999999999999";
                 Assert.Contains("Fehler beim Speichern der Loehne", browser.Post("Lohngruppe/LohnBearbeiten", lohn));
+
+                // The overview opens while a new group's draft exists.
+                browser.Get("Lohngruppe/Create");
+                Assert.Equal(id, Liste.Id(browser.Get("Lohngruppe"), "Tarif A").ToString());
             }
         }
 

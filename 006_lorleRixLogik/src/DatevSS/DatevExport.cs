@@ -27,7 +27,7 @@ namespace lorleRix.Logik.DatevSS
                 
                 StringBuilder csv = new StringBuilder();
 
-                foreach (Buchung b in buchungen.ToList())
+                foreach (Buchung b in buchungen)
                 {
                     // Each record has 93 fields; unset entries stay null and come out as empty
                     // fields between semicolons.

@@ -26,7 +26,7 @@ namespace lorleRix.Logik.Drucken
       {
         DsAnzahlTheorieUnterrichte ds = new DsAnzahlTheorieUnterrichte();
 
-        foreach (var schueler in ctx.Schueler.ToList())
+        foreach (var schueler in ctx.Schueler)
         {
           // Only statuses whose enum value lies below Abgemeldet count as active, so this depends
           // on the numeric order of Ausbildungsstatus.

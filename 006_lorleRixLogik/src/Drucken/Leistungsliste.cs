@@ -56,7 +56,7 @@ namespace lorleRix.Logik.Drucken
                 // Placeholder printed for every optional value that is absent.
                 string nichtAngegeben = "-";
 
-                foreach (LeistungListe leistung in leistungen.ToList())
+                foreach (LeistungListe leistung in leistungen)
                 {
 
                     var leistungRow = daten.Leistung.NewLeistungRow();

@@ -98,7 +98,7 @@ namespace lorleRix.Logik.Drucken
                 }
 
 
-                foreach (var s in schueler.ToList())
+                foreach (var s in schueler)
                 {
                     // Schueler-Details holen
 

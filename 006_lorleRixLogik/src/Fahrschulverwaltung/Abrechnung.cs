@@ -50,7 +50,7 @@ namespace lorleRix.Logik.Fahrschulverwaltung
                     orderby x.Erstelldatum
                     select x;
 
-                foreach(var fs in query.ToList())
+                foreach(var fs in query)
                 {
                     // One failing school only writes an error line, so the others are still listed
                     // and counted.

@@ -60,7 +60,7 @@ namespace lorleRix.Logik.Fahrschulverwaltung
                 // Single throws if no school or more than one school carries the caller's school
                 // name.
                 Mandant mandant = ctx.Fahrschule.Include("Mandant").Single(x => x.Fahrschulname == this.Fahrschule).Mandant;
-                foreach( Fahrschule fs in ctx.Fahrschule.Where(x => x.MandantID == mandant.MandantID && x.Aktiv).ToList()) {
+                foreach( Fahrschule fs in ctx.Fahrschule.Where(x => x.MandantID == mandant.MandantID && x.Aktiv)) {
                     // Any failure while counting one school is swallowed, so that school adds
                     // nothing to either count.
                     try

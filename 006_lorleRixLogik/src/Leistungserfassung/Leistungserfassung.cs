@@ -458,7 +458,7 @@ namespace lorleRix.Logik.Leistungserfassung
 
                 // Appointments and recorded entries of the same instructor and day are both
                 // summed, so an entry created from an appointment counts in both lists.
-                foreach (DatenVertrag.Terminplaner term in fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false).ToList())
+                foreach (DatenVertrag.Terminplaner term in fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false))
                 {
                     var bla = fc.Leistung.SingleOrDefault(x => x.LeistungID == term.LeistungID);
                     if (bla.FahrzeugAbhaengig && bla.ZeitAbhaengig)
@@ -469,7 +469,7 @@ namespace lorleRix.Logik.Leistungserfassung
                     }
                 }
 
-                foreach (LeistungListe item in fc.LeistungListe.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false).ToList())
+                foreach (LeistungListe item in fc.LeistungListe.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false))
                 {
                     var bla = fc.Leistung.SingleOrDefault(x => x.LeistungID == item.LeistungID);
 
@@ -510,7 +510,7 @@ namespace lorleRix.Logik.Leistungserfassung
                     dauerInMinuten = -(zuVeraenderndesListenItem == null ? 0 : double.Parse((zuVeraenderndesListenItem.Dauer == null ? "0.0" : "" + zuVeraenderndesListenItem.Dauer)));
                 }
 
-                foreach (DatenVertrag.Terminplaner term in fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false).ToList())
+                foreach (DatenVertrag.Terminplaner term in fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false))
                 {
                     var bla = fc.Leistung.SingleOrDefault(x => x.LeistungID == term.LeistungID);
                     if (!bla.FahrzeugAbhaengig && bla.ZeitAbhaengig)
@@ -521,7 +521,7 @@ namespace lorleRix.Logik.Leistungserfassung
                     }
                 }
 
-                foreach (LeistungListe item in fc.LeistungListe.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false).ToList())
+                foreach (LeistungListe item in fc.LeistungListe.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false))
                 {
                     var bla = fc.Leistung.SingleOrDefault(x => x.LeistungID == item.LeistungID);
 

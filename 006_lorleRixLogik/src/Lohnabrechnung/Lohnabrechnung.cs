@@ -97,7 +97,7 @@ namespace lorleRix.Logik.Lohnabrechnung
 
             if (query.Count() > 0)
             {
-                foreach (var t in query.ToList())
+                foreach (var t in query)
                 {
                     // The instructor is loaded explicitly per row; when it is missing the name
                     // column stays empty.

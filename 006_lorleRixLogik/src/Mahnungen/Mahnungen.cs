@@ -142,7 +142,7 @@ namespace lorleRix.Logik.Mahnungen
                         // minus all payments ever received.
                         Rechnungswesen.Rechnungswesen reo = new Rechnungswesen.Rechnungswesen(Benutzer);
 
-                        foreach (var schueler in context.Schueler.ToList())
+                        foreach (var schueler in context.Schueler)
                         {
                             int mahnungsStufe = 0;
                             var mahnungen = context.Mahnung.Where(m => m.SchuelerID == schueler.SchuelerID && !m.Storniert);

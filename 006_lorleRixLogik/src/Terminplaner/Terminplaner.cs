@@ -328,7 +328,7 @@ namespace lorleRix.Logik.Terminplaner
                     }//Die Summe wird um die unterschieden erhöht bzw erniedriegt
                     // Datum is compared in full, including time of day, so only appointments with
                     // exactly the same Datum value are counted.
-                    foreach (var t in context.Terminplaner.Where(x => (x.FahrlehrerID == termin.FahrlehrerID && x.Datum == termin.Datum && x.Geloescht == false && x.Dirty == false)).ToList())
+                    foreach (var t in context.Terminplaner.Where(x => (x.FahrlehrerID == termin.FahrlehrerID && x.Datum == termin.Datum && x.Geloescht == false && x.Dirty == false)))
                     {
                         var blups = context.Leistung.SingleOrDefault(x => x.LeistungID == t.LeistungID);
                         if (blups != null && blups.FahrzeugAbhaengig && blups.ZeitAbhaengig) //prüfen ob relevant für diese termine
@@ -338,7 +338,7 @@ namespace lorleRix.Logik.Terminplaner
                             summeDeltaDauer = summeDeltaDauer + dif.TotalMinutes;
                         }
                     }
-                    foreach (var lt in context.LeistungListe.Where(x => (x.FahrlehrerID == termin.FahrlehrerID && x.Datum == termin.Datum && x.Geloescht == false && x.Dirty == false)).ToList())
+                    foreach (var lt in context.LeistungListe.Where(x => (x.FahrlehrerID == termin.FahrlehrerID && x.Datum == termin.Datum && x.Geloescht == false && x.Dirty == false)))
                     {
                         var blips = context.Leistung.SingleOrDefault(x => x.LeistungID == lt.LeistungID);
                         if (blips != null && blips.FahrzeugAbhaengig && blips.ZeitAbhaengig) //prüfen obs relevant ist für summe
@@ -391,7 +391,7 @@ namespace lorleRix.Logik.Terminplaner
                         summeDeltaDauer = alteListtermin == null ?
                         alteTermin == null ? 0 : -alteDifferenz.TotalMinutes : -double.Parse((alteListtermin.Dauer == null ? "0.0" : alteListtermin.Dauer.ToString()));
                     }//Die Summe wird um die unterschieden erhöht bzw erniedriegt
-                    foreach (var t in context.Terminplaner.Where(x => (x.FahrlehrerID == termin.FahrlehrerID && x.Datum == termin.Datum && x.Geloescht == false && x.Dirty == false)).ToList())
+                    foreach (var t in context.Terminplaner.Where(x => (x.FahrlehrerID == termin.FahrlehrerID && x.Datum == termin.Datum && x.Geloescht == false && x.Dirty == false)))
                     {
                         var blups = context.Leistung.SingleOrDefault(x => x.LeistungID == t.LeistungID);
                         if (blups != null && !blups.FahrzeugAbhaengig && blups.ZeitAbhaengig) //prüfen ob relevant für diese termine
@@ -400,7 +400,7 @@ namespace lorleRix.Logik.Terminplaner
                             summeDeltaDauer = summeDeltaDauer + dif.TotalMinutes;
                         }
                     }
-                    foreach (var lt in context.LeistungListe.Where(x => (x.FahrlehrerID == termin.FahrlehrerID && x.Datum == termin.Datum && x.Geloescht == false && x.Dirty == false)).ToList())
+                    foreach (var lt in context.LeistungListe.Where(x => (x.FahrlehrerID == termin.FahrlehrerID && x.Datum == termin.Datum && x.Geloescht == false && x.Dirty == false)))
                     {
                         var blips = context.Leistung.SingleOrDefault(x => x.LeistungID == lt.LeistungID);
                         if (blips != null && !blips.FahrzeugAbhaengig && blips.ZeitAbhaengig) //prüfen obs relevant ist für summe

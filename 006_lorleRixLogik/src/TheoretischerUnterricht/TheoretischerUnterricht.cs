@@ -222,7 +222,7 @@ namespace lorleRix.Logik.TheoretischerUnterricht
             using (var fc = new FahrschulContext(Benutzername, Fahrschule))
             {
                 double summeMinuten = 0;
-                var kollisionsListeTermin = fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false & x.Dirty == false).ToList();
+                var kollisionsListeTermin = fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false & x.Dirty == false);
                 foreach (DatenVertrag.Terminplaner tp in kollisionsListeTermin)
                 {
                     var lst = fc.Leistung.SingleOrDefault(x => x.LeistungID == tp.LeistungID);
@@ -235,7 +235,7 @@ namespace lorleRix.Logik.TheoretischerUnterricht
                     }
                 }
 
-                var kollisionsListeAbrechnung = fc.LeistungListe.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false & x.Dirty == false).ToList();
+                var kollisionsListeAbrechnung = fc.LeistungListe.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false & x.Dirty == false);
                 foreach (LeistungListe lst in kollisionsListeAbrechnung)
                 {
                     var lt = fc.Leistung.SingleOrDefault(x => x.LeistungID == lst.LeistungID);
@@ -265,7 +265,7 @@ namespace lorleRix.Logik.TheoretischerUnterricht
                 // 90-minute lesson and another 120-minute lesson give -90 + 210 + 90 = 210.
                 double summeMinuten = (uebrigesUnterricht == null) ? 0 : -double.Parse(uebrigesUnterricht.Dauer.ToString());
 
-                var kollisionsListeTermin = fc.Terminplaner.Where(x => x.FahrlehrerID == unterricht.FahrlehrerID && x.Datum == unterricht.Datum && x.Geloescht == false & x.Dirty == false).ToList();
+                var kollisionsListeTermin = fc.Terminplaner.Where(x => x.FahrlehrerID == unterricht.FahrlehrerID && x.Datum == unterricht.Datum && x.Geloescht == false & x.Dirty == false);
                 foreach (DatenVertrag.Terminplaner tp in kollisionsListeTermin)
                 {
                     var lst = fc.Leistung.SingleOrDefault(x => x.LeistungID == tp.LeistungID);

@@ -167,7 +167,7 @@ namespace lorleRix.Tests.Import
                 Assert.Equal(idz.Fuehrerscheinklasse[31], s.BeantragteKlassenID);
                 Assert.Equal((Ausbildungsstatus)1, s.Ausbildungsstatus);
                 Assert.True(s.Sehtest && !s.BF17);
-                Assert.Equal(new[] { "0123 4567/Telefon", "max@example.org/EMailPrivat" }, s.KontaktListe.Select(k => k.KontaktWert + "/" + k.KontaktArt).OrderBy(k => k));
+                Assert.Equal(new[] { "0123 4567/" + (int)Kontaktart.Telefon, "max@example.org/" + (int)Kontaktart.Email }, s.KontaktListe.Select(k => k.KontaktWert + "/" + (int)k.KontaktArt).OrderBy(k => k));
                 Assert.Equal("AM", s.VorhandeneKlassen.Single().Klasse);
                 var wechsel = s.Fahrschulwechsel.Single();
                 Assert.Equal("Fahrschule Alt", wechsel.HKFahrschule);

@@ -19,7 +19,12 @@ namespace lorleRix.Tests.Logik
         private static readonly Lazy<Tuple<Fahrschule, MDETests.Daten, int>> schule = new Lazy<Tuple<Fahrschule, MDETests.Daten, int>>(() =>
         {
             var s = Fahrschule.Registrieren("chef");
-            var d = MDETests.Stammdaten(s);
+            MDETests.Daten d;
+            using (var chef = new lorleRix.Tests.Web.Browser())
+            {
+                Fahrschule.Anmelden(chef, s.Login);
+                d = MDETests.Stammdaten(s, chef);
+            }
             using (var db = Datenbank(s))
             {
                 var f = db.Fahrlehrer.Add(new lorleRix.DatenVertrag.Fahrlehrer { FahrlehrerNr = 1, FahrlehrerCode = "FL", Anrede = "Herr", Vorname = "Max", Name = "Lenker", Strasse = "Weg 1", Plz = "12345", Ort = "Musterstadt", Staatsangehoerigkeit = "Deutsch", Konfession = "keine", Ist_Fahrlehrer = true });

@@ -5,82 +5,122 @@ using System.Text.RegularExpressions;
 using lorleRix.DatenVertrag;
 using Xunit;
 using static lorleRix.Tests.Web.Buchhaltungsdaten;
+using static lorleRix.Tests.Web.Seiten;
 
 namespace lorleRix.Tests.Web
 {
     /// <summary>
     /// The money jobs over HTTP against the running program: Buchhaltung, Einnahmenabgleich,
-    /// Datev and Lohnabrechnung, each with one mistake it refuses.
+    /// Datev and Lohnabrechnung, each with one mistake it refuses, and the money documents of
+    /// Drucken.
     /// </summary>
     [Collection("Buchhaltung")]
     public class BuchhaltungTests
     {
         private static string heute = DateTime.Today.ToString("dd.MM.yyyy");
 
-        /// <summary>Posts a student payment of the amount from the till against the invoice.</summary>
-        private static string Zahlen(Browser browser, int rechnungID, string betrag, string text, string habenBetrag = null)
+        /// <summary>The kind the menu's link "Schülerzahlung" opens the booking form with.</summary>
+        private static string Schuelerzahlung(Browser browser)
         {
-            browser.Get("Buchhaltung/Create?vorgang=EingangVonSchüler&schuelerID=1");
-            return Text(browser.Post("Buchhaltung/Create", Felder("Vorgang", "EingangVonSchüler", "SteuerTyp", "Brutto", "Datum", heute, "Beschreibung", text,
-                "SchuelerID", "1", "SollKontoID", Kasse + "", "SollBetrag", betrag, "HabenKontoID", Forderungen + "", "HabenBetrag", habenBetrag ?? betrag,
-                "RechnungZahlungen[0].RechnungID", rechnungID + "", "RechnungZahlungen[0].Betrag", betrag)));
+            return Regex.Match(browser.Get("Buchhaltung"), "vorgang=(\\w+)\">Sch&#252;lerzahlung<").Groups[1].Value;
         }
 
-        /// <summary>The till's rows of student 1 with the booking text.</summary>
-        private static string[][] Kassenzeilen(Browser browser, string text)
+        /// <summary>
+        /// Posts the menu's student payment of the amount against the student's invoice, with the
+        /// accounts its form offers: the debit on the income account, the credit on the till.
+        /// </summary>
+        private static string Zahlen(Browser browser, int schuelerID, string betrag, string text, string habenBetrag = null)
         {
-            return Zeilen(browser.Get("Buchhaltung/DataTableRequest?kontoID=" + Kasse + "&schuelerID=1")).Where(z => z[3] == text).ToArray();
+            string vorgang = Schuelerzahlung(browser);
+            string formular = browser.Get("Buchhaltung/Create?vorgang=" + vorgang + "&schuelerID=" + schuelerID);
+            Assert.Contains("id=\"rechnungen\"", formular);
+            return Text(browser.Post("Buchhaltung/Create", Felder("Vorgang", vorgang, "Datum", heute, "Beschreibung", text, "SchuelerID", schuelerID + "",
+                "Zahlungsart", Option(formular, "Bar"), "SollKontoID", Option(formular, "8400 Einnahmen Fahrschulen"), "SollBetrag", betrag,
+                "HabenKontoID", Option(formular, "1000 Kasse 7%"), "HabenBetrag", habenBetrag ?? betrag,
+                "RechnungZahlungen[0].RechnungID", Zeilen(browser.Get("Buchhaltung/GetRechnungen?schuelerID=" + schuelerID))[0][0], "RechnungZahlungen[0].Betrag", betrag)));
+        }
+
+        /// <summary>The till's rows of the student with the booking text.</summary>
+        private static string[][] Kassenzeilen(Browser browser, int schuelerID, string text)
+        {
+            return Zeilen(browser.Get("Buchhaltung/DataTableRequest?kontoID=" + Kasse + "&schuelerID=" + schuelerID)).Where(z => z[3] == text).ToArray();
         }
 
         [Fact]
-        public void Buchhaltung_ZahlungGegenRechnung_Quittung_Bearbeiten_Korrektur_Loeschen()
+        public void Buchhaltung_SchuelerzahlungGegenRechnung_OffenePosten_Quittung_Bearbeiten_Korrektur_Loeschen()
         {
-            int rechnungID = RechnungAnlegen(1, 300);
             using (var browser = Anmelden())
             {
+                string anpassen = browser.Get("Anpassen");
+                foreach (var konto in Zahlungskonten)
+                    Assert.Matches("name=\"" + konto[0] + "\">(?:(?!</select>)[\\s\\S])*<option selected=\"selected\" value=\"\\d+\">" + Regex.Escape(Html(konto[1])) + "<", anpassen);
+                string name = "Zahler" + Guid.NewGuid().ToString("N").Substring(0, 6);
+                int schueler = SchuelerMitLeistung(browser, name);
+                RechnungErstellen(browser, schueler);
                 Assert.Contains("<h1>Buchhaltung</h1>", browser.Get("Buchhaltung"));
-                Assert.Contains("\"offenerbetrag\":300", browser.Get("Buchhaltung/GetRechnungen?schuelerID=1"));
-                Assert.Contains("Buchung wurde angelegt", Zahlen(browser, rechnungID, "100", "Rate eins"));
-                Assert.Contains("\"offenerbetrag\":200", browser.Get("Buchhaltung/GetRechnungen?schuelerID=1"));
-                string id = Kassenzeilen(browser, "Rate eins").Single()[10];
+                Assert.Contains("\"offenerbetrag\":119", browser.Get("Buchhaltung/GetRechnungen?schuelerID=" + schueler));
+                Assert.Contains("Buchung wurde angelegt", Zahlen(browser, schueler, "100", "Rate eins"));
+                Assert.Contains("\"offenerbetrag\":19", browser.Get("Buchhaltung/GetRechnungen?schuelerID=" + schueler));
+                Assert.Matches(name + ", Max; [^:]*; Zahlungen=100,00; Saldo=19,00;", Druck(browser, "OffenePostenliste"));
+                Assert.Contains("Name=" + name + "; Vorname=Max; Schuelercode=C" + name + "; ParentID=1; Forderungen=119,00; Zahlungen=100,00;",
+                    Druck(browser, "AlleineOffenePostenliste", "AuswahlDatensaetzeCsv", schueler + ""));
+                string id = Kassenzeilen(browser, schueler, "Rate eins").Single()[10];
 
                 string quittung = Text(browser.Get("Buchhaltung/Quittung/" + id));
                 Assert.Contains("value=\"Rate eins\"", quittung);
                 byte[] pdf = browser.PostBytes("Buchhaltung/Quittung", Felder("BuchungID", id, "Betrag", "100,00", "Datum", heute, "Schueler", "Max Muster", "Fuer", "Rate eins"));
                 Assert.Equal("%PDF", Encoding.ASCII.GetString(pdf, 0, 4));
                 Assert.Contains("id=\"Fuer\" name=\"Fuer\" type=\"text\" value=\"\"", browser.Get("Buchhaltung/QuittungAbstrakt/" + id));
-                Assert.Contains("action=\"/Buchhaltung/Create\"", browser.Get("Buchhaltung/BuchungModal?vorgang=EingangVonSchüler&schuelerID=1"));
+                Assert.Contains("action=\"/Buchhaltung/Create\"", browser.Get("Buchhaltung/BuchungModal?vorgang=" + Schuelerzahlung(browser) + "&schuelerID=" + schueler));
 
                 // Editing books the old payment back and the form's payment anew.
                 string bearbeiten = Text(browser.Get("Buchhaltung/Edit/" + id));
                 Assert.Contains("<form action=\"/Buchhaltung/Edit/" + id + "\"", bearbeiten);
                 Assert.Contains("value=\"Rate eins\"", bearbeiten);
-                Assert.Equal("100,00", Kassenzeilen(browser, "Korrekturbuchung Rate eins").Single()[9]);
-                browser.Post("Buchhaltung/Edit/" + id, Felder("Vorgang", "EingangVonSchüler", "Datum", heute, "Beschreibung", "Rate neu", "SchuelerID", "1",
-                    "SollKontoID", Kasse + "", "SollBetrag", "120", "HabenKontoID", Forderungen + "", "HabenBetrag", "120"));
-                string neu = Kassenzeilen(browser, "Rate neu").Single()[10];
+                Assert.Equal("100,00", Kassenzeilen(browser, schueler, "Korrekturbuchung Rate eins").Single()[8]);
+                browser.Post("Buchhaltung/Edit/" + id, Felder("Vorgang", Wert(bearbeiten, "Vorgang"), "Datum", heute, "Beschreibung", "Rate neu", "SchuelerID", schueler + "",
+                    "SollKontoID", Erloese + "", "SollBetrag", "120", "HabenKontoID", Kasse + "", "HabenBetrag", "120"));
+                string neu = Kassenzeilen(browser, schueler, "Rate neu").Single()[10];
 
+                // The correction of a student payment pays the money back.
                 string korrektur = Text(browser.Get("Buchhaltung/CreateRueckbuchung/" + neu));
-                Assert.Contains("value=\"Stornorechnung\"", korrektur);
+                Assert.Equal(Vorgang.Schuelerrueckzahlung, (Vorgang)Enum.Parse(typeof(Vorgang), Wert(korrektur, "Vorgang")));
                 Assert.Contains("value=\"Korrekturbuchung Rate neu\"", korrektur);
-                Assert.Contains("Buchung wurde angelegt", Text(browser.Post("Buchhaltung/CreateRueckbuchung/" + neu, Felder("Vorgang", "Stornorechnung", "Datum", heute,
-                    "Beschreibung", "Korrekturbuchung Rate neu", "SchuelerID", "1", "SollKontoID", Forderungen + "", "SollBetrag", "120", "HabenKontoID", Kasse + "", "HabenBetrag", "120"))));
-                Assert.Equal("120,00", Kassenzeilen(browser, "Korrekturbuchung Rate neu").Single()[9]);
+                Assert.Contains("Buchung wurde angelegt", Text(browser.Post("Buchhaltung/CreateRueckbuchung/" + neu, Felder("Vorgang", Wert(korrektur, "Vorgang"), "Datum", heute,
+                    "Beschreibung", "Korrekturbuchung Rate neu", "SchuelerID", schueler + "", "SollKontoID", Kasse + "", "SollBetrag", "120", "HabenKontoID", Erloese + "", "HabenBetrag", "120"))));
+                Assert.Equal("120,00", Kassenzeilen(browser, schueler, "Korrekturbuchung Rate neu").Single()[8]);
 
                 // Deleting books a payment back as well.
                 browser.Get("Buchhaltung/Delete/" + neu);
-                Assert.Equal(2, Kassenzeilen(browser, "Korrekturbuchung Rate neu").Length);
+                Assert.Equal(2, Kassenzeilen(browser, schueler, "Korrekturbuchung Rate neu").Length);
 
-                Assert.Contains("Fehler beim Anlegen der Buchung: Die Buchung ist nicht ausgeglichen!", Zahlen(browser, rechnungID, "50", "Rate zwei", "40"));
+                Assert.Contains("Fehler beim Anlegen der Buchung: Die Buchung ist nicht ausgeglichen!", Zahlen(browser, schueler, "50", "Rate zwei", "40"));
             }
         }
 
         [Fact]
-        public void Einnahmenabgleich_ZahlungAnlegen_Bearbeiten_Loeschen()
+        public void Einnahmenabgleich_BareEinnahmeUndAusgabe_Kassenbuch_ZahlungAnlegenBearbeitenLoeschen()
         {
             int empfaenger = FahrlehrerAnlegen("Abgleich", 10);
             using (var browser = Anmelden())
             {
+                // Income and expenses of the till, with the accounts the menu's forms offer.
+                string n = Guid.NewGuid().ToString("N").Substring(0, 6);
+                foreach (var art in new[] { new[] { "Einnahme", "1591 T\u00dcV-Pr\u00fcfungsgeb\u00fchr", "1000 Kasse 7%" }, new[] { "Ausgabe", "1000 Kasse 7%", "3000 Kosten 19%" } })
+                {
+                    string formular = browser.Get("Buchhaltung/Create?vorgang=" + art[0]);
+                    Assert.Contains("Buchung wurde angelegt", Text(browser.Post("Buchhaltung/Create", Felder("Vorgang", art[0], "Datum", heute, "Beschreibung", art[0] + n, "FahrlehrerID", empfaenger + "",
+                        "SollKontoID", Option(formular, art[1]), "SollBetrag", "20", "HabenKontoID", Option(formular, art[2]), "HabenBetrag", "20"))));
+                }
+                string abgleich = Text(browser.Get("Einnahmenabgleich?fahrlehrerID=" + empfaenger));
+                Assert.Contains("<td>Einnahme" + n + "</td>", abgleich);
+                Assert.Contains("<td>Ausgabe" + n + "</td>", abgleich);
+                Assert.Contains("<label for=\"a" + Kasse + "\">1000 Kasse 7%</label>", Text(browser.Post("Drucken/Kassenkontoauswahl?DokumentID=KassenbuchEinzeln",
+                    Felder("actions", "Kassenkontoauswahl,Zeitraumauswahl,Index"))));
+                string kassenbuch = Druck(browser, "KassenbuchEinzeln", "AuswahlDatensaetzeCsv", Kasse + "", "ZeitraumVon", heute, "ZeitraumBis", heute);
+                Assert.Contains("Buchungstext=Einnahme" + n + ";", kassenbuch);
+                Assert.Contains("Buchungstext=Ausgabe" + n + ";", kassenbuch);
+
                 Assert.Contains("Zahlung wurde angelegt", Text(browser.Post("Einnahmenabgleich/Edit", Felder("FahrlehrerZahlungID", "0", "Datum", heute,
                     "SenderFahrlehrerID", "1", "EmpfaengerFahrlehrerID", empfaenger + "", "Beschreibung", "Tageskasse", "Betrag", "80"))));
                 string seite = Text(browser.Get("Einnahmenabgleich?fahrlehrerID=" + empfaenger));
@@ -105,11 +145,19 @@ namespace lorleRix.Tests.Web
             using (var browser = Anmelden())
             {
                 Assert.Contains("<h1>Datev-Export</h1>", browser.Get("Datev"));
-                browser.Post("Buchhaltung/Create", Felder("Vorgang", "Buchungssatz", "Datum", heute, "Beschreibung", "Bankeinzahlung Datev", "Beleg", "B7",
+                browser.Post("Buchhaltung/Create", Felder("Vorgang", "Journalbuchung", "Datum", heute, "Beschreibung", "Bankeinzahlung Datev", "Beleg", "B7",
                     "SollKontoID", Bank + "", "SollBetrag", "250", "HabenKontoID", Kasse + "", "HabenBetrag", "250"));
+                // A student's payment and a voucher are exported with their accounts and amounts.
+                browser.Post("Buchhaltung/Create", Felder("Vorgang", Schuelerzahlung(browser), "Datum", heute, "Beschreibung", "Zahlung Datev", "SchuelerID", "1",
+                    "SollKontoID", Erloese + "", "SollBetrag", "40", "HabenKontoID", Kasse + "", "HabenBetrag", "40"));
+                browser.Post("Gutschein/Create", Felder("GutscheinNr", "0", "Datum", heute, "Von", "Oma", "Betrag", "30", "Fuer", "Datev"));
                 byte[] datei = browser.PostBytes("Datev", Felder("von", heute, "bis", heute));
-                string zeile = Encoding.GetEncoding(1252).GetString(datei).Split(new[] { "\r\n" }, StringSplitOptions.None).Single(z => z.Contains("Bankeinzahlung Datev"));
-                Assert.Equal("250,00;S;EUR;1,0;;;1200;1000;;" + DateTime.Today.ToString("ddMM") + ";B7;;;Bankeinzahlung Datev", string.Join(";", zeile.Split(';').Take(14)));
+                string[] zeilen = Encoding.GetEncoding(1252).GetString(datei).Split(new[] { "\r\n" }, StringSplitOptions.None);
+                Func<string, string> zeile = text => string.Join(";", zeilen.Single(z => z.Contains(text)).Split(';').Take(14));
+                string tag = DateTime.Today.ToString("ddMM");
+                Assert.Equal("250,00;S;EUR;1,0;;;1200;1000;;" + tag + ";B7;;;Bankeinzahlung Datev", zeile("Bankeinzahlung Datev"));
+                Assert.Equal("40,00;S;EUR;1,0;;;8400;1000;;" + tag + ";;;;Zahlung Datev", zeile("Zahlung Datev"));
+                Assert.Equal("30,00;S;EUR;1,0;;;1000;8400;;" + tag + ";;;;Gutschein für Datev", zeile("Gutschein für Datev"));
 
                 // An incoming invoice whose credit side is split has no credit account of its own.
                 browser.Post("Buchhaltung/Create", Felder("Vorgang", "Eingangsrechnung", "Datum", "15.01.2020", "Beschreibung", "Gesplittet",

@@ -49,14 +49,18 @@ namespace lorleRix.Tests.Web
         [Fact]
         public void Mahnung_FuerUeberfaelligeRechnung_Anlegen_Aendern_Drucken_Loeschen_Automatik()
         {
-            var fahrschule = Fahrschule.Neu();
-            Rechnungsdaten.Einstellungen(fahrschule, false);
-            string name = "Mahnung" + DateTime.Now.Ticks % 100000;
-            int schuelerID = Rechnungsdaten.Schueler(fahrschule, name, 40, null, 119, 19);
-            new lorleRix.Logik.Rechnungswesen.Rechnungswesen(fahrschule.Login).rechnungAnlegen(new[] { schuelerID + "_-1" }, null, false, false, 0, false);
+            // A school of its own, whose dunning fee is the service the Leistung form makes.
+            var fahrschule = Fahrschule.Registrieren("mahnung");
             using (var browser = new Browser())
             {
                 Fahrschule.Anmelden(browser, fahrschule.Login);
+                string leistung = browser.Get("Leistung/Create");
+                browser.Post("Leistung/Create", new Dictionary<string, string> { ["LeistungNr"] = Seiten.Wert(leistung, "LeistungNr"), ["LeistungName"] = "Mahngebühr",
+                    ["Ist_Standardleistung"] = "true", ["Standardleistung"] = Seiten.Option(leistung, "Mahngebühr") });
+                Rechnungsdaten.Einstellungen(fahrschule, false);
+                string name = "Mahnung" + DateTime.Now.Ticks % 100000;
+                int schuelerID = Rechnungsdaten.Schueler(fahrschule, name, 40, null, 119, 19);
+                new lorleRix.Logik.Rechnungswesen.Rechnungswesen(fahrschule.Login).rechnungAnlegen(new[] { schuelerID + "_-1" }, null, false, false, 0, false);
                 string state = browser.Post("Mahnung/PostState", new Dictionary<string, string> { ["SchuelerID"] = schuelerID.ToString(), ["Nr"] = "1", ["LeistungenBis"] = DateTime.Today.ToString("dd.MM.yyyy"), ["Gebuehr"] = "5", ["ChangedField"] = "SchuelerID" });
                 Assert.Contains("\"Betrag\":\"119,00\"", state);
                 Assert.Contains("\"Summe\":\"124,00\"", state);

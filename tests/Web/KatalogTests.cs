@@ -43,7 +43,7 @@ namespace lorleRix.Tests.Web
             {
                 int id = LeistungAnlegen(browser, "Testfahrt");
                 Assert.NotEqual(0, id);
-                LeistungAnlegen(browser, "Nachtfahrt Standard", "Nachtfahrt");
+                LeistungAnlegen(browser, "Nachtfahrt Standard", Option(browser.Get("Leistung/Create"), "Nachtfahrt"));
                 Assert.Contains("Testfahrt", browser.Get("Leistung/IndexNichtStandard"));
                 string standard = browser.Get("Leistung/IndexStandard");
                 Assert.Contains("Nachtfahrt Standard", standard);
@@ -164,7 +164,8 @@ namespace lorleRix.Tests.Web
                 Assert.Contains("<td>Bergfahrt am Hang</td><td>Aufbaustufe</td>", browser.Post("Ausbildungskontrolle/EditThema/" + id, thema));
                 Assert.DoesNotContain("Bergfahrt am Hang", browser.Get("Ausbildungskontrolle/DeleteThema/" + id));
 
-                string praxis = LeistungAnlegen(browser, "Übungsstunde", "UebungsstundeigO", praxis: true).ToString();
+                // The standard guidelines' practice is the service of the form's kind "Fahrstunde i.g.O.".
+                string praxis = LeistungAnlegen(browser, "Übungsstunde", Option(browser.Get("Leistung/Create"), "Fahrstunde i.g.O."), praxis: true).ToString();
                 var richtlinie = new Dictionary<string, string>
                 {
                     ["Antragsart"] = "Ersterteilung", ["KlasseID"] = "", ["VorhandeneKlasseID"] = "", ["AnzahlGrundunterricht"] = "12", ["DauerGrundunterricht"] = "90",

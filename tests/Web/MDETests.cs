@@ -36,7 +36,7 @@ namespace lorleRix.Tests.Web
                     ["Ist_Fahrlehrer"] = "false", ["Inaktiv"] = "false", ["EMail"] = "lenker@" + schule.Name + ".example",
                     ["Benutzername"] = "lenker", ["Passwort"] = Fahrschule.Passwort, ["PasswortWdh"] = Fahrschule.Passwort
                 });
-                var d = Stammdaten(schule);
+                var d = Stammdaten(schule, chef);
                 Fahrschule.Anmelden(lehrer, "lenker@" + schule.Name);
 
                 Assert.Contains("manifest=\"/MDE/CacheManifest\"", lehrer.Get("MDE"));
@@ -103,29 +103,42 @@ namespace lorleRix.Tests.Web
         }
 
         /// <summary>
-        /// The instructor made an active one; class, vehicle, services (a driving lesson, the standard theory lesson), price list,
-        /// topic, exercise topic and a student of class B, written into the school's database.
+        /// The master data a mobile capture needs, made through the office's pages: the standard
+        /// classes and topics, a vehicle, a driving lesson at 45,00 in class B of a price list, a
+        /// theory lesson of the service kind "Theoretischer Unterricht", and a new student of class
+        /// B with that list. The instructor made an active one in the database, as a licensed
+        /// school's office would have him (the licence check refuses here).
         /// </summary>
-        public static Daten Stammdaten(Fahrschule schule)
+        public static Daten Stammdaten(Fahrschule schule, Browser chef)
         {
+            var d = new Daten();
+            chef.Get("Fuehrerscheinklasse/Update");
+            chef.Absenden("Fahrzeug/Create", "Fahrzeug/Create", new Dictionary<string, string> { ["FahrzeugNr"] = "1", ["Kennzeichen"] = "KA-M 1", ["Bezeichnung"] = "Golf", ["Inaktiv"] = "false" });
+            d.FahrzeugID = Liste.Id(chef.Get("Fahrzeug?aktiv=true"), "KA-M 1");
+            string formular = chef.Get("Leistung/Create");
+            d.LeistungID = Liste.Id(chef.Post("Leistung/Create", new Dictionary<string, string> { ["LeistungNr"] = "1", ["LeistungName"] = "Übungsfahrt", ["ZeitAbhaengig"] = "true",
+                ["FahrzeugAbhaengig"] = "true", ["SchuelerAbhaengig"] = "true", ["LehrerAbhaengig"] = "true", ["Standardleistung"] = Seiten.Option(formular, "Keine") }), Seiten.Html("Übungsfahrt"));
+            chef.Post("Leistung/Create", new Dictionary<string, string> { ["LeistungNr"] = "2", ["LeistungName"] = "Theorie", ["ZeitAbhaengig"] = "true", ["LehrerAbhaengig"] = "true",
+                ["Ist_Standardleistung"] = "true", ["Standardleistung"] = Seiten.Option(formular, "Theoretischer Unterricht") });
+            string schueler = chef.Get("Schueler/Create");
+            d.KlasseID = int.Parse(Seiten.Option(schueler, "B"));
+            string liste = chef.Get("Preisliste/Create"), preisliste = Seiten.Wert(liste, "PreislisteID");
+            chef.Post("Preisliste/PreiseBearbeiten", new Dictionary<string, string> { ["preislisteID"] = preisliste, ["preise[0].PreisLeistungID"] = "0", ["preise[0].PreislisteID"] = preisliste,
+                ["preise[0].LeistungID"] = d.LeistungID + "", ["preise[0].KlasseID"] = d.KlasseID + "", ["preise[0].Preis"] = "45,00" });
+            chef.Post("Preisliste/Edit", new Dictionary<string, string> { ["PreislisteID"] = preisliste, ["PreislisteNr"] = Seiten.Wert(liste, "PreislisteNr"), ["PreislisteName"] = "Standard", ["GueltigAb"] = "01.01.2020" });
+            var felder = Schuelerdaten.Felder("Susi", "Schüler");
+            felder["BeantragteKlassenID"] = d.KlasseID + "";
+            felder["PreislisteID"] = preisliste;
+            d.SchuelerID = Schuelerdaten.Anlegen(chef, felder);
+            d.UebungsthemaID = int.Parse(System.Text.RegularExpressions.Regex.Match(chef.Get("Schuelerkonto/Index/" + d.SchuelerID), "data-thema=\"(\\d+)\"").Groups[1].Value);
             using (var db = new FahrschulContext(schule.Login.Split('@')[0], schule.Name))
             {
-                var klasse = db.Fuehrerscheinklasse.Add(new Fuehrerscheinklasse { KlassenBezeichnung = "B", Aktuell = true });
-                var fahrzeug = db.Fahrzeug.Add(new Fahrzeug { FahrzeugNr = 1, Kennzeichen = "KA-M 1", Bezeichnung = "Golf" });
-                var leistung = db.Leistung.Add(new Leistung { LeistungNr = 1, LeistungName = "Übungsfahrt", ZeitAbhaengig = true, FahrzeugAbhaengig = true, SchuelerAbhaengig = true, LehrerAbhaengig = true });
-                db.Leistung.Add(new Leistung { LeistungNr = 2, LeistungName = "Theorie", ZeitAbhaengig = true, LehrerAbhaengig = true, Standardleistung = StandardLeistung.Theoretischer_Unterricht });
-                var preisliste = db.Preisliste.Add(new Preisliste { PreislisteNr = 1, PreislisteName = "Standard" });
-                db.PreisLeistung.Add(new PreisLeistung { Preisliste = preisliste, Leistung = leistung, Klasse = klasse, Preis = 45 });
-                var thema = db.Thema.Add(new Thema { ThemaNr = 1, ThemaTyp = ThemaTyp.Grundstoff, ThemaName = "Persönliche Voraussetzungen" });
-                var uebung = db.Uebungsthema.Add(new Uebungsthema { Bezeichnung = "Anfahren", UebungsthemaKlassenzuordnungen = new List<UebungsthemaKlassenzuordnung> { new UebungsthemaKlassenzuordnung { Klasse = klasse } } });
-                // An active instructor needs a licence (Lizenzpruefung, which refuses here): he is
-                // marked as a licensed school's office would have him.
                 foreach (var fahrlehrer in db.Fahrlehrer.ToList())
                     fahrlehrer.Ist_Fahrlehrer = true;
-                var schueler = db.Schueler.Add(new Schueler { Anrede = "Frau", Name = "Schüler", Vorname = "Susi", SchuelerCode = "SS", SchuelerNr = "1", Strasse = "Weg 2", Plz = "12345", Ort = "Musterstadt", Staatsangehoerigkeit = "Deutsch", Geburtsdatum = new DateTime(2008, 5, 1), BeantragteKlasse = klasse, Preisliste = preisliste, KontaktListe = new List<Kontakt>() });
                 db.SaveChanges();
-                return new Daten { KlasseID = klasse.KlasseID, FahrzeugID = fahrzeug.FahrzeugID, LeistungID = leistung.LeistungID, SchuelerID = schueler.SchuelerID, ThemaID = thema.ThemaID, UebungsthemaID = uebung.UebungsthemaID };
+                d.ThemaID = db.Thema.First(t => !t.Geloescht).ThemaID;
             }
+            return d;
         }
     }
 }

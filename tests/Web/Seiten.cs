@@ -16,7 +16,7 @@ namespace lorleRix.Tests.Web
         /// <summary>The value of the option with the given text in the page's selection lists.</summary>
         public static string Option(string seite, string text)
         {
-            return Regex.Match(seite, "<option value=\"([^\"]*)\">" + Regex.Escape(Html(text)) + "</option>").Groups[1].Value;
+            return Regex.Match(seite, "<option (?:selected=\"selected\" )?value=\"([^\"]*)\">" + Regex.Escape(Html(text)) + "</option>").Groups[1].Value;
         }
 
         /// <summary>Text as Razor writes it into the page (umlauts and the like as &amp;#NNN;).</summary>

@@ -5,6 +5,8 @@ namespace lorleRix.DatenVertrag
     /// <summary>
     /// Kind of licence application. Values are stored in Schueler and Ausbildungsrichtlinie; the
     /// migrations insert 2 for Erweiterung and 5 for Umschreibung_31, which the display order gives.
+    /// StEr, StErw and StErV are the short names the forms' fields use for Ersterteilung,
+    /// Erweiterung and Neuerteilung (after renunciation, §20).
     /// </summary>
     public enum Antragsart
     {
@@ -24,16 +26,16 @@ namespace lorleRix.DatenVertrag
         Verlängerung,
         [Display(Name = "Sonstige")]
         Sonstige,
-        StEr,
         StÜb,
-        StErw,
-        StErV,
         StErWn,
         StHeben,
         StZus,
         Klasse,
         Nachpruefung,
         Online,
-        Manuell
+        Manuell,
+        StEr = Ersterteilung,
+        StErw = Erweiterung,
+        StErV = Neuerteilung_20
     }
 }

@@ -4,7 +4,8 @@ namespace lorleRix.DatenVertrag
 {
     /// <summary>
     /// Kind of a contact entry. Email is 4: the KontaktMigration moves contacts with KontaktArt = 4
-    /// into Schueler.EMail, so that value must stay.
+    /// into Schueler.EMail, so that value must stay. The members after Andere are the other names
+    /// the callers use for these kinds.
     /// </summary>
     public enum Kontaktart
     {
@@ -23,11 +24,11 @@ namespace lorleRix.DatenVertrag
         GooglePlus,
         [Display(Name = "Andere")]
         Andere,
-        EMailPrivat,
-        Handy,
-        TelefonTagsUeber,
-        TelefonMobil,
-        Mobiltelefon,
-        Privat
+        EMailPrivat = Email,
+        Handy = Mobil,
+        TelefonMobil = Mobil,
+        Mobiltelefon = Mobil,
+        TelefonTagsUeber = Telefon,
+        Privat = Telefon
     }
 }

@@ -3,12 +3,15 @@ using System.ComponentModel.DataAnnotations;
 namespace lorleRix.DatenVertrag
 {
     /// <summary>
-    /// Kind of a ledger account.
+    /// Kind of a ledger account. Cash and bank accounts are 1, as Einnahmenabgleich takes
+    /// (int)Kontoart == 1 for the cash accounts. The members after Umsatzsteuer are the other
+    /// names the callers use for these kinds; each carries the display name of its kind, since
+    /// ToString may give any name of a value.
     /// </summary>
     public enum Kontoart
     {
         [Display(Name = "Bank/Kasse")]
-        BankKasse,
+        BankKasse = 1,
         [Display(Name = "Anlagevermögen")]
         Anlagevermoegen,
         [Display(Name = "Erlöse")]
@@ -19,16 +22,27 @@ namespace lorleRix.DatenVertrag
         Forderungen,
         [Display(Name = "Verbindlichkeiten")]
         Verbindlichkeiten,
-        Ertraege,
-        Forderungen_Verbindlichkeiten,
-        Aufwendungen,
-        Debitoren,
+        [Display(Name = "Umsatzsteuer")]
         Umsatzsteuer,
-        Bank,
-        Kasse,
-        Aufwendung,
-        Personenkonto,
-        Erloeskonto,
-        Bankkonto
+        [Display(Name = "Bank/Kasse")]
+        Forderungen_Verbindlichkeiten = BankKasse,
+        [Display(Name = "Bank/Kasse")]
+        Bank = BankKasse,
+        [Display(Name = "Bank/Kasse")]
+        Kasse = BankKasse,
+        [Display(Name = "Bank/Kasse")]
+        Bankkonto = BankKasse,
+        [Display(Name = "Erlöse")]
+        Ertraege = Erloese,
+        [Display(Name = "Erlöse")]
+        Erloeskonto = Erloese,
+        [Display(Name = "Aufwände")]
+        Aufwendungen = Aufwaende,
+        [Display(Name = "Aufwände")]
+        Aufwendung = Aufwaende,
+        [Display(Name = "Forderungen")]
+        Debitoren = Forderungen,
+        [Display(Name = "Forderungen")]
+        Personenkonto = Forderungen
     }
 }

@@ -3,7 +3,8 @@ using System.ComponentModel.DataAnnotations;
 namespace lorleRix.DatenVertrag
 {
     /// <summary>
-    /// Kind of seminar; the numbered members carry the seminar codes.
+    /// Kind of seminar; the numbered members carry the seminar codes, FES and ASF are their short
+    /// names.
     /// </summary>
     public enum Seminarart
     {
@@ -15,7 +16,7 @@ namespace lorleRix.DatenVertrag
         FE_Seminar_110704,
         [Display(Name = "FSF")]
         FE_Seminar_110705,
-        FES,
-        ASF
+        FES = FE_Seminar_110306,
+        ASF = FE_Seminar_110703
     }
 }

@@ -3,7 +3,7 @@ using System.ComponentModel.DataAnnotations;
 namespace lorleRix.DatenVertrag
 {
     /// <summary>
-    /// Tax kind of a booking.
+    /// Tax kind of a booking; VorSt, UmSt and Keine are the short names of the first three.
     /// </summary>
     public enum SteuerTyp
     {
@@ -13,11 +13,11 @@ namespace lorleRix.DatenVertrag
         Umsatzsteuer,
         [Display(Name = "Vorsteuer")]
         Vorsteuer,
-        VorSt,
-        UmSt,
         Ausland,
         Brutto,
         Vereinnahmt,
-        Keine
+        VorSt = Vorsteuer,
+        UmSt = Umsatzsteuer,
+        Keine = KeineSteuer
     }
 }

@@ -3,7 +3,10 @@ using System.ComponentModel.DataAnnotations;
 namespace lorleRix.DatenVertrag
 {
     /// <summary>
-    /// Kind of transaction of a booking or a bookkeeping category.
+    /// Kind of transaction of a booking or a bookkeeping category. The members after
+    /// UmbuchungEinnahme are the other names the callers use for these kinds: a student's payment
+    /// (EingangVonSchüler, Zahlung, Zahlungseingang) and the money that goes back to him, a
+    /// payment's reversal included (Stornorechnung, Ausgangsstorno, Gutschrift).
     /// </summary>
     public enum Vorgang
     {
@@ -21,22 +24,22 @@ namespace lorleRix.DatenVertrag
         Umbuchung,
         Gutschein,
         GutscheinEinloesung,
-        Buchungssatz,
         Eingangsrechnung,
         Überweisung,
         Ausgangsrechnung,
-        Gutschrift,
         KombiBuchung,
         Privatentnahme,
-        EingangVonSchüler,
-        Stornorechnung,
-        AusgangVonSchüler,
-        Zahlung,
-        Gut,
-        Ausgangsstorno,
-        Zahlungseingang,
         Forderung,
         Interngeldwertstellung,
-        UmbuchungEinnahme
+        UmbuchungEinnahme,
+        Buchungssatz = Journalbuchung,
+        EingangVonSchüler = Schuelerzahlung,
+        Zahlung = Schuelerzahlung,
+        Zahlungseingang = Schuelerzahlung,
+        AusgangVonSchüler = Schuelerrueckzahlung,
+        Stornorechnung = Schuelerrueckzahlung,
+        Ausgangsstorno = Schuelerrueckzahlung,
+        Gutschrift = Schuelerrueckzahlung,
+        Gut = Schuelerrueckzahlung
     }
 }

@@ -3,7 +3,7 @@ using System.ComponentModel.DataAnnotations;
 namespace lorleRix.DatenVertrag
 {
     /// <summary>
-    /// Payment method of a booking or a recorded service.
+    /// Payment method of a booking or a recorded service; Barzahlung is Bar.
     /// </summary>
     public enum Zahlungsart
     {
@@ -13,6 +13,6 @@ namespace lorleRix.DatenVertrag
         Scheck,
         [Display(Name = "Überweisung")]
         Ueberweisung,
-        Barzahlung
+        Barzahlung = Bar
     }
 }

@@ -58,7 +58,11 @@ namespace lorleRix.Logik.DatevSS
                     }                    
                     switch (b.Vorgang)
                     {
+                        // Student payments and vouchers are written as plain postings too.
                         case Vorgang.Buchungssatz:
+                        case Vorgang.Schuelerzahlung:
+                        case Vorgang.Gutschein:
+                        case Vorgang.GutscheinEinloesung:
                             line[6] = sollKontoDatev;
                             line[7] = habenKontoDatev;
                             line[0] = sollBetrag;

@@ -342,8 +342,8 @@ namespace lorleRix.Logik.Schueler
             {
                 var schueler = context.Schueler.Include("Seminar").Single(s => s.SchuelerID == schuelerID);
                 Seminarart? art = schueler.Seminar == null ? (Seminarart?)null : schueler.Seminar.Seminarart;
-                bool fes = art == Seminarart.FES || art == Seminarart.FE_Seminar_110306;
-                bool asf = art == Seminarart.ASF || art == Seminarart.FE_Seminar_110703;
+                bool fes = art == Seminarart.FES;
+                bool asf = art == Seminarart.ASF;
                 var liste = context.AutoBuchenLeistung.Include("Leistung")
                     .Where(a => !a.Leistung.Geloescht && (art == null ? a.AutoBuchenSchueler : (fes && a.AutobuchenFES) || (asf && a.AutobuchenASF)))
                     .OrderBy(a => a.Leistung.LeistungNr).ToList();

@@ -32,8 +32,9 @@ namespace lorleRix.MVC.Controllers
                 // ToShortDateString follows the server's current culture, so the date format in
                 // the filename depends on it.
                 string filename = "DatevExport_" + von.ToShortDateString() + "_bis_" + bis.ToShortDateString() + ".csv";
-                // The export is returned as a download named by the range, not rendered as a page.
-                return File(datei, "text/csv", filename);
+                // The export is returned as a download named by the range, not rendered as a page;
+                // as a stream, since Mono's response refuses to write an empty array.
+                return File(new System.IO.MemoryStream(datei), "text/csv", filename);
             }
             catch(Exception e)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using lorleRix.DatenVertrag;
@@ -61,6 +62,7 @@ namespace lorleRix.Tests.Web
                 Assert.Contains("\"offenerbetrag\":119", browser.Get("Buchhaltung/GetRechnungen?schuelerID=" + schueler));
                 Assert.Contains("Buchung wurde angelegt", Zahlen(browser, schueler, "100", "Rate eins"));
                 Assert.Contains("\"offenerbetrag\":19", browser.Get("Buchhaltung/GetRechnungen?schuelerID=" + schueler));
+                Assert.Contains("\"119,00 €\",\"100,00 €\",\"19,00 €\",\"Aktiv\"", browser.Get("Rechnungswesen/DataTableRequest?schuelerID=" + schueler));
                 Assert.Matches(name + ", Max; [^:]*; Zahlungen=100,00; Saldo=19,00;", Druck(browser, "OffenePostenliste"));
                 Assert.Contains("Name=" + name + "; Vorname=Max; Schuelercode=C" + name + "; ParentID=1; Forderungen=119,00; Zahlungen=100,00;",
                     Druck(browser, "AlleineOffenePostenliste", "AuswahlDatensaetzeCsv", schueler + ""));
@@ -89,12 +91,40 @@ namespace lorleRix.Tests.Web
                 Assert.Contains("Buchung wurde angelegt", Text(browser.Post("Buchhaltung/CreateRueckbuchung/" + neu, Felder("Vorgang", Wert(korrektur, "Vorgang"), "Datum", heute,
                     "Beschreibung", "Korrekturbuchung Rate neu", "SchuelerID", schueler + "", "SollKontoID", Kasse + "", "SollBetrag", "120", "HabenKontoID", Erloese + "", "HabenBetrag", "120"))));
                 Assert.Equal("120,00", Kassenzeilen(browser, schueler, "Korrekturbuchung Rate neu").Single()[8]);
+                // Each payment is booked back: the student owes his services again.
+                Assert.Contains(name + ", Max, zu zahlen: 119,00€", Text(browser.Post("Drucken/SchuelerauswahlRechnungsbetrag?DokumentID=AlleineOffenePostenliste",
+                    Felder("actions", "SchuelerauswahlRechnungsbetrag,Index"))));
 
                 // Deleting books a payment back as well.
                 browser.Get("Buchhaltung/Delete/" + neu);
                 Assert.Equal(2, Kassenzeilen(browser, schueler, "Korrekturbuchung Rate neu").Length);
 
                 Assert.Contains("Fehler beim Anlegen der Buchung: Die Buchung ist nicht ausgeglichen!", Zahlen(browser, schueler, "50", "Rate zwei", "40"));
+            }
+        }
+
+        [Fact]
+        public void Schuelerkonto_ZahlungImFormularDerBuchhaltung_GewaehlterSchuelerGezeigt()
+        {
+            using (var browser = Anmelden())
+            {
+                string name = "Konto" + Guid.NewGuid().ToString("N").Substring(0, 6);
+                int schueler = SchuelerMitLeistung(browser, name);
+                string konto = browser.Get("Schuelerkonto/Index/" + schueler);
+                string zahlung = WebUtility.HtmlDecode(Regex.Match(konto, "<a href=\"([^\"]*)\">Zahlung buchen</a>").Groups[1].Value);
+                string formular = browser.Get(zahlung.TrimStart('/'));
+                Assert.Contains("<option selected=\"selected\" value=\"" + schueler + "\">", formular);
+                konto = Text(browser.Post("Buchhaltung/Create", Felder("Vorgang", Wert(formular, "Vorgang"), "returnUrl", Wert(formular, "returnUrl"), "Datum", heute,
+                    "Beschreibung", "Bar im Konto", "SchuelerID", schueler + "", "Zahlungsart", Option(formular, "Bar"), "SollKontoID", Option(formular, "8400 Einnahmen Fahrschulen"),
+                    "SollBetrag", "50", "HabenKontoID", Option(formular, "1000 Kasse 7%"), "HabenBetrag", "50")));
+                Assert.EndsWith("/Schuelerkonto/Index/" + schueler, browser.Seite.AbsolutePath);
+                Assert.Contains("<td>Bar im Konto</td>", konto);
+                Assert.Contains("<tr><th>Zu zahlen</th><td>69,00 €</td></tr>", konto);
+
+                // The student chosen in the form is shown, not the one in the page's address.
+                string adresse = Regex.Match(konto, "<form action=\"([^\"]*)\" method=\"get\">").Groups[1].Value;
+                Assert.Contains("<h1>Schülerkonto: Max " + name + "</h1>", Text(browser.Get(adresse.TrimStart('/') + "?id=" + schueler)));
+                Assert.DoesNotContain("<h1>Schülerkonto: Max " + name + "</h1>", Text(browser.Get(adresse.TrimStart('/') + "?id=1")));
             }
         }
 
@@ -158,6 +188,7 @@ namespace lorleRix.Tests.Web
                 Assert.Equal("250,00;S;EUR;1,0;;;1200;1000;;" + tag + ";B7;;;Bankeinzahlung Datev", zeile("Bankeinzahlung Datev"));
                 Assert.Equal("40,00;S;EUR;1,0;;;8400;1000;;" + tag + ";;;;Zahlung Datev", zeile("Zahlung Datev"));
                 Assert.Equal("30,00;S;EUR;1,0;;;1000;8400;;" + tag + ";;;;Gutschein für Datev", zeile("Gutschein für Datev"));
+                Assert.Empty(browser.PostBytes("Datev", Felder("von", "01.01.2001", "bis", "31.01.2001")));
 
                 // An incoming invoice whose credit side is split has no credit account of its own.
                 browser.Post("Buchhaltung/Create", Felder("Vorgang", "Eingangsrechnung", "Datum", "15.01.2020", "Beschreibung", "Gesplittet",

@@ -7,8 +7,8 @@ using Xunit;
 namespace lorleRix.Tests.Web
 {
     /// <summary>
-    /// The money jobs over HTTP against the running program: invoices (Rechnungswesen), dunning
-    /// letters (Mahnung) and vouchers (Gutschein).
+    /// The money jobs over HTTP against the running program: invoices (Rechnungswesen, in the
+    /// money school), dunning letters (Mahnung) and vouchers (Gutschein).
     /// </summary>
     public class GeldTests
     {
@@ -19,23 +19,20 @@ namespace lorleRix.Tests.Web
         }
 
         [Fact]
-        public void Rechnung_AusLeistungenErstellen_Auflisten_Stornieren_GrundAendern()
+        public void Rechnung_AusLeistungenErstellen_Auflisten_Stornieren_GrundAendern_NeuErstellen()
         {
-            var fahrschule = Fahrschule.Neu();
-            int schuelerID = Rechnungsdaten.Schueler(fahrschule, "Rechnung" + DateTime.Now.Ticks % 100000, 5, null, 119, 19, 107, 7);
-            using (var browser = new Browser())
+            using (var browser = Buchhaltungsdaten.Anmelden())
             {
-                Fahrschule.Anmelden(browser, fahrschule.Login);
+                int schuelerID = Buchhaltungsdaten.SchuelerMitLeistung(browser, "Rechnung" + DateTime.Now.Ticks % 100000);
                 Assert.Contains("value=\"" + schuelerID + "_-1\"", browser.Get("Rechnungswesen/Create"));
                 string nr;
-                using (var context = Rechnungsdaten.Context(fahrschule))
+                using (var context = Buchhaltungsdaten.Datenbank())
                     nr = (context.Rechnung.Select(r => r.RechnungNr).ToList().Select(n => { long x; return long.TryParse(n, out x) ? x : 0; }).DefaultIfEmpty(0).Max() + 1).ToString("D5");
 
-                string seite = browser.Post("Rechnungswesen/Create", new Dictionary<string, string> { ["ausgewaehltID"] = schuelerID + "_-1", ["Erstellen"] = "Rechnungen erstellen" });
-                Assert.Contains("1 Rechnungen wurden erfolgreich angelegt!", seite);
+                Assert.Contains("1 Rechnungen wurden erfolgreich angelegt!", Buchhaltungsdaten.RechnungErstellen(browser, schuelerID));
                 string liste = browser.Get("Rechnungswesen/DataTableRequest?schuelerID=" + schuelerID);
                 Assert.Contains("\"" + nr + "\"", liste);
-                Assert.Contains("\"200,00 €\",\"26,00 €\",\"226,00 €\"", liste);
+                Assert.Contains("\"100,00 €\",\"19,00 €\",\"119,00 €\"", liste);
                 string id = liste.Split('"')[3];
 
                 Assert.Contains("Die Rechnung wurde storniert!", browser.Post("Rechnungswesen/Stornieren/" + id, new Dictionary<string, string> { ["Stornierungsgrund"] = "Doppelt" }));
@@ -43,6 +40,11 @@ namespace lorleRix.Tests.Web
                     browser.Post("Rechnungswesen/Stornieren/" + id, new Dictionary<string, string> { ["Stornierungsgrund"] = "Nochmal" }));
                 Assert.Contains("Der Stornierungsgrund wurde geändert!", Text(browser.Post("Rechnungswesen/Stornierungsgrundaendern/" + id, new Dictionary<string, string> { ["Stornierungsgrundaendern"] = "Irrtum" })));
                 Assert.Contains("\"Gutgeschrieben\",\"Irrtum\"", browser.Get("Rechnungswesen/DataTableRequest?schuelerID=" + schuelerID));
+
+                // Its services invoiced again, the cancelled invoice keeps its net and VAT.
+                Assert.Contains("1 Rechnungen wurden erfolgreich angelegt!", Buchhaltungsdaten.RechnungErstellen(browser, schuelerID));
+                liste = browser.Get("Rechnungswesen/DataTableRequest?schuelerID=" + schuelerID);
+                Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(liste, "\"100,00 €\",\"19,00 €\",\"119,00 €\"").Count);
             }
         }
 

@@ -194,6 +194,7 @@ namespace lorleRix.Logik.Buchhaltung
                                 rz.Betrag = -Math.Abs(rz.Betrag);
                             }
                             rz.MwStBetrag = rw.berechneMwStAnteilRechnung(rz.RechnungID, rz.Betrag);
+                            db.Rechnung.Find(rz.RechnungID).BereitsGezahlt += rz.Betrag;
                         }
                         else
                         {

@@ -76,9 +76,10 @@ namespace lorleRix.Logik.Rechnungswesen
         }
 
         /// <summary>
-        /// Sum of the debit amounts of the student's bookings dated up to bis (all of them
-        /// without a date), as the student account counts them: deleted bookings and the split
-        /// children of a booking do not count.
+        /// Sum of the student's payments dated up to bis (all of them without a date), as the
+        /// student account counts them: the debit amount of each booking, a cancellation
+        /// (Ausgangsstorno) with minus its credit amount; deleted bookings and the split children
+        /// of a booking do not count.
         /// </summary>
         public decimal berechneSummeZahlungen(int? schuelerID, DateTime? bis = null)
         {
@@ -87,7 +88,7 @@ namespace lorleRix.Logik.Rechnungswesen
                 return context.Buchung
                     .Where(b => b.SchuelerID == schuelerID && !b.Geloescht && b.SplittBuchungID == null
                         && (!bis.HasValue || b.Datum <= bis.Value))
-                    .Sum(b => b.SollBetrag) ?? 0;
+                    .Sum(b => b.Vorgang == Vorgang.Ausgangsstorno ? -b.HabenBetrag : b.SollBetrag) ?? 0;
             }
         }
 
@@ -133,11 +134,11 @@ namespace lorleRix.Logik.Rechnungswesen
 
         /// <summary>
         /// Sum of payments less the VAT they carry on the invoices they pay; a payment on no
-        /// invoice counts in full.
+        /// invoice counts in full, a cancellation (Ausgangsstorno) with minus its credit amount.
         /// </summary>
         public static decimal berechneSummeOhneMwSt(IEnumerable<Buchung> zahlungen)
         {
-            return zahlungen.Sum(b => (b.SollBetrag ?? 0) - b.RechnungZahlungen.Sum(rz => rz.MwStBetrag));
+            return zahlungen.Sum(b => ((b.Vorgang == Vorgang.Ausgangsstorno ? -b.HabenBetrag : b.SollBetrag) ?? 0) - b.RechnungZahlungen.Sum(rz => rz.MwStBetrag));
         }
 
         /// <summary>
@@ -294,6 +295,16 @@ namespace lorleRix.Logik.Rechnungswesen
                         && (!teilrechnung || (klasse == -1 ? l.KlasseID == null : l.KlasseID == klasse))).ToList();
                     if (leistungen.Count == 0)
                         throw new Exception("Für " + schueler.Vorname + " " + schueler.Name + " gibt es keine Leistungen, die noch berechnet werden können.");
+                    // A cancelled invoice keeps its services, deleted, as its print lists them; the
+                    // new invoice gets copies of them.
+                    foreach (var storniert in leistungen.Where(l => l.RechnungID != null).ToList())
+                    {
+                        var kopie = (LeistungListe)context.Entry(storniert).CurrentValues.ToObject();
+                        kopie.LeistungListeID = 0;
+                        kopie.RechnungID = null;
+                        storniert.Geloescht = true;
+                        leistungen[leistungen.IndexOf(storniert)] = kopie;
+                    }
 
                     var adresse = schueler.RechnungsAdresseIstSchuelerAdresse ? null
                         : schueler.Rechnungsadressen.OrderByDescending(a => a.Standard).FirstOrDefault();

@@ -7,8 +7,8 @@ using Xunit;
 namespace lorleRix.Tests.Web
 {
     /// <summary>
-    /// The money jobs over HTTP against the running program: invoices (Rechnungswesen), dunning
-    /// letters (Mahnung) and vouchers (Gutschein).
+    /// The money jobs over HTTP against the running program: invoices (Rechnungswesen, in the
+    /// money school), dunning letters (Mahnung) and vouchers (Gutschein).
     /// </summary>
     public class GeldTests
     {
@@ -19,23 +19,20 @@ namespace lorleRix.Tests.Web
         }
 
         [Fact]
-        public void Rechnung_AusLeistungenErstellen_Auflisten_Stornieren_GrundAendern()
+        public void Rechnung_AusLeistungenErstellen_Auflisten_Stornieren_GrundAendern_NeuErstellen()
         {
-            var fahrschule = Fahrschule.Neu();
-            int schuelerID = Rechnungsdaten.Schueler(fahrschule, "Rechnung" + DateTime.Now.Ticks % 100000, 5, null, 119, 19, 107, 7);
-            using (var browser = new Browser())
+            using (var browser = Buchhaltungsdaten.Anmelden())
             {
-                Fahrschule.Anmelden(browser, fahrschule.Login);
+                int schuelerID = Buchhaltungsdaten.SchuelerMitLeistung(browser, "Rechnung" + DateTime.Now.Ticks % 100000);
                 Assert.Contains("value=\"" + schuelerID + "_-1\"", browser.Get("Rechnungswesen/Create"));
                 string nr;
-                using (var context = Rechnungsdaten.Context(fahrschule))
+                using (var context = Buchhaltungsdaten.Datenbank())
                     nr = (context.Rechnung.Select(r => r.RechnungNr).ToList().Select(n => { long x; return long.TryParse(n, out x) ? x : 0; }).DefaultIfEmpty(0).Max() + 1).ToString("D5");
 
-                string seite = browser.Post("Rechnungswesen/Create", new Dictionary<string, string> { ["ausgewaehltID"] = schuelerID + "_-1", ["Erstellen"] = "Rechnungen erstellen" });
-                Assert.Contains("1 Rechnungen wurden erfolgreich angelegt!", seite);
+                Assert.Contains("1 Rechnungen wurden erfolgreich angelegt!", Buchhaltungsdaten.RechnungErstellen(browser, schuelerID));
                 string liste = browser.Get("Rechnungswesen/DataTableRequest?schuelerID=" + schuelerID);
                 Assert.Contains("\"" + nr + "\"", liste);
-                Assert.Contains("\"200,00 €\",\"26,00 €\",\"226,00 €\"", liste);
+                Assert.Contains("\"100,00 €\",\"19,00 €\",\"119,00 €\"", liste);
                 string id = liste.Split('"')[3];
 
                 Assert.Contains("Die Rechnung wurde storniert!", browser.Post("Rechnungswesen/Stornieren/" + id, new Dictionary<string, string> { ["Stornierungsgrund"] = "Doppelt" }));
@@ -43,20 +40,29 @@ namespace lorleRix.Tests.Web
                     browser.Post("Rechnungswesen/Stornieren/" + id, new Dictionary<string, string> { ["Stornierungsgrund"] = "Nochmal" }));
                 Assert.Contains("Der Stornierungsgrund wurde geändert!", Text(browser.Post("Rechnungswesen/Stornierungsgrundaendern/" + id, new Dictionary<string, string> { ["Stornierungsgrundaendern"] = "Irrtum" })));
                 Assert.Contains("\"Gutgeschrieben\",\"Irrtum\"", browser.Get("Rechnungswesen/DataTableRequest?schuelerID=" + schuelerID));
+
+                // Its services invoiced again, the cancelled invoice keeps its net and VAT.
+                Assert.Contains("1 Rechnungen wurden erfolgreich angelegt!", Buchhaltungsdaten.RechnungErstellen(browser, schuelerID));
+                liste = browser.Get("Rechnungswesen/DataTableRequest?schuelerID=" + schuelerID);
+                Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(liste, "\"100,00 €\",\"19,00 €\",\"119,00 €\"").Count);
             }
         }
 
         [Fact]
         public void Mahnung_FuerUeberfaelligeRechnung_Anlegen_Aendern_Drucken_Loeschen_Automatik()
         {
-            var fahrschule = Fahrschule.Neu();
-            Rechnungsdaten.Einstellungen(fahrschule, false);
-            string name = "Mahnung" + DateTime.Now.Ticks % 100000;
-            int schuelerID = Rechnungsdaten.Schueler(fahrschule, name, 40, null, 119, 19);
-            new lorleRix.Logik.Rechnungswesen.Rechnungswesen(fahrschule.Login).rechnungAnlegen(new[] { schuelerID + "_-1" }, null, false, false, 0, false);
+            // A school of its own, whose dunning fee is the service the Leistung form makes.
+            var fahrschule = Fahrschule.Registrieren("mahnung");
             using (var browser = new Browser())
             {
                 Fahrschule.Anmelden(browser, fahrschule.Login);
+                string leistung = browser.Get("Leistung/Create");
+                browser.Post("Leistung/Create", new Dictionary<string, string> { ["LeistungNr"] = Seiten.Wert(leistung, "LeistungNr"), ["LeistungName"] = "Mahngebühr",
+                    ["Ist_Standardleistung"] = "true", ["Standardleistung"] = Seiten.Option(leistung, "Mahngebühr") });
+                Rechnungsdaten.Einstellungen(fahrschule, false);
+                string name = "Mahnung" + DateTime.Now.Ticks % 100000;
+                int schuelerID = Rechnungsdaten.Schueler(fahrschule, name, 40, null, 119, 19);
+                new lorleRix.Logik.Rechnungswesen.Rechnungswesen(fahrschule.Login).rechnungAnlegen(new[] { schuelerID + "_-1" }, null, false, false, 0, false);
                 string state = browser.Post("Mahnung/PostState", new Dictionary<string, string> { ["SchuelerID"] = schuelerID.ToString(), ["Nr"] = "1", ["LeistungenBis"] = DateTime.Today.ToString("dd.MM.yyyy"), ["Gebuehr"] = "5", ["ChangedField"] = "SchuelerID" });
                 Assert.Contains("\"Betrag\":\"119,00\"", state);
                 Assert.Contains("\"Summe\":\"124,00\"", state);

@@ -43,9 +43,11 @@ namespace lorleRix.Tests.Web
                 Assert.Contains("Tabelle Fehlermeldung (0 Zeilen)", bescheinigung);
                 Assert.Contains("Bescheinigt", bescheinigung);
                 Assert.Contains("KlasseID=" + klasseB + "; Status=1; Anzahl=1", Druck(b, "Ausbildungsstatus"));
+                // The restored cash account 1000 gets the VAT rate of number 2.
+                b.Absenden("MwSt/Create", "MwSt/Create", Felder("MwStNr", "2", "MwStSatz", "7"));
                 b.Get("Konto/Update");
                 string konten = Druck(b, "Kontendefinitionen");
-                Assert.Matches("KontoArt=Bank/Kasse; KontoID=\\d+; KontoNr=1000;", konten);
+                Assert.Matches("KontoArt=Bank/Kasse; KontoID=\\d+; KontoNr=1000; MwSt=7(,00)? %;", konten);
                 Assert.Contains("KontoArt=Umsatzsteuer;", konten);
 
                 b.Absenden("Fahrlehrer/Create", "Fahrlehrer/Create", Felder("FahrlehrerID", "0", "FahrlehrerNr", "1", "FahrlehrerCode", "SL", "Anrede", "Herr", "Vorname", "Sepp",

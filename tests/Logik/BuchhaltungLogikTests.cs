@@ -6,6 +6,7 @@ using lorleRix.DatenVertrag;
 using lorleRix.Logik.DatevSS;
 using Xunit;
 using static lorleRix.Tests.Web.Buchhaltungsdaten;
+using static lorleRix.Tests.Web.Seiten;
 
 namespace lorleRix.Tests.Logik
 {

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using lorleRix.DataAccess.FSDaten;
 using lorleRix.DatenVertrag;
 using lorleRix.Logik;
+using static lorleRix.Tests.Web.Seiten;
 
 namespace lorleRix.Tests.Web
 {
@@ -204,21 +204,6 @@ namespace lorleRix.Tests.Web
             json = Regex.Replace(json, "(?<=[\\[,])null(?=[\\],])", "\"\"");
             return Regex.Matches(json, "\\[" + feld + "(?:," + feld + ")*\\]").Cast<Match>()
                 .Select(z => Regex.Matches(z.Value, feld).Cast<Match>().Select(f => Regex.Unescape(f.Groups[1].Value)).ToArray()).ToArray();
-        }
-
-        /// <summary>The page's text with its HTML entities decoded, as the browser shows it.</summary>
-        public static string Text(string seite)
-        {
-            return WebUtility.HtmlDecode(seite);
-        }
-
-        /// <summary>Form fields from pairs: "Name", "Wert", ...</summary>
-        public static Dictionary<string, string> Felder(params string[] paare)
-        {
-            var felder = new Dictionary<string, string>();
-            for (int i = 0; i < paare.Length; i += 2)
-                felder[paare[i]] = paare[i + 1];
-            return felder;
         }
     }
 }

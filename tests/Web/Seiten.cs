@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Net;
 using System.Text.RegularExpressions;
 
 namespace lorleRix.Tests.Web
@@ -23,6 +25,21 @@ namespace lorleRix.Tests.Web
         public static string Html(string text)
         {
             return Regex.Replace(text.Replace("&", "&amp;"), "[\u00A0-\u00FF]", m => "&#" + (int)m.Value[0] + ";");
+        }
+
+        /// <summary>The page's text with its HTML entities decoded, as the browser shows it.</summary>
+        public static string Text(string seite)
+        {
+            return WebUtility.HtmlDecode(seite);
+        }
+
+        /// <summary>Form fields from pairs: "Name", "Wert", ...</summary>
+        public static Dictionary<string, string> Felder(params string[] paare)
+        {
+            var felder = new Dictionary<string, string>();
+            for (int i = 0; i < paare.Length; i += 2)
+                felder[paare[i]] = paare[i + 1];
+            return felder;
         }
     }
 }

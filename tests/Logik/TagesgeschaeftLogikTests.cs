@@ -5,6 +5,7 @@ using lorleRix.DatenVertrag;
 using lorleRix.Logik;
 using Xunit;
 using static lorleRix.Tests.Web.Tagesgeschaeft;
+using static lorleRix.Tests.Web.Seiten;
 
 namespace lorleRix.Tests.Logik
 {

@@ -24,7 +24,7 @@ namespace lorleRix.Tests.Web
         {
             var werte = Regex.Matches(seite, "<input type=\"hidden\" name=\"([^\"]+)\" value=\"([^\"]*)\"").Cast<Match>()
                 .ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
-            foreach (var feld in Einrichtung.Felder(felder))
+            foreach (var feld in Seiten.Felder(felder))
                 werte[feld.Key] = feld.Value;
             return browser.Post(Regex.Match(seite, "<form method=\"post\" action=\"/([^\"]*)\"").Groups[1].Value, werte);
         }
@@ -57,15 +57,15 @@ namespace lorleRix.Tests.Web
             using (var browser = new Browser())
             {
                 Fahrschule.Anmelden(browser, Fahrschule.Neu().Login);
-                browser.Absenden("Fahrlehrer/Create", "Fahrlehrer/Create", Einrichtung.Felder("FahrlehrerID", "0", "FahrlehrerCode", "LO", "Anrede", "Herr", "Vorname", "Karl",
+                browser.Absenden("Fahrlehrer/Create", "Fahrlehrer/Create", Seiten.Felder("FahrlehrerID", "0", "FahrlehrerCode", "LO", "Anrede", "Herr", "Vorname", "Karl",
                     "Name", name, "Strasse", "Weg 1", "Plz", "12345", "Ort", "Musterstadt", "Staatsangehoerigkeit", "Deutsch", "Ist_Fahrlehrer", "false", "Inaktiv", "false"));
                 string fahrlehrerID = Regex.Match(browser.Get("Fahrlehrer/DataTableRequest"), "\"" + name + "\"[^\\]]*\"(\\d+)\"\\]").Groups[1].Value;
                 foreach (var lohn in new[] { "03.02.2024;111,00", "04.02.2024;222,00", "01.03.2024;333,00" })
-                    browser.Post("Lohnabrechnung/Create", Einrichtung.Felder("FahrlehrerID", fahrlehrerID, "LohnListeDatum", lohn.Split(';')[0], "Bruttolohn", lohn.Split(';')[1]));
+                    browser.Post("Lohnabrechnung/Create", Seiten.Felder("FahrlehrerID", fahrlehrerID, "LohnListeDatum", lohn.Split(';')[0], "Bruttolohn", lohn.Split(';')[1]));
 
                 string kette = "Zeitraumauswahl,Lohnabrechnungauswahl,Index";
                 Assert.Contains("value=\"" + kette + "\" formaction=\"/Drucken/Zeitraumauswahl?DokumentID=Lohnabrechnung\"", browser.Get("Drucken"));
-                string zeitraum = browser.Post("Drucken/Zeitraumauswahl?DokumentID=Lohnabrechnung", Einrichtung.Felder("actions", kette));
+                string zeitraum = browser.Post("Drucken/Zeitraumauswahl?DokumentID=Lohnabrechnung", Seiten.Felder("actions", kette));
                 string auswahl = Weiter(browser, zeitraum, "ZeitraumVon", "2024-02-01", "ZeitraumBis", "2024-02-29");
                 var angeboten = Regex.Matches(auswahl, "value=\"(\\d+)\" /></td><td><label[^>]*>Karl " + name + ", ").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
                 Assert.Equal(2, angeboten.Length);
@@ -84,12 +84,12 @@ namespace lorleRix.Tests.Web
             using (var browser = new Browser())
             {
                 Fahrschule.Anmelden(browser, Fahrschule.Neu().Login);
-                string liste = browser.Absenden("Textverarbeitung/Create", "Textverarbeitung/Create", Einrichtung.Felder("DokumentID", "0", "DokumentName", name,
+                string liste = browser.Absenden("Textverarbeitung/Create", "Textverarbeitung/Create", Seiten.Felder("DokumentID", "0", "DokumentName", name,
                     "Datum", "01.03.2025", "Betreffzeile", "Einladung", "Text", "Hallo", "adressaten", "Herr,Max,Roth,Weg 1,12345,Musterstadt;Frau,Anna,Meier,Weg 2,12345,Musterstadt;"));
                 string dokument = Regex.Match(liste, "Edit/(\\d+)\">" + name + "<").Groups[1].Value;
 
                 string kette = "TextverarbeitungsDokumentauswahl,Adressatauswahl,Index";
-                string auswahl = browser.Post("Drucken/TextverarbeitungsDokumentauswahl?DokumentID=Textverarbeitung", Einrichtung.Felder("actions", kette));
+                string auswahl = browser.Post("Drucken/TextverarbeitungsDokumentauswahl?DokumentID=Textverarbeitung", Seiten.Felder("actions", kette));
                 auswahl = Weiter(browser, auswahl, "AuswahlDatensaetzeCsv", dokument);
                 Assert.Contains(">Roth, Max</label>", auswahl);
                 string meier = Regex.Match(auswahl, "value=\"(\\d+)\" /></td><td><label[^>]*>Meier, Anna<").Groups[1].Value;

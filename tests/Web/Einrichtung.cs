@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using lorleRix.Logik.Standardwerte;
+using static lorleRix.Tests.Web.Seiten;
 
 namespace lorleRix.Tests.Web
 {
@@ -42,21 +42,6 @@ namespace lorleRix.Tests.Web
             var browser = new Browser();
             Fahrschule.Anmelden(browser, Login);
             return browser;
-        }
-
-        /// <summary>The page's text with its HTML entities decoded, as the browser shows it.</summary>
-        public static string Text(string seite)
-        {
-            return WebUtility.HtmlDecode(seite);
-        }
-
-        /// <summary>Form fields from pairs: "Name", "Wert", ...</summary>
-        public static Dictionary<string, string> Felder(params string[] paare)
-        {
-            var felder = new Dictionary<string, string>();
-            for (int i = 0; i < paare.Length; i += 2)
-                felder[paare[i]] = paare[i + 1];
-            return felder;
         }
 
         /// <summary>

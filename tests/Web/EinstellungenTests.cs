@@ -5,6 +5,7 @@ using lorleRix.DataAccess.FSDaten;
 using lorleRix.DatenVertrag;
 using Xunit;
 using static lorleRix.Tests.Web.Einrichtung;
+using static lorleRix.Tests.Web.Seiten;
 
 namespace lorleRix.Tests.Web
 {

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using lorleRix.DatenVertrag;
 using lorleRix.Logik.Leistungen;
+using static lorleRix.Tests.Web.Seiten;
 
 namespace lorleRix.Tests.Web
 {
@@ -52,21 +52,6 @@ namespace lorleRix.Tests.Web
         {
             using (var m = new lorleRix.Logik.MwSt.MwSt(Login))
                 return m.getMwStAuswahlListe().First(x => x.Value == satz).Key;
-        }
-
-        /// <summary>The page's text with its HTML entities decoded, as the browser shows it.</summary>
-        public static string Text(string seite)
-        {
-            return WebUtility.HtmlDecode(seite);
-        }
-
-        /// <summary>Form fields from pairs: "Name", "Wert", ...</summary>
-        public static Dictionary<string, string> Felder(params string[] paare)
-        {
-            var felder = new Dictionary<string, string>();
-            for (int i = 0; i < paare.Length; i += 2)
-                felder[paare[i]] = paare[i + 1];
-            return felder;
         }
     }
 }

@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using lorleRix.DatenVertrag;
 using Xunit;
 using static lorleRix.Tests.Web.Tagesgeschaeft;
+using static lorleRix.Tests.Web.Seiten;
 
 namespace lorleRix.Tests.Web
 {

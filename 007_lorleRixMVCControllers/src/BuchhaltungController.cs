@@ -83,12 +83,12 @@ namespace lorleRix.MVC.Controllers
                     switch (vorgang)
                     {
                         case Vorgang.Ausgabe:
-                            sollListe = konten.getAuswahlListe((Konto x) => x.Kontoart == Kontoart.Bank);
-                            habenListe = konten.getAuswahlListe((Konto x) => x.Kontoart != Kontoart.Bank);
-                            break;
-                        case Vorgang.Einnahme:
                             sollListe = konten.getAuswahlListe((Konto x) => x.Kontoart != Kontoart.Bank);
                             habenListe = konten.getAuswahlListe((Konto x) => x.Kontoart == Kontoart.Bank);
+                            break;
+                        case Vorgang.Einnahme:
+                            sollListe = konten.getAuswahlListe((Konto x) => x.Kontoart == Kontoart.Bank);
+                            habenListe = konten.getAuswahlListe((Konto x) => x.Kontoart != Kontoart.Bank);
                             break;
                         case Vorgang.Forderung:
                             sollListe = konten.getAuswahlListe((Konto x) => x.Kontoart == Kontoart.Bank);
@@ -103,8 +103,8 @@ namespace lorleRix.MVC.Controllers
                             habenListe = konten.getAuswahlListe((Konto x) => true);
                             break;
                         case Vorgang.Zahlung:
-                            sollListe = konten.getAuswahlListe((Konto x) => x.Kontoart == forderungsErloesKonto);
-                            habenListe = konten.getAuswahlListe((Konto x) => x.Kontoart == Kontoart.Bank);
+                            sollListe = konten.getAuswahlListe((Konto x) => x.Kontoart == Kontoart.Bank);
+                            habenListe = konten.getAuswahlListe((Konto x) => x.Kontoart == forderungsErloesKonto);
                             break;
                         default:
                             sollListe = konten.getAuswahlListe((Konto x) => true);

@@ -799,8 +799,11 @@ namespace lorleRix.MVC.Controllers
                     switch (feldname.ToLower())
                     {
                         case "anfangszeit":
-                        case "dauer":
                             vorgaenge = !leistung.ZeitAbhaengig;
+                            break;
+                        case "dauer":
+                            // A practical exam takes its duration from its class (PostState).
+                            vorgaenge = !(leistung.ZeitAbhaengig || leistung.Praxispruefung);
                             break;
                         case "schuelerid":
                         case "preis":

@@ -26,9 +26,15 @@ namespace lorleRix.Tests.Web
             return Regex.Match(browser.Get("Buchhaltung"), "vorgang=(\\w+)\">Sch&#252;lerzahlung<").Groups[1].Value;
         }
 
+        /// <summary>The value of the option with the text in the form's selection list feld.</summary>
+        private static string Konto(string formular, string feld, string text)
+        {
+            return Option(Regex.Match(formular, "name=\"" + feld + "\"[^>]*>(?:(?!</select>)[\\s\\S])*").Value, text);
+        }
+
         /// <summary>
         /// Posts the menu's student payment of the amount against the student's invoice, with the
-        /// accounts its form offers: the debit on the income account, the credit on the till.
+        /// accounts its form offers: the debit on the till, the credit on the income account.
         /// </summary>
         private static string Zahlen(Browser browser, int schuelerID, string betrag, string text, string habenBetrag = null)
         {
@@ -36,8 +42,8 @@ namespace lorleRix.Tests.Web
             string formular = browser.Get("Buchhaltung/Create?vorgang=" + vorgang + "&schuelerID=" + schuelerID);
             Assert.Contains("id=\"rechnungen\"", formular);
             return Text(browser.Post("Buchhaltung/Create", Felder("Vorgang", vorgang, "Datum", heute, "Beschreibung", text, "SchuelerID", schuelerID + "",
-                "Zahlungsart", Option(formular, "Bar"), "SollKontoID", Option(formular, "8400 Einnahmen Fahrschulen"), "SollBetrag", betrag,
-                "HabenKontoID", Option(formular, "1000 Kasse 7%"), "HabenBetrag", habenBetrag ?? betrag,
+                "Zahlungsart", Option(formular, "Bar"), "SollKontoID", Konto(formular, "SollKontoID", "1000 Kasse 7%"), "SollBetrag", betrag,
+                "HabenKontoID", Konto(formular, "HabenKontoID", "8400 Einnahmen Fahrschulen"), "HabenBetrag", habenBetrag ?? betrag,
                 "RechnungZahlungen[0].RechnungID", Zeilen(browser.Get("Buchhaltung/GetRechnungen?schuelerID=" + schuelerID))[0][0], "RechnungZahlungen[0].Betrag", betrag)));
         }
 
@@ -79,9 +85,9 @@ namespace lorleRix.Tests.Web
                 string bearbeiten = Text(browser.Get("Buchhaltung/Edit/" + id));
                 Assert.Contains("<form action=\"/Buchhaltung/Edit/" + id + "\"", bearbeiten);
                 Assert.Contains("value=\"Rate eins\"", bearbeiten);
-                Assert.Equal("100,00", Kassenzeilen(browser, schueler, "Korrekturbuchung Rate eins").Single()[8]);
+                Assert.Equal("100,00", Kassenzeilen(browser, schueler, "Korrekturbuchung Rate eins").Single()[9]);
                 browser.Post("Buchhaltung/Edit/" + id, Felder("Vorgang", Wert(bearbeiten, "Vorgang"), "Datum", heute, "Beschreibung", "Rate neu", "SchuelerID", schueler + "",
-                    "SollKontoID", Erloese + "", "SollBetrag", "120", "HabenKontoID", Kasse + "", "HabenBetrag", "120"));
+                    "SollKontoID", Kasse + "", "SollBetrag", "120", "HabenKontoID", Erloese + "", "HabenBetrag", "120"));
                 string neu = Kassenzeilen(browser, schueler, "Rate neu").Single()[10];
 
                 // The correction of a student payment pays the money back.
@@ -89,8 +95,8 @@ namespace lorleRix.Tests.Web
                 Assert.Equal(Vorgang.Schuelerrueckzahlung, (Vorgang)Enum.Parse(typeof(Vorgang), Wert(korrektur, "Vorgang")));
                 Assert.Contains("value=\"Korrekturbuchung Rate neu\"", korrektur);
                 Assert.Contains("Buchung wurde angelegt", Text(browser.Post("Buchhaltung/CreateRueckbuchung/" + neu, Felder("Vorgang", Wert(korrektur, "Vorgang"), "Datum", heute,
-                    "Beschreibung", "Korrekturbuchung Rate neu", "SchuelerID", schueler + "", "SollKontoID", Kasse + "", "SollBetrag", "120", "HabenKontoID", Erloese + "", "HabenBetrag", "120"))));
-                Assert.Equal("120,00", Kassenzeilen(browser, schueler, "Korrekturbuchung Rate neu").Single()[8]);
+                    "Beschreibung", "Korrekturbuchung Rate neu", "SchuelerID", schueler + "", "SollKontoID", Erloese + "", "SollBetrag", "120", "HabenKontoID", Kasse + "", "HabenBetrag", "120"))));
+                Assert.Equal("120,00", Kassenzeilen(browser, schueler, "Korrekturbuchung Rate neu").Single()[9]);
                 // Each payment is booked back: the student owes his services again.
                 Assert.Contains(name + ", Max, zu zahlen: 119,00€", Text(browser.Post("Drucken/SchuelerauswahlRechnungsbetrag?DokumentID=AlleineOffenePostenliste",
                     Felder("actions", "SchuelerauswahlRechnungsbetrag,Index"))));
@@ -115,8 +121,8 @@ namespace lorleRix.Tests.Web
                 string formular = browser.Get(zahlung.TrimStart('/'));
                 Assert.Contains("<option selected=\"selected\" value=\"" + schueler + "\">", formular);
                 konto = Text(browser.Post("Buchhaltung/Create", Felder("Vorgang", Wert(formular, "Vorgang"), "returnUrl", Wert(formular, "returnUrl"), "Datum", heute,
-                    "Beschreibung", "Bar im Konto", "SchuelerID", schueler + "", "Zahlungsart", Option(formular, "Bar"), "SollKontoID", Option(formular, "8400 Einnahmen Fahrschulen"),
-                    "SollBetrag", "50", "HabenKontoID", Option(formular, "1000 Kasse 7%"), "HabenBetrag", "50")));
+                    "Beschreibung", "Bar im Konto", "SchuelerID", schueler + "", "Zahlungsart", Option(formular, "Bar"), "SollKontoID", Konto(formular, "SollKontoID", "1000 Kasse 7%"),
+                    "SollBetrag", "50", "HabenKontoID", Konto(formular, "HabenKontoID", "8400 Einnahmen Fahrschulen"), "HabenBetrag", "50")));
                 Assert.EndsWith("/Schuelerkonto/Index/" + schueler, browser.Seite.AbsolutePath);
                 Assert.Contains("<td>Bar im Konto</td>", konto);
                 Assert.Contains("<tr><th>Zu zahlen</th><td>69,00 €</td></tr>", konto);
@@ -134,22 +140,24 @@ namespace lorleRix.Tests.Web
             int empfaenger = FahrlehrerAnlegen("Abgleich", 10);
             using (var browser = Anmelden())
             {
-                // Income and expenses of the till, with the accounts the menu's forms offer.
+                // Income and expenses of the till, with the accounts the menu's forms offer: money in
+                // is the till's debit, money out its credit.
                 string n = Guid.NewGuid().ToString("N").Substring(0, 6);
-                foreach (var art in new[] { new[] { "Einnahme", "1591 T\u00dcV-Pr\u00fcfungsgeb\u00fchr", "1000 Kasse 7%" }, new[] { "Ausgabe", "1000 Kasse 7%", "3000 Kosten 19%" } })
+                foreach (var art in new[] { new[] { "Einnahme", "1000 Kasse 7%", "1591 T\u00dcV-Pr\u00fcfungsgeb\u00fchr", "59,50" }, new[] { "Ausgabe", "3000 Kosten 19%", "1000 Kasse 7%", "45,00" } })
                 {
                     string formular = browser.Get("Buchhaltung/Create?vorgang=" + art[0]);
                     Assert.Contains("Buchung wurde angelegt", Text(browser.Post("Buchhaltung/Create", Felder("Vorgang", art[0], "Datum", heute, "Beschreibung", art[0] + n, "FahrlehrerID", empfaenger + "",
-                        "SollKontoID", Option(formular, art[1]), "SollBetrag", "20", "HabenKontoID", Option(formular, art[2]), "HabenBetrag", "20"))));
+                        "SollKontoID", Konto(formular, "SollKontoID", art[1]), "SollBetrag", art[3], "HabenKontoID", Konto(formular, "HabenKontoID", art[2]), "HabenBetrag", art[3]))));
                 }
                 string abgleich = Text(browser.Get("Einnahmenabgleich?fahrlehrerID=" + empfaenger));
-                Assert.Contains("<td>Einnahme" + n + "</td>", abgleich);
-                Assert.Contains("<td>Ausgabe" + n + "</td>", abgleich);
+                Assert.Contains("<td>Einnahme" + n + "</td><td></td><td></td><td>59,50</td><td></td>", abgleich);
+                Assert.Contains("<td>Ausgabe" + n + "</td><td></td><td></td><td></td><td>45,00</td>", abgleich);
+                Assert.Contains("Einnahmen: 59,50 € | Ausgaben: 45,00 € | Saldo: 14,50 €", abgleich);
                 Assert.Contains("<label for=\"a" + Kasse + "\">1000 Kasse 7%</label>", Text(browser.Post("Drucken/Kassenkontoauswahl?DokumentID=KassenbuchEinzeln",
                     Felder("actions", "Kassenkontoauswahl,Zeitraumauswahl,Index"))));
                 string kassenbuch = Druck(browser, "KassenbuchEinzeln", "AuswahlDatensaetzeCsv", Kasse + "", "ZeitraumVon", heute, "ZeitraumBis", heute);
-                Assert.Contains("Buchungstext=Einnahme" + n + ";", kassenbuch);
-                Assert.Contains("Buchungstext=Ausgabe" + n + ";", kassenbuch);
+                Assert.Matches("Einnahme=59,50; Ausgabe=0; Stand=[^;]*; Datum=[^;]*; Buchungstext=Einnahme" + n + ";", kassenbuch);
+                Assert.Matches("Einnahme=0; Ausgabe=45,00; Stand=[^;]*; Datum=[^;]*; Buchungstext=Ausgabe" + n + ";", kassenbuch);
 
                 Assert.Contains("Zahlung wurde angelegt", Text(browser.Post("Einnahmenabgleich/Edit", Felder("FahrlehrerZahlungID", "0", "Datum", heute,
                     "SenderFahrlehrerID", "1", "EmpfaengerFahrlehrerID", empfaenger + "", "Beschreibung", "Tageskasse", "Betrag", "80"))));
@@ -179,14 +187,14 @@ namespace lorleRix.Tests.Web
                     "SollKontoID", Bank + "", "SollBetrag", "250", "HabenKontoID", Kasse + "", "HabenBetrag", "250"));
                 // A student's payment and a voucher are exported with their accounts and amounts.
                 browser.Post("Buchhaltung/Create", Felder("Vorgang", Schuelerzahlung(browser), "Datum", heute, "Beschreibung", "Zahlung Datev", "SchuelerID", "1",
-                    "SollKontoID", Erloese + "", "SollBetrag", "40", "HabenKontoID", Kasse + "", "HabenBetrag", "40"));
+                    "SollKontoID", Kasse + "", "SollBetrag", "40", "HabenKontoID", Erloese + "", "HabenBetrag", "40"));
                 browser.Post("Gutschein/Create", Felder("GutscheinNr", "0", "Datum", heute, "Von", "Oma", "Betrag", "30", "Fuer", "Datev"));
                 byte[] datei = browser.PostBytes("Datev", Felder("von", heute, "bis", heute));
                 string[] zeilen = Encoding.GetEncoding(1252).GetString(datei).Split(new[] { "\r\n" }, StringSplitOptions.None);
                 Func<string, string> zeile = text => string.Join(";", zeilen.Single(z => z.Contains(text)).Split(';').Take(14));
                 string tag = DateTime.Today.ToString("ddMM");
                 Assert.Equal("250,00;S;EUR;1,0;;;1200;1000;;" + tag + ";B7;;;Bankeinzahlung Datev", zeile("Bankeinzahlung Datev"));
-                Assert.Equal("40,00;S;EUR;1,0;;;8400;1000;;" + tag + ";;;;Zahlung Datev", zeile("Zahlung Datev"));
+                Assert.Equal("40,00;S;EUR;1,0;;;1000;8400;;" + tag + ";;;;Zahlung Datev", zeile("Zahlung Datev"));
                 Assert.Equal("30,00;S;EUR;1,0;;;1000;8400;;" + tag + ";;;;Gutschein für Datev", zeile("Gutschein für Datev"));
                 Assert.Empty(browser.PostBytes("Datev", Felder("von", "01.01.2001", "bis", "31.01.2001")));
 

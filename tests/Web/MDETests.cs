@@ -10,8 +10,9 @@ namespace lorleRix.Tests.Web
 {
     /// <summary>
     /// The instructors' mobile data capture over HTTP: an instructor created in the office logs
-    /// in, loads the data, sends a signed lesson, a trip, an appointment, a theory lesson with a
-    /// signed attendance and a rating, confirms them and gets them back, the office's student account
+    /// in, loads the data, sends, on a day with an office meeting of his, a signed lesson, a trip,
+    /// an appointment, a theory lesson with a signed attendance and a rating, confirms them and
+    /// gets them back, the office's student account
     /// shows the lesson and the rating; a signed lesson can't be changed afterwards.
     /// </summary>
     public class MDETests
@@ -47,6 +48,9 @@ namespace lorleRix.Tests.Web
                 Assert.Contains("Schüler, Susi", Json.Serialize(sync["schueler"]));
 
                 string heute = DateTime.Today.ToString("yyyy-MM-dd");
+                // The office's appointment without a service (a meeting) on the day of the lessons.
+                chef.Post("Terminplaner/Create", Seiten.Felder("TerminID", "0", "TerminTitel", "Teambesprechung", "Datum", DateTime.Today.ToString("dd.MM.yyyy"), "ZeitVon", "07:00",
+                    "ZeitBis", "07:30", "FahrlehrerID", fahrlehrerID + "", "Ist_Fahrstunde", "false", "TerminErledigt", "false"));
                 var antwort = Json.Deserialize<Dictionary<string, object[]>>(lehrer.PostJson("MDE/StoreData", Json.Serialize(new
                 {
                     leistungen = new[] { new { LeistungListeID = -1, d.LeistungID, d.SchuelerID, d.KlasseID, d.FahrzeugID, FahrlehrerID = fahrlehrerID, Datum = heute, Anfangszeit = "09:00", Dauer = 45, Preis = "45", UnterschriftBase64 = Unterschrift } },
@@ -82,7 +86,8 @@ namespace lorleRix.Tests.Web
                     Assert.False(gespeichert.Dirty);
                     Assert.NotEqual(Convert.FromBase64String(Unterschrift), gespeichert.Unterschrift.UnterschriftObjekt);
                     Assert.Equal(1030, db.Fahrtenbuch.Single().KM_Ende);
-                    Assert.Equal("Stadtfahrt", db.Terminplaner.Single().TerminTitel);
+                    Assert.Equal("Stadtfahrt", db.Terminplaner.Single(t => t.LeistungID != null).TerminTitel);
+                    Assert.Single(db.Unterricht);
                 }
                 string konto = chef.Get("Schuelerkonto?id=" + d.SchuelerID);
                 Assert.Contains("bungsfahrt</td><td>B</td><td>45</td>", konto);

@@ -20,6 +20,9 @@ namespace lorleRix.Tests.Web
         {
             using (var b = Anmelden())
             {
+                // The instructor's appointment without a service (a meeting) on the lesson's day.
+                Assert.Contains("Termin erfolgreich angelegt", Text(b.Post("Terminplaner/Create", Felder("TerminID", "0", "TerminTitel", "Teambesprechung", "Datum", "10.03.2025",
+                    "ZeitVon", "07:00", "ZeitBis", "07:30", "FahrlehrerID", "1", "Ist_Fahrstunde", "false", "TerminErledigt", "false"))));
                 int klasse = Klasse(1);
                 var felder = Felder("LeistungListeID", "0", "LeistungID", Leistung(StandardLeistung.UebungsstundeigO) + "", "Datum", "10.03.2025",
                     "Anfangszeit", "09:00", "Dauer", "45", "SchuelerID", "1", "KlasseID", klasse + "", "FahrlehrerID", "1", "FahrzeugID", "0",
@@ -69,6 +72,31 @@ namespace lorleRix.Tests.Web
                 }
                 string liste = b.Get("LeistungsErfassung/DataTableRequest?zeitraumVon=2025-03-14&zeitraumBis=2025-03-14&sEcho=1&iDisplayStart=0&iDisplayLength=50&iSortCol_0=0&sSortDir_0=desc");
                 Assert.Equal(3, Regex.Matches(liste, "\"14.03.2025\",\"\",\"\",\"[^\"]+\",\"[^\"]+\",\"\",\"[^\"]+\",\"\",\"99,00 €\",\"\"").Count);
+            }
+        }
+
+        [Fact]
+        public void LeistungsErfassung_PraktischePruefungMitDerDauerIhrerKlasse_ArbeitszeitUndFahrlehrerabrechnungGedruckt()
+        {
+            using (var b = Anmelden())
+            {
+                // A practical exam that is not time-dependent, made through the service form.
+                string formular = b.Get("Leistung/Create"), name = "Prüfung " + Guid.NewGuid().ToString("N").Substring(0, 6);
+                int leistung = Liste.Id(b.Post("Leistung/Create", Felder("LeistungNr", Wert(formular, "LeistungNr"), "LeistungName", name, "Standardleistung", Option(formular, "Keine"),
+                    "FahrzeugAbhaengig", "true", "SchuelerAbhaengig", "true", "LehrerAbhaengig", "true", "KlassenBezogen", "true", "Praxispruefung", "true")), Html(name));
+                var felder = Felder("LeistungListeID", "0", "LeistungID", leistung + "", "Datum", "17.04.2025", "Anfangszeit", "09:00", "SchuelerID", "1", "KlasseID", Klasse(1) + "",
+                    "FahrlehrerID", "1", "FahrzeugID", "2", "Preis", "99,00", "MwStID", MwSt(19) + "", "PrueferID", "0", "Bestanden", "true", "Bezahlt", "false",
+                    "HatFahrtenbucheintrag", "false", "Fahrtenbuch.FahrtenbuchID", "0");
+                // PostState fills in the exam duration of the student's class A, 70 minutes; the page sends it without the fields it names.
+                string state = b.Get("LeistungsErfassung/PostState?ChangedField=LeistungID&LeistungID=" + leistung + "&SchuelerID=1&Dauer=0");
+                string dauer = felder["Dauer"] = Regex.Match(state, "\"Dauer\":(\\d+)").Groups[1].Value;
+                Assert.Equal("70", dauer);
+                foreach (Match feld in Regex.Matches(Regex.Match(state, "\"ReadOnlyFields\":\\[[^\\]]*").Value, "\"(\\w+)\""))
+                    felder.Remove(feld.Groups[1].Value);
+                Assert.Contains("Die Leistung wurde angelegt", Text(b.Post("LeistungsErfassung/Create", felder)));
+                Assert.Contains("\"17.04.2025\",\"\",\"" + dauer + "\"", b.Get("LeistungsErfassung/DataTableRequest?zeitraumVon=2025-04-17&zeitraumBis=2025-04-17&sEcho=1&iDisplayStart=0&iDisplayLength=50&iSortCol_0=0&sSortDir_0=desc"));
+                foreach (string dokument in new[] { "Arbeitszeit", "Fahrlehrerabrechnung" })
+                    Assert.Contains("Dauer=" + dauer + ";", Buchhaltungsdaten.Druck(b, dokument, "AuswahlDatensaetzeCsv", "1", "ZeitraumVon", "2025-04-01", "ZeitraumBis", "2025-04-30"));
             }
         }
 

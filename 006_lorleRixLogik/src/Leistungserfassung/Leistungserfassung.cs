@@ -461,7 +461,7 @@ namespace lorleRix.Logik.Leistungserfassung
                 foreach (DatenVertrag.Terminplaner term in fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false))
                 {
                     var bla = fc.Leistung.SingleOrDefault(x => x.LeistungID == term.LeistungID);
-                    if (bla.FahrzeugAbhaengig && bla.ZeitAbhaengig)
+                    if (bla != null && bla.FahrzeugAbhaengig && bla.ZeitAbhaengig)
                     {
                         TimeSpan dauerDesTerminplaners = term.ZeitBis.Value - term.ZeitVon.Value;
 
@@ -513,7 +513,7 @@ namespace lorleRix.Logik.Leistungserfassung
                 foreach (DatenVertrag.Terminplaner term in fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false))
                 {
                     var bla = fc.Leistung.SingleOrDefault(x => x.LeistungID == term.LeistungID);
-                    if (!bla.FahrzeugAbhaengig && bla.ZeitAbhaengig)
+                    if (bla != null && !bla.FahrzeugAbhaengig && bla.ZeitAbhaengig)
                     {
                         TimeSpan dauerDesTerminplaners = term.ZeitBis.Value - term.ZeitVon.Value;
 

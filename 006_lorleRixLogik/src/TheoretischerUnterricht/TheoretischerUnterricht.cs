@@ -226,7 +226,7 @@ namespace lorleRix.Logik.TheoretischerUnterricht
                 foreach (DatenVertrag.Terminplaner tp in kollisionsListeTermin)
                 {
                     var lst = fc.Leistung.SingleOrDefault(x => x.LeistungID == tp.LeistungID);
-                    if ((lst.FahrzeugAbhaengig == true) && (lst.ZeitAbhaengig == true))
+                    if (lst != null && (lst.FahrzeugAbhaengig == true) && (lst.ZeitAbhaengig == true))
                     {
                         // Schedule entries are measured from their start and end times, e.g. 08:00
                         // to 09:30 is 90 minutes.
@@ -269,7 +269,7 @@ namespace lorleRix.Logik.TheoretischerUnterricht
                 foreach (DatenVertrag.Terminplaner tp in kollisionsListeTermin)
                 {
                     var lst = fc.Leistung.SingleOrDefault(x => x.LeistungID == tp.LeistungID);
-                    if ((lst.FahrzeugAbhaengig == false) && (lst.ZeitAbhaengig == true))
+                    if (lst != null && (lst.FahrzeugAbhaengig == false) && (lst.ZeitAbhaengig == true))
                     {
                         TimeSpan intervall = tp.ZeitBis.Value - tp.ZeitVon.Value;
                         summeMinuten = summeMinuten + +intervall.TotalMinutes;

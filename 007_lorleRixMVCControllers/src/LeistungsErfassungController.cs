@@ -802,8 +802,9 @@ namespace lorleRix.MVC.Controllers
                             vorgaenge = !leistung.ZeitAbhaengig;
                             break;
                         case "dauer":
-                            // A practical exam takes its duration from its class (PostState).
-                            vorgaenge = !(leistung.ZeitAbhaengig || leistung.Praxispruefung);
+                            // A practical exam takes its duration from its class (PostState); an
+                            // instructor's service keeps the one the form shows for his work time.
+                            vorgaenge = !(leistung.ZeitAbhaengig || leistung.Praxispruefung || leistung.LehrerAbhaengig);
                             break;
                         case "schuelerid":
                         case "preis":

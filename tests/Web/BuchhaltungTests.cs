@@ -47,6 +47,20 @@ namespace lorleRix.Tests.Web
                 "RechnungZahlungen[0].RechnungID", Zeilen(browser.Get("Buchhaltung/GetRechnungen?schuelerID=" + schuelerID))[0][0], "RechnungZahlungen[0].Betrag", betrag)));
         }
 
+        /// <summary>
+        /// Posts a booking of the kind at 19 % with the accounts its form offers and the tax account
+        /// and amount of steuer: UstKontoID or VstKontoID and the account's text, then the amount's
+        /// field and value.
+        /// </summary>
+        private static string Steuerbuchung(Browser browser, string datum, string vorgang, string text, string soll, string sollBetrag, string haben, string habenBetrag, params string[] steuer)
+        {
+            string formular = browser.Get("Buchhaltung/Create?vorgang=" + vorgang);
+            var felder = Felder("Vorgang", vorgang, "Datum", datum, "Beschreibung", text, "SollKontoID", Konto(formular, "SollKontoID", soll), "SollBetrag", sollBetrag,
+                "HabenKontoID", Konto(formular, "HabenKontoID", haben), "HabenBetrag", habenBetrag, "MwStID", Konto(formular, "MwStID", "19,00"),
+                steuer[0], Konto(formular, steuer[0], steuer[1]), steuer[2], steuer[3]);
+            return Text(browser.Post("Buchhaltung/Create", felder));
+        }
+
         /// <summary>The till's rows of the student with the booking text.</summary>
         private static string[][] Kassenzeilen(Browser browser, int schuelerID, string text)
         {
@@ -189,6 +203,9 @@ namespace lorleRix.Tests.Web
                 browser.Post("Buchhaltung/Create", Felder("Vorgang", Schuelerzahlung(browser), "Datum", heute, "Beschreibung", "Zahlung Datev", "SchuelerID", "1",
                     "SollKontoID", Kasse + "", "SollBetrag", "40", "HabenKontoID", Erloese + "", "HabenBetrag", "40"));
                 browser.Post("Gutschein/Create", Felder("GutscheinNr", "0", "Datum", heute, "Von", "Oma", "Betrag", "30", "Fuer", "Datev"));
+                // An income with output tax and an expense with input tax are written with their tax, as the tax key expects.
+                Steuerbuchung(browser, heute, "Einnahme", "Einnahme Datev", "1000 Kasse 7%", "238", "8400 Einnahmen Fahrschulen", "200", "UstKontoID", "1770 - Umsatzsteuer", "UstBetrag", "38");
+                Steuerbuchung(browser, heute, "Ausgabe", "Ausgabe Datev", "3000 Kosten 19%", "100", "1000 Kasse 7%", "119", "VstKontoID", "1545 - Vorsteuer", "VstBetrag", "19");
                 byte[] datei = browser.PostBytes("Datev", Felder("von", heute, "bis", heute));
                 string[] zeilen = Encoding.GetEncoding(1252).GetString(datei).Split(new[] { "\r\n" }, StringSplitOptions.None);
                 Func<string, string> zeile = text => string.Join(";", zeilen.Single(z => z.Contains(text)).Split(';').Take(14));
@@ -196,6 +213,8 @@ namespace lorleRix.Tests.Web
                 Assert.Equal("250,00;S;EUR;1,0;;;1200;1000;;" + tag + ";B7;;;Bankeinzahlung Datev", zeile("Bankeinzahlung Datev"));
                 Assert.Equal("40,00;S;EUR;1,0;;;1000;8400;;" + tag + ";;;;Zahlung Datev", zeile("Zahlung Datev"));
                 Assert.Equal("30,00;S;EUR;1,0;;;1000;8400;;" + tag + ";;;;Gutschein für Datev", zeile("Gutschein für Datev"));
+                Assert.Equal("-238,00;S;EUR;1,0;;;8400;901000;;" + tag + ";;;;Einnahme Datev", zeile("Einnahme Datev"));
+                Assert.Equal("119,00;S;EUR;1,0;;;3000;301000;;" + tag + ";;;;Ausgabe Datev", zeile("Ausgabe Datev"));
                 Assert.Empty(browser.PostBytes("Datev", Felder("von", "01.01.2001", "bis", "31.01.2001")));
 
                 // An incoming invoice whose credit side is split has no credit account of its own.
@@ -203,6 +222,25 @@ namespace lorleRix.Tests.Web
                     "SollKontoID", "10", "SollBetrag", "119", "SplittBuchungen[0].HabenBetrag", "", "SplittBuchungen[1].HabenKontoID", Bank + "", "SplittBuchungen[1].HabenBetrag", "119"));
                 string seite = Text(browser.Post("Datev", Felder("von", "01.01.2020", "bis", "31.01.2020")));
                 Assert.Contains("<div class=\"error\">Object reference not set to an instance of an object", seite);
+            }
+        }
+
+        [Fact]
+        public void Vorsteuer_AusgabeUndJournalbuchung_Kassenbuch_Umsatzsteuervoranmeldung()
+        {
+            using (var browser = Anmelden())
+            {
+                // Input tax is a debit: the till pays the expense with its tax.
+                const string tag = "10.02.2021";
+                Assert.Contains("Buchung wurde angelegt", Steuerbuchung(browser, tag, "Ausgabe", "Ausgabe Vorsteuer", "3000 Kosten 19%", "100", "1000 Kasse 7%", "119",
+                    "VstKontoID", "1545 - Vorsteuer", "VstBetrag", "19"));
+                Assert.Contains("Buchung wurde angelegt", Steuerbuchung(browser, tag, "Journalbuchung", "Journal Vorsteuer", "3000 Kosten 19%", "50", "1000 Kasse 7%", "59,50",
+                    "VstKontoID", "1545 - Vorsteuer", "VstBetrag", "9,50"));
+                Assert.Contains("Die Buchung ist nicht ausgeglichen!", Steuerbuchung(browser, tag, "Ausgabe", "Ausgabe ohne Steuer", "3000 Kosten 19%", "100", "1000 Kasse 7%", "100",
+                    "VstKontoID", "1545 - Vorsteuer", "VstBetrag", "19"));
+                Assert.Matches("Einnahme=0; Ausgabe=119,00; Stand=[^;]*; Datum=[^;]*; Buchungstext=Ausgabe Vorsteuer;",
+                    Druck(browser, "KassenbuchEinzeln", "AuswahlDatensaetzeCsv", Kasse + "", "ZeitraumVon", tag, "ZeitraumBis", tag));
+                Assert.Contains("KontoNr=3000; MwSt=19,00; Brutto=178,50; Netto=150,00;", Druck(browser, "Umsatzsteuervoranmeldung", "ZeitraumVon", tag, "ZeitraumBis", tag));
             }
         }
 

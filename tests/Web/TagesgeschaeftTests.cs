@@ -75,28 +75,31 @@ namespace lorleRix.Tests.Web
             }
         }
 
-        [Fact]
-        public void LeistungsErfassung_PraktischePruefungMitDerDauerIhrerKlasse_ArbeitszeitUndFahrlehrerabrechnungGedruckt()
+        [Theory]
+        [InlineData(true, 4, "70")]
+        [InlineData(false, 5, "45")]
+        public void LeistungsErfassung_PruefungMitFahrlehrerUndDerDauerIhrerKlasseOderDesFormulars_ArbeitszeitUndFahrlehrerabrechnungGedruckt(bool praxispruefung, int monat, string dauer)
         {
             using (var b = Anmelden())
             {
-                // A practical exam that is not time-dependent, made through the service form.
+                // An instructor's exam that is not time-dependent, made through the service form.
                 string formular = b.Get("Leistung/Create"), name = "Prüfung " + Guid.NewGuid().ToString("N").Substring(0, 6);
                 int leistung = Liste.Id(b.Post("Leistung/Create", Felder("LeistungNr", Wert(formular, "LeistungNr"), "LeistungName", name, "Standardleistung", Option(formular, "Keine"),
-                    "FahrzeugAbhaengig", "true", "SchuelerAbhaengig", "true", "LehrerAbhaengig", "true", "KlassenBezogen", "true", "Praxispruefung", "true")), Html(name));
-                var felder = Felder("LeistungListeID", "0", "LeistungID", leistung + "", "Datum", "17.04.2025", "Anfangszeit", "09:00", "SchuelerID", "1", "KlasseID", Klasse(1) + "",
+                    "FahrzeugAbhaengig", "true", "SchuelerAbhaengig", "true", "LehrerAbhaengig", "true", "KlassenBezogen", "true", "Praxispruefung", praxispruefung + "")), Html(name));
+                var tag = new DateTime(2025, monat, 17);
+                var felder = Felder("LeistungListeID", "0", "LeistungID", leistung + "", "Datum", tag.ToString("dd.MM.yyyy"), "Anfangszeit", "09:00", "SchuelerID", "1", "KlasseID", Klasse(1) + "",
                     "FahrlehrerID", "1", "FahrzeugID", "2", "Preis", "99,00", "MwStID", MwSt(19) + "", "PrueferID", "0", "Bestanden", "true", "Bezahlt", "false",
                     "HatFahrtenbucheintrag", "false", "Fahrtenbuch.FahrtenbuchID", "0");
-                // PostState fills in the exam duration of the student's class A, 70 minutes; the page sends it without the fields it names.
-                string state = b.Get("LeistungsErfassung/PostState?ChangedField=LeistungID&LeistungID=" + leistung + "&SchuelerID=1&Dauer=0");
-                string dauer = felder["Dauer"] = Regex.Match(state, "\"Dauer\":(\\d+)").Groups[1].Value;
-                Assert.Equal("70", dauer);
+                // A practical exam takes the exam duration of the student's class A, 70 minutes, another the form's; the page sends it without the fields PostState names.
+                string state = b.Get("LeistungsErfassung/PostState?ChangedField=LeistungID&LeistungID=" + leistung + "&SchuelerID=1&Dauer=" + Wert(b.Get("LeistungsErfassung/Create"), "Dauer"));
+                Assert.Equal(dauer, felder["Dauer"] = Regex.Match(state, "\"Dauer\":(\\d+)").Groups[1].Value);
                 foreach (Match feld in Regex.Matches(Regex.Match(state, "\"ReadOnlyFields\":\\[[^\\]]*").Value, "\"(\\w+)\""))
                     felder.Remove(feld.Groups[1].Value);
                 Assert.Contains("Die Leistung wurde angelegt", Text(b.Post("LeistungsErfassung/Create", felder)));
-                Assert.Contains("\"17.04.2025\",\"\",\"" + dauer + "\"", b.Get("LeistungsErfassung/DataTableRequest?zeitraumVon=2025-04-17&zeitraumBis=2025-04-17&sEcho=1&iDisplayStart=0&iDisplayLength=50&iSortCol_0=0&sSortDir_0=desc"));
+                string von = tag.ToString("yyyy-MM-01"), bis = tag.ToString("yyyy-MM-28");
+                Assert.Contains("\"" + tag.ToString("dd.MM.yyyy") + "\",\"\",\"" + dauer + "\"", b.Get("LeistungsErfassung/DataTableRequest?zeitraumVon=" + von + "&zeitraumBis=" + bis + "&sEcho=1&iDisplayStart=0&iDisplayLength=50&iSortCol_0=0&sSortDir_0=desc"));
                 foreach (string dokument in new[] { "Arbeitszeit", "Fahrlehrerabrechnung" })
-                    Assert.Contains("Dauer=" + dauer + ";", Buchhaltungsdaten.Druck(b, dokument, "AuswahlDatensaetzeCsv", "1", "ZeitraumVon", "2025-04-01", "ZeitraumBis", "2025-04-30"));
+                    Assert.Contains("Dauer=" + dauer + ";", Buchhaltungsdaten.Druck(b, dokument, "AuswahlDatensaetzeCsv", "1", "ZeitraumVon", von, "ZeitraumBis", bis));
             }
         }
 

@@ -266,7 +266,7 @@ namespace lorleRix.Logik.Buchhaltung
             soll += b.SollBetrag ?? 0;
             haben += b.HabenBetrag ?? 0;
             // For outgoing student postings and reversals, tax counts on the debit side; for
-            // everything else, it counts on the credit side.
+            // everything else, output tax counts on the credit side and input tax on the debit side.
             if (b.Vorgang == Vorgang.AusgangVonSchüler || b.Vorgang == Vorgang.Stornorechnung)
             {
                 soll += b.UstBetrag ?? 0;
@@ -275,7 +275,7 @@ namespace lorleRix.Logik.Buchhaltung
             else
             {
                 haben += b.UstBetrag ?? 0;
-                haben += b.VstBetrag ?? 0;
+                soll += b.VstBetrag ?? 0;
             }
 
             if (b.SplittBuchungen != null)

@@ -99,7 +99,8 @@ namespace lorleRix.Logik.DatevSS
                                 if (!b.HabenKonto.DatevAutomatikkonto)
                                     if (b.MwStID != null)
                                         line[7] = GetDatevSteuerschluessel(b.MwSt, SteuerTyp.UmSt) + "0" + line[7];
-                                line[0] = habenBetrag;                        
+                                // The amount is written with its tax, as the tax key expects.
+                                line[0] = (-(b.HabenBetrag + (b.UstBetrag ?? 0) ?? 0)).ToString("0.00");
                             }
                             else
                             {
@@ -108,7 +109,7 @@ namespace lorleRix.Logik.DatevSS
                                 if (!b.SollKonto.DatevAutomatikkonto)
                                     if (b.MwStID != null)
                                         line[7] = GetDatevSteuerschluessel(b.MwSt, SteuerTyp.VorSt) + "0" + line[7];
-                                line[0] = sollBetrag;
+                                line[0] = (b.SollBetrag + (b.VstBetrag ?? 0) ?? 0).ToString("0.00");
                             }
                             break;
                         case Vorgang.KombiBuchung:

@@ -236,7 +236,7 @@ namespace lorleRix.Tests.Web
                     "VstKontoID", "1545 - Vorsteuer", "VstBetrag", "19"));
                 Assert.Contains("Buchung wurde angelegt", Steuerbuchung(browser, tag, "Journalbuchung", "Journal Vorsteuer", "3000 Kosten 19%", "50", "1000 Kasse 7%", "59,50",
                     "VstKontoID", "1545 - Vorsteuer", "VstBetrag", "9,50"));
-                Assert.Contains("Die Buchung ist nicht ausgeglichen!", Steuerbuchung(browser, tag, "Ausgabe", "Ausgabe ohne Steuer", "3000 Kosten 19%", "100", "1000 Kasse 7%", "100",
+                Assert.Contains("Die Buchung ist nicht ausgeglichen!", Steuerbuchung(browser, tag, "Ausgabe", "Ausgabe unausgeglichen", "3000 Kosten 19%", "100", "1000 Kasse 7%", "100",
                     "VstKontoID", "1545 - Vorsteuer", "VstBetrag", "19"));
                 Assert.Matches("Einnahme=0; Ausgabe=119,00; Stand=[^;]*; Datum=[^;]*; Buchungstext=Ausgabe Vorsteuer;",
                     Druck(browser, "KassenbuchEinzeln", "AuswahlDatensaetzeCsv", Kasse + "", "ZeitraumVon", tag, "ZeitraumBis", tag));

@@ -91,7 +91,7 @@ namespace lorleRix.DataAccess
             {
                 var migrator = new DbMigrator(config);
                 // Update runs only if there are pending migrations; any error, including a failed
-                // update, is swallowed.
+                // update, is passed on to the caller.
                 if (migrator.GetPendingMigrations().Count() > 0)
                 {
                     migrator.Update();
@@ -99,6 +99,7 @@ namespace lorleRix.DataAccess
             }
             catch (Exception)
             {
+                throw;
             }
         }
     }

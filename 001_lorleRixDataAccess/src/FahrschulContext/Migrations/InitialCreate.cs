@@ -142,7 +142,7 @@ namespace lorleRix.DataAccess.FahrschulContext.Migrations
                     })
                 .PrimaryKey(t => t.id)
                 .ForeignKey("dbo.das_fe_ausbildungsabschnitt", t => t.hat_ausbildungsabschnitt_id, cascadeDelete: true)
-                .ForeignKey("dbo.das_fe_neuer_fahrschueler", t => t.hat_fahrschueler_id, cascadeDelete: true)
+                .ForeignKey("dbo.das_fe_fahrschueler", t => t.hat_fahrschueler_id, cascadeDelete: true)
                 .Index(t => t.hat_fahrschueler_id)
                 .Index(t => t.hat_ausbildungsabschnitt_id);
             
@@ -280,6 +280,24 @@ namespace lorleRix.DataAccess.FahrschulContext.Migrations
         
         public override void Down()
         {
+            DropForeignKey("dbo.das_fe_einzelergebniskommentar", "von_fahrschueler_id", "dbo.das_fe_fahrschueler");
+            DropForeignKey("dbo.das_fe_einzelergebniskommentar", "hat_ergebnis_id", "dbo.das_fe_einzelergebnis");
+            DropForeignKey("dbo.das_fe_bewertung", "ist_uebungskategorie_id", "dbo.das_fe_uebungskategorie");
+            DropForeignKey("dbo.das_fe_einzelergebnis", "ergebnis", "dbo.das_fe_ergebnis");
+            DropForeignKey("dbo.das_fe_ausbildungsabschnitt", "ist_iststandserfassung_id", "dbo.das_fe_iststandserfassung");
+            DropForeignKey("dbo.das_fe_iststandserfassung", "hat_fahrschueler_id", "dbo.das_fe_fahrschueler");
+            DropForeignKey("dbo.das_fe_iststandserfassung", "hat_ausbildungsabschnitt_id", "dbo.das_fe_ausbildungsabschnitt");
+            DropForeignKey("dbo.das_fe_ergebnis", "hat_standardsituation_id", "dbo.das_fe_standardsituation");
+            DropForeignKey("dbo.das_fe_ergebnis", "hat_iststandserfassung_id", "dbo.das_fe_iststandserfassung");
+            DropForeignKey("dbo.das_fe_ergebnis", new[] { "hat_ausbildungsbereich", "hat_ausbildungsfaktor_id", "hat_kriterium_id" }, "dbo.das_fe_ausbildungsdaten");
+            DropForeignKey("dbo.das_fe_bereichsergebnis", "ergebnis", "dbo.das_fe_ergebnis");
+            DropForeignKey("dbo.das_fe_ausbildungsbereich_iststandserfassung", "has_iststandserfassung_id", "dbo.das_fe_iststandserfassung");
+            DropForeignKey("dbo.das_fe_ausbildungsbereich_iststandserfassung", "ist_iststandserfassung_id", "dbo.das_fe_iststandserfassung");
+            DropForeignKey("dbo.das_fe_ausbildungsbereich_iststandserfassung", "ausbildungsbereich", "dbo.das_fe_ausbildungsbereich");
+            DropForeignKey("dbo.das_fe_ausbildungsdaten", "has_kriterium_id", "dbo.das_fe_kriterium");
+            DropForeignKey("dbo.das_fe_ausbildungsdaten", "has_ausbildungsfaktor_id", "dbo.das_fe_ausbildungsfaktor");
+            DropForeignKey("dbo.das_fe_ausbildungsdaten", "has_ausbildungsbereich_id", "dbo.das_fe_ausbildungsbereich");
+            DropForeignKey("dbo.das_fe_szenarienanwendung", new[] { "hat_ausbildungsbereich_id", "hat_ausbildungsfaktor_id", "hat_kriterium_id" }, "dbo.das_fe_ausbildungsdaten");
             DropIndex("dbo.das_fe_einzelergebniskommentar", new[] { "von_fahrschueler_id" });
             DropIndex("dbo.das_fe_einzelergebniskommentar", new[] { "hat_ergebnis_id" });
             DropIndex("dbo.das_fe_bewertung", new[] { "ist_uebungskategorie_id" });

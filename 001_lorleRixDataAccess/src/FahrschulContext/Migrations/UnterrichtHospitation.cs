@@ -12,6 +12,7 @@ namespace lorleRix.DataAccess.FahrschulContext.Migrations
             // Nullable, so lessons without an observing teacher keep NULL.
             AddColumn("dbo.Unterricht", "HospitationID", c => c.Int(nullable: true));
             AddColumn("dbo.Unterricht", "Fahrlehrer_FahrlehrerID", c => c.Int(nullable: false));
+            Sql("UPDATE dbo.Unterricht SET Fahrlehrer_FahrlehrerID = FahrlehrerID");
             CreateIndex("dbo.Unterricht", "HospitationID");
             CreateIndex("dbo.Unterricht", "Fahrlehrer_FahrlehrerID");
             AddForeignKey("dbo.Unterricht", "HospitationID", "dbo.Fahrlehrer", "FahrlehrerID");

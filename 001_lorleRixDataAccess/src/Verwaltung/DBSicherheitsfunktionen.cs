@@ -149,7 +149,7 @@ namespace lorleRix.DataAccess.Verwaltung
         }
 
         /// <summary>
-        /// Returns false on any error. The connection is never opened before the command runs.
+        /// Returns false on any error.
         /// </summary>
         public bool SQLBenutzerPasswortAendern(string SQLbenutzer, string neuesPWD, string altesPWD)
         {
@@ -157,7 +157,8 @@ namespace lorleRix.DataAccess.Verwaltung
             {
                 using (SqlConnection sqlConnection = new SqlConnection(_conStr))
                 {
-                    using (SqlCommand command = new SqlCommand("ALTER USER @benutzer WITH PASSWORD=@pwd OLD_PASSWORD=@oldpwd;", sqlConnection))
+                    sqlConnection.Open();
+                    using (SqlCommand command = new SqlCommand(string.Format("ALTER LOGIN {0} WITH PASSWORD='{1}' OLD_PASSWORD='{2}';", QuoteName(SQLbenutzer), QuoteString(neuesPWD), QuoteString(altesPWD)), sqlConnection))
                     {
                         command.Parameters.Add(new SqlParameter("@benutzer", SqlDbType.NVarChar));
                         command.Parameters["@benutzer"].Value = SQLbenutzer;
@@ -186,7 +187,8 @@ namespace lorleRix.DataAccess.Verwaltung
             {
                 using (SqlConnection sqlConnection = new SqlConnection(_conStr))
                 {
-                    using (SqlCommand command = new SqlCommand("ALTER USER @benutzer WITH PASSWORD=@pwd;", sqlConnection))
+                    sqlConnection.Open();
+                    using (SqlCommand command = new SqlCommand(string.Format("ALTER LOGIN {0} WITH PASSWORD='{1}';", QuoteName(SQLbenutzer), QuoteString(neuesPWD)), sqlConnection))
                     {
                         command.Parameters.Add(new SqlParameter("@benutzer", SqlDbType.NVarChar));
                         command.Parameters["@benutzer"].Value = SQLbenutzer;

@@ -26,7 +26,7 @@ namespace lorleRix.Import.Daten
         {
             // All TText rows fill columns of one single Text record. The first row creates it, and
             // every later row loads it again and sets one more column.
-            lorleRix.DatenVertrag.Text t = fc.Text.FirstOrDefault() ?? new lorleRix.DatenVertrag.Text();
+            lorleRix.DatenVertrag.Text t = fc.Text.Local.FirstOrDefault() ?? fc.Text.FirstOrDefault() ?? new lorleRix.DatenVertrag.Text();
 
             var key = (string)N(r["TextObjekt"]);
             var text = (string)N(r["Inhalt"]);
@@ -119,8 +119,8 @@ namespace lorleRix.Import.Daten
                 }
 
             // TextID stays 0 until the first save, so the record is added once and only modified
-            // after that. The change counts only if DoCommit saves it before the next row looks up
-            // FirstOrDefault again.
+            // after that. Later rows find the still unsaved record through Local, so DoCommit
+            // saves one combined record.
             fc.Entry<lorleRix.DatenVertrag.Text>(t).State = t.TextID == 0 ? EntityState.Added : EntityState.Modified;
         }
 
@@ -145,12 +145,11 @@ namespace lorleRix.Import.Daten
 
         public override void ImportDataRow(DataRow r, FahrschulContext fc)
         {
+            lorleRix.DatenVertrag.TextverarbeitungAdressat ta = new lorleRix.DatenVertrag.TextverarbeitungAdressat();
             try
             {
-                lorleRix.DatenVertrag.TextverarbeitungAdressat ta = new lorleRix.DatenVertrag.TextverarbeitungAdressat();
-
                 // The document must have been imported before this, or else Value throws on a
-                // missing mapping. The empty catch then drops the row without a message.
+                // missing mapping. The catch then drops the row without a message.
                 ta.DokumentID = this.I(r["DokumentKey"], this.idz.TextverarbeitungDokument).Value;
                 ta.Versandadresse = (string)this.N(r["Versandadresse"], "");
 
@@ -161,6 +160,7 @@ namespace lorleRix.Import.Daten
             }
             catch (Exception)
             {
+                fc.Entry<lorleRix.DatenVertrag.TextverarbeitungAdressat>(ta).State = EntityState.Detached;
             }
         }
     }

@@ -81,7 +81,8 @@ namespace lorleRix.Import.Daten
 
             if (mwStSatzDec != null)
             {
-                var mwSt = fc.MwSt.FirstOrDefault(x => x.MwStSatz == mwStSatzDec);
+                var mwSt = fc.MwSt.Local.FirstOrDefault(x => x.MwStSatz == mwStSatzDec)
+                    ?? fc.MwSt.FirstOrDefault(x => x.MwStSatz == mwStSatzDec);
                 // An unknown rate is added as a new tax rate with number 99 and is stored in the
                 // same save as the entry.
                 if (mwSt == null)

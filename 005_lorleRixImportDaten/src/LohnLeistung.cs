@@ -23,7 +23,7 @@ namespace lorleRix.Import.Daten
             l.LohngruppeID = I(r["LohngruppeKey"],this.idz.Lohngruppe);
             l.LeistungID = I(r["LeistungKey"],idz.Leistung);
             // A KlasseKey of 0 or null means no class, and KlasseID then stays unset.
-            if ((int?)r["KlasseKey"] != null && (int?)r["KlasseKey"] != 0)
+            if (!r.IsNull("KlasseKey") && (int?)r["KlasseKey"] != 0)
             {
                 l.KlasseID = I(r["KlasseKey"],idz.Fuehrerscheinklasse);
             }

@@ -37,6 +37,8 @@ namespace lorleRix.Import.Daten
             }
             catch (Exception)
             {
+                foreach (var e in fc.ChangeTracker.Entries().Where(x => x.State != EntityState.Unchanged).ToList())
+                    e.State = EntityState.Detached;
             }
 
         }

@@ -295,12 +295,12 @@ namespace lorleRix.Logik.Adressbuch
             {
                 List<string> katalog =  new List<string>();
 
-                // A null q or a null Name/Vorname makes Contains throw during enumeration, which
+                // A null q or a null Name/Vorname is treated as empty text; enumeration
                 // happens while the context is still open because of ToList.
                 return context.TextverarbeitungAdressat
                     .Where(e => !e.Geloescht)
                     .ToList()
-                    .Where(e => e.Name.Contains(q) || e.Vorname.Contains(q))
+                    .Where(e => (e.Name ?? "").Contains(q ?? "") || (e.Vorname ?? "").Contains(q ?? ""))
                     .Select(e => e.Vorname + " " + e.Name);
             }
         }
@@ -317,7 +317,7 @@ namespace lorleRix.Logik.Adressbuch
                 return context.TextverarbeitungAdressat
                     .Where(e => !e.Geloescht)
                     .ToList()
-                    .Where(e => e.Name.Contains(q) || e.Vorname.Contains(q))
+                    .Where(e => (e.Name ?? "").Contains(q ?? "") || (e.Vorname ?? "").Contains(q ?? ""))
                     .Select(e => new AuswahlItem<int, string>
                    {
                        Key = e.AdressatID,
@@ -339,7 +339,7 @@ namespace lorleRix.Logik.Adressbuch
                 return context.TextverarbeitungAdressat
                     .Where(e => !e.Geloescht)
                     .ToList()
-                    .Where(e => e.Name.Contains(q) || e.Vorname.Contains(q))
+                    .Where(e => (e.Name ?? "").Contains(q ?? "") || (e.Vorname ?? "").Contains(q ?? ""))
                     .Select(e => {
                         AuswahlItemOhneKey<int, string, string> item = new AuswahlItemOhneKey<int,string,string>();
                         item.id = e.AdressatID;

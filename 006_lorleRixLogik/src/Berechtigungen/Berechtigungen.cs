@@ -311,7 +311,7 @@ namespace lorleRix.Logik.Berechtigungen
 
         /// <summary>
         /// Soft-deletes a role. An unknown ID does nothing; the Administrator role can never be
-        /// deleted; a role still assigned to any user is refused.
+        /// deleted; a role still assigned to any user of this school is refused.
         /// </summary>
         public void berechtigungLoeschen(int BenutzerBerechtigungID)
         {
@@ -322,9 +322,9 @@ namespace lorleRix.Logik.Berechtigungen
                     var rolle = ctx.Berechtigung.SingleOrDefault(r => r.BerechtigungID == BenutzerBerechtigungID);
                     if (rolle != null && rolle.Bezeichnung != "Administrator")
                     {
-                        // This counts users across all schools in the shared context, not only
-                        // this school's users.
-                        if (braneliaContext.Benutzer.Where(b => b.BerechtigungID == BenutzerBerechtigungID).Count() > 0)
+                        // This counts only this school's users in the shared context, since role
+                        // IDs are per school.
+                        if (braneliaContext.Benutzer.Where(b => b.BerechtigungID == BenutzerBerechtigungID && b.Fahrschulname == this.Fahrschule).Count() > 0)
                         {
                             throw new Exception("Es gibt noch Benutzer mit dieser Berechtigung. Bitte weise diesen Benutzern erst neue Berechtigungen zu.");
                         }

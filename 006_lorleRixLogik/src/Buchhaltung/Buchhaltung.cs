@@ -428,7 +428,9 @@ namespace lorleRix.Logik.Buchhaltung
                     HabenBetrag = buchung.SollBetrag,
                     MwStID = buchung.MwStID,
                     UstKontoID = buchung.UstKontoID,
-                    UstBetrag = buchung.UstBetrag,
+                    UstBetrag = -buchung.UstBetrag,
+                    VstKontoID = buchung.VstKontoID,
+                    VstBetrag = -buchung.VstBetrag,
                 };
                 // Payments and reversals switch type; any other type keeps its own.
                 if (buchung.Vorgang == Vorgang.EingangVonSchüler) {

@@ -302,8 +302,7 @@ namespace lorleRix.Logik.Drucken
                                         ToList();
 
                             // Stays empty unless all fields are filled. Its instructor IDs are
-                            // collected before it is filled below, so instructors of
-                            // class-specific lessons are never in the instructor list.
+                            // added to the instructor list once it is filled below.
                             var Themenstund = new List<Anwesenheit>();
 
 
@@ -374,6 +373,9 @@ namespace lorleRix.Logik.Drucken
                                         ThenBy(x => x.Unterricht.Anfangszeit).
                                         ToList();
                                 }
+
+                                fahrlehrerIDs = fahrlehrerIDs.Concat(Themenstund.Select(x => x.Unterricht.FahrlehrerID)).Distinct().ToArray();
+                                fahrlehrer = DBEntities.Fahrlehrer.Where(x => fahrlehrerIDs.Contains(x.FahrlehrerID)).ToList();
 
                                 #region Theorie
 

@@ -398,10 +398,10 @@ namespace lorleRix.Logik.Drucken
 									}
 
 
-									// Both classes look up their practice requirements under AR1's
-									// ID, so the second class uses the first class's guideline
-									// values.
+									// Each class looks up its practice requirements under its own
+									// guideline's ID; without AR2 the second class uses AR1's.
 									int ARID = AR1.AusbildungsrichtlinieID;
+									int ARID2 = AR2 != null ? AR2.AusbildungsrichtlinieID : ARID;
 									DatenVertrag.AusbildungsrichtliniePraxis aPraxis1ArtLeistung1 = null;
 									DatenVertrag.AusbildungsrichtliniePraxis aPraxis1ArtLeistung2 = null;
 									DatenVertrag.AusbildungsrichtliniePraxis aPraxis1ArtLeistung3 = null;
@@ -430,17 +430,17 @@ namespace lorleRix.Logik.Drucken
 									{
 										// Die drei Überherschungsprüfungen müssen vorhanden sein (Daueranzahl!)
 
-										aPraxis2ArtLeitung1 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Überlandfahrt && a.AusbildungsrichtlinieID == ARID);
-										if (aPraxis1ArtLeistung1 == null)
+										aPraxis2ArtLeitung1 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Überlandfahrt && a.AusbildungsrichtlinieID == ARID2);
+										if (aPraxis2ArtLeitung1 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Überlandfahrt fehlt!");
 
 
-										aPraxis2ArtLeitung2 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Autobahnfahrt && a.AusbildungsrichtlinieID == ARID);
-										if (aPraxis1ArtLeistung2 == null)
+										aPraxis2ArtLeitung2 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Autobahnfahrt && a.AusbildungsrichtlinieID == ARID2);
+										if (aPraxis2ArtLeitung2 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Autobahnfahrt fehlt!");
 
-										aPraxis2ArtLeitung3 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Nachtfahrt && a.AusbildungsrichtlinieID == ARID);
-										if (aPraxis1ArtLeistung3 == null)
+										aPraxis2ArtLeitung3 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Nachtfahrt && a.AusbildungsrichtlinieID == ARID2);
+										if (aPraxis2ArtLeitung3 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Nachtfahrt fehlt!");
 									}
 
@@ -564,9 +564,9 @@ namespace lorleRix.Logik.Drucken
 											throw new Exception("Mindestanzahl Nachtfahrten darf nicht null sein!");
 
 
-										// The second class is also divided by the first class's
-										// Dauer values, while the counts come from the second set.
-										if ((minuten9 / aPraxis1ArtLeistung1.Dauer) >= anzahl2Art1 && (minuten10 / aPraxis1ArtLeistung2.Dauer) >= anzahl2Art2 && (minuten11 / aPraxis1ArtLeistung3.Dauer) >= anzahl2Art3)
+										// The second class is divided by its own Dauer values and
+										// compared with its own counts.
+										if ((minuten9 / aPraxis2ArtLeitung1.Dauer) >= anzahl2Art1 && (minuten10 / aPraxis2ArtLeitung2.Dauer) >= anzahl2Art2 && (minuten11 / aPraxis2ArtLeitung3.Dauer) >= anzahl2Art3)
 										{
 											PK2Berechtigt = true;
 
@@ -632,6 +632,7 @@ namespace lorleRix.Logik.Drucken
 									s.TK2AbgeschlossenNein = Convert.ToChar(111);
 
 									int ARID = AR1.AusbildungsrichtlinieID;
+									int ARID2 = AR2 != null ? AR2.AusbildungsrichtlinieID : ARID;
 									DatenVertrag.AusbildungsrichtliniePraxis aPraxis1ArtLeistung1 = null;
 									DatenVertrag.AusbildungsrichtliniePraxis aPraxis1ArtLeistung2 = null;
 									DatenVertrag.AusbildungsrichtliniePraxis aPraxis1ArtLeistung3 = null;
@@ -662,17 +663,17 @@ namespace lorleRix.Logik.Drucken
 									{
 										// Die drei Überherschungsprüfungen müssen vorhanden sein (Daueranzahl!)
 
-										aPraxis2ArtLeitung1 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Überlandfahrt && a.AusbildungsrichtlinieID == ARID);
-										if (aPraxis1ArtLeistung1 == null)
+										aPraxis2ArtLeitung1 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Überlandfahrt && a.AusbildungsrichtlinieID == ARID2);
+										if (aPraxis2ArtLeitung1 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Überlandfahrt fehlt!");
 
 
-										aPraxis2ArtLeitung2 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Autobahnfahrt && a.AusbildungsrichtlinieID == ARID);
-										if (aPraxis1ArtLeistung2 == null)
+										aPraxis2ArtLeitung2 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Autobahnfahrt && a.AusbildungsrichtlinieID == ARID2);
+										if (aPraxis2ArtLeitung2 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Autobahnfahrt fehlt!");
 
-										aPraxis2ArtLeitung3 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Nachtfahrt && a.AusbildungsrichtlinieID == ARID);
-										if (aPraxis1ArtLeistung3 == null)
+										aPraxis2ArtLeitung3 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Nachtfahrt && a.AusbildungsrichtlinieID == ARID2);
+										if (aPraxis2ArtLeitung3 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Nachtfahrt fehlt!");
 
 									}

@@ -255,6 +255,12 @@ namespace lorleRix.Logik.Drucken
                                     }).OrderBy(x => x.Unterricht.Datum).ThenBy(x => x.Unterricht.Anfangszeit).ToList();
                                 }
 
+                                fahrlehrerIDs = leistDbText1.Select(x => x.FahrlehrerID)
+                                    .Concat(theroeDbText1.Select(x => x.Unterricht.FahrlehrerID))
+                                    .Concat(thortbDbText2.Select(x => x.Unterricht.FahrlehrerID))
+                                    .Distinct().ToArray();
+                                flDbText1 = db.Fahrlehrer.Where(x => fahrlehrerIDs.Contains(x.FahrlehrerID)).ToList();
+
                                 // Row i holds the i-th general lesson (G columns) and the i-th
                                 // class-specific lesson (E columns) side by side. Either side is
                                 // left blank once its list runs out.

@@ -48,9 +48,9 @@ namespace lorleRix.Logik.Drucken
                     row.Strasse = schueler.Strasse;
                     row.PLZ = schueler.Plz;
                     row.Ort = schueler.Ort;
-                    // Value throws when no birth date is stored. The issue date below, by
-                    // contrast, is printed blank when it is missing.
-                    row.Geburtsdatum = schueler.Geburtsdatum.Value.ToShortDateString();
+                    // A missing birth date is printed blank, like the issue date below
+                    // when it is missing.
+                    row.Geburtsdatum = schueler.Geburtsdatum.HasValue ? schueler.Geburtsdatum.Value.ToShortDateString() : "";
                     row.Staatsangehoerigkeit = schueler.Staatsangehoerigkeit;
                     row.Konfession = schueler.Konfession;
                     row.Familienstand = schueler.Familienstand.ToString();

@@ -119,7 +119,8 @@ namespace lorleRix.Logik.Drucken
                         IQueryable<LeistungListe> praktischePruefungen = cn.LeistungListe.Include("Leistung").Where<LeistungListe>(p => p.Leistung.Ist_Standardleistung == true &&
                             p.Leistung.Praxispruefung == true && p.Leistung.FahrzeugAbhaengig == true && p.SchuelerID == schuelerID && p.KlasseID == klasse.KlasseID
                             && p.Geloescht == false && p.Dirty == false);
-                        r.PraktischePruefungsDates = "";
+                        if (erster)
+                            r.PraktischePruefungsDates = "";
                         foreach (LeistungListe lei in praktischePruefungen)
                         {
                             if (erster)
@@ -159,10 +160,11 @@ namespace lorleRix.Logik.Drucken
                         // Fehlerzeichen  
                         foreach(lorleRix.DatenVertrag.Diagrammkarte diagrammkarte in cn.Diagrammkarte.Include("Uebungsthema").Where<lorleRix.DatenVertrag.Diagrammkarte>(d => d.SchuelerID == schuelerID && d.KlasseID == klasse.KlasseID))
                         {
-                            // Single needs exactly one topic row for this learner. It throws if
-                            // the recorded result belongs to a topic that is deleted or not
-                            // assigned to any of the learner's classes.
-                            DsDiagrammkarte.UebungsThemaRow u = dataSet.UebungsThema.Single<DsDiagrammkarte.UebungsThemaRow>(um => um.UbuengsThemaID == diagrammkarte.UebungsthemaID && um.SchuelerID == schuelerID);
+                            // A recorded result whose topic is deleted or not assigned to any of
+                            // the learner's classes has no topic row and is skipped.
+                            DsDiagrammkarte.UebungsThemaRow u = dataSet.UebungsThema.SingleOrDefault<DsDiagrammkarte.UebungsThemaRow>(um => um.UbuengsThemaID == diagrammkarte.UebungsthemaID && um.SchuelerID == schuelerID);
+                            if (u == null)
+                                continue;
                             u.BeginEdit();
                             // Stored results 0 to 3 map to the chart symbols. Any other value is
                             // shown the same as 0.

@@ -117,12 +117,12 @@ namespace lorleRix.Logik.Drucken
                     // instructor saldo. Amounts that are null are skipped.
                     foreach (var b in kt.SollBuchungen)
                     {
-                        if(b.SollBetrag.HasValue)
+                        if(!b.Geloescht && b.SollBetrag.HasValue)
                             saldo += b.SollBetrag.Value;
                     }
                     foreach (var b in kt.HabenBuchungen)
                     {
-                        if(b.HabenBetrag.HasValue)
+                        if(!b.Geloescht && b.HabenBetrag.HasValue)
                             saldo -= b.HabenBetrag.Value;
                     }
                     dsKto.EndSaldo = saldo;

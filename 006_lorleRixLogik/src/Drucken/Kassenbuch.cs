@@ -269,7 +269,7 @@ namespace lorleRix.Logik.Drucken
                                 // Only the first matching group row is used. Further matches are
                                 // ignored, so the key must stay unique per group.
                                 List<DsKassenbuch.KassenbuchRow> zeilen
-                                    = (from e in ds.Kassenbuch where e.KontoID == buchung.SollKontoID && e.GegenKontoID == buchung.HabenKonto.KontoID  && e.Umsatzsteuersatz == umsatzsteuersatz
+                                    = (from e in ds.Kassenbuch where e.KontoID == buchung.SollKontoID && e.GegenKontoID == (buchung.HabenKontoID ?? 0)  && e.Umsatzsteuersatz == umsatzsteuersatz
                                        select e).ToList();
 
                                 if (zeilen.Count > 0)
@@ -353,10 +353,10 @@ namespace lorleRix.Logik.Drucken
                                 {
                                     umsatzsteuersatz =  VStbuchung.MwSt.MwStSatz;
                                 }
-                                // Input VAT rows are grouped by the booking's debit account as the
-                                // listed account, with its credit account as the contra account.
+                                // Input VAT rows are grouped under the listed account, with the
+                                // booking's credit account as the contra account.
                                 List<DsKassenbuch.KassenbuchRow> zeilen
-                                    = (from e in ds.Kassenbuch where e.KontoID == VStbuchung.SollKontoID && e.GegenKontoID == VStbuchung.HabenKonto.KontoID  && e.Umsatzsteuersatz == umsatzsteuersatz
+                                    = (from e in ds.Kassenbuch where e.KontoID == KontoID && e.GegenKontoID == VStbuchung.HabenKonto.KontoID  && e.Umsatzsteuersatz == umsatzsteuersatz
                                        select e).ToList();
 
 
@@ -439,7 +439,7 @@ namespace lorleRix.Logik.Drucken
                                     umsatzsteuersatz = buchung.MwSt.MwStSatz;
                                 }
                                 List<DsKassenbuch.KassenbuchRow> zeilen
-                                    = (from e in ds.Kassenbuch where e.KontoID == buchung.SollKontoID && e.GegenKontoID == buchung.HabenKonto.KontoID && e.Umsatzsteuersatz == umsatzsteuersatz && e.Datum == datum.ToShortDateString()
+                                    = (from e in ds.Kassenbuch where e.KontoID == buchung.SollKontoID && e.GegenKontoID == (buchung.HabenKontoID ?? 0) && e.Umsatzsteuersatz == umsatzsteuersatz && e.Datum == datum.ToShortDateString()
                                        select e).ToList();
 
                                 if (zeilen.Count > 0)
@@ -514,7 +514,7 @@ namespace lorleRix.Logik.Drucken
                                     umsatzsteuersatz = VStbuchung.MwSt.MwStSatz;
                                 }
                                 List<DsKassenbuch.KassenbuchRow> zeilen
-                                    = (from e in ds.Kassenbuch where e.KontoID == VStbuchung.SollKontoID && e.GegenKontoID == VStbuchung.HabenKonto.KontoID && e.Umsatzsteuersatz == umsatzsteuersatz && e.Datum == datum.ToShortDateString()
+                                    = (from e in ds.Kassenbuch where e.KontoID == KontoID && e.GegenKontoID == VStbuchung.HabenKonto.KontoID && e.Umsatzsteuersatz == umsatzsteuersatz && e.Datum == datum.ToShortDateString()
                                        select e).ToList();
 
                                 if (zeilen.Count > 0)
@@ -705,7 +705,7 @@ namespace lorleRix.Logik.Drucken
                                 }
 
                                 List<DsKassenbuch.KassenbuchRow> zeilen
-                                    = (from e in ds.Kassenbuch where e.KontoID == buchung.HabenKontoID && e.GegenKontoID == buchung.SollKonto.KontoID  && e.Umsatzsteuersatz == umsatzsteuersatz
+                                    = (from e in ds.Kassenbuch where e.KontoID == buchung.HabenKontoID && e.GegenKontoID == (buchung.SollKontoID ?? 0)  && e.Umsatzsteuersatz == umsatzsteuersatz
                                    select e).ToList();
 
 
@@ -786,7 +786,7 @@ namespace lorleRix.Logik.Drucken
                                 }
  
                                 List<DsKassenbuch.KassenbuchRow> zeilen
-                                   = (from e in ds.Kassenbuch where e.KontoID == UStBuchung.HabenKontoID && e.GegenKontoID == UStBuchung.SollKonto.KontoID && e.Umsatzsteuersatz == umsatzsteuersatz
+                                   = (from e in ds.Kassenbuch where e.KontoID == KontoID && e.GegenKontoID == UStBuchung.SollKonto.KontoID && e.Umsatzsteuersatz == umsatzsteuersatz
                                    select e).ToList();
 
                                 if (zeilen.Count > 0)
@@ -862,7 +862,7 @@ namespace lorleRix.Logik.Drucken
                                 }
 
                                 List<DsKassenbuch.KassenbuchRow> zeilen
-                                    = (from e in ds.Kassenbuch where e.KontoID == buchung.HabenKontoID && e.GegenKontoID == buchung.SollKonto.KontoID && e.Umsatzsteuersatz == umsatzsteuersatz && e.Datum == datum.ToShortDateString()
+                                    = (from e in ds.Kassenbuch where e.KontoID == buchung.HabenKontoID && e.GegenKontoID == (buchung.SollKontoID ?? 0) && e.Umsatzsteuersatz == umsatzsteuersatz && e.Datum == datum.ToShortDateString()
                                        select e).ToList();
 
                                 if (zeilen.Count > 0)
@@ -934,7 +934,7 @@ namespace lorleRix.Logik.Drucken
                                 }
 
                                 List<DsKassenbuch.KassenbuchRow> zeilen
-                                   = (from e in ds.Kassenbuch where e.KontoID == UStBuchung.HabenKontoID && e.GegenKontoID == UStBuchung.SollKonto.KontoID && e.Umsatzsteuersatz == umsatzsteuersatz && e.Datum == datum.ToShortDateString()
+                                   = (from e in ds.Kassenbuch where e.KontoID == KontoID && e.GegenKontoID == UStBuchung.SollKonto.KontoID && e.Umsatzsteuersatz == umsatzsteuersatz && e.Datum == datum.ToShortDateString()
                                       select e).ToList();
 
                                 if (zeilen.Count > 0)

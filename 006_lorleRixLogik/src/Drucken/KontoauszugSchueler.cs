@@ -70,8 +70,8 @@ namespace lorleRix.Logik.Drucken
                     row.Strasse = schueler.Strasse;
                     row.PlzOrt = schueler.Plz + " " + schueler.Ort;
                     row.SchuelerNr = schueler.SchuelerNr;
-                    // Value throws when the student has no registration date.
-                    row.Anmeldedatum = schueler.Anmeldedatum.Value.ToShortDateString();
+                    // A missing registration date is shown as an empty text.
+                    row.Anmeldedatum = schueler.Anmeldedatum.HasValue ? schueler.Anmeldedatum.Value.ToShortDateString() : "";
                     row.Filiale = "Nr. " + schueler.Filiale.FilialNr.ToString() + " " + schueler.Filiale.FilialName;
                     row.BeantragteKlasse = schueler.BeantragteKlasse.KlassenBezeichnung;
                     row.VorhandeneKlasse = "";
@@ -403,18 +403,21 @@ namespace lorleRix.Logik.Drucken
 
 
 
-                    // Unlike the statement, this also counts bookings tied to an outgoing invoice,
-                    // and all amounts come from SollBetrag.
+                    // Like the statement, only bookings not tied to an outgoing invoice count, and
+                    // a cancellation takes its amount from HabenBetrag and is subtracted.
                     foreach (var zahlung in db.Buchung
                         .Where(e => e.SchuelerID == schuelerID
-                             && e.Geloescht == false))
+                             && e.AusgangsrechnungID == null && e.Geloescht == false))
                     {
-                        // Payments are summed only when the object was created with individual
-                        // payments; otherwise the paid sum stays zero.
-                        if (zahlungenEinzeln)
-                        {
-                            schuelerID = zahlung.SchuelerID.Value;
+                        // Payments are summed regardless of how they are shown on the statement.
+                        schuelerID = zahlung.SchuelerID.Value;
 
+                        if (zahlung.Vorgang == Vorgang.Ausgangsstorno)
+                        {
+                            habensumme = habensumme - zahlung.HabenBetrag.Value;
+                        }
+                        else
+                        {
                             habensumme = habensumme + zahlung.SollBetrag.Value;
                         }
                     }

@@ -45,9 +45,9 @@ namespace lorleRix.Logik.Drucken
         }
 
         /// <summary>
-        /// All selected price lists are written into one dataset. Klasse, Leistung and
-        /// MehrfachklassenSeminareMofa rows are checked for duplicates by id across the whole
-        /// dataset, not per price list.
+        /// All selected price lists are written into one dataset. Klasse and Leistung rows are
+        /// checked for duplicates by id across the whole dataset, not per price list.
+        /// MehrfachklassenSeminareMofa rows are checked per price list.
         /// </summary>
         protected override System.Data.DataSet CreateDataSet(DruckParameter parameter)
         {
@@ -132,7 +132,7 @@ namespace lorleRix.Logik.Drucken
                                         }
                                         else if (klasse != null && klasse.KlassenBezeichnung == "Mofa")
                                         {
-                                            if (ds.MehrfachklassenSeminareMofa.SingleOrDefault(l => l.KlasseID == preisleistung.KlasseID) == null)
+                                            if (ds.MehrfachklassenSeminareMofa.SingleOrDefault(l => l.KlasseID == preisleistung.KlasseID && l.PreislisteID == preisliste.PreislisteID) == null)
                                             {
                                                 DsPreisaushang.MehrfachklassenSeminareMofaRow dmm = ds.MehrfachklassenSeminareMofa.NewMehrfachklassenSeminareMofaRow();
                                                 dmm.Bezeichnung = klasse.KlassenBezeichnung;
@@ -149,7 +149,7 @@ namespace lorleRix.Logik.Drucken
                                         }
                                         else if (klasse != null && klasse.KlassenBezeichnung == "B96")
                                         {
-                                            if (ds.MehrfachklassenSeminareMofa.SingleOrDefault(l => l.KlasseID == preisleistung.KlasseID) == null)
+                                            if (ds.MehrfachklassenSeminareMofa.SingleOrDefault(l => l.KlasseID == preisleistung.KlasseID && l.PreislisteID == preisliste.PreislisteID) == null)
                                             {
                                                 DsPreisaushang.MehrfachklassenSeminareMofaRow dmm = ds.MehrfachklassenSeminareMofa.NewMehrfachklassenSeminareMofaRow();
                                                 dmm.Bezeichnung = klasse.KlassenBezeichnung;
@@ -169,7 +169,7 @@ namespace lorleRix.Logik.Drucken
                                             // looked up among the multi-class entries. If it is in
                                             // neither list, nothing is added.
                                             klasse = mehrfachklassen.SingleOrDefault(k => k.KlasseID == preisleistung.KlasseID);
-                                            if (klasse != null && ds.MehrfachklassenSeminareMofa.SingleOrDefault(l => l.KlasseID == preisleistung.KlasseID) == null)
+                                            if (klasse != null && ds.MehrfachklassenSeminareMofa.SingleOrDefault(l => l.KlasseID == preisleistung.KlasseID && l.PreislisteID == preisliste.PreislisteID) == null)
                                             {
                                                 DsPreisaushang.MehrfachklassenSeminareMofaRow dmm = ds.MehrfachklassenSeminareMofa.NewMehrfachklassenSeminareMofaRow();
                                                 dmm.Bezeichnung = klasse.KlassenBezeichnung;
@@ -340,10 +340,14 @@ namespace lorleRix.Logik.Drucken
 
                 decimal preisb96 = 0;
                 bool b96ueberschrieben = false;
-                // This walks every row in the table, including rows from price lists handled
-                // earlier, because the table is shared across all selected lists.
+                // The table is shared across all selected lists, so rows of other price lists
+                // are skipped.
                 foreach (DsPreisaushang.MehrfachklassenSeminareMofaRow msm in ds.MehrfachklassenSeminareMofa)
                 {
+                    if (msm.PreislisteID != preislisteID)
+                    {
+                        continue;
+                    }
                     // AcceptChanges ends the edit and marks the row unchanged. Nothing here is
                     // written back to the database.
                     msm.BeginEdit();
@@ -379,12 +383,12 @@ namespace lorleRix.Logik.Drucken
                         // Preis der B96 in MOFA eintragen falls MOFA eingetragen wurde
                         foreach (DsPreisaushang.MehrfachklassenSeminareMofaRow msm in ds.MehrfachklassenSeminareMofa)
                         {
-                            if (msm.Typ.Equals("Mofa"))
+                            if (msm.Typ.Equals("Mofa") && msm.PreislisteID == preislisteID)
                             {
                                 msm.BeginEdit();
                                 msm.PreisNachAnlage7aFeVB96 = preisb96;
                                 msm.AcceptChanges();
-                                // Only the first Mofa row in the table is updated.
+                                // Only the first Mofa row of this price list is updated.
                                 break;
                             }
                         }
@@ -392,7 +396,7 @@ namespace lorleRix.Logik.Drucken
                         // Preis MOFA/B96 in MOFA eintragen, B96 zu MOFA umbenennen
                         foreach (DsPreisaushang.MehrfachklassenSeminareMofaRow msm in ds.MehrfachklassenSeminareMofa)
                         {
-                            if (msm.Typ.Equals("B96"))
+                            if (msm.Typ.Equals("B96") && msm.PreislisteID == preislisteID)
                             {
                                 msm.BeginEdit();
                                 // The B96 row becomes the Mofa row, so the report shows a single

@@ -147,8 +147,8 @@ namespace lorleRix.Logik.Drucken
                         // Rate for the chosen period, for example 3 passed out of 4 gives (100.0 /
                         // 4) * 3 = 75.0. The all-time rate below uses the same formula on the
                         // all-time counts.
-                        auswertung.Erfolgsquote = (100.0 / auswertung.AnzahlPruefungen) * auswertung.AnzahlBestanden;
-                        auswertung.AlltimeErfolgsquote = (100.0 / auswertung.AllTimePruefungen) * auswertung.AllTimeBestanden;
+                        auswertung.Erfolgsquote = auswertung.AnzahlPruefungen > 0 ? (100.0 / auswertung.AnzahlPruefungen) * auswertung.AnzahlBestanden : 0;
+                        auswertung.AlltimeErfolgsquote = auswertung.AllTimePruefungen > 0 ? (100.0 / auswertung.AllTimePruefungen) * auswertung.AllTimeBestanden : 0;
                         ds.Auswertung.AddAuswertungRow(auswertung);
                     }
                 }
@@ -178,7 +178,7 @@ namespace lorleRix.Logik.Drucken
                             {
                                 pruefung.FahrlehrerID = 0;
                             }
-                            pruefung.FahrlehrerNameVorname = p.Fahrlehrer.Name + ", " + p.Fahrlehrer.Vorname;
+                            pruefung.FahrlehrerNameVorname = p.Fahrlehrer != null ? p.Fahrlehrer.Name + ", " + p.Fahrlehrer.Vorname : "";
                             pruefung.InAktuellerAnsicht = true;
                             pruefung.Klasse = p.Klasse.KlassenBezeichnung;
                             pruefung.ParentID = 1;

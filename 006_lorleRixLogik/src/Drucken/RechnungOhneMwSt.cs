@@ -111,9 +111,9 @@ namespace lorleRix.Logik.Drucken
                             if (resultatP.MwSt != 0)
                             {
                                 // Gross is converted to net. For example, 119 at 19 % gives 119 /
-                                // 119 * 100 = 100. A missing Preis throws here, while the
-                                // zero-rate branch treats it as 0.
-                                resultatP.Preis = item.Preis.Value / (100 + item.MwSt.MwStSatz) * 100;
+                                // 119 * 100 = 100. A missing Preis counts as 0, as in the
+                                // zero-rate branch.
+                                resultatP.Preis = (item.Preis ?? 0) / (100 + item.MwSt.MwStSatz) * 100;
                                 resultatG.Rechnungsbetrag += resultatP.Preis;
                             }
                             else

@@ -106,10 +106,17 @@ namespace lorleRix.Logik.Drucken
 
                     schuelerRow.Anmeldedatum = s.Anmeldedatum == null ? "" : s.Anmeldedatum.Value.ToShortDateString();
                     schuelerRow.Anrede = s.Anrede;
-                    // Single throws if the student has no requested class or its class row is
-                    // missing; classes marked deleted or inactive are still found here.
-                    schuelerRow.BeantragteKlasse = db.Fuehrerscheinklasse.Single(k => k.KlasseID == (int)s.BeantragteKlassenID).KlassenBezeichnung;
-                    schuelerRow.BeantragteKlasseID = s.BeantragteKlassenID.Value;
+                    // Single throws if the requested class row is missing; classes marked
+                    // deleted or inactive are still found here.
+                    if (s.BeantragteKlassenID != null)
+                    {
+                        schuelerRow.BeantragteKlasse = db.Fuehrerscheinklasse.Single(k => k.KlasseID == (int)s.BeantragteKlassenID).KlassenBezeichnung;
+                        schuelerRow.BeantragteKlasseID = s.BeantragteKlassenID.Value;
+                    }
+                    else
+                    {
+                        schuelerRow.BeantragteKlasse = "";
+                    }
                     schuelerRow.FilialID = s.FilialID == null ? "" : s.FilialID.Value.ToString();
                     schuelerRow.FilialName = s.FilialID == null ? "" : db.Filiale.Single(f => f.FilialID == s.FilialID).FilialName;
                     // Mobile numbers with a value take precedence over the private contact; with

@@ -52,8 +52,9 @@ namespace lorleRix.Logik.Drucken
                 row.Vorname = schueler.Vorname;
                 row.SchuelerID = schueler.SchuelerID;
                 row.ParentID = 1;
-                // A student without Anmeldedatum throws here and aborts the whole print.
-                row.Ausbilungsbeginn = schueler.Anmeldedatum.Value.ToShortDateString();
+                // A student without Anmeldedatum leaves the begin date unset.
+                if (schueler.Anmeldedatum.HasValue)
+                    row.Ausbilungsbeginn = schueler.Anmeldedatum.Value.ToShortDateString();
                     row.Ort = downloadTexte.Ort;
 
                 row.Geburtsdatum = schueler.Geburtsdatum.ToShortDateString();
@@ -161,7 +162,9 @@ namespace lorleRix.Logik.Drucken
                         // Last follows the loaded collection's order, not the date, so with
                         // several BPAnfang services the chosen one depends on load order; none
                         // gives the blank line.
-                        row.Beobachtungsfahrt = schueler.Leistungen.Last(x => x.Leistung.Standardleistung == StandardLeistung.BPAnfang).Datum.ToShortDateString();
+                        row.Beobachtungsfahrt = schueler.Leistungen.Last(x => x.Geloescht == false
+                                                                              && x.Dirty == false
+                                                                              && x.Leistung.Standardleistung == StandardLeistung.BPAnfang).Datum.ToShortDateString();
                     }
                     catch (System.InvalidOperationException)
                     {

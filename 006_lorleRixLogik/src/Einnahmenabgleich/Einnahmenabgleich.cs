@@ -95,9 +95,8 @@ namespace lorleRix.Logik.Einnahmenabgleich
                             ausgabenversteuert += habenbuchung.HabenBetrag.Value;
                         }
 
-                        // Sales tax booked to the cash account is shown in the debit column (index
-                        // 6) but added to the expense total, so the table column and the totals do
-                        // not agree for these rows.
+                        // Sales tax booked to the cash account is shown in the credit column (index
+                        // 7) and added to the expense total, as the account's balance counts it.
                         var ustbuchungen = buchungen.Where(b => b.UstKontoID == kasse.kontoID
                                                                           && b.UstBetrag != null);
                         foreach (Buchung ustbuchung in ustbuchungen)
@@ -109,13 +108,13 @@ namespace lorleRix.Logik.Einnahmenabgleich
                              ustbuchung.Beschreibung ?? "" ,
                              ustbuchung.Schueler != null ? ustbuchung.Schueler.Name + ", " + ustbuchung.Schueler.Vorname : "",
                              ustbuchung.Zahlungsart != null ? ustbuchung.Zahlungsart.ToString() ?? "" : "",
-                             ustbuchung.UstBetrag.ToString() ?? "",
-                             ""});
+                             "",
+                             ustbuchung.UstBetrag.ToString() ?? ""});
 
                             ausgabenversteuert += ustbuchung.UstBetrag.Value;
                         }
 
-                        // Input tax is shown in the credit column (index 7) but added to the
+                        // Input tax is shown in the debit column (index 6) and added to the
                         // income total, the reverse of how the sales tax rows are treated.
                         var vstbuchungen = buchungen.Where(b => b.VstKontoID == kasse.kontoID
                                                                           && b.VstBetrag != null);
@@ -128,8 +127,8 @@ namespace lorleRix.Logik.Einnahmenabgleich
                              vstbuchung.Beschreibung ?? "" ,
                              vstbuchung.Schueler != null ? vstbuchung.Schueler.Name + ", " + vstbuchung.Schueler.Vorname : "",
                              vstbuchung.Zahlungsart != null ? vstbuchung.Zahlungsart.ToString() ?? "" : "",
-                             "",  
-                              vstbuchung.VstBetrag.ToString() ?? ""});
+                             vstbuchung.VstBetrag.ToString() ?? "",
+                             ""});
 
                             einnahmenuststart += vstbuchung.VstBetrag.Value;
                         }

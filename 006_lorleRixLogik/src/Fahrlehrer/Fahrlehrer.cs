@@ -262,7 +262,7 @@ namespace lorleRix.Logik.Fahrlehrer
                     // A login is only created when name, password and e-mail are all set. Name and
                     // e-mail without a password pass through silently, while name without e-mail
                     // or e-mail without name is rejected.
-                    if (fahrlehrer.Benutzername != null && fahrlehrer.Passwort != null && fahrlehrer.EMail != null)
+                    if (fahrlehrer.Benutzername != null && fahrlehrer.Passwort != null && fahrlehrer.EMail != null && fahrlehrer.Benutzername != fahrlehrerOld.Benutzername)
                     {
                         FahrlehrerBenutzerAnlegen(fahrlehrer);
                     }
@@ -395,15 +395,18 @@ namespace lorleRix.Logik.Fahrlehrer
                 context.SaveChanges();
 
                 // Ist Benutzer nicht leer, dann soll der Benutzer des Fahrlehrers gelöscht werden
-                if (fahrlehrer.Benutzername != null)
+                if (!string.IsNullOrEmpty(fahrlehrer.Benutzername))
                 {
                     using (var globalContext = new lorleRix.DataAccess.braneliaContext.braneliaContext())
                     {
-                        // Single throws when no login with this name exists for the school; the
-                        // instructor is already saved as deleted by then.
-                        Benutzer ben = globalContext.Benutzer.Single(x => x.Benutzername == fahrlehrer.Benutzername && x.Fahrschulname == Fahrschule);
-                        globalContext.Entry(ben).State = System.Data.Entity.EntityState.Deleted;
-                        globalContext.SaveChanges();
+                        // When no login with this name exists for the school there is nothing to
+                        // remove; the instructor is already saved as deleted by then.
+                        Benutzer ben = globalContext.Benutzer.SingleOrDefault(x => x.Benutzername == fahrlehrer.Benutzername && x.Fahrschulname == Fahrschule);
+                        if (ben != null)
+                        {
+                            globalContext.Entry(ben).State = System.Data.Entity.EntityState.Deleted;
+                            globalContext.SaveChanges();
+                        }
                     }
                 }
             }

@@ -264,6 +264,7 @@ namespace lorleRix.Logik.Fahrschulverwaltung
 					// with ";", and the row ends with CRLF.
 					foreach (DatenVertrag.Schueler s in schueler)
 					{						
+						int zeilenStart = retString.Length;
 						retString.Append(s.SchuelerID);
 						retString.Append(";");
 						// Semicolons inside text values are replaced by spaces, so a value can
@@ -383,7 +384,7 @@ namespace lorleRix.Logik.Fahrschulverwaltung
 						//statische Kontakte
 						if (s.KontaktListe != null && s.KontaktListe.Count() > 0)
 						{
-						    for (int a = 0; a <= s.KontaktListe.Count() - 1; a++)
+						    for (int a = 0; a < Math.Min(s.KontaktListe.Count(), 3); a++)
 						    {
 						        retString.Append(s.KontaktListe[a].KontaktArt);
 						        retString.Append(";");
@@ -407,7 +408,7 @@ namespace lorleRix.Logik.Fahrschulverwaltung
 						//statische vorhandene Klassen
 						if (s.VorhandeneKlassen != null && s.VorhandeneKlassen.Count() > 0)
 						{
-						    for (int a = 0; a <= s.VorhandeneKlassen.Count() - 1; a++)
+						    for (int a = 0; a < Math.Min(s.VorhandeneKlassen.Count(), 3); a++)
 						    {
 						        if (s.VorhandeneKlassen[a] != null)
 						        {
@@ -437,7 +438,7 @@ namespace lorleRix.Logik.Fahrschulverwaltung
 						//statische Anwesenheiten als entsprechende Spalten
 						if (s.Anwesenheiten != null && s.Anwesenheiten.Count() > 0)
 						{
-						    for (int a = 0; a <= s.Anwesenheiten.Count() - 1; a++)
+						    for (int a = 0; a < Math.Min(s.Anwesenheiten.Count(), 100); a++)
 						    {
 						        // A null entry still takes up its slot, written as five empty
 						        // fields, so the later slots keep their positions.
@@ -478,7 +479,7 @@ namespace lorleRix.Logik.Fahrschulverwaltung
 						//statische Block Leistungen
 						if (s.Leistungen != null && s.Leistungen.Count() > 0)
 						{
-						    for (int a = 0; a <= s.Leistungen.Count() - 1; a++)
+						    for (int a = 0; a < Math.Min(s.Leistungen.Count(), 100); a++)
 						    {
 						        // A null service entry becomes ten empty fields, keeping the slot
 						        // count intact.
@@ -569,6 +570,8 @@ namespace lorleRix.Logik.Fahrschulverwaltung
 							for(int a =1; a<=2;a++)
 							retString.Append(";;;;;;;;;;;;");
 						}
+						retString.Replace("\r", " ", zeilenStart, retString.Length - zeilenStart);
+						retString.Replace("\n", " ", zeilenStart, retString.Length - zeilenStart);
 						retString.Append("\r\n");
 					}
 					retStringFinal = retString.ToString();

@@ -389,7 +389,7 @@ namespace lorleRix.Logik.Leistungserfassung
                             foreach (var item in leistungen) {
                                 aendernSchuelerAusbildung(fc, item);
                             }
-                        } else {
+                        } else if (s != null) {
                             s.Ausbildungsstatus = Ausbildungsstatus.Angemeldet;
                             fc.Entry(s).State = EntityState.Modified;
                         }
@@ -984,7 +984,7 @@ namespace lorleRix.Logik.Leistungserfassung
                             nichtfahrzeugbezogen = nichtfahrzeugbezogen + item.Dauer;
                         }
                     }
-                    var anpassen = new DatenVertrag.Anpassen();
+                    var anpassen = Anpassen.Anpassen.Get(fc);
                     if (!fahrstunden.HasValue)
                         fahrstunden = 0;
                     // Integer division drops remainders: 100 minutes at 45 minutes per lesson

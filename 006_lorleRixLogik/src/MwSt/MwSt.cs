@@ -73,13 +73,12 @@ namespace lorleRix.Logik.MwSt
                     return null;
                 }
                 int filterInt;
-                // The parsed number is not used by the query below; a non-numeric filter leaves it
-                // at 0.
-                int.TryParse(filter, out filterInt);
-                // Rows are only returned when the filter is empty, so any non-empty search text
-                // yields an empty array.
+                // The parsed number is compared to the number and the rate below; a non-numeric filter
+                // matches no row.
+                bool filterIstZahl = int.TryParse(filter, out filterInt);
+                // An empty filter returns all non-deleted rows.
                 IQueryable<DatenVertrag.MwSt> filterabfrage = context.MwSt
-                    .Where(t => !t.Geloescht && filter == "");
+                    .Where(t => !t.Geloescht && (filter == "" || (filterIstZahl && (t.MwStNr == filterInt || t.MwStSatz == filterInt))));
 
                 List<string[]> result = new List<string[]>();
                 foreach (DatenVertrag.MwSt item in filterabfrage)

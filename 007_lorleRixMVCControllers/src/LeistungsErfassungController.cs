@@ -470,9 +470,6 @@ namespace lorleRix.MVC.Controllers
             {
                 using (Logik.Leistungserfassung.Leistungserfassung l = new Logik.Leistungserfassung.Leistungserfassung(User.Identity.Name))
                 {
-                    // Leistung verarbeiten
-                    LeistungVerarbeiten(leistungListe);
-
                     // Validieren
                     l.validateInput(leistungListe);
 
@@ -492,6 +489,9 @@ namespace lorleRix.MVC.Controllers
                     List<LeistungListe> leistungListe1 = l.Zeitueberschneidungenpruefen(leistungListe);
                     if (leistungListe1.Count() == 0)
                     {
+                        // Leistung verarbeiten
+                        LeistungVerarbeiten(leistungListe);
+
                         // Leistung speichern
                         try
                         {
@@ -619,9 +619,9 @@ namespace lorleRix.MVC.Controllers
                         // wenn die schon akutelle Klasse nicht im SchuelerAuswahl vorhanden ist, dann wird die erste Klasse eingetragen
                         if (!klassenAuswahl.Any(x => x.Key == state.KlasseID))
                         {
-                            state.KlasseID = klassenAuswahl[0].Key;
+                            state.KlasseID = klassenAuswahl.Length > 0 ? klassenAuswahl[0].Key : 0;
                         }
-                        changedfields.Enqueue("KlasseID");
+                        if (state.KlasseID != 0) changedfields.Enqueue("KlasseID");
                         break;
                     // Klasse gewählt -> Fahrlehrer, Fahrzeug, Anhänger, Preis, Dauer, Kontrolle Praxisprüfung
                     case "KlasseID":

@@ -28,21 +28,22 @@ namespace lorleRix.Import.Daten
 
         public override void ImportDataRow(DataRow r, FahrschulContext fc)
         {
+            lorleRix.DatenVertrag.FahrzeugKlassenzuordnung f = null;
             try
             {
-                lorleRix.DatenVertrag.FahrzeugKlassenzuordnung f = new lorleRix.DatenVertrag.FahrzeugKlassenzuordnung
+                f = new lorleRix.DatenVertrag.FahrzeugKlassenzuordnung
                 {
                     FahrzeugID = I(r["FahrzeugKey"], idz.Fahrzeug),
                     KlasseID = I(r["KlasseKey"], idz.Fuehrerscheinklasse)
                 };
-                // An entity left in the Added state after a failed save stays in the context and
-                // is sent again by the next SaveChanges.
                 fc.Entry(f).State = EntityState.Added;
                 fc.SaveChanges();
             }
             catch (Exception)
             {
-
+                // A failed entry is detached, so the next SaveChanges does not send it again.
+                if (f != null)
+                    fc.Entry(f).State = EntityState.Detached;
             }
         }
     }

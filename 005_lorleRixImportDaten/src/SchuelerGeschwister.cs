@@ -3,6 +3,7 @@ using lorleRix.DatenVertrag;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 
 namespace lorleRix.Import.Daten
 {
@@ -51,7 +52,11 @@ namespace lorleRix.Import.Daten
 				fc.Entry(aG).State = System.Data.Entity.EntityState.Added;
 				fc.SaveChanges();
 			}
-			catch (Exception) { ; }
+			catch (Exception)
+			{
+				foreach (var e in fc.ChangeTracker.Entries().Where(x => x.State != System.Data.Entity.EntityState.Unchanged).ToList())
+					e.State = System.Data.Entity.EntityState.Detached;
+			}
 		}
 	}
 }

@@ -144,15 +144,25 @@ namespace lorleRix.Tests.Logik
         public void Schuelerliste_ListetDieImZeitraumAngemeldetenNachNamen()
         {
             // A school of its own: students of the shared school without Anmeldedatum or class would be listed too.
-            string login = Fahrschule.Registrieren("liste").Login, name = "L" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var fahrschule = Fahrschule.Registrieren("liste");
+            string login = fahrschule.Login, name = "L" + Guid.NewGuid().ToString("N").Substring(0, 8);
             SchuelerMitRechnung(login, name + "B", new DateTime(2001, 5, 10));
             SchuelerMitRechnung(login, name + "A", new DateTime(2001, 5, 20));
             SchuelerMitRechnung(login, name + "C", new DateTime(2001, 6, 1));
+            using (var browser = new Browser())
+            {
+                // A seminar participant has no class and no Anmeldedatum, so every period lists him.
+                Fahrschule.Anmelden(browser, login);
+                var teilnehmer = Schuelerdaten.Felder("Tina", name + "T");
+                teilnehmer["SeminarID"] = Schuelerdaten.SeminarAnlegen(fahrschule, Seminarart.ASF).ToString();
+                Schuelerdaten.Anlegen(browser, teilnehmer, "CreateTeilnehmer");
+            }
 
             string liste = Drucken(login, "SchuelerlisteNachname", new DruckParameter { ZeitraumVon = new DateTime(2001, 5, 1), ZeitraumBis = new DateTime(2001, 5, 31) });
             Assert.True(liste.IndexOf("Name=" + name + "A;") < liste.IndexOf("Name=" + name + "B;"));
             Assert.True(liste.IndexOf("Name=" + name + "A;") > 0);
             Assert.DoesNotContain("Name=" + name + "C;", liste);
+            Assert.Contains("Name=" + name + "T;", liste);
         }
 
         [Fact]

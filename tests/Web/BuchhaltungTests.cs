@@ -241,6 +241,11 @@ namespace lorleRix.Tests.Web
                 Assert.Matches("Einnahme=0; Ausgabe=119,00; Stand=[^;]*; Datum=[^;]*; Buchungstext=Ausgabe Vorsteuer;",
                     Druck(browser, "KassenbuchEinzeln", "AuswahlDatensaetzeCsv", Kasse + "", "ZeitraumVon", tag, "ZeitraumBis", tag));
                 Assert.Contains("KontoNr=3000; MwSt=19,00; Brutto=178,50; Netto=150,00;", Druck(browser, "Umsatzsteuervoranmeldung", "ZeitraumVon", tag, "ZeitraumBis", tag));
+
+                // Deleting the expense books its input tax back as well.
+                browser.Get("Buchhaltung/Delete/" + Zeilen(browser.Get("Buchhaltung/DataTableRequest?kontoID=" + Kasse)).Single(z => z[3] == "Ausgabe Vorsteuer")[10]);
+                string vorsteuer = Konto(browser.Get("Buchhaltung/Create?vorgang=Ausgabe"), "VstKontoID", "1545 - Vorsteuer");
+                Assert.Equal("-19,00", Zeilen(browser.Get("Buchhaltung/DataTableRequest?kontoID=" + vorsteuer)).Single(z => z[3].StartsWith("Korrekturbuchung Ausgabe"))[8]);
             }
         }
 

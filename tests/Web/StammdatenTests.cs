@@ -18,14 +18,18 @@ namespace lorleRix.Tests.Web
             return browser;
         }
 
-        private static Dictionary<string, string> Fahrlehrer(string name, bool inaktiv, int id = 0)
+        private static Dictionary<string, string> Fahrlehrer(string name, bool inaktiv, int id = 0, bool login = false)
         {
-            return new Dictionary<string, string>
+            var felder = new Dictionary<string, string>
             {
                 ["FahrlehrerID"] = id.ToString(), ["FahrlehrerNr"] = "7", ["FahrlehrerCode"] = "FL", ["Anrede"] = "Herr", ["Vorname"] = "Karl", ["Name"] = name,
                 ["Strasse"] = "Weg 1", ["Plz"] = "12345", ["Ort"] = "Musterstadt", ["Staatsangehoerigkeit"] = "Deutsch",
                 ["Ist_Fahrlehrer"] = "false", ["Inaktiv"] = inaktiv ? "true" : "false"
             };
+            if (login)
+                foreach (var feld in new[] { "Benutzername=karl", "Passwort=" + Fahrschule.Passwort, "PasswortWdh=" + Fahrschule.Passwort, "EMail=karl@example.org" })
+                    felder[feld.Split('=')[0]] = feld.Split('=')[1];
+            return felder;
         }
 
         [Fact]
@@ -33,7 +37,7 @@ namespace lorleRix.Tests.Web
         {
             using (var b = Angemeldet())
             {
-                b.Absenden("Fahrlehrer/Create", "Fahrlehrer/Create", Fahrlehrer("LehrerA", false));
+                b.Absenden("Fahrlehrer/Create", "Fahrlehrer/Create", Fahrlehrer("LehrerA", false, login: true));
                 b.Absenden("Fahrlehrer/Create", "Fahrlehrer/Create", Fahrlehrer("LehrerB", true));
                 Assert.Contains("DataTableRequest", b.Get("Fahrlehrer"));
                 string aktiv = b.Get("Fahrlehrer/DataTableRequest?aktiv=Aktiv"), inaktiv = b.Get("Fahrlehrer/DataTableRequest?aktiv=Inaktiv");
@@ -43,7 +47,9 @@ namespace lorleRix.Tests.Web
                 int id = int.Parse(Regex.Match(inaktiv, "\"LehrerB\"[^\\]]*\"(\\d+)\"\\]").Groups[1].Value);
 
                 Assert.Contains("value=\"LehrerA\"", b.Get("Fahrlehrer/Edit/" + a));
-                b.Absenden("Fahrlehrer/Edit/" + a, "Fahrlehrer/Edit/" + a, Fahrlehrer("LehrerC", false, a));
+                // Saving again with the login's name and password keeps the login.
+                b.Absenden("Fahrlehrer/Edit/" + a, "Fahrlehrer/Edit/" + a, Fahrlehrer("LehrerC", false, a, true));
+                Assert.Contains("name=\"Benutzername\" type=\"text\" value=\"karl\"", b.Get("Fahrlehrer/Edit/" + a));
                 Assert.Contains("Fahrlehrer erfolgreich gel", b.Get("Fahrlehrer/Delete/" + id));
                 string alle = b.Get("Fahrlehrer/DataTableRequest");
                 Assert.Contains("\"LehrerC\"", alle);

@@ -84,17 +84,17 @@ namespace lorleRix.Logik
         protected void BerechtigungPruefen(Rolle benoetigteRolle)
         {
             // Rights are read fresh from the central database on every check, not cached.
-            using (var ifascontext = new braneliaContext())
+            using (var globalContext = new braneliaContext())
             {
                 // First() throws InvalidOperationException if the user does not exist, so an
                 // unknown user fails rather than passing.
-                var bnutzerBerechtigung = (from x in ifascontext.Benutzer
+                var benutzerRolle = (from x in globalContext.Benutzer
                             where x.Benutzername == Benutzername && x.Fahrschulname == Fahrschule
                             select x.Rolle).First();
 
                 // Rolle is treated as flags: every bit of the required role must be set, for
                 // example required 0b0110 against held 0b0100 fails.
-                if ((bnutzerBerechtigung & benoetigteRolle) != benoetigteRolle)
+                if ((benutzerRolle & benoetigteRolle) != benoetigteRolle)
                     throw new System.Security.SecurityException("Benutzer hat keine ausreichende Berechtigung!");
             }
         }

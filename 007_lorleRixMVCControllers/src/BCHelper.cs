@@ -13,22 +13,22 @@ namespace lorleRix.MVC.Controllers
     public class BCHelper
     {
         public static void SetBcNames(dynamic ViewBag, params string[] bcNames) {
-            List<string> laundrySep = new List<string>();
+            List<string> links = new List<string>();
             foreach(string a in bcNames) {
                 // The main menu gets an empty link, so its crumb points at the site root.
                 if(a.Equals("Hauptmenü")) {
-                    laundrySep.Add("");
+                    links.Add("");
                 } else {
                     // Link text spells umlauts and ß out, so "Geräte" becomes "Geraete".
-                    laundrySep.Add(a.Replace("Ä", "Ae").Replace("Ö", "Oe").Replace("Ü", "Ue").Replace("ä", "ae").Replace("ö", "oe").Replace("ü", "ue").Replace("ß", "ss"));
+                    links.Add(a.Replace("Ä", "Ae").Replace("Ö", "Oe").Replace("Ü", "Ue").Replace("ä", "ae").Replace("ö", "oe").Replace("ü", "ue").Replace("ß", "ss"));
                 }
             }
             ViewBag.BCNames = bcNames;
-            ViewBag.BCLinks = laundrySep.ToArray();
+            ViewBag.BCLinks = links.ToArray();
         }
 
         public static void SetBcLinks(dynamic ViewBag, params string[] bcNames) {
-            List<string> laundrySep = new List<string>();
+            List<string> links = new List<string>();
             foreach (string a in bcNames)
             {
                 // A null entry ends the trail; later entries are dropped, while a null in
@@ -38,14 +38,14 @@ namespace lorleRix.MVC.Controllers
 
                 if (a.Equals("Hauptmenü"))
                 {
-                    laundrySep.Add("");
+                    links.Add("");
                 }
                 else
                 {
-                    laundrySep.Add(a);
+                    links.Add(a);
                 }
             }
-            ViewBag.BCLinks = laundrySep.ToArray();
+            ViewBag.BCLinks = links.ToArray();
         }
 
         public static void AddPrevious(dynamic ViewBag, string text, string action, int? id = null) {
@@ -56,14 +56,14 @@ namespace lorleRix.MVC.Controllers
 
         public static void AddPrevious(dynamic ViewBag, string text, string controller, string action, int? id = null)
         {
-            List<string> laundrySep = new List<string>(ViewBag.BCNames);
-            laundrySep.Add(text);
-            ViewBag.BCNames = laundrySep.ToArray();
+            List<string> namen = new List<string>(ViewBag.BCNames);
+            namen.Add(text);
+            ViewBag.BCNames = namen.ToArray();
 
-            List<string> laundrySep2 = new List<string>(ViewBag.BCLinks);
+            List<string> links = new List<string>(ViewBag.BCLinks);
             // With id 5 this gives "Geraete/Edit/5"; without id, "Geraete/Edit".
-            laundrySep2.Add(controller + "/" + action +  (id == null ? "" : ("/" + id)));
-            ViewBag.BCLinks = laundrySep2.ToArray();
+            links.Add(controller + "/" + action +  (id == null ? "" : ("/" + id)));
+            ViewBag.BCLinks = links.ToArray();
         }
     }
 }

@@ -32,8 +32,8 @@ namespace lorleRix.MVC.Controllers
             {
                 // Each action builds its service from the signed-in user's name.
                 Fahrschulverwaltung verwaltung = new Fahrschulverwaltung(User.Identity.Name);
-                var hol = verwaltung.FahrschulenUebersicht();
-                return View("Index", hol);
+                var fahrschulen = verwaltung.FahrschulenUebersicht();
+                return View("Index", fahrschulen);
             }
             catch (Exception ex)
             {
@@ -54,8 +54,8 @@ namespace lorleRix.MVC.Controllers
         public ActionResult EditFahrschule(string fahrschulname)
         {
             Fahrschulverwaltung verwaltung = new Fahrschulverwaltung(User.Identity.Name);
-            var hol = verwaltung.FahrschuleDetail(fahrschulname);
-            return View("Edit", hol);
+            var fahrschule = verwaltung.FahrschuleDetail(fahrschulname);
+            return View("Edit", fahrschule);
         }
 
         /// <summary>

@@ -89,11 +89,11 @@ namespace lorleRix.MVC.Controllers
         [BerechtigungFilter(Modul = "Filiale")]
         public ActionResult Details(int id)
         {
-            using (Filialen filialologik = new Filialen(User.Identity.Name))
+            using (Filialen filialenlogik = new Filialen(User.Identity.Name))
             {
                 ViewBag.Title = "Details";
                 createAuswahl();
-                return View("Edit", filialologik.filialDetail(id));
+                return View("Edit", filialenlogik.filialDetail(id));
             }
         }
 
@@ -126,9 +126,9 @@ namespace lorleRix.MVC.Controllers
         {
             try
             {
-                using (Filialen filialologik = new Filialen(User.Identity.Name))
+                using (Filialen filialenlogik = new Filialen(User.Identity.Name))
                 {
-                    if (filialologik.filialeAnlegen(filiale))
+                    if (filialenlogik.filialeAnlegen(filiale))
                     {
                         return RedirectToAction("Index");
                     }
@@ -152,11 +152,11 @@ namespace lorleRix.MVC.Controllers
         [BerechtigungFilter(Modul = "Filiale")]
         public ActionResult Edit(int id)
         {
-            using (Filialen filialologik = new Filialen(User.Identity.Name))
+            using (Filialen filialenlogik = new Filialen(User.Identity.Name))
             {
                 ViewBag.Title = "Bearbeiten";
                 createAuswahl();
-                Filiale fil = filialologik.filialDetail(id);
+                Filiale fil = filialenlogik.filialDetail(id);
                 return View("Edit", fil);
             }
         }
@@ -170,9 +170,9 @@ namespace lorleRix.MVC.Controllers
         {
             try
             {
-                using (Filialen filialologik = new Filialen(User.Identity.Name))
+                using (Filialen filialenlogik = new Filialen(User.Identity.Name))
                 {
-                    if (filialologik.filialeAendern(filiale))
+                    if (filialenlogik.filialeAendern(filiale))
                     {
                         return RedirectToAction("Index");
                     }
@@ -197,9 +197,9 @@ namespace lorleRix.MVC.Controllers
         [BerechtigungFilter(Modul = "Filiale")]
         public ActionResult Delete(int id)
         {
-            using (Filialen filialologik = new Filialen(User.Identity.Name))
+            using (Filialen filialenlogik = new Filialen(User.Identity.Name))
             {
-                if (filialologik.filialeLoeschen(id))
+                if (filialenlogik.filialeLoeschen(id))
                 {
                     ViewBag.Success = "Filiale erfolgreich gelöscht";
                 }

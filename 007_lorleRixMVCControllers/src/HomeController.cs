@@ -103,9 +103,9 @@ namespace lorleRix.MVC.Controllers
                 {
                     ViewBag.ZahlungsbedingungAuswahl = new SelectList(zlogic.getAuswahlListe(), "Key", "Value");
                 }
-                using (Logik.Preislisten.Preislisten funklogic = new Logik.Preislisten.Preislisten(User.Identity.Name))
+                using (Logik.Preislisten.Preislisten preislisten = new Logik.Preislisten.Preislisten(User.Identity.Name))
                 {
-                    ViewBag.PreislisteAuswahl = new SelectList(funklogic.getAuswahlListe(), "Key", "Value");
+                    ViewBag.PreislisteAuswahl = new SelectList(preislisten.getAuswahlListe(), "Key", "Value");
                 }
                 using (var fahrlehrerlogic = new Logik.Fahrlehrer.Fahrlehrer(User.Identity.Name))
                 {

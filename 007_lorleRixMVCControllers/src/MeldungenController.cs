@@ -178,14 +178,14 @@ namespace lorleRix.MVC.Controllers
 
                     for (int i = 0; i < meldungen.Length; i++)
                     {
-                        DateTime luk = DateTime.Parse(meldungen[i][1].ToString());
-                        if (luk.CompareTo(letzteAktualisierung) > 0 && luk.CompareTo(DateTime.Now) < 1)
+                        DateTime meldungZeit = DateTime.Parse(meldungen[i][1].ToString());
+                        if (meldungZeit.CompareTo(letzteAktualisierung) > 0 && meldungZeit.CompareTo(DateTime.Now) < 1)
                         {
                             meldungsString += "<h5 class='header lighter blue'>" + HttpUtility.HtmlEncode(meldungen[i][1]) + "</h5>";
                             meldungsString += "<div class='row-fluid'>" + HttpUtility.HtmlEncode(meldungen[i][2]) + "</div>";
 
                             // Update Benutzer.VorletzterLogin
-                            benutzer.VorletzterLogin = luk;
+                            benutzer.VorletzterLogin = meldungZeit;
                             braneliaContext.SaveChanges();
                         }
                     }

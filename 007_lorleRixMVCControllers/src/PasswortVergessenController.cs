@@ -141,9 +141,9 @@ namespace lorleRix.MVC.Controllers
                 {
                     //check if any of the details is expired 
                     //only if its not expired proceed with password reset process
-                    bool flag1 = (id == current.ResetCode);
-                    bool flag2 = (DateTime.Now < current.ResetCodeGueltigBis);
-                    if (flag2 && flag1)
+                    bool codeStimmt = (id == current.ResetCode);
+                    bool codeGueltig = (DateTime.Now < current.ResetCodeGueltigBis);
+                    if (codeGueltig && codeStimmt)
                     {
                         // view für die Eingabe
                         var model = new BenutzerRegistrierung();

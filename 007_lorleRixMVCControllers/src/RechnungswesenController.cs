@@ -274,14 +274,14 @@ namespace lorleRix.MVC.Controllers
 
                 if (ausgewaehltID != null)
                 {
-                    int? mergedworkaround = -1;
+                    int? ausgewaehlteKlasseID = -1;
 
                     foreach (var id in ausgewaehltID)
                     {
                         int schuelerID2 = int.Parse(id.Split('_')[0]);
-                        mergedworkaround = int.Parse(id.Split('_')[1]);
-                        if (mergedworkaround == -1)
-                            mergedworkaround = klasseID;
+                        ausgewaehlteKlasseID = int.Parse(id.Split('_')[1]);
+                        if (ausgewaehlteKlasseID == -1)
+                            ausgewaehlteKlasseID = klasseID;
 
                         int newSchuelerID = (schuelerID2 >= 0 ? schuelerID2 : -schuelerID2);
 
@@ -289,7 +289,7 @@ namespace lorleRix.MVC.Controllers
                             containsSelectedStudent = true;
 
                         if(teilrechnung)
-                            uebersichtList.AddRange(rechnungLogik.moeglicheTeilrechnungUebersicht(datumBis, betragGroesser, saldoGroesser, newSchuelerID, ausbildungsstatus, klasseID, true, mergedworkaround).ToList());
+                            uebersichtList.AddRange(rechnungLogik.moeglicheTeilrechnungUebersicht(datumBis, betragGroesser, saldoGroesser, newSchuelerID, ausbildungsstatus, klasseID, true, ausgewaehlteKlasseID).ToList());
                         else
                             uebersichtList.AddRange(rechnungLogik.moeglicheRechnungUebersicht(datumBis, betragGroesser, saldoGroesser, newSchuelerID, ausbildungsstatus, klasseID, true).ToList());
                     }

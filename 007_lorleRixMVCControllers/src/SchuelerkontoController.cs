@@ -59,12 +59,12 @@ namespace lorleRix.MVC.Controllers
                 if (id == null)
                 {
                     SchuelerVerwaltung sv = new SchuelerVerwaltung(User.Identity.Name);
-                    var a0 = sv.getAuswahlName().FirstOrDefault();
-                    if (a0 == null)
+                    var ersterSchueler = sv.getAuswahlName().FirstOrDefault();
+                    if (ersterSchueler == null)
                     {
                         throw new Exception("Keine Schüler gefunden");
                     }
-                    id = a0.Key;
+                    id = ersterSchueler.Key;
                 }
                 ViewBag.SchuelerID = id;
                 var l = new Logik.Schuelerkonto.Schuelerkonto(User.Identity.Name);

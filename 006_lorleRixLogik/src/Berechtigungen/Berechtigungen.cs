@@ -67,8 +67,8 @@ namespace lorleRix.Logik.Berechtigungen
                             this.standardBerechtigungenLaden();
                             // A fresh context is needed because the first one may already hold the
                             // user with the stale BerechtigungID.
-                            var contex2 = new braneliaContext();
-                            user = contex2.Benutzer.Single(b => b.Benutzername == this.Benutzername && b.Fahrschulname == this.Fahrschule); contex2.Dispose();
+                            var globalContext = new braneliaContext();
+                            user = globalContext.Benutzer.Single(b => b.Benutzername == this.Benutzername && b.Fahrschulname == this.Fahrschule); globalContext.Dispose();
                             // Single here throws if the repair still left no active role, and the
                             // catch then denies access.
                             berechtigung = ctx.Berechtigung.Single(b => user.BerechtigungID == b.BerechtigungID && !b.Geloescht);

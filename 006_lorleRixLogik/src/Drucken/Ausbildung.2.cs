@@ -30,7 +30,7 @@ namespace lorleRix.Logik.Drucken
 
         protected override System.Data.DataSet CreateDataSet(DruckParameter parameter)
         {
-            using (FahrschulContext DBEntities = new FahrschulContext(Benutzername, Fahrschule))
+            using (FahrschulContext db = new FahrschulContext(Benutzername, Fahrschule))
             {
                 var ds = new DsAusbildungsbescheinigung();
                 // Counts rows across all pupils, starting at 1, and is never reset per pupil.
@@ -40,7 +40,7 @@ namespace lorleRix.Logik.Drucken
                 {
                     // Single throws if the selected ID no longer exists. The included class data
                     // is needed below to expand multiple classes.
-                    var schueler = DBEntities.Schueler.Include("BeantragteKlasse.MehrfachklassenGrundklassen").Include("VorhandeneKlassen").Single(x => x.SchuelerID == id);
+                    var schueler = db.Schueler.Include("BeantragteKlasse.MehrfachklassenGrundklassen").Include("VorhandeneKlassen").Single(x => x.SchuelerID == id);
 
                     List<Fuehrerscheinklasse> klassenzumDrucken = new List<Fuehrerscheinklasse>();
 
@@ -193,7 +193,7 @@ namespace lorleRix.Logik.Drucken
 
             List<string> klassengruppe = new List<string>();
 
-            using (FahrschulContext DBEntities = new FahrschulContext(Benutzername, Fahrschule))
+            using (FahrschulContext db = new FahrschulContext(Benutzername, Fahrschule))
             {
 
                 // The first matching group wins. "B196" is in both group A and group B, so it
@@ -223,7 +223,7 @@ namespace lorleRix.Logik.Drucken
                 // a name has several undeleted classes, FirstOrDefault keeps only one of them.
                 foreach (var strKlass in klassengruppe)
                 {
-                    var kl = DBEntities.Fuehrerscheinklasse.Where(b => !b.Geloescht && b.KlassenBezeichnung == strKlass).FirstOrDefault();
+                    var kl = db.Fuehrerscheinklasse.Where(b => !b.Geloescht && b.KlassenBezeichnung == strKlass).FirstOrDefault();
                     if (kl != null)
                     {
                         klassenids.Add(kl.KlasseID);
@@ -235,13 +235,13 @@ namespace lorleRix.Logik.Drucken
 
         protected override System.Data.DataSet CreateDataSet(DruckParameter parameter)
         {
-            using (FahrschulContext DBEntities = new FahrschulContext(Benutzername, Fahrschule))
+            using (FahrschulContext db = new FahrschulContext(Benutzername, Fahrschule))
             {
                 var ds = new lorleRix.Drucken.DataSources.DsAusbildung.Ausbildungsnachweis();
 
                 foreach (int id in parameter.AuswahlDatensaetze)
                 {
-                    var schueler = DBEntities.Schueler.Include("VorhandeneKlassen").Include("BeantragteKlasse.MehrfachklassenGrundklassen").Include("Leistungen.Leistung").Include("Leistungen.Fahrlehrer").Include("Leistungen.Fahrzeug").Include("Anwesenheiten.Unterricht.Thema").Include("Anwesenheiten.Unterricht.Fahrlehrer").Single(x => x.SchuelerID == id);
+                    var schueler = db.Schueler.Include("VorhandeneKlassen").Include("BeantragteKlasse.MehrfachklassenGrundklassen").Include("Leistungen.Leistung").Include("Leistungen.Fahrlehrer").Include("Leistungen.Fahrzeug").Include("Anwesenheiten.Unterricht.Thema").Include("Anwesenheiten.Unterricht.Fahrlehrer").Single(x => x.SchuelerID == id);
 
                     #region Klassen
                     List<Fuehrerscheinklasse> klassenzumDrucken = new List<Fuehrerscheinklasse>();
@@ -292,7 +292,7 @@ namespace lorleRix.Logik.Drucken
 
                             // Theory attendance is not filtered by class, so every class page of a
                             // multiple class lists the same theory lessons.
-                            var Unterrichtstund = schueler.Anwesenheiten.Where(
+                            var grundstoffAnwesenheiten = schueler.Anwesenheiten.Where(
                                         x => !x.Unterricht.Geloescht &&
                                              !x.Unterricht.Dirty &&
                                              x.Unterricht.Thema != null &&
@@ -303,7 +303,7 @@ namespace lorleRix.Logik.Drucken
 
                             // Stays empty unless all fields are filled. Its instructor IDs are
                             // added to the instructor list once it is filled below.
-                            var Themenstund = new List<Anwesenheit>();
+                            var klassenAnwesenheiten = new List<Anwesenheit>();
 
 
                             // Only lessons booked for this class count as driving lessons, and
@@ -311,7 +311,7 @@ namespace lorleRix.Logik.Drucken
                             // time and that carry both an instructor and a vehicle. That is why
                             // fahrt.Fahrlehrer and fahrt.Fahrzeug are read below without a null
                             // check.
-                            var fahrstundlsten = schueler.Leistungen.Where(
+                            var fahrstunden = schueler.Leistungen.Where(
                                 x => !x.Geloescht &&
                                      !x.Dirty &&
                                      x.KlasseID == klasse.KlasseID &&
@@ -329,13 +329,13 @@ namespace lorleRix.Logik.Drucken
                             // Null instructor IDs from lessons without an instructor stay in the
                             // array as one distinct null entry. Contains then simply matches no
                             // instructor.
-                            int?[] fahrlehrerIDs = fahrstundlsten.Select(x => x.FahrlehrerID).
-                                Concat(Unterrichtstund.Select(x => x.Unterricht.FahrlehrerID)).
-                                Concat(Themenstund.Select(x => x.Unterricht.FahrlehrerID)).
+                            int?[] fahrlehrerIDs = fahrstunden.Select(x => x.FahrlehrerID).
+                                Concat(grundstoffAnwesenheiten.Select(x => x.Unterricht.FahrlehrerID)).
+                                Concat(klassenAnwesenheiten.Select(x => x.Unterricht.FahrlehrerID)).
                                 Distinct().
                                 ToArray();
 
-                            var fahrlehrer = DBEntities.Fahrlehrer.Where(x => fahrlehrerIDs.Contains(x.FahrlehrerID)).ToList();
+                            var fahrlehrer = db.Fahrlehrer.Where(x => fahrlehrerIDs.Contains(x.FahrlehrerID)).ToList();
 
 
                             if (!nurPflichtfelder)
@@ -348,7 +348,7 @@ namespace lorleRix.Logik.Drucken
                                 if (groupIDs.Contains(klasse.KlasseID))
                                 {
 
-                                    Themenstund = schueler.Anwesenheiten.Where(
+                                    klassenAnwesenheiten = schueler.Anwesenheiten.Where(
                                         x => !x.Unterricht.Geloescht &&
                                             !x.Unterricht.Dirty &&
                                             x.Unterricht.KlasseID != null &&
@@ -363,7 +363,7 @@ namespace lorleRix.Logik.Drucken
                                 else
                                 {
 
-                                    Themenstund = schueler.Anwesenheiten.Where(
+                                    klassenAnwesenheiten = schueler.Anwesenheiten.Where(
                                         x => !x.Unterricht.Geloescht &&
                                              !x.Unterricht.Dirty &&
                                              x.Unterricht.KlasseID == klasse.KlasseID &&
@@ -374,8 +374,8 @@ namespace lorleRix.Logik.Drucken
                                         ToList();
                                 }
 
-                                fahrlehrerIDs = fahrlehrerIDs.Concat(Themenstund.Select(x => x.Unterricht.FahrlehrerID)).Distinct().ToArray();
-                                fahrlehrer = DBEntities.Fahrlehrer.Where(x => fahrlehrerIDs.Contains(x.FahrlehrerID)).ToList();
+                                fahrlehrerIDs = fahrlehrerIDs.Concat(klassenAnwesenheiten.Select(x => x.Unterricht.FahrlehrerID)).Distinct().ToArray();
+                                fahrlehrer = db.Fahrlehrer.Where(x => fahrlehrerIDs.Contains(x.FahrlehrerID)).ToList();
 
                                 #region Theorie
 
@@ -391,24 +391,24 @@ namespace lorleRix.Logik.Drucken
                                     unterrichtRow.AnwesenheitID = ds.Unterricht.Rows.Count;
                                     unterrichtRow.SchuelerID = schuelerRow.SchuelerID;
 
-                                    if (i < Unterrichtstund.Count)
+                                    if (i < grundstoffAnwesenheiten.Count)
                                     {
-                                        var utl = Unterrichtstund[i];
-                                        unterrichtRow.GDatum = utl.Unterricht.Datum.ToShortDateString();
+                                        var anwesenheit = grundstoffAnwesenheiten[i];
+                                        unterrichtRow.GDatum = anwesenheit.Unterricht.Datum.ToShortDateString();
                                         // The ?? "" parts never take effect, because ToString does
                                         // not return null here.
-                                        unterrichtRow.GThema = utl.Unterricht.Thema.ThemaNr.ToString() ?? "";
-                                        unterrichtRow.GDauer = utl.Unterricht.Dauer.ToString() ?? "";
-                                        unterrichtRow.GFlNr = utl.Unterricht.FahrlehrerID != null ? utl.Unterricht.Fahrlehrer.FahrlehrerNr.ToString() ?? "": "";
+                                        unterrichtRow.GThema = anwesenheit.Unterricht.Thema.ThemaNr.ToString() ?? "";
+                                        unterrichtRow.GDauer = anwesenheit.Unterricht.Dauer.ToString() ?? "";
+                                        unterrichtRow.GFlNr = anwesenheit.Unterricht.FahrlehrerID != null ? anwesenheit.Unterricht.Fahrlehrer.FahrlehrerNr.ToString() ?? "": "";
                                     }
 
-                                    if (i < Themenstund.Count)
+                                    if (i < klassenAnwesenheiten.Count)
                                     {
-                                        var utl = Themenstund[i];
-                                        unterrichtRow.EDatum = utl.Unterricht.Datum.ToShortDateString();
-                                        unterrichtRow.EThema = utl.Unterricht.Thema.ThemaNr.ToString() ?? "";
-                                        unterrichtRow.EDauer = utl.Unterricht.Dauer.ToString() ?? "";
-                                        unterrichtRow.EFlNr = utl.Unterricht.FahrlehrerID != null ? utl.Unterricht.Fahrlehrer.FahrlehrerNr.ToString() ?? "": "";
+                                        var anwesenheit = klassenAnwesenheiten[i];
+                                        unterrichtRow.EDatum = anwesenheit.Unterricht.Datum.ToShortDateString();
+                                        unterrichtRow.EThema = anwesenheit.Unterricht.Thema.ThemaNr.ToString() ?? "";
+                                        unterrichtRow.EDauer = anwesenheit.Unterricht.Dauer.ToString() ?? "";
+                                        unterrichtRow.EFlNr = anwesenheit.Unterricht.FahrlehrerID != null ? anwesenheit.Unterricht.Fahrlehrer.FahrlehrerNr.ToString() ?? "": "";
                                     }
                                     ds.Unterricht.AddUnterrichtRow(unterrichtRow);
                                 }
@@ -422,9 +422,9 @@ namespace lorleRix.Logik.Drucken
                                     fahrtRow.LeistungListeID = ds.Fahrten.Count;
                                     fahrtRow.SchuelerID = schuelerRow.SchuelerID;
 
-                                    if (i < fahrstundlsten.Count)
+                                    if (i < fahrstunden.Count)
                                     {
-                                        var fahrt = fahrstundlsten[i];
+                                        var fahrt = fahrstunden[i];
                                         fahrtRow.Datum = fahrt.Datum.ToShortDateString();
                                         // Anfangszeit is nullable, and a missing start time is
                                         // printed as "Fehler" instead of being left blank.
@@ -516,8 +516,8 @@ namespace lorleRix.Logik.Drucken
                             // (indexes 0–13) and page 1 (14–27), then stops. If any of the three
                             // sizes is 0 while its list is not empty, this condition is never
                             // true.
-                            if (Math.Max(Unterrichtstund.Count, Themenstund.Count) <= anzTheorie * (seite + 1) &&
-                                fahrstundlsten.Count <= anzLeistungen * (seite + 1) &&
+                            if (Math.Max(grundstoffAnwesenheiten.Count, klassenAnwesenheiten.Count) <= anzTheorie * (seite + 1) &&
+                                fahrstunden.Count <= anzLeistungen * (seite + 1) &&
                                 fahrlehrer.Count <= anzFahrlehrer * (seite + 1))
                             {
                                 break;
@@ -575,7 +575,7 @@ namespace lorleRix.Logik.Drucken
 
         protected override System.Data.DataSet CreateDataSet(DruckParameter parameter)
         {
-            using (FahrschulContext DBEntities = new FahrschulContext(Benutzername, Fahrschule))
+            using (FahrschulContext db = new FahrschulContext(Benutzername, Fahrschule))
             {
                 var ds = new lorleRix.Drucken.DataSources.DsAusbildung.Ausbildungsnachweis();
 

@@ -90,9 +90,9 @@ namespace lorleRix.Logik.Drucken
 			}
 
 
-			using (FahrschulContext bkr = new FahrschulContext(Benutzername, this.Fahrschule))
+			using (FahrschulContext fc = new FahrschulContext(Benutzername, this.Fahrschule))
 			{
-				var klassen = bkr.Fuehrerscheinklasse;
+				var klassen = fc.Fuehrerscheinklasse;
 				List<Klasse> listK = new List<Klasse>();
 
 				foreach (Fuehrerscheinklasse item in klassen)
@@ -121,7 +121,7 @@ namespace lorleRix.Logik.Drucken
 
 				// Single throws if the class ID is not in the table, which ends up as an error row
 				// for the student.
-				list.Add(bkr.Fuehrerscheinklasse.Single(f => f.KlasseID == KlassenID));
+				list.Add(fc.Fuehrerscheinklasse.Single(f => f.KlasseID == KlassenID));
 
 				// Reference class without any 'E': take same-letter classes that also have none,
 				// minus the class itself, which is already first in the list.
@@ -130,7 +130,7 @@ namespace lorleRix.Logik.Drucken
 					var gruppeklassen = listK.Where(k => (k.zeichen1 == gruppe && k.zeichen2 != 'E' && k.zeichen3 != 'E' && k.klasseID != KlassenID)).ToList();
 					foreach (var gruppenklasse in gruppeklassen)
 					{
-						var k = bkr.Fuehrerscheinklasse.Single(f => f.KlasseID == gruppenklasse.klasseID);
+						var k = fc.Fuehrerscheinklasse.Single(f => f.KlasseID == gruppenklasse.klasseID);
 						list.Add(k);
 					}
 				}
@@ -139,7 +139,7 @@ namespace lorleRix.Logik.Drucken
 					var gruppeklassen = listK.Where(k => (k.zeichen1 == gruppe && k.zeichen2 != 'E' && k.zeichen3 == 'E')).ToList();
 					foreach (var gruppenklasse in gruppeklassen)
 					{
-						var k = bkr.Fuehrerscheinklasse.Single(f => f.KlasseID == gruppenklasse.klasseID);
+						var k = fc.Fuehrerscheinklasse.Single(f => f.KlasseID == gruppenklasse.klasseID);
 						list.Add(k);
 					}
 
@@ -149,7 +149,7 @@ namespace lorleRix.Logik.Drucken
 					var gruppeklassen = listK.Where(k => (k.zeichen1 == gruppe && k.zeichen2 == 'E' && k.zeichen3 != 'E')).ToList();
 					foreach (var gruppenklasse in gruppeklassen)
 					{
-						var k = bkr.Fuehrerscheinklasse.Single(f => f.KlasseID == gruppenklasse.klasseID);
+						var k = fc.Fuehrerscheinklasse.Single(f => f.KlasseID == gruppenklasse.klasseID);
 						list.Add(k);
 					}
 				}
@@ -165,7 +165,7 @@ namespace lorleRix.Logik.Drucken
 
 		protected override DataSet CreateDataSet(DruckParameter parameter)
 		{
-			using (FahrschulContext bkr = new FahrschulContext(this.Benutzername, this.Fahrschule))
+			using (FahrschulContext fc = new FahrschulContext(this.Benutzername, this.Fahrschule))
 			{
 				DsAusbildung ds = new DsAusbildung();
 				var db = new Texte.Texte(this.Benutzer);
@@ -177,7 +177,7 @@ namespace lorleRix.Logik.Drucken
 					// Single throws if the selected ID has no student; this happens outside the
 					// try block, so it aborts the whole dataset rather than producing an error
 					// row.
-					var schueler = bkr.Schueler.Include("KontaktListe").Include("VorhandeneKlassen").Include("BeantragteKlasse.MehrfachklassenGrundklassen").Include("Leistungen.Leistung").Include("Anwesenheiten.Unterricht.Thema").Single(x => x.SchuelerID == id);
+					var schueler = fc.Schueler.Include("KontaktListe").Include("VorhandeneKlassen").Include("BeantragteKlasse.MehrfachklassenGrundklassen").Include("Leistungen.Leistung").Include("Anwesenheiten.Unterricht.Thema").Single(x => x.SchuelerID == id);
 
 					List<Fuehrerscheinklasse> listeAllerPruefungsklassen = new List<Fuehrerscheinklasse>();
 					// Multi-class applications are broken into their base classes; each base class
@@ -253,14 +253,14 @@ namespace lorleRix.Logik.Drucken
 								if (gKlasse1 != null)
 								{
 									var sLogik = new Schuelerkonto.Schuelerkonto(this.Benutzer);
-									AR1 = sLogik.GetAusbildungsrichtlinie(bkr, schueler, gKlasse1.KlasseID);
+									AR1 = sLogik.GetAusbildungsrichtlinie(fc, schueler, gKlasse1.KlasseID);
 								}
 
 								Ausbildungsrichtlinie AR2 = null;
 								if (gKlasse2 != null)
 								{
 									var sLogik = new Schuelerkonto.Schuelerkonto(this.Benutzer);
-									AR2 = sLogik.GetAusbildungsrichtlinie(bkr, schueler, gKlasse2.KlasseID);
+									AR2 = sLogik.GetAusbildungsrichtlinie(fc, schueler, gKlasse2.KlasseID);
 								}
 
 								// Everything below uses AR1 without null checks, so a missing
@@ -269,15 +269,15 @@ namespace lorleRix.Logik.Drucken
 									throw new Exception("Keine Übereinstimmung oder Ausbildungsrichtlinie fehlt!");
 
 
-								bool equals = false;
-								bool equals2 = false;
-								// equals waives the theory minimums: Klasse and Nachpruefung
+								bool ohneTheorieMinimum1 = false;
+								bool ohneTheorieMinimum2 = false;
+								// ohneTheorieMinimum1 waives the theory minimums: Klasse and Nachpruefung
 								// applications, or a guideline whose class is an undeleted BE, DE
 								// or D1E.
 								if (AR1 != null)
-									equals = (schueler.Antragsart == Antragsart.Klasse || schueler.Antragsart == Antragsart.Nachpruefung || bkr.Fuehrerscheinklasse.Any(k => !k.Geloescht && (k.KlassenBezeichnung == "BE" || k.KlassenBezeichnung == "DE" || k.KlassenBezeichnung == "D1E") && k.KlasseID == AR1.KlasseID));
+									ohneTheorieMinimum1 = (schueler.Antragsart == Antragsart.Klasse || schueler.Antragsart == Antragsart.Nachpruefung || fc.Fuehrerscheinklasse.Any(k => !k.Geloescht && (k.KlassenBezeichnung == "BE" || k.KlassenBezeichnung == "DE" || k.KlassenBezeichnung == "D1E") && k.KlasseID == AR1.KlasseID));
 								if (AR2 != null)
-									equals2 = (schueler.Antragsart == Antragsart.Klasse || schueler.Antragsart == Antragsart.Nachpruefung || bkr.Fuehrerscheinklasse.Any(k => !k.Geloescht && (k.KlassenBezeichnung == "BE" || k.KlassenBezeichnung == "DE" || k.KlassenBezeichnung == "D1E") && k.KlasseID == AR2.KlasseID));
+									ohneTheorieMinimum2 = (schueler.Antragsart == Antragsart.Klasse || schueler.Antragsart == Antragsart.Nachpruefung || fc.Fuehrerscheinklasse.Any(k => !k.Geloescht && (k.KlassenBezeichnung == "BE" || k.KlassenBezeichnung == "DE" || k.KlassenBezeichnung == "D1E") && k.KlasseID == AR2.KlasseID));
 
 								// ausLeistungenBerechnet shows done lessons measured against the
 								// guideline; otherwise the else branch prints only the required
@@ -324,19 +324,19 @@ namespace lorleRix.Logik.Drucken
 										aDauerGruppe2 = AR2.AnzahlErweiterungsunterricht;
 
 									// The division below is integer minutes by lesson length; a
-									// zero length is only allowed when equals makes the division
+									// zero length is only allowed when ohneTheorieMinimum1 makes the division
 									// unnecessary, since || short-circuits it.
-									if (AR1.DauerGrundunterricht == 0 && !equals)
+									if (AR1.DauerGrundunterricht == 0 && !ohneTheorieMinimum1)
 										throw new Exception("Dauer Grundunterricht darf nicht null sein!");
 									// Whole lessons only: 170 minutes at 90 per lesson counts as
 									// 1, so a second required lesson is still missing.
-									if (equals || (minuten1 / AR1.DauerGrundunterricht) >= AR1.AnzahlGrundunterricht)
+									if (ohneTheorieMinimum1 || (minuten1 / AR1.DauerGrundunterricht) >= AR1.AnzahlGrundunterricht)
 									{
 
-										if (AR1.DauerErweiterungsunterricht == 0 && !equals)
+										if (AR1.DauerErweiterungsunterricht == 0 && !ohneTheorieMinimum1)
 											throw new Exception("Dauer Erweiterungsunterricht darf nicht null sein!");
 
-										if (equals || ((minuten2 / AR1.DauerErweiterungsunterricht) >= aDauerGruppe1))
+										if (ohneTheorieMinimum1 || ((minuten2 / AR1.DauerErweiterungsunterricht) >= aDauerGruppe1))
 										{
 											TK1Berechtigt = true;
 
@@ -344,7 +344,7 @@ namespace lorleRix.Logik.Drucken
 											// directly for this class, not for its group, so it
 											// can be earlier than the lesson that filled the
 											// minimum.
-											var sub = bkr.Anwesenheit.Include("Unterricht").Where(a => a.SchuelerID == id && a.Unterricht.KlasseID == (int?)gKlasse1.KlasseID);
+											var sub = fc.Anwesenheit.Include("Unterricht").Where(a => a.SchuelerID == id && a.Unterricht.KlasseID == (int?)gKlasse1.KlasseID);
 											if (sub.Count() > 0)
 											{
 												DateTime max = sub.Max(a => a.Unterricht.Datum);
@@ -358,14 +358,14 @@ namespace lorleRix.Logik.Drucken
 										if (gKlasse2 != null && AR2 != null)
 										{
 
-											if (AR2.DauerErweiterungsunterricht == 0 && !equals2)
+											if (AR2.DauerErweiterungsunterricht == 0 && !ohneTheorieMinimum2)
 												throw new Exception("Dauer Erweiterungsunterricht darf nicht null sein!");
 
-											if (equals2 || ((minuten3 / AR2.DauerErweiterungsunterricht) >= aDauerGruppe2))
+											if (ohneTheorieMinimum2 || ((minuten3 / AR2.DauerErweiterungsunterricht) >= aDauerGruppe2))
 											{
 												TK2Berechtigt = true;
 
-												var sub = bkr.Anwesenheit.Include("Unterricht").Where(a => a.SchuelerID == id && a.Unterricht.KlasseID == (int?)gKlasse2.KlasseID);
+												var sub = fc.Anwesenheit.Include("Unterricht").Where(a => a.SchuelerID == id && a.Unterricht.KlasseID == (int?)gKlasse2.KlasseID);
 												if (sub.Count() > 0)
 												{
 													DateTime max = sub.Max(a => a.Unterricht.Datum);
@@ -409,15 +409,15 @@ namespace lorleRix.Logik.Drucken
 									{
 										// Die drei Überherschungsprüfungen müssen vorhanden sein (Daueranzahl!)
 
-										aPraxis1ArtLeistung1 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Überlandfahrt && a.AusbildungsrichtlinieID == ARID);
+										aPraxis1ArtLeistung1 = fc.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Überlandfahrt && a.AusbildungsrichtlinieID == ARID);
 										if (aPraxis1ArtLeistung1 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Überlandfahrt fehlt!");
 
-										aPraxis1ArtLeistung2 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Autobahnfahrt && a.AusbildungsrichtlinieID == ARID);
+										aPraxis1ArtLeistung2 = fc.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Autobahnfahrt && a.AusbildungsrichtlinieID == ARID);
 										if (aPraxis1ArtLeistung2 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Autobahnfahrt fehlt!");
 
-										aPraxis1ArtLeistung3 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Nachtfahrt && a.AusbildungsrichtlinieID == ARID);
+										aPraxis1ArtLeistung3 = fc.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Nachtfahrt && a.AusbildungsrichtlinieID == ARID);
 										if (aPraxis1ArtLeistung3 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Nachtfahrt fehlt!");
 									}
@@ -430,16 +430,16 @@ namespace lorleRix.Logik.Drucken
 									{
 										// Die drei Überherschungsprüfungen müssen vorhanden sein (Daueranzahl!)
 
-										aPraxis2ArtLeitung1 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Überlandfahrt && a.AusbildungsrichtlinieID == ARID2);
+										aPraxis2ArtLeitung1 = fc.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Überlandfahrt && a.AusbildungsrichtlinieID == ARID2);
 										if (aPraxis2ArtLeitung1 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Überlandfahrt fehlt!");
 
 
-										aPraxis2ArtLeitung2 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Autobahnfahrt && a.AusbildungsrichtlinieID == ARID2);
+										aPraxis2ArtLeitung2 = fc.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Autobahnfahrt && a.AusbildungsrichtlinieID == ARID2);
 										if (aPraxis2ArtLeitung2 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Autobahnfahrt fehlt!");
 
-										aPraxis2ArtLeitung3 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Nachtfahrt && a.AusbildungsrichtlinieID == ARID2);
+										aPraxis2ArtLeitung3 = fc.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Nachtfahrt && a.AusbildungsrichtlinieID == ARID2);
 										if (aPraxis2ArtLeitung3 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Nachtfahrt fehlt!");
 									}
@@ -526,7 +526,7 @@ namespace lorleRix.Logik.Drucken
 									{
 										PK1Berechtigt = true;
 
-										var pSub = bkr.LeistungListe.Include("Leistung").Where(l => l.SchuelerID == id);
+										var pSub = fc.LeistungListe.Include("Leistung").Where(l => l.SchuelerID == id);
 										pSub = pSub.Where(f => f.Leistung.Ist_Standardleistung == true && f.KlasseID == gKlasse1.KlasseID && (f.Leistung.Standardleistung == StandardLeistung.ABPrüfungBetriebssicherheit || f.Leistung.Standardleistung == StandardLeistung.ABPrüfungVerkehrssicherheit || f.Leistung.Standardleistung == StandardLeistung.Nachtfahrt || f.Leistung.Standardleistung == StandardLeistung.Überlandfahrt || f.Leistung.Standardleistung == StandardLeistung.Autobahnfahrt || f.Leistung.Standardleistung == StandardLeistung.Unterweisung));
 
 										// pSub cannot be empty here because the drive minutes
@@ -538,7 +538,7 @@ namespace lorleRix.Logik.Drucken
 										// A recorded instruction ticks "yes"; its absence ticks
 										// "no" only for the classes listed here, and others keep
 										// the neutral glyph.
-										if (bkr.LeistungListe.Include("Leistung").Where(f => f.SchuelerID == id && f.Leistung.Ist_Standardleistung == true && f.KlasseID == gKlasse1.KlasseID && f.Leistung.Standardleistung == StandardLeistung.Unterweisung).Count() > 0)
+										if (fc.LeistungListe.Include("Leistung").Where(f => f.SchuelerID == id && f.Leistung.Ist_Standardleistung == true && f.KlasseID == gKlasse1.KlasseID && f.Leistung.Standardleistung == StandardLeistung.Unterweisung).Count() > 0)
 										{
 											s.PK1UnterweisungJa = Convert.ToChar(254);
 											s.PK1UnterweisungNein = Convert.ToChar(111);
@@ -570,13 +570,13 @@ namespace lorleRix.Logik.Drucken
 										{
 											PK2Berechtigt = true;
 
-											var pSub = bkr.LeistungListe.Include("Leistung").Where(l => l.SchuelerID == id);
+											var pSub = fc.LeistungListe.Include("Leistung").Where(l => l.SchuelerID == id);
 											pSub = pSub.Where(f => f.Leistung.Ist_Standardleistung == true && f.KlasseID == gKlasse2.KlasseID && (f.Leistung.Standardleistung == StandardLeistung.ABPrüfungBetriebssicherheit || f.Leistung.Standardleistung == StandardLeistung.ABPrüfungVerkehrssicherheit || f.Leistung.Standardleistung == StandardLeistung.Nachtfahrt || f.Leistung.Standardleistung == StandardLeistung.Überlandfahrt || f.Leistung.Standardleistung == StandardLeistung.Autobahnfahrt || f.Leistung.Standardleistung == StandardLeistung.Unterweisung));
 
 											DateTime max = pSub.Max(a => a.Datum);
 											s.PK2AbgeschlossenDatum = max.ToShortDateString();
 
-											if (bkr.LeistungListe.Include("Leistung").Where(f => f.SchuelerID == id && f.Leistung.Ist_Standardleistung == true && f.KlasseID == gKlasse2.KlasseID && f.Leistung.Standardleistung == StandardLeistung.Unterweisung).Count() > 0)
+											if (fc.LeistungListe.Include("Leistung").Where(f => f.SchuelerID == id && f.Leistung.Ist_Standardleistung == true && f.KlasseID == gKlasse2.KlasseID && f.Leistung.Standardleistung == StandardLeistung.Unterweisung).Count() > 0)
 											{
 												s.PK2UnterweisungJa = Convert.ToChar(254);
 												s.PK2UnterweisungNein = Convert.ToChar(111);
@@ -640,16 +640,16 @@ namespace lorleRix.Logik.Drucken
 									{
 										// Die drei Überherschungsprüfungen müssen vorhanden sein (Daueranzahl!)
 
-										aPraxis1ArtLeistung1 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Überlandfahrt && a.AusbildungsrichtlinieID == ARID);
+										aPraxis1ArtLeistung1 = fc.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Überlandfahrt && a.AusbildungsrichtlinieID == ARID);
 										if (aPraxis1ArtLeistung1 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Überlandfahrt fehlt!");
 
 
-										aPraxis1ArtLeistung2 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Autobahnfahrt && a.AusbildungsrichtlinieID == ARID);
+										aPraxis1ArtLeistung2 = fc.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Autobahnfahrt && a.AusbildungsrichtlinieID == ARID);
 										if (aPraxis1ArtLeistung2 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Autobahnfahrt fehlt!");
 
-										aPraxis1ArtLeistung3 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Nachtfahrt && a.AusbildungsrichtlinieID == ARID);
+										aPraxis1ArtLeistung3 = fc.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Nachtfahrt && a.AusbildungsrichtlinieID == ARID);
 										if (aPraxis1ArtLeistung3 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Nachtfahrt fehlt!");
 									}
@@ -663,16 +663,16 @@ namespace lorleRix.Logik.Drucken
 									{
 										// Die drei Überherschungsprüfungen müssen vorhanden sein (Daueranzahl!)
 
-										aPraxis2ArtLeitung1 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Überlandfahrt && a.AusbildungsrichtlinieID == ARID2);
+										aPraxis2ArtLeitung1 = fc.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Überlandfahrt && a.AusbildungsrichtlinieID == ARID2);
 										if (aPraxis2ArtLeitung1 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Überlandfahrt fehlt!");
 
 
-										aPraxis2ArtLeitung2 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Autobahnfahrt && a.AusbildungsrichtlinieID == ARID2);
+										aPraxis2ArtLeitung2 = fc.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Autobahnfahrt && a.AusbildungsrichtlinieID == ARID2);
 										if (aPraxis2ArtLeitung2 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Autobahnfahrt fehlt!");
 
-										aPraxis2ArtLeitung3 = bkr.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Nachtfahrt && a.AusbildungsrichtlinieID == ARID2);
+										aPraxis2ArtLeitung3 = fc.AusbildungsrichtliniePraxis.Include("Leistung").FirstOrDefault(a => a.Leistung.Ist_Standardleistung && a.Leistung.Standardleistung == StandardLeistung.Nachtfahrt && a.AusbildungsrichtlinieID == ARID2);
 										if (aPraxis2ArtLeitung3 == null)
 											throw new Exception("Ausbildungsrichtlinie Praxis: Nachtfahrt fehlt!");
 

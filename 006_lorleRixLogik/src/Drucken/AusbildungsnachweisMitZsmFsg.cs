@@ -194,30 +194,30 @@ namespace lorleRix.Logik.Drucken
                             ds.Schueler.AddSchuelerRow(row);
 
                             /*Unterricht Einträge*/
-                            List<Anwesenheit> theroeDbText1 = schueler.Anwesenheiten.Where(x => !x.Unterricht.Geloescht && !x.Unterricht.Dirty && x.Unterricht.Thema != null && x.Unterricht.Thema.ThemaTyp == ThemaTyp.Grundstoff)
+                            List<Anwesenheit> grundstoffAnwesenheiten = schueler.Anwesenheiten.Where(x => !x.Unterricht.Geloescht && !x.Unterricht.Dirty && x.Unterricht.Thema != null && x.Unterricht.Thema.ThemaTyp == ThemaTyp.Grundstoff)
                                 .OrderBy(x => x.Unterricht.Datum).ThenBy(x => x.Unterricht.Anfangszeit).ToList();
                             // This stays empty unless the class-specific theory below is filled,
                             // which only happens when more than the mandatory fields are printed.
                             // It is still counted for the instructors and for the page break.
-                            List<Anwesenheit> thortbDbText2 = new List<Anwesenheit>();
+                            List<Anwesenheit> klassenAnwesenheiten = new List<Anwesenheit>();
                             /*Leistungen Einträge*/
-                            List<LeistungListe> leistDbText1 = schueler.Leistungen.Where(x => !x.Geloescht && !x.Dirty && x.KlasseID == klasse.KlasseID && x.Leistung.FahrzeugAbhaengig && x.Leistung.LehrerAbhaengig
+                            List<LeistungListe> fahrstunden = schueler.Leistungen.Where(x => !x.Geloescht && !x.Dirty && x.KlasseID == klasse.KlasseID && x.Leistung.FahrzeugAbhaengig && x.Leistung.LehrerAbhaengig
                                 && x.Leistung.SchuelerAbhaengig && x.Leistung.ZeitAbhaengig && x.FahrlehrerID.HasValue && x.FahrzeugID.HasValue).OrderBy(x => x.Datum).ThenBy(x => x.Anfangszeit).ToList();
 
                             // These two subsets feed the summary rows. They come from the driving
                             // services of this class that have an instructor and a vehicle.
-                            var autobahnfahrten = leistDbText1.Where(x => x.Leistung.Standardleistung.Equals(StandardLeistung.Autobahnfahrt));
-                            var ueberlandfahrten = leistDbText1.Where(x => x.Leistung.Standardleistung.Equals(StandardLeistung.Ueberlandfahrt));
+                            var autobahnfahrten = fahrstunden.Where(x => x.Leistung.Standardleistung.Equals(StandardLeistung.Autobahnfahrt));
+                            var ueberlandfahrten = fahrstunden.Where(x => x.Leistung.Standardleistung.Equals(StandardLeistung.Ueberlandfahrt));
 
                             // Instructors from driving services and from theory lessons, each
                             // listed once. Theory lessons without an instructor contribute a null
                             // ID.
-                            var fahrlehrerIDs = leistDbText1.Select(x => x.FahrlehrerID)
-                                .Concat(theroeDbText1.Select(x => x.Unterricht.FahrlehrerID))
-                                .Concat(thortbDbText2.Select(x => x.Unterricht.FahrlehrerID))
+                            var fahrlehrerIDs = fahrstunden.Select(x => x.FahrlehrerID)
+                                .Concat(grundstoffAnwesenheiten.Select(x => x.Unterricht.FahrlehrerID))
+                                .Concat(klassenAnwesenheiten.Select(x => x.Unterricht.FahrlehrerID))
                                 .Distinct().ToArray();
                             /*Fahrlehrer Einträge*/
-                            List<DatenVertrag.Fahrlehrer> flDbText1 = db.Fahrlehrer.Where(x => fahrlehrerIDs.Contains(x.FahrlehrerID)).ToList();
+                            List<DatenVertrag.Fahrlehrer> fahrlehrerListe = db.Fahrlehrer.Where(x => fahrlehrerIDs.Contains(x.FahrlehrerID)).ToList();
 
                             /*Minimalanzahl der Leerdatensätze pro Ausbildungsbestätigung hinzufügen*/
                             /*Unterricht*/
@@ -231,7 +231,7 @@ namespace lorleRix.Logik.Drucken
                                 if (groupIDs.Contains(klasse.KlasseID))
                                 {
                                     //prüfen ob Gruppen unterricht anwenden, ansonsten normaler unterricht
-                                    thortbDbText2 = schueler.Anwesenheiten.Where(x =>
+                                    klassenAnwesenheiten = schueler.Anwesenheiten.Where(x =>
                                     {
                                         // KlasseID has already been checked for null here, so the
                                         // -1 fallback only serves to unwrap the nullable.
@@ -245,7 +245,7 @@ namespace lorleRix.Logik.Drucken
                                 }
                                 else
                                 {
-                                    thortbDbText2 = schueler.Anwesenheiten.Where(x =>
+                                    klassenAnwesenheiten = schueler.Anwesenheiten.Where(x =>
                                     {
                                         if (!x.Unterricht.Geloescht && !x.Unterricht.Dirty && x.Unterricht.KlasseID == klasse.KlasseID && x.Unterricht.Thema != null)
                                         {
@@ -255,11 +255,11 @@ namespace lorleRix.Logik.Drucken
                                     }).OrderBy(x => x.Unterricht.Datum).ThenBy(x => x.Unterricht.Anfangszeit).ToList();
                                 }
 
-                                fahrlehrerIDs = leistDbText1.Select(x => x.FahrlehrerID)
-                                    .Concat(theroeDbText1.Select(x => x.Unterricht.FahrlehrerID))
-                                    .Concat(thortbDbText2.Select(x => x.Unterricht.FahrlehrerID))
+                                fahrlehrerIDs = fahrstunden.Select(x => x.FahrlehrerID)
+                                    .Concat(grundstoffAnwesenheiten.Select(x => x.Unterricht.FahrlehrerID))
+                                    .Concat(klassenAnwesenheiten.Select(x => x.Unterricht.FahrlehrerID))
                                     .Distinct().ToArray();
-                                flDbText1 = db.Fahrlehrer.Where(x => fahrlehrerIDs.Contains(x.FahrlehrerID)).ToList();
+                                fahrlehrerListe = db.Fahrlehrer.Where(x => fahrlehrerIDs.Contains(x.FahrlehrerID)).ToList();
 
                                 // Row i holds the i-th general lesson (G columns) and the i-th
                                 // class-specific lesson (E columns) side by side. Either side is
@@ -271,21 +271,21 @@ namespace lorleRix.Logik.Drucken
                                     utrow.SchuelerID = row.SchuelerID;
                                     // Rows past the end of a list are still added empty, so every
                                     // page keeps the same number of lines.
-                                    if (i < theroeDbText1.Count)
+                                    if (i < grundstoffAnwesenheiten.Count)
                                     {
-                                        var utdata = theroeDbText1[i].Unterricht;
-                                        utrow.GDatum = utdata.Datum.ToShortDateString();
-                                        utrow.GThema = (utdata.Thema.ThemaNr.ToString() ?? "");
-                                        utrow.GDauer = (utdata.Dauer.ToString() ?? "");
-                                        utrow.GFlNr = (utdata.FahrlehrerID.HasValue ? utdata.Fahrlehrer.FahrlehrerNr.ToString() ?? "" : "");
+                                        var unterricht = grundstoffAnwesenheiten[i].Unterricht;
+                                        utrow.GDatum = unterricht.Datum.ToShortDateString();
+                                        utrow.GThema = (unterricht.Thema.ThemaNr.ToString() ?? "");
+                                        utrow.GDauer = (unterricht.Dauer.ToString() ?? "");
+                                        utrow.GFlNr = (unterricht.FahrlehrerID.HasValue ? unterricht.Fahrlehrer.FahrlehrerNr.ToString() ?? "" : "");
                                     }
-                                    if (i < thortbDbText2.Count)
+                                    if (i < klassenAnwesenheiten.Count)
                                     {
-                                        var utdata = thortbDbText2[i].Unterricht;
-                                        utrow.EDatum = utdata.Datum.ToShortDateString();
-                                        utrow.EThema = (utdata.Thema.ThemaNr.ToString() ?? "");
-                                        utrow.EDauer = (utdata.Dauer.ToString() ?? "");
-                                        utrow.EFlNr = (utdata.FahrlehrerID.HasValue ? utdata.Fahrlehrer.FahrlehrerNr.ToString() ?? "" : "");
+                                        var unterricht = klassenAnwesenheiten[i].Unterricht;
+                                        utrow.EDatum = unterricht.Datum.ToShortDateString();
+                                        utrow.EThema = (unterricht.Thema.ThemaNr.ToString() ?? "");
+                                        utrow.EDauer = (unterricht.Dauer.ToString() ?? "");
+                                        utrow.EFlNr = (unterricht.FahrlehrerID.HasValue ? unterricht.Fahrlehrer.FahrlehrerNr.ToString() ?? "" : "");
                                     }
                                     ds.Unterricht.AddUnterrichtRow(utrow);
                                 }
@@ -303,9 +303,9 @@ namespace lorleRix.Logik.Drucken
                                     var row3 = ds.Fahrten.NewFahrtenRow();
                                     row3.LeistungListeID = ds.Fahrten.Count;
                                     row3.SchuelerID = row.SchuelerID;
-                                    if (i < leistDbText1.Count)
+                                    if (i < fahrstunden.Count)
                                     {
-                                        var data = leistDbText1[i];
+                                        var data = fahrstunden[i];
                                         row3.Datum = data.Datum.ToShortDateString();
                                         // A driving service without a start time prints "Fehler"
                                         // instead of a time.
@@ -365,10 +365,10 @@ namespace lorleRix.Logik.Drucken
                                     var row4 = ds.Fahrlehrer.NewFahrlehrerRow();
                                     row4.FahrlehrerID = ds.Fahrlehrer.Count;
                                     row4.SchuelerID = row.SchuelerID;
-                                    if (i < flDbText1.Count)
+                                    if (i < fahrlehrerListe.Count)
                                     {
-                                        row4.FlName = flDbText1[i].Name + ", " + flDbText1[i].Vorname;
-                                        row4.FlNr = (flDbText1[i].FahrlehrerNr.ToString() ?? "");
+                                        row4.FlName = fahrlehrerListe[i].Name + ", " + fahrlehrerListe[i].Vorname;
+                                        row4.FlNr = (fahrlehrerListe[i].FahrlehrerNr.ToString() ?? "");
                                     }
                                     ds.Fahrlehrer.AddFahrlehrerRow(row4);
                                 }
@@ -424,9 +424,9 @@ namespace lorleRix.Logik.Drucken
                             // decides. For example, with anzLeistungen = 10, 8 services plus 3
                             // summary rows gives 11, which is more than 10, so a second page
                             // follows.
-                            if (Math.Max(theroeDbText1.Count, thortbDbText2.Count) <= (anzTheorie * (from + 1))
-                                && (leistDbText1.Count + nebenDruckFreieMaxAnzal) <= anzLeistungen * (from + 1)
-                                && flDbText1.Count <= anzFahrlehrer * (from + 1))
+                            if (Math.Max(grundstoffAnwesenheiten.Count, klassenAnwesenheiten.Count) <= (anzTheorie * (from + 1))
+                                && (fahrstunden.Count + nebenDruckFreieMaxAnzal) <= anzLeistungen * (from + 1)
+                                && fahrlehrerListe.Count <= anzFahrlehrer * (from + 1))
                             {
                                 break;
                             }

@@ -228,8 +228,8 @@ namespace lorleRix.Logik.Drucken
                 }
 
                 // Text-Tabelle erstellen...
-                Texte.Texte textBllTxt = new Texte.Texte(Benutzer);
-                Text txt = textBllTxt.GetText();
+                Texte.Texte texte = new Texte.Texte(Benutzer);
+                Text txt = texte.GetText();
                 // Texts and letterhead are added once after the loop, so they also appear when no
                 // pupil qualified.
                 AddTexteRow(ds, txt, 1, parameter);

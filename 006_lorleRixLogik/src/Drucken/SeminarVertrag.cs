@@ -202,8 +202,8 @@ namespace lorleRix.Logik.Drucken
                 }
 
                 // Text-Tabelle erstellen...
-                Texte.Texte textBllTxt = new Texte.Texte(Benutzer);
-                Text txt = textBllTxt.GetText();
+                Texte.Texte texte = new Texte.Texte(Benutzer);
+                Text txt = texte.GetText();
                 // Text and letterhead rows are added once for the whole print, using parent ID 1
                 // like the pupil rows.
                 AddTexteRow(ds, txt, 1, parameter);

@@ -169,7 +169,7 @@ namespace lorleRix.Logik.Einnahmenabgleich
 
                 // nun kommt Rechte Seite der Tabelle
 
-                var datainnertauszahlung = new List<string[]>();
+                var fahrlehrerZahlungen = new List<string[]>();
                 foreach (var item in datenbank.FahlehrerZahlung.Include("SenderFahrlehrer").Include("EmpfaengerFahrlehrer")
                                                         .Where(e=>(e.SenderFahrlehrerID==fahrlehrerID || e.EmpfaengerFahrlehrerID==fahrlehrerID)
                                                             && (!anzeigeVon.HasValue || anzeigeVon <= e.Datum) && (!anzeigeBis.HasValue || anzeigeBis >= e.Datum)).ToList())
@@ -184,7 +184,7 @@ namespace lorleRix.Logik.Einnahmenabgleich
                         // Columns: 0 id, 1 date, 2 description, 3 "sender code -> receiver code",
                         // 4 signed amount. Both navigation properties are loaded by Include and
                         // must not be null, or building this row throws.
-                        datainnertauszahlung.Add(new string[] { item.FahrlehrerZahlungID.ToString(), //0
+                        fahrlehrerZahlungen.Add(new string[] { item.FahrlehrerZahlungID.ToString(), //0
                                                                     item.Datum.ToShortDateString(), //1
                                                                     item.Beschreibung,              //2
                                                                     item.SenderFahrlehrer.FahrlehrerCode +" -> "  + item.EmpfaengerFahrlehrer.FahrlehrerCode, //3
@@ -193,7 +193,7 @@ namespace lorleRix.Logik.Einnahmenabgleich
 
 
                 groesselinks = data.Count;
-                groesserechts = datainnertauszahlung.Count;
+                groesserechts = fahrlehrerZahlungen.Count;
                 // Result shape: [0] holds the left table of bookings with 8 columns, [1] holds the
                 // right table of instructor payments with 5 columns. The row counts are also
                 // returned through groesselinks and groesserechts.
@@ -221,13 +221,13 @@ namespace lorleRix.Logik.Einnahmenabgleich
                     output[0][i][6] = data.ElementAt(i).ElementAt(6);
                     output[0][i][7] = data.ElementAt(i).ElementAt(7);
                 }               
-                for (int i = 0; i < datainnertauszahlung.Count; i++)
+                for (int i = 0; i < fahrlehrerZahlungen.Count; i++)
                 {
-                    output[1][i][0] = datainnertauszahlung.ElementAt(i).ElementAt(0);
-                    output[1][i][1] = datainnertauszahlung.ElementAt(i).ElementAt(1);
-                    output[1][i][2] = datainnertauszahlung.ElementAt(i).ElementAt(2);
-                    output[1][i][3] = datainnertauszahlung.ElementAt(i).ElementAt(3);
-                    output[1][i][4] = datainnertauszahlung.ElementAt(i).ElementAt(4);
+                    output[1][i][0] = fahrlehrerZahlungen.ElementAt(i).ElementAt(0);
+                    output[1][i][1] = fahrlehrerZahlungen.ElementAt(i).ElementAt(1);
+                    output[1][i][2] = fahrlehrerZahlungen.ElementAt(i).ElementAt(2);
+                    output[1][i][3] = fahrlehrerZahlungen.ElementAt(i).ElementAt(3);
+                    output[1][i][4] = fahrlehrerZahlungen.ElementAt(i).ElementAt(4);
                 }
 
 

@@ -460,8 +460,8 @@ namespace lorleRix.Logik.Leistungserfassung
                 // summed, so an entry created from an appointment counts in both lists.
                 foreach (DatenVertrag.Terminplaner term in fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false))
                 {
-                    var bla = fc.Leistung.SingleOrDefault(x => x.LeistungID == term.LeistungID);
-                    if (bla != null && bla.FahrzeugAbhaengig && bla.ZeitAbhaengig)
+                    var leistungsart = fc.Leistung.SingleOrDefault(x => x.LeistungID == term.LeistungID);
+                    if (leistungsart != null && leistungsart.FahrzeugAbhaengig && leistungsart.ZeitAbhaengig)
                     {
                         TimeSpan dauerDesTerminplaners = term.ZeitBis.Value - term.ZeitVon.Value;
 
@@ -471,9 +471,9 @@ namespace lorleRix.Logik.Leistungserfassung
 
                 foreach (LeistungListe item in fc.LeistungListe.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false))
                 {
-                    var bla = fc.Leistung.SingleOrDefault(x => x.LeistungID == item.LeistungID);
+                    var leistungsart = fc.Leistung.SingleOrDefault(x => x.LeistungID == item.LeistungID);
 
-                    if (bla.FahrzeugAbhaengig && bla.ZeitAbhaengig)
+                    if (leistungsart.FahrzeugAbhaengig && leistungsart.ZeitAbhaengig)
                     {
                         dauerInMinuten = dauerInMinuten + (item.Dauer == null ? 0 : item.Dauer.Value);
                     }
@@ -482,9 +482,9 @@ namespace lorleRix.Logik.Leistungserfassung
                 // The entry's own Dauer is added back only when its Leistung is both vehicle- and
                 // time-dependent; otherwise only the other entries and appointments of the day
                 // count. The fractional part of appointment minutes is truncated by the int cast.
-                int bleich = (int)dauerInMinuten + ((zuVeraenderndeLeistung.FahrzeugAbhaengig && zuVeraenderndeLeistung.ZeitAbhaengig) ? (leistung.Dauer == null ? 0 : leistung.Dauer.Value) : 0);
+                int summeMinuten = (int)dauerInMinuten + ((zuVeraenderndeLeistung.FahrzeugAbhaengig && zuVeraenderndeLeistung.ZeitAbhaengig) ? (leistung.Dauer == null ? 0 : leistung.Dauer.Value) : 0);
 
-                return bleich;
+                return summeMinuten;
 
             }
 
@@ -512,8 +512,8 @@ namespace lorleRix.Logik.Leistungserfassung
 
                 foreach (DatenVertrag.Terminplaner term in fc.Terminplaner.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false))
                 {
-                    var bla = fc.Leistung.SingleOrDefault(x => x.LeistungID == term.LeistungID);
-                    if (bla != null && !bla.FahrzeugAbhaengig && bla.ZeitAbhaengig)
+                    var leistungsart = fc.Leistung.SingleOrDefault(x => x.LeistungID == term.LeistungID);
+                    if (leistungsart != null && !leistungsart.FahrzeugAbhaengig && leistungsart.ZeitAbhaengig)
                     {
                         TimeSpan dauerDesTerminplaners = term.ZeitBis.Value - term.ZeitVon.Value;
 
@@ -523,17 +523,17 @@ namespace lorleRix.Logik.Leistungserfassung
 
                 foreach (LeistungListe item in fc.LeistungListe.Where(x => x.FahrlehrerID == leistung.FahrlehrerID && x.Datum == leistung.Datum && x.Geloescht == false && x.Dirty == false))
                 {
-                    var bla = fc.Leistung.SingleOrDefault(x => x.LeistungID == item.LeistungID);
+                    var leistungsart = fc.Leistung.SingleOrDefault(x => x.LeistungID == item.LeistungID);
 
-                    if (!bla.FahrzeugAbhaengig && bla.ZeitAbhaengig)
+                    if (!leistungsart.FahrzeugAbhaengig && leistungsart.ZeitAbhaengig)
                     {
                         dauerInMinuten = dauerInMinuten + (item.Dauer == null ? 0 : item.Dauer.Value);
                     }
                 }
 
-                double bleich = (int)dauerInMinuten + ((!zuVeraenderndeLeistung.FahrzeugAbhaengig && zuVeraenderndeLeistung.ZeitAbhaengig) ? (leistung.Dauer == null ? 0 : leistung.Dauer.Value) : 0);
+                double summeMinuten = (int)dauerInMinuten + ((!zuVeraenderndeLeistung.FahrzeugAbhaengig && zuVeraenderndeLeistung.ZeitAbhaengig) ? (leistung.Dauer == null ? 0 : leistung.Dauer.Value) : 0);
 
-                return (int)bleich;
+                return (int)summeMinuten;
 
             }
         }
@@ -670,7 +670,7 @@ namespace lorleRix.Logik.Leistungserfassung
             using (FahrschulContext fc = new FahrschulContext(Benutzername, Fahrschule))
             {
 
-                var retun = new List<LeistungListe>();
+                var doppelte = new List<LeistungListe>();
 
                 int leistungID = leistungsliste.LeistungID.GetValueOrDefault();
                 // -1 marks an entry without class, so it matches only other entries without class.
@@ -735,12 +735,12 @@ namespace lorleRix.Logik.Leistungserfassung
                         case StandardLeistung.EcoDri:
                             break;
                         default:
-                            return retun;
+                            return doppelte;
                     }
 
                     // A duplicate is the same standard service for the same student, day and
                     // class, deleted entries excluded.
-                    retun.AddRange(fc.LeistungListe.Include("Leistung")
+                    doppelte.AddRange(fc.LeistungListe.Include("Leistung")
                         .Where(l =>
                             l.SchuelerID == leistungsliste.SchuelerID &&
                             l.Leistung.Ist_Standardleistung == true &&
@@ -752,7 +752,7 @@ namespace lorleRix.Logik.Leistungserfassung
                             ).ToList());
                 }
 
-                return retun;
+                return doppelte;
 
             }
         }
@@ -949,7 +949,7 @@ namespace lorleRix.Logik.Leistungserfassung
         /// </summary>
         public List<int?> getStunden(int fahrlehrerID, DateTime datum)
         {
-            List<int?> eresult = new List<int?>();
+            List<int?> stunden = new List<int?>();
 
             using (FahrschulContext fc = new FahrschulContext(Benutzername, Fahrschule))
             {
@@ -989,22 +989,22 @@ namespace lorleRix.Logik.Leistungserfassung
                         fahrstunden = 0;
                     // Integer division drops remainders: 100 minutes at 45 minutes per lesson
                     // gives 2.
-                    eresult.Add(fahrstunden / anpassen.DauerFahrstunde);
+                    stunden.Add(fahrstunden / anpassen.DauerFahrstunde);
 
                     if (!praxispruefung.HasValue)
                         praxispruefung = 0;
-                    eresult.Add(praxispruefung / anpassen.DauerFahrstunde);
+                    stunden.Add(praxispruefung / anpassen.DauerFahrstunde);
 
                     if (!unterrichtsstunde.HasValue)
                         unterrichtsstunde = 0;
-                    eresult.Add(unterrichtsstunde / anpassen.DauerUnterrichtsstunde);
+                    stunden.Add(unterrichtsstunde / anpassen.DauerUnterrichtsstunde);
 
                     if (!nichtfahrzeugbezogen.HasValue)
                         nichtfahrzeugbezogen = 0;
-                    eresult.Add(nichtfahrzeugbezogen / anpassen.DauerFahrstunde);
+                    stunden.Add(nichtfahrzeugbezogen / anpassen.DauerFahrstunde);
                 }
             }
-            return eresult;
+            return stunden;
         }
     }
 }

@@ -56,7 +56,7 @@ namespace lorleRix.Logik.Terminplaner
             var flIDs = new List<int>(fahrlehrerIDs);
             List<DatenVertrag.Fahrlehrer> fahrlehrer;
             List<DatenVertrag.Schueler> schueler;
-            List<DatenVertrag.Fuehrerscheinklasse> flscheinklasse;
+            List<DatenVertrag.Fuehrerscheinklasse> klassen;
             List<DatenVertrag.Leistung> leistung;
             List<DatenVertrag.Fahrzeug> fahrzeug;
             // Lookup tables are loaded fully once and then searched in memory, so each Single
@@ -66,7 +66,7 @@ namespace lorleRix.Logik.Terminplaner
             {
                 fahrlehrer = context.Fahrlehrer.ToList();
                 schueler = context.Schueler.ToList();
-                flscheinklasse = context.Fuehrerscheinklasse.ToList();
+                klassen = context.Fuehrerscheinklasse.ToList();
                 leistung = context.Leistung.ToList();
                 fahrzeug = context.Fahrzeug.ToList();
             }
@@ -85,7 +85,7 @@ namespace lorleRix.Logik.Terminplaner
                 // A seminar is kept only if it is not deleted and has a Kursbeginn on the
                 // requested day; the inner null test can never be reached because the outer test
                 // already returns false for a null Kursbeginn.
-                var seminare2 = seminare.Where(t => { if (!t.Geloescht) { return t.Kursbeginn == null ? false : t.Kursbeginn == null ? true : t.Kursbeginn.Value.Date == datum.Date; } else return false; });
+                var seminareAmTag = seminare.Where(t => { if (!t.Geloescht) { return t.Kursbeginn == null ? false : t.Kursbeginn == null ? true : t.Kursbeginn.Value.Date == datum.Date; } else return false; });
                 var leistungList2 = leistungList.Where(t=> (!t.Geloescht && !t.Dirty) && t.Datum.Date == datum.Date);
                 var erg = new List<DatenVertrag.Terminplaner>();
                 foreach (DatenVertrag.Terminplaner termin in termine)
@@ -102,7 +102,7 @@ namespace lorleRix.Logik.Terminplaner
                     if (termin.KlasseID.HasValue)
                     {
                         termin.Klasse = new DatenVertrag.Fuehrerscheinklasse();
-                        termin.Klasse.KlassenBezeichnung = flscheinklasse.Single((e) => e.KlasseID == termin.KlasseID).KlassenBezeichnung;
+                        termin.Klasse.KlassenBezeichnung = klassen.Single((e) => e.KlasseID == termin.KlasseID).KlassenBezeichnung;
                     }
                     termin.Fahrlehrer = new DatenVertrag.Fahrlehrer();
                     termin.Fahrlehrer.Vorname = fahrlehrer.Single((e) => e.FahrlehrerID == termin.FahrlehrerID).Vorname;
@@ -120,7 +120,7 @@ namespace lorleRix.Logik.Terminplaner
                     }
                     termin.Terminart = Terminart.T;
                 }
-                foreach(DatenVertrag.Seminar seminar in seminare2) //converting seminar to terminplaner
+                foreach(DatenVertrag.Seminar seminar in seminareAmTag) //converting seminar to terminplaner
                 {
                     var temp = new DatenVertrag.Terminplaner();
                     temp.Farbe = fahrlehrer.Single((e) => (e.FahrlehrerID == seminar.SeminarleiterID)).Farbe;
@@ -160,7 +160,7 @@ namespace lorleRix.Logik.Terminplaner
                     if (leistung2.KlasseID.HasValue)
                     {
                         temp.Klasse = new DatenVertrag.Fuehrerscheinklasse();
-                        temp.Klasse.KlassenBezeichnung = flscheinklasse.Single((e) => e.KlasseID == leistung2.KlasseID).KlassenBezeichnung;
+                        temp.Klasse.KlassenBezeichnung = klassen.Single((e) => e.KlasseID == leistung2.KlasseID).KlassenBezeichnung;
                     }
                     if (leistung2.FahrzeugID.HasValue)
                     {
@@ -330,8 +330,8 @@ namespace lorleRix.Logik.Terminplaner
                     // exactly the same Datum value are counted.
                     foreach (var t in context.Terminplaner.Where(x => (x.FahrlehrerID == termin.FahrlehrerID && x.Datum == termin.Datum && x.Geloescht == false && x.Dirty == false)))
                     {
-                        var blups = context.Leistung.SingleOrDefault(x => x.LeistungID == t.LeistungID);
-                        if (blups != null && blups.FahrzeugAbhaengig && blups.ZeitAbhaengig) //prüfen ob relevant für diese termine
+                        var terminLeistung = context.Leistung.SingleOrDefault(x => x.LeistungID == t.LeistungID);
+                        if (terminLeistung != null && terminLeistung.FahrzeugAbhaengig && terminLeistung.ZeitAbhaengig) //prüfen ob relevant für diese termine
                         {
                             // Throws if a relevant appointment has a null ZeitVon or ZeitBis.
                             var dif = t.ZeitBis.Value - t.ZeitVon.Value;
@@ -340,8 +340,8 @@ namespace lorleRix.Logik.Terminplaner
                     }
                     foreach (var lt in context.LeistungListe.Where(x => (x.FahrlehrerID == termin.FahrlehrerID && x.Datum == termin.Datum && x.Geloescht == false && x.Dirty == false)))
                     {
-                        var blips = context.Leistung.SingleOrDefault(x => x.LeistungID == lt.LeistungID);
-                        if (blips != null && blips.FahrzeugAbhaengig && blips.ZeitAbhaengig) //prüfen obs relevant ist für summe
+                        var eintragLeistung = context.Leistung.SingleOrDefault(x => x.LeistungID == lt.LeistungID);
+                        if (eintragLeistung != null && eintragLeistung.FahrzeugAbhaengig && eintragLeistung.ZeitAbhaengig) //prüfen obs relevant ist für summe
                         {
                             summeDeltaDauer = summeDeltaDauer + (lt.Dauer == null ? 0.0 : (double)lt.Dauer);
                         }
@@ -393,8 +393,8 @@ namespace lorleRix.Logik.Terminplaner
                     }//Die Summe wird um die unterschieden erhöht bzw erniedriegt
                     foreach (var t in context.Terminplaner.Where(x => (x.FahrlehrerID == termin.FahrlehrerID && x.Datum == termin.Datum && x.Geloescht == false && x.Dirty == false)))
                     {
-                        var blups = context.Leistung.SingleOrDefault(x => x.LeistungID == t.LeistungID);
-                        if (blups != null && !blups.FahrzeugAbhaengig && blups.ZeitAbhaengig) //prüfen ob relevant für diese termine
+                        var terminLeistung = context.Leistung.SingleOrDefault(x => x.LeistungID == t.LeistungID);
+                        if (terminLeistung != null && !terminLeistung.FahrzeugAbhaengig && terminLeistung.ZeitAbhaengig) //prüfen ob relevant für diese termine
                         {
                             var dif = t.ZeitBis.Value - t.ZeitVon.Value;
                             summeDeltaDauer = summeDeltaDauer + dif.TotalMinutes;
@@ -402,8 +402,8 @@ namespace lorleRix.Logik.Terminplaner
                     }
                     foreach (var lt in context.LeistungListe.Where(x => (x.FahrlehrerID == termin.FahrlehrerID && x.Datum == termin.Datum && x.Geloescht == false && x.Dirty == false)))
                     {
-                        var blips = context.Leistung.SingleOrDefault(x => x.LeistungID == lt.LeistungID);
-                        if (blips != null && !blips.FahrzeugAbhaengig && blips.ZeitAbhaengig) //prüfen obs relevant ist für summe
+                        var eintragLeistung = context.Leistung.SingleOrDefault(x => x.LeistungID == lt.LeistungID);
+                        if (eintragLeistung != null && !eintragLeistung.FahrzeugAbhaengig && eintragLeistung.ZeitAbhaengig) //prüfen obs relevant ist für summe
                         {
                             summeDeltaDauer = summeDeltaDauer + (lt.Dauer == null ? 0.0 : (double)lt.Dauer);
                         }

@@ -136,7 +136,7 @@ namespace lorleRix.Logik.Themen
         {
             try
             {
-                using (var ifascontext = new DataAccess.FSDaten.FahrschulContext(Benutzername, Fahrschule))
+                using (var context = new DataAccess.FSDaten.FahrschulContext(Benutzername, Fahrschule))
                 {
                     // New topics get assignments built from KlassenzuordnungenIDs; null lists
                     // count as empty.
@@ -150,8 +150,8 @@ namespace lorleRix.Logik.Themen
                         thema.Klassenzuordnungen.Add(zuordnung);
                     }
                     thema.Geloescht = false;
-                    ifascontext.Thema.Add(thema);
-                    ifascontext.SaveChanges();
+                    context.Thema.Add(thema);
+                    context.SaveChanges();
                     return true;
                 }
             }

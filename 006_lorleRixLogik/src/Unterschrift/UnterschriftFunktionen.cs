@@ -79,16 +79,16 @@ namespace lorleRix.Logik.Unterschrift
         byte[] hashwert = unterschrift.Hashwert;
         byte[] unterschriftsObjekt = unterschrift.UnterschriftObjekt;
         byte[] entschlüsselungsschluessel = UnterschriftFunktionen.BerechneHashwert(schluesselDaten);              
-        byte[] unschrift = UnterschriftFunktionen.BerechneHashwert(UnterschriftFunktionen.EntschluesseleUnterschrift(unterschriftsObjekt, entschlüsselungsschluessel));
+        byte[] berechneterHashwert = UnterschriftFunktionen.BerechneHashwert(UnterschriftFunktionen.EntschluesseleUnterschrift(unterschriftsObjekt, entschlüsselungsschluessel));
 
-        if (hashwert.Length != unschrift.Length)
+        if (hashwert.Length != berechneterHashwert.Length)
         {
           return false;
         }
 
         for (int i = 0; i < hashwert.Length; i++)
         {
-          if (hashwert[i] != unschrift[i])
+          if (hashwert[i] != berechneterHashwert[i])
           {
             return false;
           }

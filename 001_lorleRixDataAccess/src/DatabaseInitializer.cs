@@ -75,8 +75,7 @@ namespace lorleRix.DataAccess
         {
             // The target database comes from this connection string, not from the context passed
             // to InitializeDatabase.
-            var config = new TMigrationsConfiguration { TargetDatabase = new System.Data.Entity.Infrastructure.DbConnectionInfo(connectionString, "System.Data.SqlClient") };
-            this.config = config;
+            this.config = new TMigrationsConfiguration { TargetDatabase = new System.Data.Entity.Infrastructure.DbConnectionInfo(connectionString, "System.Data.SqlClient") };
         }
 
 

@@ -3,8 +3,8 @@ using System.ComponentModel.DataAnnotations;
 namespace lorleRix.DatenVertrag
 {
     /// <summary>
-    /// Kind of a ledger account. Cash and bank accounts are 1, as Einnahmenabgleich takes
-    /// (int)Kontoart == 1 for the cash accounts. The members after Umsatzsteuer are the other
+    /// Kind of a ledger account. Cash and bank accounts are 1, the kind Einnahmenabgleich takes
+    /// for the cash accounts. The members after Umsatzsteuer are the other
     /// names the callers use for these kinds; each carries the display name of its kind, since
     /// ToString may give any name of a value.
     /// </summary>

@@ -151,7 +151,7 @@ namespace lorleRix.Logik.Drucken
 
 
                                     DsKassenbuch.KassenbuchRow zeileNeu = ds.Kassenbuch.NewKassenbuchRow();
-                                    zeileNeu.Einnahme =  (decimal) buchung.SollBetrag.Value;
+                                    zeileNeu.Einnahme =  buchung.SollBetrag.Value;
                                     zeileNeu.Ausgabe = 0;
                                     einn += zeileNeu.Einnahme;
 
@@ -172,7 +172,7 @@ namespace lorleRix.Logik.Drucken
                                         if (buchung.HabenKonto != null)
                                         {
                                             zeileNeu.GegenKonto = buchung.HabenKonto.KontoNr + " - " + buchung.HabenKonto.KontoName;
-                                            zeileNeu.GegenKontoID =  (int) buchung.HabenKontoID.Value;
+                                            zeileNeu.GegenKontoID =  buchung.HabenKontoID.Value;
                                         }
                                         else
                                         {
@@ -219,7 +219,7 @@ namespace lorleRix.Logik.Drucken
                                 {
 
                                     DsKassenbuch.KassenbuchRow zeileNeu = ds.Kassenbuch.NewKassenbuchRow();
-                                    zeileNeu.Einnahme = (decimal)  buchung.VstBetrag.Value;
+                                    zeileNeu.Einnahme = buchung.VstBetrag.Value;
                                     einn += zeileNeu.Einnahme;
                                     zeileNeu.Ausgabe = 0;
 
@@ -238,7 +238,7 @@ namespace lorleRix.Logik.Drucken
                                     zeileNeu.GegenKonto = buchung.HabenKonto.KontoNr + " - " + buchung.HabenKonto.KontoName;
 
                                     zeileNeu.KontoID = kontoZeile.KontoID;
-                                    zeileNeu.GegenKontoID =  (int) buchung.HabenKontoID.Value;
+                                    zeileNeu.GegenKontoID =  buchung.HabenKontoID.Value;
                                     zeileNeu.Umsatzsteuersatz = 0;
                                     if (buchung.MwSt != null)
                                     {
@@ -313,7 +313,7 @@ namespace lorleRix.Logik.Drucken
                                     {
 
                                         DsKassenbuch.KassenbuchRow zeileNeu = ds.Kassenbuch.NewKassenbuchRow();
-                                        zeileNeu.Einnahme = (decimal)buchung.SollBetrag.Value;
+                                        zeileNeu.Einnahme = buchung.SollBetrag.Value;
                                         einn += zeileNeu.Einnahme;
                                         zeileNeu.Ausgabe = 0;
                                         zeileNeu.Stand = 0;
@@ -326,7 +326,7 @@ namespace lorleRix.Logik.Drucken
                                         if (buchung.SplittBuchungen == null || buchung.SplittBuchungen.Count == 0)
                                         {
                                             zeileNeu.GegenKonto = buchung.HabenKonto.KontoNr + " - " + buchung.HabenKonto.KontoName;
-                                            zeileNeu.GegenKontoID = (int)buchung.HabenKontoID.Value;
+                                            zeileNeu.GegenKontoID = buchung.HabenKontoID.Value;
                                         }
                                         else
                                         {
@@ -397,7 +397,7 @@ namespace lorleRix.Logik.Drucken
                                         
 
                                         DsKassenbuch.KassenbuchRow zeileNeu = ds.Kassenbuch.NewKassenbuchRow();
-                                        zeileNeu.Einnahme = (decimal) VStbuchung.VstBetrag.Value;
+                                        zeileNeu.Einnahme = VStbuchung.VstBetrag.Value;
                                         einn += zeileNeu.Einnahme;
                                         zeileNeu.Ausgabe = 0;
 
@@ -412,7 +412,7 @@ namespace lorleRix.Logik.Drucken
                                         zeileNeu.GegenKonto = VStbuchung.HabenKonto.KontoNr + " - " + VStbuchung.HabenKonto.KontoName;
 
                                         zeileNeu.KontoID = kontoZeile.KontoID;
-                                        zeileNeu.GegenKontoID = (int)VStbuchung.HabenKontoID.Value;
+                                        zeileNeu.GegenKontoID = VStbuchung.HabenKontoID.Value;
                                         zeileNeu.Umsatzsteuersatz = umsatzsteuersatz;
                                         ds.Kassenbuch.AddKassenbuchRow(zeileNeu);
                                     }
@@ -475,7 +475,7 @@ namespace lorleRix.Logik.Drucken
                                     else
                                     {
                                         DsKassenbuch.KassenbuchRow zeileNeu = ds.Kassenbuch.NewKassenbuchRow();
-                                        zeileNeu.Einnahme = (decimal)buchung.SollBetrag.Value;
+                                        zeileNeu.Einnahme = buchung.SollBetrag.Value;
                                         einn += zeileNeu.Einnahme;
                                         zeileNeu.Ausgabe = 0;
                                         zeileNeu.Stand = 0;
@@ -488,7 +488,7 @@ namespace lorleRix.Logik.Drucken
                                         if (buchung.SplittBuchungen == null || buchung.SplittBuchungen.Count == 0)
                                         {
                                             zeileNeu.GegenKonto = buchung.HabenKonto.KontoNr + " - " + buchung.HabenKonto.KontoName;
-                                            zeileNeu.GegenKontoID = (int)buchung.HabenKontoID.Value;
+                                            zeileNeu.GegenKontoID = buchung.HabenKontoID.Value;
                                         }
                                         else
                                         {
@@ -550,7 +550,7 @@ namespace lorleRix.Logik.Drucken
                                     else
                                     {
                                         DsKassenbuch.KassenbuchRow zeileNeu = ds.Kassenbuch.NewKassenbuchRow();
-                                        zeileNeu.Einnahme = (decimal)VStbuchung.VstBetrag.Value;
+                                        zeileNeu.Einnahme = VStbuchung.VstBetrag.Value;
                                         einn += zeileNeu.Einnahme;
                                         zeileNeu.Ausgabe = 0;
                                         zeileNeu.Stand = 0;
@@ -563,7 +563,7 @@ namespace lorleRix.Logik.Drucken
                                         zeileNeu.GegenKonto = VStbuchung.HabenKonto.KontoNr + " - " + VStbuchung.HabenKonto.KontoName;
 
                                         zeileNeu.KontoID = kontoZeile.KontoID;
-                                        zeileNeu.GegenKontoID = (int)VStbuchung.HabenKontoID.Value;
+                                        zeileNeu.GegenKontoID = VStbuchung.HabenKontoID.Value;
                                         zeileNeu.Umsatzsteuersatz = umsatzsteuersatz;
                                         ds.Kassenbuch.AddKassenbuchRow(zeileNeu);
                                     }
@@ -605,7 +605,7 @@ namespace lorleRix.Logik.Drucken
                                     }
 
                                     DsKassenbuch.KassenbuchRow zeileNeu = ds.Kassenbuch.NewKassenbuchRow();
-                                    zeileNeu.Ausgabe = (decimal) buchung.HabenBetrag.Value;
+                                    zeileNeu.Ausgabe = buchung.HabenBetrag.Value;
                                     ausg += zeileNeu.Ausgabe;
                                     zeileNeu.Einnahme = 0;
                                     aussaldo -= zeileNeu.Ausgabe;
@@ -619,7 +619,7 @@ namespace lorleRix.Logik.Drucken
                                         if (buchung.SollKonto != null)
                                         {
                                             zeileNeu.GegenKonto = buchung.SollKonto.KontoNr+ " - " + buchung.SollKonto.KontoName;
-                                            zeileNeu.GegenKontoID = (int) buchung.SollKontoID.Value;
+                                            zeileNeu.GegenKontoID = buchung.SollKontoID.Value;
                                         }
                                         else
                                         {
@@ -661,7 +661,7 @@ namespace lorleRix.Logik.Drucken
                                 {
 
                                     DsKassenbuch.KassenbuchRow zeileNeu = ds.Kassenbuch.NewKassenbuchRow();
-                                    zeileNeu.Ausgabe = (decimal) buchung.UstBetrag.Value;
+                                    zeileNeu.Ausgabe = buchung.UstBetrag.Value;
                                     ausg += zeileNeu.Ausgabe;
                                     zeileNeu.Einnahme = 0;
                                     aussaldo -= zeileNeu.Ausgabe;
@@ -675,7 +675,7 @@ namespace lorleRix.Logik.Drucken
                                     zeileNeu.GegenKonto = buchung.SollKonto.KontoNr + " - " + buchung.SollKonto.KontoName;
 
                                     zeileNeu.KontoID = konto.KontoID;
-                                    zeileNeu.GegenKontoID=(int)buchung.SollKontoID.Value;
+                                    zeileNeu.GegenKontoID= buchung.SollKontoID.Value;
                                     decimal umsatzsteuersatz = 0;
                                     if (buchung.MwSt != null)
                                     {
@@ -746,7 +746,7 @@ namespace lorleRix.Logik.Drucken
                              
 
                                         DsKassenbuch.KassenbuchRow zeileNeu = ds.Kassenbuch.NewKassenbuchRow();
-                                        zeileNeu.Ausgabe = (decimal) buchung.HabenBetrag.Value;
+                                        zeileNeu.Ausgabe = buchung.HabenBetrag.Value;
                                         zeileNeu.Umsatzsteuersatz = umsatzsteuersatz;
                                         ausg += zeileNeu.Ausgabe;
                                         zeileNeu.Einnahme = 0;
@@ -758,7 +758,7 @@ namespace lorleRix.Logik.Drucken
                                         if (buchung.SplittBuchungen == null || buchung.SplittBuchungen.Count == 0)
                                         {
                                             zeileNeu.GegenKonto = buchung.SollKonto.KontoNr + " - " + buchung.SollKonto.KontoName;
-                                            zeileNeu.GegenKontoID = (int) buchung.SollKontoID.Value;
+                                            zeileNeu.GegenKontoID = buchung.SollKontoID.Value;
                                         }
                                         else
                                         {
@@ -826,7 +826,7 @@ namespace lorleRix.Logik.Drucken
                                      
 
                                         DsKassenbuch.KassenbuchRow zeileNeu = ds.Kassenbuch.NewKassenbuchRow();
-                                        zeileNeu.Ausgabe = (decimal) UStBuchung.UstBetrag.Value;
+                                        zeileNeu.Ausgabe = UStBuchung.UstBetrag.Value;
                                         zeileNeu.Umsatzsteuersatz = umsatzsteuersatz;
                                         ausg += zeileNeu.Ausgabe;
                                         zeileNeu.Einnahme = 0;
@@ -839,7 +839,7 @@ namespace lorleRix.Logik.Drucken
 
                                         zeileNeu.KontoID = konto.KontoID;
 
-                                        zeileNeu.GegenKontoID = (int) UStBuchung.SollKontoID.Value;
+                                        zeileNeu.GegenKontoID = UStBuchung.SollKontoID.Value;
                                         ds.Kassenbuch.AddKassenbuchRow(zeileNeu);
                                     }
                                 }
@@ -896,7 +896,7 @@ namespace lorleRix.Logik.Drucken
                                     else
                                     {
                                         DsKassenbuch.KassenbuchRow zeileNeu = ds.Kassenbuch.NewKassenbuchRow();
-                                        zeileNeu.Ausgabe = (decimal)buchung.HabenBetrag.Value;
+                                        zeileNeu.Ausgabe = buchung.HabenBetrag.Value;
                                         ausg += zeileNeu.Ausgabe;
                                         zeileNeu.Einnahme = 0;
                                         zeileNeu.Stand = 0;
@@ -907,7 +907,7 @@ namespace lorleRix.Logik.Drucken
                                         if (buchung.SplittBuchungen == null || buchung.SplittBuchungen.Count == 0)
                                         {
                                             zeileNeu.GegenKonto = buchung.SollKonto.KontoNr + " - " + buchung.SollKonto.KontoName;
-                                            zeileNeu.GegenKontoID = (int)buchung.SollKontoID.Value;
+                                            zeileNeu.GegenKontoID = buchung.SollKontoID.Value;
                                         }
                                         else
                                         {
@@ -968,7 +968,7 @@ namespace lorleRix.Logik.Drucken
                                     else
                                     {
                                         DsKassenbuch.KassenbuchRow zeileNeu = ds.Kassenbuch.NewKassenbuchRow();
-                                        zeileNeu.Ausgabe = (decimal)UStBuchung.UstBetrag.Value;
+                                        zeileNeu.Ausgabe = UStBuchung.UstBetrag.Value;
                                         ausg += zeileNeu.Ausgabe;
                                         zeileNeu.Einnahme = 0;
                                         zeileNeu.Stand = 0;
@@ -980,7 +980,7 @@ namespace lorleRix.Logik.Drucken
 
                                         zeileNeu.KontoID = konto.KontoID;
 
-                                        zeileNeu.GegenKontoID = (int)UStBuchung.SollKontoID.Value;
+                                        zeileNeu.GegenKontoID = UStBuchung.SollKontoID.Value;
                                         zeileNeu.Umsatzsteuersatz = umsatzsteuersatz;
                                         ds.Kassenbuch.AddKassenbuchRow(zeileNeu);
                                     }

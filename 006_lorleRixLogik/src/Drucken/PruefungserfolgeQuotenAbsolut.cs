@@ -82,12 +82,12 @@ namespace lorleRix.Logik.Drucken
                                                                                        && l.Datum >= parameter.ZeitraumVon
                                                                                        && l.Datum <= parameter.ZeitraumBis
                                                                                        && l.Leistung.Ist_Standardleistung == true
-                                                                                       && ((int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.PraktischePruefung
-                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.wdh_Praktische_Pruefung
-                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.Teilpruefung_Abfahrtskontrolle
-                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.Teilpruefung_Praktisches_Fahren
-                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.Teilpruefung_Verbinden_und_Trennen
-                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.TeilpruefungPraktischBene)).ToList();
+                                                                                       && (l.Leistung.Standardleistung == DatenVertrag.StandardLeistung.PraktischePruefung
+                                                                                          || l.Leistung.Standardleistung == DatenVertrag.StandardLeistung.wdh_Praktische_Pruefung
+                                                                                          || l.Leistung.Standardleistung == DatenVertrag.StandardLeistung.Teilpruefung_Abfahrtskontrolle
+                                                                                          || l.Leistung.Standardleistung == DatenVertrag.StandardLeistung.Teilpruefung_Praktisches_Fahren
+                                                                                          || l.Leistung.Standardleistung == DatenVertrag.StandardLeistung.Teilpruefung_Verbinden_und_Trennen
+                                                                                          || l.Leistung.Standardleistung == DatenVertrag.StandardLeistung.TeilpruefungPraktischBene)).ToList();
                 }
                 else
                 {
@@ -97,8 +97,8 @@ namespace lorleRix.Logik.Drucken
                                                                                        && l.Datum >= parameter.ZeitraumVon
                                                                                        && l.Datum <= parameter.ZeitraumBis
                                                                                        && l.Leistung.Ist_Standardleistung == true
-                                                                                       && ((int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.TheoretischePruefung
-                                                                                          || (int)l.Leistung.Standardleistung == (int)DatenVertrag.StandardLeistung.wdh_Theoretische_Pruefung)).ToList();
+                                                                                       && (l.Leistung.Standardleistung == DatenVertrag.StandardLeistung.TheoretischePruefung
+                                                                                          || l.Leistung.Standardleistung == DatenVertrag.StandardLeistung.wdh_Theoretische_Pruefung)).ToList();
                 }
 
                 // add classes to dataset

@@ -33,7 +33,7 @@ namespace lorleRix.Logik.Einnahmenabgleich
             using (var datenbank = new FahrschulContext(Benutzername, Fahrschule))
             {
                     //alle Kassenkonten
-                    foreach (Konto kassenkonto in datenbank.Konto.Where(e => (int)e.Kontoart == 1).ToList())
+                    foreach (Konto kassenkonto in datenbank.Konto.Where(e => e.Kontoart == Kontoart.BankKasse).ToList())
                     {
                         var kasse = new { kontoID = kassenkonto.KontoID };
                         decimal einnahmenuststart = 0, ausgabenversteuert = 0;

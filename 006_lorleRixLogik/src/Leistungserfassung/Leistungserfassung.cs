@@ -482,9 +482,7 @@ namespace lorleRix.Logik.Leistungserfassung
                 // The entry's own Dauer is added back only when its Leistung is both vehicle- and
                 // time-dependent; otherwise only the other entries and appointments of the day
                 // count. The fractional part of appointment minutes is truncated by the int cast.
-                int summeMinuten = (int)dauerInMinuten + ((zuVeraenderndeLeistung.FahrzeugAbhaengig && zuVeraenderndeLeistung.ZeitAbhaengig) ? (leistung.Dauer == null ? 0 : leistung.Dauer.Value) : 0);
-
-                return summeMinuten;
+                return (int)dauerInMinuten + ((zuVeraenderndeLeistung.FahrzeugAbhaengig && zuVeraenderndeLeistung.ZeitAbhaengig) ? (leistung.Dauer == null ? 0 : leistung.Dauer.Value) : 0);
 
             }
 
@@ -531,9 +529,7 @@ namespace lorleRix.Logik.Leistungserfassung
                     }
                 }
 
-                double summeMinuten = (int)dauerInMinuten + ((!zuVeraenderndeLeistung.FahrzeugAbhaengig && zuVeraenderndeLeistung.ZeitAbhaengig) ? (leistung.Dauer == null ? 0 : leistung.Dauer.Value) : 0);
-
-                return (int)summeMinuten;
+                return (int)dauerInMinuten + ((!zuVeraenderndeLeistung.FahrzeugAbhaengig && zuVeraenderndeLeistung.ZeitAbhaengig) ? (leistung.Dauer == null ? 0 : leistung.Dauer.Value) : 0);
 
             }
         }
@@ -744,7 +740,7 @@ namespace lorleRix.Logik.Leistungserfassung
                         .Where(l =>
                             l.SchuelerID == leistungsliste.SchuelerID &&
                             l.Leistung.Ist_Standardleistung == true &&
-                            (int)l.Leistung.Standardleistung == (int)laufendeLeistung.Standardleistung &&
+                            l.Leistung.Standardleistung == laufendeLeistung.Standardleistung &&
                             l.Geloescht == false &&
                             l.Datum == leistungsliste.Datum &&
                             ((l.KlasseID == null && klasseID == -1) ||

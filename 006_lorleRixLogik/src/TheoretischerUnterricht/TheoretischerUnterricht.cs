@@ -283,8 +283,7 @@ namespace lorleRix.Logik.TheoretischerUnterricht
                 }
 
                 // This adds the duration of the lesson being checked.
-                int neueSumme = (int)summeMinuten + unterricht.Dauer;
-                return neueSumme;
+                return (int)summeMinuten + unterricht.Dauer;
             }
         }
 
@@ -322,7 +321,7 @@ namespace lorleRix.Logik.TheoretischerUnterricht
             #region LeistungListe komplettieren
             // Throws if no service is marked as the standard theory service, because the pay entry
             // needs one.
-            Leistung leistung = fc.Leistung.FirstOrDefault(x => (int)x.Standardleistung == (int)StandardLeistung.Theoretischer_Unterricht);
+            Leistung leistung = fc.Leistung.FirstOrDefault(x => x.Standardleistung == StandardLeistung.Theoretischer_Unterricht);
             if (leistung == null)
                 throw new Exception("Keine Standardleistung für den theoretischen Unterricht festgelegt");
             int leistungID = leistung.LeistungID;

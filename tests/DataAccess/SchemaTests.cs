@@ -86,7 +86,7 @@ namespace lorleRix.Tests.DataAccess
                 new XElement("resheader", new XAttribute("name", "reader"), new XElement("value", string.Format(xsd, "ResourceReader"))),
                 new XElement("resheader", new XAttribute("name", "writer"), new XElement("value", string.Format(xsd, "ResourceWriter"))),
                 new XElement("data", new XAttribute("name", "Target"), new XAttribute(XNamespace.Xml + "space", "preserve"), new XElement("value", target))))
-                .Save(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "001_lorleRixDataAccess", "src", kontext.Name, "Migrations", "Target.resx"));
+                .Save(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "lorleRix.DataAccess", "src", kontext.Name, "Migrations", "Target.resx"));
         }
     }
 }

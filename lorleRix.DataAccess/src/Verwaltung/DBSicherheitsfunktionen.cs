@@ -160,15 +160,6 @@ namespace lorleRix.DataAccess.Verwaltung
                     sqlConnection.Open();
                     using (SqlCommand command = new SqlCommand(string.Format("ALTER LOGIN {0} WITH PASSWORD='{1}' OLD_PASSWORD='{2}';", QuoteName(SQLbenutzer), QuoteString(neuesPWD), QuoteString(altesPWD)), sqlConnection))
                     {
-                        command.Parameters.Add(new SqlParameter("@benutzer", SqlDbType.NVarChar));
-                        command.Parameters["@benutzer"].Value = SQLbenutzer;
-
-                        command.Parameters.Add(new SqlParameter("@pwd", SqlDbType.NVarChar));
-                        command.Parameters["@pwd"].Value = neuesPWD;
-
-                        command.Parameters.Add(new SqlParameter("@oldpwd", SqlDbType.NVarChar));
-                        command.Parameters["@oldpwd"].Value = altesPWD;
-
                         command.ExecuteNonQuery();
                         return true;
                     }
@@ -190,12 +181,6 @@ namespace lorleRix.DataAccess.Verwaltung
                     sqlConnection.Open();
                     using (SqlCommand command = new SqlCommand(string.Format("ALTER LOGIN {0} WITH PASSWORD='{1}';", QuoteName(SQLbenutzer), QuoteString(neuesPWD)), sqlConnection))
                     {
-                        command.Parameters.Add(new SqlParameter("@benutzer", SqlDbType.NVarChar));
-                        command.Parameters["@benutzer"].Value = SQLbenutzer;
-
-                        command.Parameters.Add(new SqlParameter("@pwd", SqlDbType.NVarChar));
-                        command.Parameters["@pwd"].Value = neuesPWD;
-
                         command.ExecuteNonQuery();
                         return true;
                     }

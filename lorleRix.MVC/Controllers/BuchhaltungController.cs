@@ -248,7 +248,6 @@ namespace lorleRix.MVC.Controllers
         {
             using (Logik.Buchhaltung.Buchhaltung bhalt = new Logik.Buchhaltung.Buchhaltung(User.Identity.Name))
             {
-                bhalt.Rueckbuchung(id);
                 Buchung buchung = bhalt.getBuchung(id);
 
                 createAuswahl(buchung.Vorgang);
@@ -258,7 +257,7 @@ namespace lorleRix.MVC.Controllers
 
         [BerechtigungFilter(Modul = "Buchhaltung")]
         [HttpPost]
-        public ActionResult Edit(Buchung buchung)
+        public ActionResult Edit(int id, Buchung buchung)
         {
             try
             {
@@ -281,6 +280,7 @@ namespace lorleRix.MVC.Controllers
                     }
 
                     bhalt.Anlegen(buchung);
+                    bhalt.Rueckbuchung(id);
                     TempData["Message"] = "Buchung wurde angelegt";
                     string returnUrl = Request["returnUrl"];
                     if (returnUrl != null && Url.IsLocalUrl(returnUrl))

@@ -183,7 +183,8 @@ namespace lorleRix.MVC.Controllers
                 {
                     verwaltung.addAdressat(id, adressaten);
 
-                    if (adressaten.Split(';').Count() > 1 || verwaltung.textverarbeitungDetail(id).Adressaten.Count() > 1 || adressaten.Split(';').Count() + verwaltung.textverarbeitungDetail(id).Adressaten.Count() > 1)
+                    // The new addressees are stored already, so the document counts them all.
+                    if (verwaltung.textverarbeitungDetail(id).Adressaten.Count() > 1)
                     {
                         textverarbeitung.Briefart = Dokumentart.Multi;
                     }

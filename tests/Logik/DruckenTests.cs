@@ -166,6 +166,35 @@ namespace lorleRix.Tests.Logik
         }
 
         [Fact]
+        public void SeminarTeilnahmebescheinigung_ZeigtDieLetzteBeobachtungsfahrtDesTeilnehmers()
+        {
+            string login = Fahrschule.Neu().Login;
+            string[] b = login.Split('@');
+            var teilnehmer = new List<DatenVertrag.Schueler>();
+            using (var db = new FahrschulContext(b[0], b[1]))
+            {
+                // Stored in one go as the other modules would have; [Required] foreign keys are only set by saving.
+                db.Configuration.ValidateOnSaveEnabled = false;
+                var leiter = new Fahrlehrer { FahrlehrerCode = "S", Name = "Leiter", Vorname = "Leo", Anrede = "Herr", Strasse = "Weg 1", Plz = "1", Ort = "Ort", Staatsangehoerigkeit = "deutsch" };
+                var seminar = db.Seminar.Add(new Seminar { Seminarart = Seminarart.FES, Kursbeginn = DateTime.Today, Seminarleiter = leiter });
+                var fahrt = db.Leistung.Add(new Leistung { LeistungName = "Beobachtungsfahrt", Standardleistung = StandardLeistung.Beobachtungsfahrt });
+                foreach (var (name, fahrten) in new[] { ("Erster", new[] { (-3, 9), (-1, 14) }), ("Zweiter", new[] { (-2, 11) }) })
+                {
+                    var s = db.Schueler.Add(new DatenVertrag.Schueler { SchuelerCode = name, SchuelerNr = name, Name = name, Vorname = "Max", Anrede = "Herr", Strasse = "Weg 1", Plz = "12345", Ort = "Ort",
+                        Geburtsdatum = new DateTime(2000, 1, 2), Staatsangehoerigkeit = "deutsch", Seminar = seminar });
+                    foreach (var (tage, stunde) in fahrten)
+                        db.LeistungListe.Add(new LeistungListe { Schueler = s, Leistung = fahrt, Fahrlehrer = leiter, Datum = DateTime.Today.AddDays(tage), Anfangszeit = new TimeSpan(stunde, 0, 0), Dauer = 60 });
+                    teilnehmer.Add(s);
+                }
+                db.SaveChanges();
+            }
+
+            string druck = Drucken(login, "FESTeilnahmebescheinigung", new DruckParameter { AuswahlDatensaetzeCsv = string.Join(",", teilnehmer.Select(t => t.SchuelerID)) });
+            Assert.Contains("VonUhrzeit=14:00; BisUhrzeit=15:00; SchuelerID=" + teilnehmer[0].SchuelerID + ")", druck);
+            Assert.Contains("VonUhrzeit=11:00; BisUhrzeit=12:00; SchuelerID=" + teilnehmer[1].SchuelerID + ")", druck);
+        }
+
+        [Fact]
         public void LeereAuswahl_DrucktDasDokumentOhneZeilen()
         {
             string login = Fahrschule.Neu().Login;

@@ -95,13 +95,14 @@ namespace lorleRix.Tests.Web
                 Assert.Contains("id=\"Fuer\" name=\"Fuer\" type=\"text\" value=\"\"", browser.Get("Buchhaltung/QuittungAbstrakt/" + id));
                 Assert.Contains("action=\"/Buchhaltung/Create\"", browser.Get("Buchhaltung/BuchungModal?vorgang=" + Schuelerzahlung(browser) + "&schuelerID=" + schueler));
 
-                // Editing books the old payment back and the form's payment anew.
+                // Opening the edit form books nothing; saving it books the old payment back and the form's payment anew.
                 string bearbeiten = Text(browser.Get("Buchhaltung/Edit/" + id));
                 Assert.Contains("<form action=\"/Buchhaltung/Edit/" + id + "\"", bearbeiten);
                 Assert.Contains("value=\"Rate eins\"", bearbeiten);
-                Assert.Equal("100,00", Kassenzeilen(browser, schueler, "Korrekturbuchung Rate eins").Single()[9]);
+                Assert.Empty(Kassenzeilen(browser, schueler, "Korrekturbuchung Rate eins"));
                 browser.Post("Buchhaltung/Edit/" + id, Felder("Vorgang", Wert(bearbeiten, "Vorgang"), "Datum", heute, "Beschreibung", "Rate neu", "SchuelerID", schueler + "",
                     "SollKontoID", Kasse + "", "SollBetrag", "120", "HabenKontoID", Erloese + "", "HabenBetrag", "120"));
+                Assert.Equal("100,00", Kassenzeilen(browser, schueler, "Korrekturbuchung Rate eins").Single()[9]);
                 string neu = Kassenzeilen(browser, schueler, "Rate neu").Single()[10];
 
                 // The correction of a student payment pays the money back.

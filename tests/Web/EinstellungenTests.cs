@@ -63,6 +63,14 @@ namespace lorleRix.Tests.Web
                     Felder("DokumentID", id, "DokumentName", "Geändert", "Datum", "01.03.2025", "adressaten", "Max Roth;")));
                 Assert.Contains("Index was outside the bounds of the array", seite);
                 Assert.Contains(name, Text(browser.Get("Textverarbeitung")));
+
+                // A letter to one addressee stays a single letter when it is saved again.
+                string einzel = "Brief " + Guid.NewGuid().ToString("N").Substring(0, 6);
+                id = Regex.Match(Text(browser.Absenden("Textverarbeitung/Create", "Textverarbeitung/Create", Felder("DokumentID", "0", "DokumentName", einzel,
+                    "Datum", "01.03.2025", "Text", "Hallo", "adressaten", string.Join(",", a[5], a[0], a[1], a[2], a[3], a[4]) + ";"))), "Edit/(\\d+)\">" + einzel + "<").Groups[1].Value;
+                browser.Absenden("Textverarbeitung/Edit/" + id, "Textverarbeitung/Edit/" + id, Felder("DokumentID", id, "DokumentName", einzel, "Datum", "01.03.2025",
+                    "Text", "Hallo", "Briefart", Wert(browser.Get("Textverarbeitung/Edit/" + id), "Briefart"), "adressaten", ""));
+                Assert.Matches(einzel + "</a></td><td>01.03.2025</td><td>[^<]*</td><td>Einzelbrief<", Text(browser.Get("Textverarbeitung")));
             }
         }
 

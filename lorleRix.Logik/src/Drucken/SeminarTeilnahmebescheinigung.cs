@@ -163,10 +163,10 @@ namespace lorleRix.Logik.Drucken
                         // Letzte Beobachtungsfahrt
                         ds.Seminarsitzung.OrderBy(s => s.SeminarNr);
 
-                        // Takes the first observation-drive entry the query returns, across all
-                        // entries and not filtered by this pupil.
+                        // This pupil's latest observation drive that is not deleted.
                         LeistungListe letzteBeobachtungsfahrt =
-                                fs.LeistungListe.FirstOrDefault(x => x.Leistung.Standardleistung == StandardLeistung.Beobachtungsfahrt);
+                                fs.LeistungListe.Where(x => x.SchuelerID == schueler.SchuelerID && !x.Geloescht && x.Leistung.Standardleistung == StandardLeistung.Beobachtungsfahrt)
+                                .OrderByDescending(x => x.Datum).FirstOrDefault();
                         DsTeilnahmebescheinigung.BeobachtungsfahrtRow rowBf = ds.Beobachtungsfahrt.NewBeobachtungsfahrtRow();
                         if (letzteBeobachtungsfahrt != null)
                         {

@@ -37,9 +37,9 @@ namespace lorleRix.DataAccess.FahrschulContext.Migrations
                 c => new
                     {
                         id = c.Int(nullable: false, identity: true),
-                        hat_ausbildungsbereich_id = c.Int(nullable: false),
-                        hat_ausbildungsfaktor_id = c.Int(nullable: false),
-                        hat_kriterium_id = c.Int(nullable: false),
+                        hat_ausbildungsbereich_id = c.String(nullable: false, maxLength: 50),
+                        hat_ausbildungsfaktor_id = c.String(nullable: false, maxLength: 50),
+                        hat_kriterium_id = c.String(nullable: false, maxLength: 50),
                     })
                 .PrimaryKey(t => t.id)
                 .ForeignKey("dbo.das_fe_ausbildungsdaten", t => new { t.hat_ausbildungsbereich_id, t.hat_ausbildungsfaktor_id, t.hat_kriterium_id })
@@ -49,9 +49,9 @@ namespace lorleRix.DataAccess.FahrschulContext.Migrations
                 "dbo.das_fe_ausbildungsdaten",
                 c => new
                     {
-                        has_ausbildungsbereich_id = c.Int(nullable: false),
-                        has_ausbildungsfaktor_id = c.Int(nullable: false),
-                        has_kriterium_id = c.Int(nullable: false),
+                        has_ausbildungsbereich_id = c.String(nullable: false, maxLength: 50),
+                        has_ausbildungsfaktor_id = c.String(nullable: false, maxLength: 50),
+                        has_kriterium_id = c.String(nullable: false, maxLength: 50),
                         beruecksichtigung = c.String(maxLength: 2),
                         dauer = c.Int(nullable: false),
                         ampelfarbe = c.String(nullable: false, maxLength: 7),
@@ -112,8 +112,8 @@ namespace lorleRix.DataAccess.FahrschulContext.Migrations
                         id = c.Int(nullable: false, identity: true),
                         hat_iststandserfassung_id = c.Int(nullable: false),
                         hat_ausbildungsbereich = c.String(nullable: false, maxLength: 50),
-                        hat_ausbildungsfaktor_id = c.Int(nullable: false),
-                        hat_kriterium_id = c.Int(nullable: false),
+                        hat_ausbildungsfaktor_id = c.String(nullable: false, maxLength: 50),
+                        hat_kriterium_id = c.String(nullable: false, maxLength: 50),
                         hat_standardsituation_id = c.Int(nullable: false),
                         ist_trainerbewertung = c.Int(nullable: false),
                         ist_fahrschuelerbewertung = c.Int(nullable: false),
@@ -151,7 +151,7 @@ namespace lorleRix.DataAccess.FahrschulContext.Migrations
                 c => new
                     {
                         id = c.Int(nullable: false, identity: true),
-                        ist_iststandserfassung_id = c.Int(nullable: false),
+                        ist_iststandserfassung_id = c.Int(),
                         titel = c.String(nullable: false, maxLength: 50),
                         inhalt = c.String(nullable: false, maxLength: 50),
                     })

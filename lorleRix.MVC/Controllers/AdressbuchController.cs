@@ -253,6 +253,8 @@ namespace lorleRix.MVC.Controllers
         /// <param name="id">ID des Eintrags der gelöscht werden soll</param>
         /// <returns>Weiterleitung zur Übersicht</returns>
         [BerechtigungFilter(Modul = "Adressbuch")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             using (Logik.Adressbuch.Adressbuch adressbuch = new Logik.Adressbuch.Adressbuch(User.Identity.Name))
@@ -271,12 +273,12 @@ namespace lorleRix.MVC.Controllers
             return RedirectToAction("Index");
         }
         /// <summary>
-        /// Leitet nach dem Absenden des Löschformulars zur Übersicht weiter
+        /// Leitet einen Aufruf der Löschadresse ohne Löschformular zur Übersicht weiter
         /// </summary>
         /// <param name="id">ID des Eintrags</param>
         /// <param name="collection">variable Anzahl ein- oder mehrdimensionaler Werte</param>
         /// <returns>Weiterleitung zur Übersicht</returns>
-        [HttpPost]
+        [HttpGet]
         [BerechtigungFilter(Modul = "Adressbuch")]
         public ActionResult Delete(int id, FormCollection collection)
         {

@@ -62,6 +62,8 @@ namespace lorleRix.MVC.Controllers
         }
 
         [BerechtigungFilter(Modul = "Anpassen")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DelAuto(int id)
         {
             using(Logik.Anpassen.Anpassen a = new Logik.Anpassen.Anpassen(User.Identity.Name))

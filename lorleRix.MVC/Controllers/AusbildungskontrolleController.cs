@@ -156,8 +156,10 @@ namespace lorleRix.MVC.Controllers
         }
 
         //
-        // GET: /Ausbildungskontrolle/DeleteThema/5
+        // POST: /Ausbildungskontrolle/DeleteThema/5
         [BerechtigungFilter(Modul = "Ausbildungskontrolle")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteThema(int id)
         {
             using (var auswahlUebung = new Uebungsthemen(User.Identity.Name))
@@ -274,8 +276,10 @@ namespace lorleRix.MVC.Controllers
         }
 
         //
-        // GET: /Ausbildungskontrolle/DeleteRichtlinie/5
+        // POST: /Ausbildungskontrolle/DeleteRichtlinie/5
         [BerechtigungFilter(Modul = "Ausbildungskontrolle")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteRichtlinie(int id)
         {
             using (var auswahlAusbildungsrichtlinie = new Ausbildungskontrolle(User.Identity.Name))
@@ -372,8 +376,10 @@ namespace lorleRix.MVC.Controllers
         }
 
         //
-        // GET: /Ausbildungskontrolle/DeleteRichtliniePraxis/5
+        // POST: /Ausbildungskontrolle/DeleteRichtliniePraxis/5
         [BerechtigungFilter(Modul = "Ausbildungskontrolle")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteRichtliniePraxis(int id, int richtlinieID)
         {
             using (var auswahlAusbildungsrichtlinie = new Ausbildungskontrolle(User.Identity.Name))

@@ -317,6 +317,8 @@ namespace lorleRix.MVC.Controllers
         }
 
         [BerechtigungFilter(Modul = "Buchhaltung")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             using (Logik.Buchhaltung.Buchhaltung bhalt = new Logik.Buchhaltung.Buchhaltung(User.Identity.Name))

@@ -169,6 +169,8 @@ namespace lorleRix.MVC.Controllers
         }
 
         [BerechtigungFilter(Modul = "Buchhaltungskategorie")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             using (Buchhaltungskategorien v = new Buchhaltungskategorien(User.Identity.Name))
@@ -182,7 +184,7 @@ namespace lorleRix.MVC.Controllers
             return RedirectToAction("Index");
         }
 
-        [HttpPost]
+        [HttpGet]
         [BerechtigungFilter(Modul = "Buchhaltungskategorie")]
         public ActionResult Delete(int id, FormCollection collection)
         {

@@ -136,6 +136,8 @@ namespace lorleRix.MVC.Controllers
 
 
         [BerechtigungFilter(Modul = "Einnahmeabgleich")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             try

@@ -184,6 +184,8 @@ namespace lorleRix.MVC.Controllers
         }
 
         [BerechtigungFilter(Modul = "Fahrlehrer")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             try

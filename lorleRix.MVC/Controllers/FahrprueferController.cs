@@ -135,8 +135,10 @@ namespace lorleRix.MVC.Controllers
         }
 
         //
-        // GET: /Fahrpruefer/Delete/5
+        // POST: /Fahrpruefer/Delete/5
         [BerechtigungFilter(Modul = "Fahrpruefer")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             using (FahrprueferLogik f = new FahrprueferLogik(User.Identity.Name))
@@ -155,8 +157,8 @@ namespace lorleRix.MVC.Controllers
         }
 
         //
-        // POST: /Fahrpruefer/Delete/5
-        [HttpPost]
+        // GET: /Fahrpruefer/Delete/5
+        [HttpGet]
         [BerechtigungFilter(Modul = "Fahrpruefer")]
         public ActionResult Delete(int id, FormCollection collection)
         {

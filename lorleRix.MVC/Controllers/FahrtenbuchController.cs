@@ -246,9 +246,11 @@ namespace lorleRix.MVC.Controllers
 
 
         //
-        // GET: /Fahrtenbuch/Delete/5
+        // POST: /Fahrtenbuch/Delete/5
 
         [BerechtigungFilter(Modul = "Fahrtenbuch")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             using (Fahrtenbuch fs = new Fahrtenbuch(User.Identity.Name))

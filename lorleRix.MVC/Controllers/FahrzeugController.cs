@@ -164,8 +164,10 @@ namespace lorleRix.MVC.Controllers
         }
 
         //
-        // GET: /Fahrzeug/Delete/5
+        // POST: /Fahrzeug/Delete/5
         [BerechtigungFilter(Modul = "Fahrzeug")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             using (Fahrzeuge fahrzeuge = new Fahrzeuge(User.Identity.Name))
@@ -184,9 +186,9 @@ namespace lorleRix.MVC.Controllers
         }
 
         //
-        // POST: /Fahrzeug/Delete/5
+        // GET: /Fahrzeug/Delete/5
 
-        [HttpPost]
+        [HttpGet]
         [BerechtigungFilter(Modul = "Fahrzeug")]
         public ActionResult Delete(int id, FormCollection collection)
         {

@@ -193,8 +193,10 @@ namespace lorleRix.MVC.Controllers
         }
 
         //
-        // GET: /Filiale/Delete/5
+        // POST: /Filiale/Delete/5
         [BerechtigungFilter(Modul = "Filiale")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             using (Filialen filialenlogik = new Filialen(User.Identity.Name))
@@ -212,9 +214,9 @@ namespace lorleRix.MVC.Controllers
         }
 
         //
-        // POST: /Filiale/Delete/5
+        // GET: /Filiale/Delete/5
 
-        [HttpPost]
+        [HttpGet]
         [BerechtigungFilter(Modul = "Filiale")]
         public ActionResult Delete(int id, FormCollection collection)
         {

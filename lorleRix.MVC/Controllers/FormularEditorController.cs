@@ -74,6 +74,8 @@ namespace lorleRix.MVC.Controllers
         }
 
         [BerechtigungFilter(Modul = "FormularEditor", berechtigungDurchRolePrüfen = true)]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteFormular(int id)
         {
             FormularEditor formularEditor = new FormularEditor(User.Identity.Name);
@@ -146,6 +148,8 @@ namespace lorleRix.MVC.Controllers
         }
 
         [BerechtigungFilter(Modul = "FormularEditor", berechtigungDurchRolePrüfen = true)]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteSeite(int id, int formularID)
         {
             FormularEditor formularEditor = new FormularEditor(User.Identity.Name);

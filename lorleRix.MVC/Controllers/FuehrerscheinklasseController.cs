@@ -175,6 +175,8 @@ namespace lorleRix.MVC.Controllers
         }
 
         [BerechtigungFilter(Modul = "Fuehrerscheinklasse")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             using (FuehrerscheinKlassen logik = new FuehrerscheinKlassen(User.Identity.Name))

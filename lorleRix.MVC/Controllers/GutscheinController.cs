@@ -132,6 +132,8 @@ namespace lorleRix.MVC.Controllers
         /// Gutschein löschen.
         /// </summary>
         [BerechtigungFilter(Modul = "Gutschein")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             try

@@ -158,6 +158,8 @@ namespace lorleRix.MVC.Controllers
     }
 
     [BerechtigungFilter(Modul = "Konto")]
+    [HttpPost]
+    [ValidateAntiForgeryToken]
     public ActionResult Delete(int id)
     {
       using(var nKonten = new Logik.Konten.Konten(User.Identity.Name))
@@ -174,7 +176,7 @@ namespace lorleRix.MVC.Controllers
       return RedirectToAction("Index");
     }
 
-    [HttpPost]
+    [HttpGet]
     [BerechtigungFilter(Modul = "Konto")]
     public ActionResult Delete(int id, FormCollection collection)
     {

@@ -279,6 +279,8 @@ namespace lorleRix.MVC.Controllers
         }
 
         [BerechtigungFilter(Modul = "Leistung")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             using (Leistungen leist = new Leistungen(User.Identity.Name))
@@ -295,9 +297,9 @@ namespace lorleRix.MVC.Controllers
             return RedirectToAction("Index");
         }
 
-        // POST: /Leistung/Delete/5
+        // GET: /Leistung/Delete/5
 
-        [HttpPost]
+        [HttpGet]
         [BerechtigungFilter(Modul = "Leistung")]
         public ActionResult Delete(int id, FormCollection collection)
         {

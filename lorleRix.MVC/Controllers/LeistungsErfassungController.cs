@@ -543,6 +543,8 @@ namespace lorleRix.MVC.Controllers
 
         #region Delete
         [BerechtigungFilter(Modul = ("Leistungserfassung"))]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             try

@@ -158,6 +158,8 @@ namespace lorleRix.MVC.Controllers
         }
 
         [lorleRix.MVC.Filters.BerechtigungFilter(Modul = "Lohnabrechnung")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             try

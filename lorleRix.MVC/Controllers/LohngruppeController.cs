@@ -139,6 +139,8 @@ namespace lorleRix.MVC.Controllers
 
 
         [BerechtigungFilter(Modul = "Lohngruppe")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             try

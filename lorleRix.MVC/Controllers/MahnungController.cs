@@ -143,6 +143,8 @@ namespace lorleRix.MVC.Controllers
         //
         // POST: /Mahnung/Delete/5
         [BerechtigungFilter(Modul = "Mahnung")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             try

@@ -133,6 +133,8 @@ namespace lorleRix.MVC.Controllers
         }
 
         [BerechtigungFilter(Modul = "MwSt")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             using (Logik.MwSt.MwSt m = new Logik.MwSt.MwSt(User.Identity.Name))

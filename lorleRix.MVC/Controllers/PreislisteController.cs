@@ -181,6 +181,8 @@ using lorleRix.DatenVertrag;
                 return RedirectToAction("Index");
             }
             [lorleRix.MVC.Filters.BerechtigungFilter(Modul = "Preisliste")]
+            [HttpPost]
+            [ValidateAntiForgeryToken]
             public ActionResult Delete(int id)
             {
                 try

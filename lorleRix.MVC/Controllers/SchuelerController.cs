@@ -343,8 +343,10 @@ namespace lorleRix.MVC.Controllers
             }
         }
 
-        // GET: /Schueler/Delete/5 
+        // POST: /Schueler/Delete/5 
         [BerechtigungFilter(Modul = "Schueler")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             try

@@ -119,6 +119,8 @@ namespace lorleRix.MVC.Controllers
 
 
         [Filters.BerechtigungFilter(Modul = "Seminar")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             using (lorleRix.Logik.Seminare.Seminare s = new lorleRix.Logik.Seminare.Seminare(User.Identity.Name))

@@ -285,8 +285,10 @@ namespace lorleRix.MVC.Controllers
         //
         // Funktion zur Löschung eines Termins
         //
-        // GET: /Terminplaner/Delete/5
+        // POST: /Terminplaner/Delete/5
         [BerechtigungFilter(Modul = "Terminplaner")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             using (lorleRix.Logik.Terminplaner.Terminplaner terminplaner = new Logik.Terminplaner.Terminplaner(User.Identity.Name))
@@ -300,8 +302,8 @@ namespace lorleRix.MVC.Controllers
         }
 
         //
-        // POST: /Terminplaner/Delete/5
-        [HttpPost]
+        // GET: /Terminplaner/Delete/5
+        [HttpGet]
         [BerechtigungFilter(Modul = "Terminplaner")]
         public ActionResult Delete(int id, FormCollection collection)
         {

@@ -204,6 +204,8 @@ namespace lorleRix.MVC.Controllers
         }
 
         [Filters.BerechtigungFilter(Modul = "Textverarbeitung")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult DeleteAdressat(int id, string ReturnUrl)
         {
             using (lorleRix.Logik.Textverarbeitung.Textverarbeitung verwaltung = new Logik.Textverarbeitung.Textverarbeitung(this.User.Identity.Name))
@@ -226,9 +228,11 @@ namespace lorleRix.MVC.Controllers
         }
 
         //
-        // GET: /Textverarbeitung/Delete/5
+        // POST: /Textverarbeitung/Delete/5
 
         [Filters.BerechtigungFilter(Modul = "Textverarbeitung")]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult Delete(int id)
         {
             using (lorleRix.Logik.Textverarbeitung.Textverarbeitung verwaltung = new Logik.Textverarbeitung.Textverarbeitung(this.User.Identity.Name))

@@ -117,7 +117,7 @@ namespace lorleRix.Tests.Web
                     Felder("actions", "SchuelerauswahlRechnungsbetrag,Index"))));
 
                 // Deleting books a payment back as well.
-                browser.Get("Buchhaltung/Delete/" + neu);
+                browser.Absenden("Buchhaltung", "Buchhaltung/Delete/" + neu, Felder());
                 Assert.Equal(2, Kassenzeilen(browser, schueler, "Korrekturbuchung Rate neu").Length);
 
                 Assert.Contains("Fehler beim Anlegen der Buchung: Die Buchung ist nicht ausgeglichen!", Zahlen(browser, schueler, "50", "Rate zwei", "40"));
@@ -186,9 +186,11 @@ namespace lorleRix.Tests.Web
                     "EmpfaengerFahrlehrerID", empfaenger + "", "Beschreibung", "Tageskasse", "Betrag", "90"));
                 Assert.Matches("<td>Tageskasse</td><td>[^<]*</td><td>90,00</td>", Text(browser.Get("Einnahmenabgleich?fahrlehrerID=1")));
 
-                Assert.Contains("Zahlung wurde gelöscht", Text(browser.Get("Einnahmenabgleich/Delete/" + id)));
+                // The list's delete form, sent twice (as from a second window).
+                var loeschen = Felder("__RequestVerificationToken", Wert(browser.Get("Einnahmenabgleich?fahrlehrerID=1"), "__RequestVerificationToken"));
+                Assert.Contains("Zahlung wurde gelöscht", Text(browser.Post("Einnahmenabgleich/Delete/" + id, loeschen)));
                 Assert.DoesNotContain("Tageskasse", Text(browser.Get("Einnahmenabgleich?fahrlehrerID=1")));
-                Assert.Contains("Fehler beim Löschen der Zahlung: Sequence contains no elements", Text(browser.Get("Einnahmenabgleich/Delete/" + id)));
+                Assert.Contains("Fehler beim Löschen der Zahlung: Sequence contains no elements", Text(browser.Post("Einnahmenabgleich/Delete/" + id, loeschen)));
             }
         }
 
@@ -244,7 +246,7 @@ namespace lorleRix.Tests.Web
                 Assert.Contains("KontoNr=3000; MwSt=19,00; Brutto=178,50; Netto=150,00;", Druck(browser, "Umsatzsteuervoranmeldung", "ZeitraumVon", tag, "ZeitraumBis", tag));
 
                 // Deleting the expense books its input tax back as well.
-                browser.Get("Buchhaltung/Delete/" + Zeilen(browser.Get("Buchhaltung/DataTableRequest?kontoID=" + Kasse)).Single(z => z[3] == "Ausgabe Vorsteuer")[10]);
+                browser.Absenden("Buchhaltung", "Buchhaltung/Delete/" + Zeilen(browser.Get("Buchhaltung/DataTableRequest?kontoID=" + Kasse)).Single(z => z[3] == "Ausgabe Vorsteuer")[10], Felder());
                 string vorsteuer = Konto(browser.Get("Buchhaltung/Create?vorgang=Ausgabe"), "VstKontoID", "1545 - Vorsteuer");
                 Assert.Equal("-19,00", Zeilen(browser.Get("Buchhaltung/DataTableRequest?kontoID=" + vorsteuer)).Single(z => z[3].StartsWith("Korrekturbuchung Ausgabe"))[8]);
             }
@@ -273,9 +275,9 @@ namespace lorleRix.Tests.Web
                     "LohnListeDatum", heute, "Grundlohn", "16,00", "Bruttolohn", "50,00"))));
                 Assert.Equal("16,00", Zeilen(browser.Get("Lohnabrechnung/DataTableRequest?fahrlehrerID=" + fahrlehrerID)).Single()[2]);
 
-                Assert.Contains("Die Lohnliste wurde gelöscht", Text(browser.Get("Lohnabrechnung/Delete/" + id)));
+                Assert.Contains("Die Lohnliste wurde gelöscht", Text(browser.Absenden("Lohnabrechnung", "Lohnabrechnung/Delete/" + id, Felder())));
                 Assert.Empty(Zeilen(browser.Get("Lohnabrechnung/DataTableRequest?fahrlehrerID=" + fahrlehrerID)));
-                Assert.Contains("Löschen fehlgeschlagen: Sequence contains no elements", Text(browser.Get("Lohnabrechnung/Delete/999999")));
+                Assert.Contains("Löschen fehlgeschlagen: Sequence contains no elements", Text(browser.Absenden("Lohnabrechnung", "Lohnabrechnung/Delete/999999", Felder())));
             }
         }
     }

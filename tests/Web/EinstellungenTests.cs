@@ -141,8 +141,8 @@ namespace lorleRix.Tests.Web
                 Assert.Contains("<h3>01.02.2025 10:00:00 (info)</h3>", seite);
                 Assert.Contains(text, seite);
 
-                string id = Regex.Match(Text(browser.Get("Meldungen/Edit")), "<td>" + text + "</td><td><a href=\"/Meldungen/Delete/(\\d+)\"").Groups[1].Value;
-                Assert.DoesNotContain(text, Text(browser.Get("Meldungen/Delete/" + id)));
+                string id = Regex.Match(Text(browser.Get("Meldungen/Edit")), "<td>" + text + "</td><td><form action=\"/Meldungen/Delete/(\\d+)\"").Groups[1].Value;
+                Assert.DoesNotContain(text, Text(browser.Absenden("Meldungen/Edit", "Meldungen/Delete/" + id, Felder())));
 
                 seite = Text(browser.Absenden("Meldungen/Create", "Meldungen/Create", Felder("ErstellungsDatum", "01.02.2025 10:00", "MeldungTyp", "Info", "Text", "")));
                 Assert.Contains("Fehler beim Bearbeiten: Validation failed for one or more entities", seite);

@@ -44,8 +44,8 @@ namespace lorleRix.Tests.Web
                 Assert.Matches("\"FeldTyp\":\"SchuelerName\",\"PosX\":20,\"PosY\":30", b.Post("FormularEditor/FelderLaden", new Dictionary<string, string> { ["seiteID"] = seiteID }));
                 Assert.Equal("SchuelerName", Pdf.Text(b.GetBytes("FormularEditor/Vorschau/" + formularID)));
 
-                Assert.DoesNotContain("EditFelder/" + seiteID, b.Get("FormularEditor/DeleteSeite/" + seiteID + "?formularID=" + formularID));
-                Assert.DoesNotContain(name, b.Get("FormularEditor/DeleteFormular/" + formularID));
+                Assert.DoesNotContain("EditFelder/" + seiteID, b.Absenden("FormularEditor/EditFormular/" + formularID, "FormularEditor/DeleteSeite/" + seiteID + "?formularID=" + formularID, Seiten.Felder()));
+                Assert.DoesNotContain(name, b.Absenden("FormularEditor", "FormularEditor/DeleteFormular/" + formularID, Seiten.Felder()));
             }
         }
 

@@ -81,7 +81,7 @@ namespace lorleRix.Tests.Web
                 string pdf = Encoding.GetEncoding(28591).GetString(browser.GetBytes("Mahnung/MahnungDrucken/" + id));
                 Assert.StartsWith("%PDF", pdf);
                 Assert.Contains(name, pdf);
-                index = browser.Get("Mahnung/Delete/" + id);
+                index = browser.Absenden("Mahnung", "Mahnung/Delete/" + id, Seiten.Felder());
                 Assert.Contains("Mahnung wurde gelöscht", Text(index));
                 Assert.DoesNotContain(name + ", Test", index);
 

@@ -56,7 +56,7 @@ namespace lorleRix.Tests.Web
 
                 string index = browser.Post("Leistung/Edit2/" + id, new Dictionary<string, string> { ["LeistungID"] = id.ToString(), ["LeistungNr"] = nr, ["LeistungName"] = "Testfahrt lang", ["Standardleistung"] = "Keine" });
                 Assert.Contains("Testfahrt lang", index);
-                Assert.DoesNotContain("Testfahrt lang", browser.Get("Leistung/Delete/" + id));
+                Assert.DoesNotContain("Testfahrt lang", browser.Absenden("Leistung", "Leistung/Delete/" + id, Felder()));
             }
         }
 
@@ -105,7 +105,7 @@ namespace lorleRix.Tests.Web
                 konto["KontoID"] = id;
                 konto["KontoName"] = "Sparkasse Giro";
                 Assert.Contains("Sparkasse Giro", browser.Post("Konto/Edit/" + id, konto));
-                Assert.DoesNotContain("Sparkasse Giro", browser.Get("Konto/Delete/" + id));
+                Assert.DoesNotContain("Sparkasse Giro", browser.Absenden("Konto", "Konto/Delete/" + id, Felder()));
             }
         }
 
@@ -122,7 +122,7 @@ namespace lorleRix.Tests.Web
                 kategorie["KategorieID"] = id;
                 kategorie["KategorieName"] = "Tanken Firmenwagen";
                 Assert.Contains("Tanken Firmenwagen", browser.Post("Buchhaltungskategorie/Edit/" + id, kategorie));
-                Assert.DoesNotContain("Tanken Firmenwagen", browser.Get("Buchhaltungskategorie/Delete/" + id));
+                Assert.DoesNotContain("Tanken Firmenwagen", browser.Absenden("Buchhaltungskategorie", "Buchhaltungskategorie/Delete/" + id, Felder()));
             }
         }
 
@@ -171,7 +171,7 @@ namespace lorleRix.Tests.Web
                 thema["UebungsthemaID"] = id;
                 thema["Bezeichnung"] = "Bergfahrt am Hang";
                 Assert.Contains("<td>Bergfahrt am Hang</td><td>Aufbaustufe</td>", browser.Post("Ausbildungskontrolle/EditThema/" + id, thema));
-                Assert.DoesNotContain("Bergfahrt am Hang", browser.Get("Ausbildungskontrolle/DeleteThema/" + id));
+                Assert.DoesNotContain("Bergfahrt am Hang", browser.Absenden("Ausbildungskontrolle", "Ausbildungskontrolle/DeleteThema/" + id, Felder()));
 
                 // The standard guidelines' practice is the service of the form's kind "Fahrstunde i.g.O.".
                 string praxis = LeistungAnlegen(browser, "Übungsstunde", Option(browser.Get("Leistung/Create"), "Fahrstunde i.g.O."), praxis: true).ToString();
@@ -199,7 +199,7 @@ namespace lorleRix.Tests.Web
                 Assert.Contains("<td>" + Html("Umschreibung (§31)") + "</td><td>" + Html("B §31") + "</td>", index);
                 Assert.DoesNotContain("<td>Ersterteilung</td>", index);
                 int b197 = Liste.Id(index, "B197", "EditRichtlinie");
-                Assert.Equal(0, Liste.Id(browser.Get("Ausbildungskontrolle/DeleteRichtlinie/" + b197), "B197", "EditRichtlinie"));
+                Assert.Equal(0, Liste.Id(browser.Absenden("Ausbildungskontrolle", "Ausbildungskontrolle/DeleteRichtlinie/" + b197, Felder()), "B197", "EditRichtlinie"));
             }
         }
     }

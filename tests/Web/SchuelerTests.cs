@@ -36,7 +36,7 @@ namespace lorleRix.Tests.Web
                 var geaendert = Schuelerdaten.Felder("Anna", "Adlerin" + n);
                 geaendert["SchuelerID"] = anna.ToString();
                 browser.Post("Schueler/Edit", geaendert);
-                Assert.Contains("Sch&#252;ler wurde gel&#246;scht!", browser.Get("Schueler/Delete/" + bernd));
+                Assert.Contains("Sch&#252;ler wurde gel&#246;scht!", browser.Absenden("Schueler", "Schueler/Delete/" + bernd, Seiten.Felder()));
 
                 string liste = browser.Get("Schueler?filter=" + n);
                 Assert.Contains("Adlerin" + n, liste);

@@ -50,7 +50,7 @@ namespace lorleRix.Tests.Web
                 // Saving again with the login's name and password keeps the login.
                 b.Absenden("Fahrlehrer/Edit/" + a, "Fahrlehrer/Edit/" + a, Fahrlehrer("LehrerC", false, a, true));
                 Assert.Contains("name=\"Benutzername\" type=\"text\" value=\"karl\"", b.Get("Fahrlehrer/Edit/" + a));
-                Assert.Contains("Fahrlehrer erfolgreich gel", b.Get("Fahrlehrer/Delete/" + id));
+                Assert.Contains("Fahrlehrer erfolgreich gel", b.Absenden("Fahrlehrer", "Fahrlehrer/Delete/" + id, Seiten.Felder()));
                 string alle = b.Get("Fahrlehrer/DataTableRequest");
                 Assert.Contains("\"LehrerC\"", alle);
                 Assert.DoesNotContain("\"LehrerA\"", alle);
@@ -71,7 +71,7 @@ namespace lorleRix.Tests.Web
 
                 Assert.Contains("value=\"PrueferA\"", b.Get("Fahrpruefer/Details/" + a));
                 b.Absenden("Fahrpruefer/Edit/" + a, "Fahrpruefer/Edit/" + a, new Dictionary<string, string> { ["FahrprueferID"] = a.ToString(), ["Vorname"] = "Eva", ["Name"] = "PrueferC" });
-                liste = b.Get("Fahrpruefer/Delete/" + id);
+                liste = b.Absenden("Fahrpruefer", "Fahrpruefer/Delete/" + id, Seiten.Felder());
                 Assert.Equal(a, Liste.Id(liste, "PrueferC"));
                 Assert.Equal(0, Liste.Id(liste, "PrueferA") + Liste.Id(liste, "PrueferB"));
 
@@ -92,7 +92,7 @@ namespace lorleRix.Tests.Web
 
                 Assert.Contains("value=\"KA-A1\"", b.Get("Fahrzeug/Details/" + a));
                 b.Absenden("Fahrzeug/Edit/" + a, "Fahrzeug/Edit/" + a, new Dictionary<string, string> { ["FahrzeugID"] = a.ToString(), ["FahrzeugNr"] = "1", ["Kennzeichen"] = "KA-C3", ["Inaktiv"] = "false" });
-                string liste = b.Get("Fahrzeug/Delete/" + id);
+                string liste = b.Absenden("Fahrzeug", "Fahrzeug/Delete/" + id, Seiten.Felder());
                 Assert.Equal(a, Liste.Id(liste, "KA-C3"));
                 Assert.Equal(0, Liste.Id(liste, "KA-A1") + Liste.Id(liste, "KA-B2"));
 
@@ -113,7 +113,7 @@ namespace lorleRix.Tests.Web
 
                 Assert.Contains("value=\"FilialeA\"", b.Get("Filiale/Details/" + a));
                 b.Absenden("Filiale/Edit/" + a, "Filiale/Edit/" + a, new Dictionary<string, string> { ["FilialID"] = a.ToString(), ["FilialNr"] = "1", ["FilialName"] = "FilialeC", ["inaktiv"] = "false" });
-                string liste = b.Get("Filiale/Delete/" + id);
+                string liste = b.Absenden("Filiale", "Filiale/Delete/" + id, Seiten.Felder());
                 Assert.Equal(a, Liste.Id(liste, "FilialeC"));
                 Assert.Equal(0, Liste.Id(liste, "FilialeA") + Liste.Id(liste, "FilialeB"));
 
@@ -132,7 +132,7 @@ namespace lorleRix.Tests.Web
 
                 Assert.Contains("value=\"XA\"", b.Get("Fuehrerscheinklasse/Details/" + a));
                 b.Absenden("Fuehrerscheinklasse/Edit/" + a, "Fuehrerscheinklasse/Edit/" + a, new Dictionary<string, string> { ["KlasseID"] = a.ToString(), ["KlassenBezeichnung"] = "XC", ["Aktuell"] = "true" });
-                liste = b.Get("Fuehrerscheinklasse/Delete/" + id);
+                liste = b.Absenden("Fuehrerscheinklasse", "Fuehrerscheinklasse/Delete/" + id, Seiten.Felder());
                 Assert.Equal(a, Liste.Id(liste, "XC"));
                 Assert.Equal(0, Liste.Id(liste, "XA") + Liste.Id(liste, "XB"));
 
@@ -151,7 +151,7 @@ namespace lorleRix.Tests.Web
 
                 Assert.Contains("value=\"71\"", b.Get("MwSt/Details/" + a));
                 b.Absenden("MwSt/Edit/" + a, "MwSt/Edit/" + a, new Dictionary<string, string> { ["MwStID"] = a.ToString(), ["MwStNr"] = "73", ["MwStSatz"] = "16" });
-                liste = b.Get("MwSt/Delete/" + id);
+                liste = b.Absenden("MwSt", "MwSt/Delete/" + id, Seiten.Felder());
                 Assert.Equal(a, Liste.Id(liste, "73"));
                 Assert.Equal(0, Liste.Id(liste, "71") + Liste.Id(liste, "72"));
             }

@@ -48,7 +48,7 @@ namespace lorleRix.Tests.Web
                 Assert.Contains("\"UebungsthemaID\":" + thema + ",\"Uebungsthema\":", b.Get(karte));
                 Assert.Matches("\"UebungsthemaID\":" + thema + ",\"Uebungsthema\":\"[^\"]*\",\"Ergebnis\":1", b.Get(karte));
 
-                Assert.Contains("Leistung wurde gelöscht!", Text(b.Get("LeistungsErfassung/Delete/" + id)));
+                Assert.Contains("Leistung wurde gelöscht!", Text(b.Absenden("LeistungsErfassung", "LeistungsErfassung/Delete/" + id, Felder())));
                 Assert.DoesNotContain("\"" + id + "\"]", b.Get(liste));
             }
         }
@@ -125,7 +125,7 @@ namespace lorleRix.Tests.Web
                 Assert.Contains("Termin wurde erfolgreich geändert!", Text(b.Post("Terminplaner/Edit", felder)));
                 Assert.Contains("\"TerminTitel\":\"Fahrstunde Aey (verlegt)\"", b.Post("Terminplaner/getTagesTermine", tag));
 
-                b.Get("Terminplaner/Delete/" + id);
+                b.Absenden("Terminplaner", "Terminplaner/Delete/" + id, Felder());
                 Assert.DoesNotContain("Fahrstunde Aey", b.Post("Terminplaner/getTagesTermine", tag));
             }
         }
@@ -150,7 +150,7 @@ namespace lorleRix.Tests.Web
                 Assert.Contains("<td>H-4712</td>", seite);
                 Assert.DoesNotContain("H-4711", seite);
 
-                seite = Text(b.Get("Seminar/Delete/" + id));
+                seite = Text(b.Absenden("Seminar", "Seminar/Delete/" + id, Felder()));
                 Assert.Contains("Das Seminar wurde gelöscht", seite);
                 Assert.DoesNotContain("H-4712", seite);
             }
@@ -179,10 +179,11 @@ namespace lorleRix.Tests.Web
                 felder["Endzeit"] = "09:00";
                 felder["KM_Ende"] = "10050";
                 Assert.Contains("Fahrtenbucheintrag wurde erfolgreich geändert.", Text(b.Post("Fahrtenbuch/Edit/" + id, felder)));
+                string token = Wert(b.Post("Fahrtenbuch/Index", filter), "__RequestVerificationToken");
                 filter["action"] = "Export";
                 Assert.Contains(";10000;10050;50", Encoding.UTF8.GetString(b.PostBytes("Fahrtenbuch/Index", filter)));
 
-                Assert.Contains("Fahrtenbucheintrag erfolgreich gelöscht", Text(b.Get("Fahrtenbuch/Delete/" + id)));
+                Assert.Contains("Fahrtenbucheintrag erfolgreich gelöscht", Text(b.Post("Fahrtenbuch/Delete/" + id, Felder("__RequestVerificationToken", token))));
                 Assert.DoesNotContain("10050", Encoding.UTF8.GetString(b.PostBytes("Fahrtenbuch/Index", filter)));
             }
         }

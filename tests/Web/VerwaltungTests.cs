@@ -100,7 +100,7 @@ namespace lorleRix.Tests.Web
                 byte[] sicherung = browser.PostBytes("Sicherung/Backup", new Dictionary<string, string> { ["__RequestVerificationToken"] = token });
                 Assert.Equal("PGDMP", Encoding.ASCII.GetString(sicherung, 0, 5));
 
-                Assert.Contains("Schüler wurde gelöscht!", Verwaltung.Meldungen(browser.Get("Schueler/Delete/" + id)));
+                Assert.Contains("Schüler wurde gelöscht!", Verwaltung.Meldungen(browser.Absenden("Schueler", "Schueler/Delete/" + id, Seiten.Felder())));
                 string seite = browser.Hochladen("Sicherung", "Sicherung/Restore", new Dictionary<string, string>(), "restoreFile", "sicherung.if6", sicherung);
                 Assert.Contains("Wiederherstellung erfolgreich!", Verwaltung.Meldungen(seite));
             }
